@@ -1,0 +1,25 @@
+using UnityEngine;
+using NetData;
+
+public class GuildExitMode : ProtocolModel
+{
+    public UserBasic user_main_basic;
+    public UserBasic user_info_basic;
+
+    public override void ReceiveProcess(string request)
+    {
+        if (user_info_basic != null)
+        {
+            Immortal<NetData.NetData>.instance.userBasic.Set(user_info_basic);
+        }
+
+        if (user_main_basic != null)
+        {
+            // When both records are sent, this one is applied last and overrides user_info_basic.
+            Immortal<NetData.NetData>.instance.userBasic.Set(user_main_basic);
+        }
+
+        // Guild data is cleared even if neither record arrives.
+        Immortal<NetData.NetData>.instance.GuildDataClear();
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections.Generic;
+using NetData;
+
+public class GuildWarReadyModel : ProtocolModel
+{
+    public List<UnitData> user_pcs;
+    public GuildDeckInfo deck;
+
+
+    /// <summary>
+    /// Stores the opponent's deck in a new object, and user_pcs as the target units, with no builds
+    /// or items.
+    /// </summary>
+    public override void ReceiveProcess(string request)
+    {
+        Immortal<NetData.NetData>.instance.guildTargetDeffenseDeckInfo = new GuildDeckInfo();
+        Immortal<NetData.NetData>.instance.guildTargetDeffenseDeckInfo.Set(deck);
+        Immortal<NetData.NetData>.instance.SetTargetUnitData(user_pcs, null, null);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Projectile : MonoBehaviour
+{
+	public void SetStop(bool type)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it holds no state and adds no behaviour.
+/// </summary>
+public class UnitMastery {
+}
