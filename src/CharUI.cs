@@ -1,5 +1,5 @@
 using UnityEngine;
-using NetData;
+using static NetData;
 using System.Collections.Generic;
 using DG.Tweening;
 

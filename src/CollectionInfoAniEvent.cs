@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using LitJson;
-using Util;
 
 /// <summary>
 /// Receivers for the preview model's animation events. Unity reports events that have no receiver,

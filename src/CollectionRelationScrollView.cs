@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Util;
 
 public class CollectionRelationScrollView : MonoBehaviour
 {

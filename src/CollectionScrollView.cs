@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Util;
 
 /// <summary>
 /// Fills the collection grid for one element: base forms first, then awakened forms, each group

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// One source for a character, such as a stage, raid, secret dungeon or summon. bclear decides

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using NetData;
+using static NetData;
 
 public class GuildDonateHistoryModel : ProtocolModel
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NetData;
+using static NetData;
 
 public class GuildExitMode : ProtocolModel
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NetData;
+using static NetData;
 
 public class GuildWarMainModel : ProtocolModel
 {

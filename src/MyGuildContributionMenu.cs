@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TinyJSON;
-using EZObjectPools;
 
 /// <summary>
 /// Guild donation screen: the player steps a gold amount up or down, sees the contribution points

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using NetData;
+using static NetData;
 
 public class PVPEndModel:ProtocolModel
 {

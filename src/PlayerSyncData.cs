@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Jalsato.Proxy.Protocols;
-using Packet;
 
 /// <summary>
 /// 플레이어 데이터.

@@ -1,6 +1,5 @@
 using UnityEngine;
-using DATA;
-using NetData;
+using static NetData;
 
 public class PropSpawner : MonoBehaviour, ISpawner
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using System;
 
 public class CollectionItemCell : FreeScrollViewCell

@@ -1,7 +1,5 @@
 using UnityEngine;
-using DATA;
-using NetData;
-using Constants;
+using static NetData;
 using FSM;
 using DG.Tweening;
 

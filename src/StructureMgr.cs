@@ -1,13 +1,9 @@
 #pragma warning disable 618
-using Cs;
 using PathologicalGames;
-using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using TinyJSON;
-using uSequencer;
-using UniRx;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DATA;
 using System.Collections.Generic;
 
 

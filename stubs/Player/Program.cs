@@ -1,0 +1,202 @@
+// Stand-in for the Unity player (host program): starts the scene's start object, runs frames, and takes a person's commands.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+static class Program
+{
+    const int QuietFrames = 10;   // a command's effects are settled after this many frames with no request in flight
+    const int MaxSettleFrames = 300;
+    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT | wait SECONDS | quit";
+
+    static Type basePanelType;
+    static IList wwwInFlight;     // the engine stand-in's list of requests started and not yet waited for
+
+    static int Main(string[] args)
+    {
+        string startName = "GameMain", scriptPath = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--script" && i + 1 < args.Length) scriptPath = args[++i];
+            else startName = args[i];
+        }
+
+        Assembly game = Assembly.Load("Assembly-CSharp");
+        Type startType = game.GetType(startName);
+        if (startType == null)
+            foreach (Type t in game.GetTypes())
+                if (t.Name == startName) { startType = t; break; }
+        if (startType == null || !typeof(Component).IsAssignableFrom(startType))
+        {
+            Console.WriteLine("player: start object '" + startName + "' is not in the build yet");
+            return 2;
+        }
+        foreach (Type t in game.GetTypes())
+            if (t.Name == "UIBasePanel") { basePanelType = t; break; }
+        FieldInfo inFlight = typeof(WWW).GetField("inFlight", BindingFlags.Static | BindingFlags.NonPublic);
+        wwwInFlight = inFlight == null ? null : inFlight.GetValue(null) as IList;
+
+        Console.OutputEncoding = Encoding.UTF8;
+        new GameObject(startName).AddComponent(startType);
+
+        TextReader input = scriptPath != null ? new StreamReader(scriptPath, Encoding.UTF8) : Console.In;
+        while (true)
+        {
+            Settle();
+            if (PlayerLoop.QuitRequested) { Console.WriteLine("player: the game quit"); return 0; }
+            if (scriptPath == null) Console.Write("> ");
+            string line = input.ReadLine();
+            if (line == null) return 0;
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            if (scriptPath != null) Console.WriteLine("> " + line);
+            if (!Run(line)) return 0;
+        }
+    }
+
+    // Runs frames until no request is in flight and QuietFrames frames in a row have passed, capped.
+    static void Settle()
+    {
+        int quiet = 0;
+        for (int i = 0; i < MaxSettleFrames && quiet < QuietFrames && !PlayerLoop.QuitRequested; i++)
+        {
+            PlayerLoop.Step();
+            quiet = Pending() ? 0 : quiet + 1;
+        }
+    }
+
+    static bool Pending()
+    {
+        if (wwwInFlight == null) return false;
+        lock (wwwInFlight) return wwwInFlight.Count > 0;
+    }
+
+    // Returns false when the player should stop.
+    static bool Run(string line)
+    {
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string cmd = parts[0], rest = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (cmd)
+        {
+            case "quit":
+                return false;
+            case "show":
+                Show();
+                return true;
+            case "wait":
+                float seconds;
+                if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) || seconds < 0f) break;
+                int frames = (int)Math.Round(seconds / PlayerLoop.FrameTime);
+                for (int i = 0; i < frames && !PlayerLoop.QuitRequested; i++) PlayerLoop.Step();
+                Console.WriteLine("waited " + rest + " s");
+                return true;
+            case "click":
+                if (rest.Length == 0) break;
+                if (rest.StartsWith("gui:"))
+                {
+                    string text = rest.Substring(4);
+                    if (!GUI.drawn.Contains("Button: " + text)) { Console.WriteLine("no such object: " + rest); return true; }
+                    GUI.Click(text);
+                    PlayerLoop.Step();
+                    Console.WriteLine("clicked " + rest);
+                    return true;
+                }
+                GameObject target = FindByPath(rest);
+                if (target == null) Console.WriteLine("no such object: " + rest);
+                else if (!UICamera.Click(target)) Console.WriteLine("not clickable (no active UICamera or collider off): " + rest);
+                else Console.WriteLine("clicked " + rest);
+                return true;
+            case "type":
+                int space = rest.IndexOf(' ');
+                if (space <= 0) break;
+                string path = rest.Substring(0, space), value = rest.Substring(space + 1);
+                GameObject field = FindByPath(path);
+                if (field == null) Console.WriteLine("no such object: " + path);
+                else if (!UICamera.Type(field, value)) Console.WriteLine("not an input that takes text: " + path);
+                else Console.WriteLine("typed");
+                return true;
+        }
+        Console.WriteLine(Usage);
+        return true;
+    }
+
+    // The open panels: active objects holding a UIBasePanel (or, before UIBasePanel exists, an NGUI UIPanel), outermost only.
+    static List<GameObject> Panels()
+    {
+        var panels = new List<GameObject>();
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (!IsPanel(t.gameObject)) continue;
+            bool nested = false;
+            for (Transform p = t.parent; p != null && !nested; p = p.parent) nested = IsPanel(p.gameObject);
+            if (!nested) panels.Add(t.gameObject);
+        }
+        return panels;
+    }
+
+    static bool IsPanel(GameObject go)
+    {
+        if (!go.activeInHierarchy) return false;
+        if (basePanelType == null) return go.GetComponent<UIPanel>() != null;
+        return go.GetComponent(basePanelType) != null;
+    }
+
+    static GameObject FindByPath(string path)
+    {
+        int slash = path.IndexOf('/');
+        string panelName = slash < 0 ? path : path.Substring(0, slash);
+        foreach (GameObject panel in Panels())
+        {
+            if (panel.name != panelName) continue;
+            if (slash < 0) return panel;
+            Transform t = panel.transform.Find(path.Substring(slash + 1));
+            if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+        }
+        return null;
+    }
+
+    static void Show()
+    {
+        List<GameObject> panels = Panels();
+        if (panels.Count == 0) Console.WriteLine("no open panels");
+        foreach (GameObject panel in panels)
+        {
+            Console.WriteLine("panel " + panel.name);
+            ShowChildren(panel.transform, "");
+        }
+        if (GUI.drawn.Count > 0)
+        {
+            Console.WriteLine("OnGUI (click gui:TEXT)");
+            foreach (string drawn in GUI.drawn) Console.WriteLine("  " + Flat(drawn));
+        }
+    }
+
+    static void ShowChildren(Transform parent, string prefix)
+    {
+        foreach (Transform child in parent)
+        {
+            GameObject go = child.gameObject;
+            if (!go.activeInHierarchy) continue;
+            string path = prefix + go.name;
+            UILabel label = go.GetComponent<UILabel>();
+            if (label != null && label.enabled) Console.WriteLine("  label  " + path + ": \"" + Flat(label.text) + "\"");
+            UIInput field = go.GetComponent<UIInput>();
+            if (field != null && field.enabled) Console.WriteLine("  input  " + path + ": \"" + Flat(field.value) + "\"");
+            UIButton button = go.GetComponent<UIButton>();
+            UIEventListener listener = go.GetComponent<UIEventListener>();
+            if (button != null && !button.isEnabled) Console.WriteLine("  button " + path + " (disabled)");
+            else if (button != null || go.GetComponent<UIToggle>() != null || (listener != null && listener.onClick != null))
+                Console.WriteLine("  button " + path);
+            ShowChildren(child, path + "/");
+        }
+    }
+
+    static string Flat(string s)
+    {
+        return (s ?? "").Replace("\r", "").Replace("\n", "\\n");
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine's Input, Touch and KeyCode: this host has no touch screen or key input, so nothing is ever pressed.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        Escape = 27,
+        A = 97,
+        D = 100,
+        I = 105,
+        J = 106,
+        O = 111,
+        P = 112,
+        S = 115,
+        U = 117,
+        W = 119,
+    }
+
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+    }
+
+    public static class Input
+    {
+        public static int touchCount => 0;
+        public static Touch[] touches => new Touch[0];
+        public static Touch GetTouch(int index) => touches[index];
+        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static float GetAxis(string axisName) => 0f;
+    }
+}
