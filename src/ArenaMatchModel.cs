@@ -21,30 +21,30 @@ public class ArenaMatchModel : ProtocolModel
     /// </summary>
     public override void ReceiveProcess(string request)
     {
-        Immortal<NetData.NetData>.instance.userInfo.Set(user_main_info, false);
+        Immortal<NetData>.instance.userInfo.Set(user_main_info, false);
 
         if (user_arena != null)
         {
-            Immortal<NetData.NetData>.instance.arenaDeffenseDeckInfo.Set(user_arena);
+            Immortal<NetData>.instance.arenaDeffenseDeckInfo.Set(user_arena);
         }
         
         // Units, builds and items are always passed together, even when some are absent.
-        Immortal<NetData.NetData>.instance.SetTargetUnitData(target_pcs, target_builds, target_items);
+        Immortal<NetData>.instance.SetTargetUnitData(target_pcs, target_builds, target_items);
 
         if (target_arena != null)
         {
             // A new object is created before Set, so the previous opponent's deck object is not
             // reused.
-            Immortal<NetData.NetData>.instance.arenaTargetDeffenseDeckInfo = new ArenaDeckInfo();
-            Immortal<NetData.NetData>.instance.arenaTargetDeffenseDeckInfo.Set(target_arena);
+            Immortal<NetData>.instance.arenaTargetDeffenseDeckInfo = new ArenaDeckInfo();
+            Immortal<NetData>.instance.arenaTargetDeffenseDeckInfo.Set(target_arena);
         }
         
         // Written unconditionally, so the previous opponent's values are overwritten even when the
         // reply omits them.
-        Immortal<NetData.NetData>.instance.arenaTargetInfo.target_nickname = target_nickname;
-        Immortal<NetData.NetData>.instance.arenaTargetInfo.target_rank = target_rank;
-        Immortal<NetData.NetData>.instance.arenaTargetInfo.target_rep_pc = target_rep_pc;
-        Immortal<NetData.NetData>.instance.arenaTargetInfo.target_account_exp = target_account_exp;
+        Immortal<NetData>.instance.arenaTargetInfo.target_nickname = target_nickname;
+        Immortal<NetData>.instance.arenaTargetInfo.target_rank = target_rank;
+        Immortal<NetData>.instance.arenaTargetInfo.target_rep_pc = target_rep_pc;
+        Immortal<NetData>.instance.arenaTargetInfo.target_account_exp = target_account_exp;
         
         Singleton<EventListner>.instance.TriggerEvent("OnUpdateAssets");
     }

@@ -16,12 +16,12 @@ public class BuildExtract : ProtocolModel
 	{
 		if (user_materials != null) {
 			foreach (MaterialItemData modata in user_materials) {
-				Immortal<NetData.NetData>.instance.AddMaterialItemData (modata);
+				Immortal<NetData>.instance.AddMaterialItemData (modata);
 			}
 		}
 		
 		if (user_main_info != null) {
-			Immortal<NetData.NetData>.instance.userInfo.Set (user_main_info, false);
+			Immortal<NetData>.instance.userInfo.Set (user_main_info, false);
 		}
 	}
 }

@@ -17,40 +17,40 @@ public class BuildSummonTen : ProtocolModel
     public override void ReceiveProcess (string request)
     {
         if (user_main_info != null) {
-            Immortal<NetData.NetData>.instance.userInfo.Set (user_main_info, false);
+            Immortal<NetData>.instance.userInfo.Set (user_main_info, false);
         }
 
         // Cleared even when gacha_list is absent, so groups from an earlier summon never stay
         // listed.
-        Immortal<NetData.NetData>.instance.NewGachaDataList.Clear ();
+        Immortal<NetData>.instance.NewGachaDataList.Clear ();
         
         if (gacha_list != null) {
-            Immortal<NetData.NetData>.instance.NewGachaData = gacha_list [0];
+            Immortal<NetData>.instance.NewGachaData = gacha_list [0];
             for (int i=0; i<gacha_list.Count; i++) {
-                Immortal<NetData.NetData>.instance.NewGachaDataList.Add (gacha_list [i]);
+                Immortal<NetData>.instance.NewGachaDataList.Add (gacha_list [i]);
                 
                 for (int j=0; j<gacha_list[i].listGacha.Count; j++) {
                     // Entries without a unit are skipped. Each unit is added, checked against
                     // summon and unit missions, and recorded in the collection by pc_id.
                     if (gacha_list [i].listGacha [j].userPc != null) {
-                        Immortal<NetData.NetData>.instance.AddUnitData (gacha_list [i].listGacha [j].userPc, true, true, true);
+                        Immortal<NetData>.instance.AddUnitData (gacha_list [i].listGacha [j].userPc, true, true, true);
                         MissionManager.UnitSummonQuestCheck (gacha_list [i].listGacha [j].userPc);
                         MissionManager.UnitQuestCheck (gacha_list [i].listGacha [j].userPc);
 
                         UnitCollections pc = new UnitCollections ();
                         pc.pc_id = gacha_list [i].listGacha [j].userPc.pc_id;
-                        Immortal<NetData.NetData>.instance.AddUnitCollectionData (pc);
+                        Immortal<NetData>.instance.AddUnitCollectionData (pc);
                     }
                 }
             }
         }
 
         // Reset whatever the reply holds.
-        Immortal<NetData.NetData>.instance.UnitSummonRuby = false;
+        Immortal<NetData>.instance.UnitSummonRuby = false;
         
         if (user_materials != null) {
             foreach (MaterialItemData modata in user_materials) {
-                Immortal<NetData.NetData>.instance.AddMaterialItemData (modata);
+                Immortal<NetData>.instance.AddMaterialItemData (modata);
             }
         }
     }

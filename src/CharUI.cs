@@ -38,7 +38,7 @@ public class CharUI
         if (TutorialMgr.TutorialActive)
             curExp = 9999999;
         else
-            curExp = Immortal<NetData.NetData>.instance.GetUnitData(target.syncData.Gsn).pc_exp;
+            curExp = Immortal<NetData>.instance.GetUnitData(target.syncData.Gsn).pc_exp;
 
         effectLvIndex = 0;
         timeVal = 0f;

@@ -31,10 +31,10 @@ public class CollectionRabbitContent : MonoBehaviour
             ResourceLowData.UnitInfo unitinfo = LowDataMgr.GetUnitResourceData(unitgradedata.resource);
             Immortal<AtlasMgr>.instance.SetUnitTex(icon, unitinfo.icon);
 
-            LocaleLowData.StringData charname = LowDataMgr.GetLocale(unitgradedata.stringId);
+            LocaleLowData.DataInfo charname = LowDataMgr.GetLocale(unitgradedata.stringId);
             nameLbl.text = charname.title;
             // The same locale row is read twice: title is the name and desc is the guide text.
-            LocaleLowData.StringData chardesc = LowDataMgr.GetLocale(unitgradedata.stringId);
+            LocaleLowData.DataInfo chardesc = LowDataMgr.GetLocale(unitgradedata.stringId);
             guideLbl.text = chardesc.desc;
 
             bSelect = false;
@@ -276,7 +276,7 @@ public class CollectionRabbitScrollView : MonoBehaviour
 
         if(SelectIdx != 0)
         {
-            LocaleLowData.StringData charname;
+            LocaleLowData.DataInfo charname;
 
             unitdata = LowDataMgr.GetUnitData(SelectIdx);
             unitgradedata = LowDataMgr.GetUnitGradeInfo(SelectIdx, (byte)awaken);

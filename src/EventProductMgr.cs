@@ -367,7 +367,7 @@ public class EventProductMgr
                     || Immortal<NetData>.instance.EventProductList[i].store_type == 2
                     || Immortal<NetData>.instance.EventProductList[i].store_type == 3)
                 {
-                    LocalDataEventPackages packData = LowDataMgr.GetEventPackageData(Immortal<NetData>.instance.EventProductList[i].package_id);
+                    EventLowData.PackageInfo packData = LowDataMgr.GetEventPackageData(Immortal<NetData>.instance.EventProductList[i].package_id);
                     if (packData == null)
                     {
                         Immortal<NetData>.instance.EventProductList.RemoveAt(i);

@@ -226,7 +226,7 @@ public class EventProductPopup : UIBasePanel {
         packTinfo = LowDataMgr.GetEventPackageData(PackInfo.pinfo.package_id);
         Labels[(int)labelT.title].text = LowDataMgr.GetLocale(packTinfo.Name).title;
         // Korean Android uses cashSaleId. Every other country or market uses iOSCashSaleId.
-        Labels[(int)labelT.buybtn].text = UIMgr.GetCountryCostString((GameDefine.CountryType == GameDefine.eCountryType.KOR && GameDefine.MaketType == eMaketType.ANDROID) ? packTinfo.cashSaleId : packTinfo.iOSCashSaleId);
+        Labels[(int)labelT.buybtn].text = UIMgr.GetCountryCostString((GameDefine.CountryType == eCountryType.KR && GameDefine.MaketType == eMaketType.ANDROID) ? packTinfo.cashSaleId : packTinfo.iOSCashSaleId);
         EventProductMgr.ProductVaildSave(PackInfo.pinfo.product_gsn);
         EventProductMgr.ProductShowTodaySave(PackInfo.pinfo.product_gsn);
         RewardListSetting();
@@ -296,7 +296,7 @@ public class EventProductPopup : UIBasePanel {
                                                                                     && infoData.package_id == PackInfo.pinfo.package_id);
         int buycount = Buyinfo == null ? 0 : Buyinfo.GetBuyCount(PackInfo.pinfo);
         Labels[(int)labelT.bLimit].text = string.Format("{0} {1}({2}/{3})", PackInfo.pinfo.LimitTypeStr, PackInfo.pinfo.LimitCntStr, buycount, PackInfo.pinfo.buy_limit_cnt);
-        Labels[(int)labelT.buybtn].text = UIMgr.GetCountryCostString((GameDefine.CountryType == GameDefine.eCountryType.KOR && GameDefine.MaketType == eMaketType.ANDROID) ? packTinfo.cashSaleId : packTinfo.iOSCashSaleId);
+        Labels[(int)labelT.buybtn].text = UIMgr.GetCountryCostString((GameDefine.CountryType == eCountryType.KR && GameDefine.MaketType == eMaketType.ANDROID) ? packTinfo.cashSaleId : packTinfo.iOSCashSaleId);
         BannerTex.enabled = false;
         // The name is remembered so CloseFunc can unload this texture.
         bannerTexture = string.Format("{0}.texture", PackInfo.IconInfo.banner);
@@ -340,7 +340,7 @@ public class EventProductPopup : UIBasePanel {
             return;
         }
 
-        var strDesc = string.Format(LowDataMgr.GetLocale(50067).desc, UIMgr.GetCountryCostString((GameDefine.CountryType == GameDefine.eCountryType.KOR && GameDefine.MaketType == eMaketType.ANDROID) ? packTinfo.cashSaleId : packTinfo.iOSCashSaleId));
+        var strDesc = string.Format(LowDataMgr.GetLocale(50067).desc, UIMgr.GetCountryCostString((GameDefine.CountryType == eCountryType.KR && GameDefine.MaketType == eMaketType.ANDROID) ? packTinfo.cashSaleId : packTinfo.iOSCashSaleId));
         Immortal<UIMgr>.instance.OpenPopup(strDesc, () =>
         {
             // Guests get a second confirmation, because their data cannot be recovered after the

@@ -9,7 +9,7 @@ public class FameResultModel : ProtocolModel
     /// </summary>
     public override void ReceiveProcess(string request)
     {
-        Immortal<NetData.NetData>.instance.honorMainInfo.my_rank = my_rank;
-        Immortal<NetData.NetData>.instance.targetHonorInfo.rank = target_rank;
+        Immortal<NetData>.instance.honorMainInfo.my_rank = my_rank;
+        Immortal<NetData>.instance.targetHonorInfo.rank = target_rank;
     }
 }

@@ -12,14 +12,14 @@ public class GuildBoardModel : ProtocolModel
         foreach (GuildBoardInfo info in board_arr)
         {
             // Posts already listed under the same board_guild_gsn are skipped.
-            int idx = Immortal<NetData.NetData>.instance.GuildBoardList.FindIndex(data => data.board_guild_gsn == info.board_guild_gsn);
+            int idx = Immortal<NetData>.instance.GuildBoardList.FindIndex(data => data.board_guild_gsn == info.board_guild_gsn);
             if (idx < 0)
             {
-                Immortal<NetData.NetData>.instance.GuildBoardList.Add(info);
+                Immortal<NetData>.instance.GuildBoardList.Add(info);
             }
         }
 
         // A page of fewer than 20 posts marks the board as fully loaded.
-        Immortal<NetData.NetData>.instance.GuildBoardListEnd = (board_arr.Count < 20);
+        Immortal<NetData>.instance.GuildBoardListEnd = (board_arr.Count < 20);
     }
 }

@@ -120,7 +120,7 @@ public class GuildCreateMenu : ListBase<GuildPanel>
 				return;
 			}
 
-			Singleton<WebSender>.instance.P_GUILD_MAKE(GuildName.value, Join_protocol, LvCount, (response) => {
+			Singleton<WebSender>.instance.P_GUILD_MAKE(GuildName.value, Join_protocol, LvCount, string.Empty, string.Empty, (response) => {
 				if((string) response["ecode"] != "0")
 				{
 					return ;

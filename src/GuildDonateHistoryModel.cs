@@ -13,14 +13,14 @@ public class GuildDonateHistoryModel : ProtocolModel
         {
             // Only entries whose list_guild_donation_gsn is not yet listed are appended, so a
             // repeated page adds no duplicates.
-            int idx = Immortal<NetData.NetData>.instance.MyGuildInfoData.donationHistoryList.FindIndex(_data => _data.list_guild_donation_gsn == data.list_guild_donation_gsn);
+            int idx = Immortal<NetData>.instance.MyGuildInfoData.donationHistoryList.FindIndex(_data => _data.list_guild_donation_gsn == data.list_guild_donation_gsn);
             if (idx < 0)
             {
-                Immortal<NetData.NetData>.instance.MyGuildInfoData.donationHistoryList.Add(data);
+                Immortal<NetData>.instance.MyGuildInfoData.donationHistoryList.Add(data);
             }
         }
 
         // A page of fewer than 30 entries marks the history as fully loaded.
-        Immortal<NetData.NetData>.instance.GuildDonateHistoryEnd = (members.Count < 30);
+        Immortal<NetData>.instance.GuildDonateHistoryEnd = (members.Count < 30);
     }
 }

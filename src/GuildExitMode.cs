@@ -10,16 +10,16 @@ public class GuildExitMode : ProtocolModel
     {
         if (user_info_basic != null)
         {
-            Immortal<NetData.NetData>.instance.userBasic.Set(user_info_basic);
+            Immortal<NetData>.instance.userBasic.Set(user_info_basic);
         }
 
         if (user_main_basic != null)
         {
             // When both records are sent, this one is applied last and overrides user_info_basic.
-            Immortal<NetData.NetData>.instance.userBasic.Set(user_main_basic);
+            Immortal<NetData>.instance.userBasic.Set(user_main_basic);
         }
 
         // Guild data is cleared even if neither record arrives.
-        Immortal<NetData.NetData>.instance.GuildDataClear();
+        Immortal<NetData>.instance.GuildDataClear();
     }
 }

@@ -13,22 +13,22 @@ public class GuildMemberListModel : ProtocolModel
         // Another guild's data is set only when a name arrives together with the members.
         if (guild_name != null && members != null)
         {
-            Immortal<NetData.NetData>.instance.OtherGuildData.guildMemberDataList = members;
-            Immortal<NetData.NetData>.instance.OtherGuildData.guild_name = guild_name;
-            Immortal<NetData.NetData>.instance.OtherGuildData.guild_member_cnt = guild_member_cnt;
+            Immortal<NetData>.instance.OtherGuildData.guildMemberDataList = members;
+            Immortal<NetData>.instance.OtherGuildData.guild_name = guild_name;
+            Immortal<NetData>.instance.OtherGuildData.guild_member_cnt = guild_member_cnt;
         }
         if (members != null)
         {
             // The same list object is also stored as the own guild's members whenever members are
             // sent. It is assigned, not copied, so both places hold one list.
-            Immortal<NetData.NetData>.instance.MyGuildInfoData.guildMemberList = members;        
-            Immortal<NetData.NetData>.instance.MyGuildInfoData.guild_member_cnt = guild_member_cnt;
+            Immortal<NetData>.instance.MyGuildInfoData.guildMemberList = members;        
+            Immortal<NetData>.instance.MyGuildInfoData.guild_member_cnt = guild_member_cnt;
             // The player's row is matched by nickname, and its position goes to both
             // guild_my_position and myGuildData. No match leaves the old position.
-            GuildMemberData myGuildInfo = Immortal<NetData.NetData>.instance.MyGuildInfoData.guildMemberList.Find(mem => mem.nickname == Immortal<NetData.NetData>.instance.Nickname);
+            GuildMemberData myGuildInfo = Immortal<NetData>.instance.MyGuildInfoData.guildMemberList.Find(mem => mem.nickname == Immortal<NetData>.instance.Nickname);
             if (myGuildInfo != null)
             {
-                Immortal<NetData.NetData>.instance.MyGuildInfoData.guild_my_position = Immortal<NetData.NetData>.instance.MyGuildInfoData.myGuildData.guild_position = myGuildInfo.guild_position;
+                Immortal<NetData>.instance.MyGuildInfoData.guild_my_position = Immortal<NetData>.instance.MyGuildInfoData.myGuildData.guild_position = myGuildInfo.guild_position;
             }
         }
 	}

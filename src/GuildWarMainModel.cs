@@ -16,7 +16,7 @@ public class GuildWarMainModel : ProtocolModel
         {
             // Each field replaces its stored value only when present. Omitted fields keep the
             // previous state.
-            Immortal<NetData.NetData>.instance.MyGuildInfoData.guildData = guild;
+            Immortal<NetData>.instance.MyGuildInfoData.guildData = guild;
         }
 
         if (guild_buffs != null)
@@ -24,19 +24,19 @@ public class GuildWarMainModel : ProtocolModel
             for (int i = 0; i < guild_buffs.Count; i++)
             {
                 // Buffs are passed one at a time, and the stored buffs are not cleared here.
-                Immortal<NetData.NetData>.instance.AddGuildBuffData(guild_buffs[i], true);
+                Immortal<NetData>.instance.AddGuildBuffData(guild_buffs[i], true);
             }
         }
 
         if (battle_terrs != null)
         {
             // The territory lists are assigned by reference, not copied.
-            Immortal<NetData.NetData>.instance.GuildWarBattleList = battle_terrs;
+            Immortal<NetData>.instance.GuildWarBattleList = battle_terrs;
         }
 
         if (defence_terrs != null)
         {
-            Immortal<NetData.NetData>.instance.GuildWarDefenseList = defence_terrs;
+            Immortal<NetData>.instance.GuildWarDefenseList = defence_terrs;
         }
     }
 }

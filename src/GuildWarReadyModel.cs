@@ -14,8 +14,8 @@ public class GuildWarReadyModel : ProtocolModel
     /// </summary>
     public override void ReceiveProcess(string request)
     {
-        Immortal<NetData.NetData>.instance.guildTargetDeffenseDeckInfo = new GuildDeckInfo();
-        Immortal<NetData.NetData>.instance.guildTargetDeffenseDeckInfo.Set(deck);
-        Immortal<NetData.NetData>.instance.SetTargetUnitData(user_pcs, null, null);
+        Immortal<NetData>.instance.guildTargetDeffenseDeckInfo = new GuildDeckInfo();
+        Immortal<NetData>.instance.guildTargetDeffenseDeckInfo.Set(deck);
+        Immortal<NetData>.instance.SetTargetUnitData(user_pcs, null, null);
     }
 }

@@ -9,16 +9,16 @@ public class MagicStore : ProtocolModel
     private UserInfo user_main_info = null;
     public override void ReceiveProcess(string request)
     { 
-        Immortal<NetData.NetData>.instance.userInfo.Set(user_main_info, false);
+        Immortal<NetData>.instance.userInfo.Set(user_main_info, false);
 
-        Immortal<NetData.NetData>.instance.AddBuildData(user_build, true);
+        Immortal<NetData>.instance.AddBuildData(user_build, true);
         // The store list is rebuilt from the reply rather than merged, so stores missing from it
         // disappear.
-        Immortal<NetData.NetData>.instance.MagicStoreList.Clear();
+        Immortal<NetData>.instance.MagicStoreList.Clear();
 
         for (int i = 0; i < user_magic_stores.Count; i++)
         {
-            Immortal<NetData.NetData>.instance.MagicStoreList.Add(user_magic_stores[i]);
+            Immortal<NetData>.instance.MagicStoreList.Add(user_magic_stores[i]);
         }
     }
 }

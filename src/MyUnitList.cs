@@ -268,7 +268,7 @@ public class MyUnitList : ListBase<ReadyPanel>
 			}
 			else if (NetData.instance.curRaidType == eRaidType.Secret)
 			{
-				SecretRaidLowData.DataInfo data = LowDataMgr.GetSecretRaidData(stageid);
+				RaidLowData.SecretDataInfo data = LowDataMgr.GetSecretRaidData(stageid);
 				MonGsn[0] = data.regenBossId;
 			}
 		}

@@ -10,12 +10,12 @@ public class PVPEndModel:ProtocolModel
 	
 	public override void ReceiveProcess (string request)
 	{
-		Immortal<NetData.NetData>.instance.userInfo.Set(user_main_info, false);
+		Immortal<NetData>.instance.userInfo.Set(user_main_info, false);
 		// Raised before the deck update, so listeners see the new user record but the old defense
 		// deck.
 		Singleton<EventListner>.instance.TriggerEvent("OnUpdateAssets");
 		
-		Immortal<NetData.NetData>.instance.pvpDeffenseDeckInfo.Set(user_pvp);
+		Immortal<NetData>.instance.pvpDeffenseDeckInfo.Set(user_pvp);
 
 		// An empty or missing key leaves the previously selected friend key unchanged.
 		if(!String.IsNullOrEmpty(target_user_key)) {

@@ -12,10 +12,10 @@ public class PvpMainModel : ProtocolModel
 
     public override void ReceiveProcess(string request)
     {
-        PvpMain pvp = Immortal<NetData.NetData>.instance.pvpMainInfo;
+        PvpMain pvp = Immortal<NetData>.instance.pvpMainInfo;
         pvp.my_rank = my_rank;
         // The player's score is kept on the defense deck info, not on pvpMainInfo.
-        Immortal<NetData.NetData>.instance.pvpDeffenseDeckInfo.pvp_point = my_score;
+        Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point = my_score;
 
         // Each list is replaced only when it is sent. A missing list keeps its old entries, and an
         // empty one clears them.
@@ -36,6 +36,6 @@ public class PvpMainModel : ProtocolModel
                 pvp.historyInfoList.Add(historys[i]);
             }
         }
-        Immortal<NetData.NetData>.instance.PvpTotalUserCnt = total;
+        Immortal<NetData>.instance.PvpTotalUserCnt = total;
     }
 }

@@ -20,27 +20,27 @@ public class PvpMatchModel : ProtocolModel
 	/// </summary>
 	public override void ReceiveProcess(string request)
 	{
-		Immortal<NetData.NetData>.instance.userInfo.Set(user_main_info, false);
+		Immortal<NetData>.instance.userInfo.Set(user_main_info, false);
 		
 		if (user_pvp != null) {
-			Immortal<NetData.NetData>.instance.pvpDeffenseDeckInfo.Set(user_pvp);	
+			Immortal<NetData>.instance.pvpDeffenseDeckInfo.Set(user_pvp);	
 		}
 		
-        Immortal<NetData.NetData>.instance.SetTargetUnitData(target_pcs, target_builds, target_items);
+        Immortal<NetData>.instance.SetTargetUnitData(target_pcs, target_builds, target_items);
 
 		if (target_pvp != null) {
 			// A new object is created before Set rather than updating the previous opponent's deck
 			// in place.
-			Immortal<NetData.NetData>.instance.pvpTargetDeffenseDeckInfo = new PVPDeckInfo();
-			Immortal<NetData.NetData>.instance.pvpTargetDeffenseDeckInfo.Set(target_pvp);
+			Immortal<NetData>.instance.pvpTargetDeffenseDeckInfo = new PVPDeckInfo();
+			Immortal<NetData>.instance.pvpTargetDeffenseDeckInfo.Set(target_pvp);
 		}
 		
 		// Written unconditionally, so the last opponent's values are overwritten even when the
 		// fields are absent.
-		Immortal<NetData.NetData>.instance.pvpTargetInfo.target_nickname = target_nickname;
-		Immortal<NetData.NetData>.instance.pvpTargetInfo.target_rank = target_rank;
-		Immortal<NetData.NetData>.instance.pvpTargetInfo.target_rep_pc = target_rep_pc;
-		Immortal<NetData.NetData>.instance.pvpTargetInfo.target_account_exp = target_account_exp;
+		Immortal<NetData>.instance.pvpTargetInfo.target_nickname = target_nickname;
+		Immortal<NetData>.instance.pvpTargetInfo.target_rank = target_rank;
+		Immortal<NetData>.instance.pvpTargetInfo.target_rep_pc = target_rep_pc;
+		Immortal<NetData>.instance.pvpTargetInfo.target_account_exp = target_account_exp;
 		
 		Singleton<EventListner>.instance.TriggerEvent("OnUpdateAssets");
 	}

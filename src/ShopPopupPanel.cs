@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Common.Unit;
 using System;
-using Assets.Scripts.Common.Data;
 
 /// <summary>
 /// Popup for one shop slot. LateInit fills the labels and buttons from parameters, and the Buy
@@ -50,7 +49,7 @@ public class ShopPopupPanel : UIBasePanel
                 BuildLowData.DataInfo data = LowDataMgr.GetBuildData(item.itemid);
                 string notiMsg = string.Empty;
 
-                if (data.requireUserLevel > Assets.Scripts.Common.Data.DataManager.GetAccountLevel(Immortal<NetData>.instance.userInfo.account_exp))
+                if (data.requireUserLevel > DataManager.GetAccountLevel(Immortal<NetData>.instance.userInfo.account_exp))
                 {
                     Immortal<UIMgr>.instance.OpenToastPanel(LowDataMgr.GetLocale(2583).title);
                     return;
@@ -408,7 +407,7 @@ public class ShopPopupPanel : UIBasePanel
 
                 // Buy stays visible only when both the level and the balance are met. Otherwise
                 // SuccessButton replaces it, and the click handler repeats both checks.
-                if (data.requireUserLevel <= Assets.Scripts.Common.Data.DataManager.GetAccountLevel(Immortal<NetData>.instance.userInfo.account_exp))
+                if (data.requireUserLevel <= DataManager.GetAccountLevel(Immortal<NetData>.instance.userInfo.account_exp))
                 {
                     if (LowDataMgr.GetBuildData(item.itemid).buyCost <= myCost)
                     {

@@ -176,7 +176,7 @@ public class StageEndModel : ProtocolModel
         // Reached only with a nonzero rank, and stageInfo is set only in single mode.
         if (stageInfo != null)
         {
-            LowDataMon lowInfo = LowDataMgr.GetStage(stageInfo.stage_id);
+            StageLowData.DataInfo lowInfo = LowDataMgr.GetStage(stageInfo.stage_id);
             MissionManager.MonsterKillQuestCheck(lowInfo.regenMonster01);
         }
     }

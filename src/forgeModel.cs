@@ -15,19 +15,19 @@ public class ForgeModel:ProtocolModel
 	public override void ReceiveProcess (string request)
 	{
 		if (user_main_info != null) {
-			Immortal<NetData.NetData>.instance.userInfo.Set (user_main_info, false);
+			Immortal<NetData>.instance.userInfo.Set (user_main_info, false);
 		}
 		
 		// Cleared on every reply, before any forged item is checked against missions.
-		Immortal<NetData.NetData>.instance.QuestAddCheckData.idarr.Clear();
-		Immortal<NetData.NetData>.instance.QuestAddCheckData.valuearr.Clear();
+		Immortal<NetData>.instance.QuestAddCheckData.idarr.Clear();
+		Immortal<NetData>.instance.QuestAddCheckData.valuearr.Clear();
 
 		if (gacha != null) {
-			Immortal<NetData.NetData>.instance.NewGachaData = gacha;
+			Immortal<NetData>.instance.NewGachaData = gacha;
 			for (int i=0; i<gacha.listGacha.Count; i++) {
 				// Only entries that carry an item are added and mission-checked.
 				if (gacha.listGacha[i].userItem != null) {
-					Immortal<NetData.NetData>.instance.AddItemData (gacha.listGacha [i].userItem, true, true);
+					Immortal<NetData>.instance.AddItemData (gacha.listGacha [i].userItem, true, true);
 					MissionManager.GetItemQuestCheck(gacha.listGacha[i].userItem);
 				}
 			}
@@ -35,7 +35,7 @@ public class ForgeModel:ProtocolModel
 		
 		if (user_materials != null) {
 			foreach (MaterialItemData modata in user_materials) {
-				Immortal<NetData.NetData>.instance.AddMaterialItemData (modata);
+				Immortal<NetData>.instance.AddMaterialItemData (modata);
 			}
 		}
 

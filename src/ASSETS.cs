@@ -1,0 +1,7 @@
+
+// The asset server folders Auth.GetAssetUrl points at.
+public enum ASSETS
+{
+	json,
+	asset,
+}

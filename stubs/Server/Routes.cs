@@ -1,0 +1,238 @@
+// Stand-in for the game's server (HTTP on 127.0.0.1): the game routes and the accounts kept in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
+
+namespace GameServerStandIn
+{
+	/// <summary>
+	/// Each reply carries the envelope ProtocolModel reads (success, ecode, time in Unix seconds, message,
+	/// moduleName) plus the fields of the route's reply model, taken from the request or the account.
+	/// No game rule is computed: a route that would need one is not served.
+	/// </summary>
+	public static class Routes
+	{
+		public const string CookieName = "standin_user";
+
+		// Error codes of this stand-in.
+		public const string NotServed = "999";         // unknown route or unreadable body
+		public const string NoAccount = "E_20001";     // no account for platform_id, or no one logged in
+		public const string AccountExists = "E_20002"; // /user/join with a platform_id that has an account
+		public const string NicknameTaken = "E_20003"; // /user/dup/nickname
+
+		// Routes answered with the bare envelope; the action stores what the request says, when anything.
+		static readonly Dictionary<string, Action<JsonObject, JsonObject>> simple = new Dictionary<string, Action<JsonObject, JsonObject>>
+		{
+			["/user/xigncode/valid"] = null,
+			["/user/info/update"] = (account, body) => account["user_introduce"] = Copy(body["info"]),
+			["/user/pushtype/update"] = (account, body) => account["account_device"]["push_type"] = Copy(body["pushType"]),
+		};
+
+		// The account the last login / join / rejoin chose, for clients that send no cookie.
+		static JsonObject lastAccount;
+
+		public static async Task<string> Handle(HttpContext ctx, string route)
+		{
+			JsonObject body;
+			try
+			{
+				string text = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
+				body = string.IsNullOrWhiteSpace(text) ? new JsonObject() : JsonNode.Parse(text).AsObject();
+			}
+			catch (Exception e) when (e is JsonException || e is InvalidOperationException)
+			{
+				return await Reply(ctx, Fail(route, NotServed, "request body is not a JSON object"));
+			}
+
+			JsonObject account;
+			switch (route)
+			{
+				case "/user/xigncode/get":
+					JsonObject seed = Ok(route);
+					seed["xigncode_seed"] = "standin-seed";
+					return await Reply(ctx, seed);
+
+				case "/user/join":
+					string platformId = (string)body["platform_id"];
+					if (string.IsNullOrEmpty(platformId))
+						return await Reply(ctx, Fail(route, NotServed, "platform_id missing"));
+					if (Accounts.Find(platformId) != null)
+						return await Reply(ctx, Fail(route, AccountExists, "an account with this platform_id exists"));
+					return await Reply(ctx, Ok(route), LogIn(ctx, Accounts.Add(body)));
+
+				case "/user/login":
+				case "/user/rejoin":
+					account = Accounts.Find((string)body["platform_id"]);
+					if (account == null)
+						return await Reply(ctx, Fail(route, NoAccount, "no account for this platform_id"));
+					return await Reply(ctx, Ok(route), LogIn(ctx, account));
+
+				case "/user/dup/nickname":
+					if (Accounts.FindByNickname((string)body["nickname"]) != null)
+						return await Reply(ctx, Fail(route, NicknameTaken, "nickname in use"));
+					return await Reply(ctx, Ok(route));
+
+				case "/main":
+					account = Current(ctx);
+					if (account == null)
+						return await Reply(ctx, Fail(route, NoAccount, "not logged in"));
+					JsonObject main = Ok(route);
+					foreach (KeyValuePair<string, JsonNode> field in account)
+					{
+						main[field.Key] = Copy(field.Value);
+					}
+					return await Reply(ctx, main, account);
+			}
+
+			Action<JsonObject, JsonObject> action;
+			if (simple.TryGetValue(route, out action))
+			{
+				account = Current(ctx);
+				if (account == null)
+					return await Reply(ctx, Fail(route, NoAccount, "not logged in"));
+				if (action != null) action(account, body);
+				return await Reply(ctx, Ok(route), account);
+			}
+
+			return await Reply(ctx, Fail(route, NotServed, "route not served by the server stand-in"));
+		}
+
+		static JsonObject LogIn(HttpContext ctx, JsonObject account)
+		{
+			lastAccount = account;
+			ctx.Response.Cookies.Append(CookieName, Accounts.UserKey(account), new CookieOptions { Path = "/" });
+			return account;
+		}
+
+		// The account of the request's cookie, else the last one logged in.
+		static JsonObject Current(HttpContext ctx)
+		{
+			string userKey;
+			if (ctx.Request.Cookies.TryGetValue(CookieName, out userKey))
+			{
+				JsonObject account = Accounts.FindByUserKey(userKey);
+				if (account != null) return account;
+			}
+			return lastAccount;
+		}
+
+		static JsonObject Ok(string route)
+		{
+			return Envelope(route, true, "0", string.Empty);
+		}
+
+		static JsonObject Fail(string route, string ecode, string message)
+		{
+			return Envelope(route, false, ecode, message);
+		}
+
+		static JsonObject Envelope(string route, bool success, string ecode, string message)
+		{
+			return new JsonObject
+			{
+				["success"] = success,
+				["ecode"] = ecode,
+				["time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+				["message"] = message,
+				["moduleName"] = route,
+			};
+		}
+
+		static async Task<string> Reply(HttpContext ctx, JsonObject reply, JsonObject account = null)
+		{
+			await Program.WriteJson(ctx, reply);
+			string note = "ecode " + reply["ecode"];
+			if ((bool)reply["success"] == false) note += " (" + reply["message"] + ")";
+			if (account != null) note += " account " + Accounts.UserKey(account);
+			return note;
+		}
+
+		public static JsonNode Copy(JsonNode node)
+		{
+			return node == null ? null : node.DeepClone();
+		}
+	}
+
+	/// <summary>
+	/// data/account.json: { "accounts": [ ... ], "new_account": { ... } }. Each account holds the fields of the
+	/// /main reply (MainInfoModel); account_info carries userkey, nickname, platform_id and platform_type.
+	/// /user/join copies new_account and fills in what the request says. Changes stay in memory.
+	/// </summary>
+	public static class Accounts
+	{
+		public const string FileName = "account.json";
+
+		static JsonArray accounts;
+		static JsonObject newAccount;
+
+		public static int Count { get { return accounts.Count; } }
+
+		public static void Load(string file)
+		{
+			JsonObject root = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+			accounts = root["accounts"].AsArray();
+			newAccount = root["new_account"].AsObject();
+		}
+
+		public static string UserKey(JsonObject account)
+		{
+			return (string)account["account_info"]["userkey"];
+		}
+
+		public static JsonObject Find(string platformId)
+		{
+			return FindBy("platform_id", platformId);
+		}
+
+		public static JsonObject FindByNickname(string nickname)
+		{
+			return FindBy("nickname", nickname);
+		}
+
+		public static JsonObject FindByUserKey(string userKey)
+		{
+			return FindBy("userkey", userKey);
+		}
+
+		static JsonObject FindBy(string field, string value)
+		{
+			if (value == null) return null;
+			foreach (JsonNode account in accounts)
+			{
+				JsonNode info = account["account_info"];
+				if (info != null && info[field] != null && info[field].ToString() == value) return account.AsObject();
+			}
+			return null;
+		}
+
+		// The request's platform_id, platform_type, nickname and push_type; its pc_id is the first unit's.
+		public static JsonObject Add(JsonObject request)
+		{
+			int number = accounts.Count + 1;
+			while (FindByUserKey("u" + number) != null) number++;
+
+			JsonObject account = newAccount.DeepClone().AsObject();
+			account["account_info"] = new JsonObject
+			{
+				["userkey"] = "u" + number,
+				["nickname"] = Routes.Copy(request["nickname"]),
+				["platform_id"] = Routes.Copy(request["platform_id"]),
+				["platform_type"] = Routes.Copy(request["platform_type"]),
+			};
+			if (account["account_device"] == null) account["account_device"] = new JsonObject();
+			account["account_device"]["push_type"] = Routes.Copy(request["push_type"]);
+
+			JsonArray units = account["user_pcs"] as JsonArray;
+			if (units != null && units.Count > 0 && request["pc_id"] != null)
+			{
+				units[0]["pc_id"] = Routes.Copy(request["pc_id"]);
+			}
+			accounts.Add(account);
+			return account;
+		}
+	}
+}
