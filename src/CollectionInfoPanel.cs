@@ -90,7 +90,7 @@ public class CollectionInfoPanel : UIBasePanel
 
 	bool MyUnit = false;
 	NetData.UnitData _UnitData = null;
-	Dictionary<AbilityType, Alvevik.Attribute> ItemStat = null;
+	Dictionary<AbilityType, Kpro.Attribute> ItemStat = null;
 
 	uint CreateunitGsn = 99999;
 
@@ -746,7 +746,7 @@ public class CollectionInfoPanel : UIBasePanel
 		curLv++;
 	}
 
-    float CheckStat(Dictionary<AbilityType, Alvevik.Attribute> stat, AbilityType type)
+    float CheckStat(Dictionary<AbilityType, Kpro.Attribute> stat, AbilityType type)
     {
         float ret = 0;
 

@@ -8,6 +8,7 @@ public class ExpLowData
 	public class AccountInfo
 	{
 		public byte level;
+		public UInt32 levelUpTotalExp;
 		public UInt32 levelRuby;
 		public float buffAtk;
 		public float buffDef;
@@ -24,6 +25,7 @@ public class ExpLowData
 			{
 				AccountInfo tempAccountInfo = new AccountInfo();
 				tempAccountInfo.level = byte.Parse(jsonObject[i]["level_b"].ToString());
+				tempAccountInfo.levelUpTotalExp = UInt32.Parse(jsonObject[i]["levelUpTotalExp_ui"].ToString());
 				tempAccountInfo.levelRuby = UInt32.Parse(jsonObject[i]["levelRuby_ui"].ToString());
 				tempAccountInfo.buffAtk = float.Parse(jsonObject[i]["buffAtk_f"].ToString());
 				tempAccountInfo.buffDef = float.Parse(jsonObject[i]["buffDef_f"].ToString());

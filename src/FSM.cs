@@ -18,6 +18,24 @@ namespace FSM
 			this.parent = parent;
 		}
 
+		public bool IsEnable
+		{
+			get { return isEnable; }
+		}
+
+		public S Current_State
+		{
+			get { return current; }
+		}
+
+		// The current state's object (null when none was added for it).
+		public BaseState<P> Current()
+		{
+			BaseState<P> state;
+			states.TryGetValue(current, out state);
+			return state;
+		}
+
 		public void AddState(S state, BaseState<P> stateObj)
 		{
 			stateObj.parent = parent;

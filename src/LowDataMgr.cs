@@ -806,6 +806,11 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _ExpLowData.AccountInfoList;
 	}
 
+	public static List<UnitLowData.ExpInfo> GetUnitExpList()
+	{
+		return _UnitLowData.ExpInfoList;
+	}
+
 	public static ExpLowData.AccountInfo GetAccountExp(int level)
 	{
 		return _ExpLowData.AccountInfoList.Find(info => info.level == level);

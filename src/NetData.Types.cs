@@ -203,7 +203,7 @@ public partial class NetData
 	public class StageData
 	{
 		public uint stage_id;
-		public int clear_rank;
+		public uint clear_rank;
 		public int total_star_cnt;
 		public double last_challenge_dt;
 
@@ -339,7 +339,7 @@ public partial class NetData
 		public int buy_limit_cnt;
 		public int buy_valid_time;
 		public int condition_type;
-		public uint condition_id;
+		public int condition_id;
 		public double product_start_dt;
 		public double product_expire_dt;
 		public string banner;

@@ -536,7 +536,7 @@ public partial class NetData : Immortal<NetData>
 	/// <summary>
 	/// Fills PlayerSyncData with this account's units in the given deck order.
 	/// </summary>
-	public void SetSyncData(byte teamId, List<uint> gsns)
+	public void SetSyncData(byte teamId, uint[] gsns)
 	{
 		PlayerSyncData = new PlayerSyncData();
 		PlayerSyncData.Init(teamId, Nickname);

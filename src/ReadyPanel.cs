@@ -68,6 +68,7 @@ public class ReadyPanel : UIBasePanel
         InfiniteTop,
         Raid,
         WorldBoss,
+        StoryDungeon,
     }
 
     /// <summary>

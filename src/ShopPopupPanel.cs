@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Common.Unit;
 using System;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Common.Unit;
 using System.Collections.Generic;
 using System;
 

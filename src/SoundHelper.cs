@@ -92,7 +92,7 @@ public class SoundHelper : MonoBehaviour {
 	/// Returns null when effects are muted or id is 0. A clip that must first be loaded yields its
 	/// object only through CB, unless the load finished before this returns.
 	/// </summary>
-	public static AudioObject PlaySfxSound( uint id , float volume, bool NotTimeCheck = false, System.Action<AudioObject> CB = null)
+	public static AudioObject PlaySfxSound( uint id , float volume = 1f, bool NotTimeCheck = false, System.Action<AudioObject> CB = null)
 	{
 		if( PlayerPrefs.GetString(eGameOption.FxSound.ToString()) == "False" )
 		{

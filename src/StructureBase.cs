@@ -59,7 +59,7 @@ public class StructureBase : MonoBehaviour, IInputObject
 		BuildingBoardPanel.RemoveUI(this);
 	}
 	
-	public void Init(BuildInfo buildData, uint _subid)
+	public void Init(BuildInfo buildData, uint _subid = 0)
 	{
 		subid = _subid;
 		netData = buildData;

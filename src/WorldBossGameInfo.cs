@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Alvevik.Common;
+using Kpro;
 
 /// <summary>
 /// World boss mode. "InGameStart" plays the intro and "CallGameStart" starts the fight and timer.
@@ -390,8 +390,8 @@ public class WorldBossGameInfo : GameInfoBase
             yield return _wait;
             if(null != bossUnit && bossUnit.Usable )
             {
-                bossUnit.CharInfo.Stats[AbilityType.AttackRate].Add(new Alvevik.BaseAttribute(WorldBossBerserkValue, 0, "WorldBoss_Berserk", (int)OpCode.MUL));
-                bossUnit.CharInfo.Stats[AbilityType.DefenceRate].Add(new Alvevik.BaseAttribute(WorldBossBerserkValue, 0, "WorldBoss_Berserk", (int)OpCode.MUL));
+                bossUnit.CharInfo.Stats[AbilityType.AttackRate].Add(new Kpro.BaseAttribute(WorldBossBerserkValue, 0, "WorldBoss_Berserk", (int)OpCode.MUL));
+                bossUnit.CharInfo.Stats[AbilityType.DefenceRate].Add(new Kpro.BaseAttribute(WorldBossBerserkValue, 0, "WorldBoss_Berserk", (int)OpCode.MUL));
 
                 Singleton<EventListner>.instance.TriggerEvent("HUD_RAIDMSG", LowDataMgr.GetLocale(24959).desc);
             }

@@ -9,8 +9,8 @@ using UnityEngine;
 
 static class Program
 {
-    const int QuietFrames = 10;   // a command's effects are settled after this many frames with no request in flight
-    const int MaxSettleFrames = 300;
+    const int QuietFrames = 150;  // a command's effects are settled after this many frames (5 s of game time) with no request in flight
+    const int MaxSettleFrames = 9000;
     const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT | wait SECONDS | quit";
 
     static Type basePanelType;

@@ -5,7 +5,6 @@ using Xunit;
 [Collection("engine")]
 public class EngineTests
 {
-    public EngineTests() { PlayerLoop.Reset(); }
 
     [Fact]
     public void SmoothDestroyFadesThenDestroysItsObject()

@@ -1,0 +1,17 @@
+using UnityEngine;
+using static NetData;
+
+/// <summary>
+/// 코멘트 추가
+/// </summary>
+public class AddNpcBoardModel : ProtocolModel
+{
+	private UnitBoardInfo board;
+
+	public override void ReceiveProcess(string request)
+	{
+		// The new comment is listed once, matched by board_pc_gsn like the board list.
+		if (board != null && Immortal<NetData>.instance.UnitBoardList.FindIndex(data => data.board_pc_gsn == board.board_pc_gsn) < 0)
+			Immortal<NetData>.instance.UnitBoardList.Add(board);
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using static NetData;
+
+/// <summary>
+/// 건물 슬롯 추가
+/// </summary>
+public class BuildSlotAddModel : ProtocolModel
+{
+	private UserInfo user_main_info;
+	private BuildInfo user_build;
+
+	public override void ReceiveProcess(string request)
+	{
+		if (user_main_info != null)
+			Immortal<NetData>.instance.userInfo.Set(user_main_info, false);
+
+		if (user_build != null)
+			Immortal<NetData>.instance.AddBuildData(user_build, true);
+	}
+}

@@ -1,0 +1,10 @@
+public class ClientConstValue
+{
+    /// <summary>
+    /// Guild chat subtypes (see EGuildChatSubType).
+    /// </summary>
+    public enum Guild_SubType
+    {
+        WAR_APPLY = 1,
+    }
+}

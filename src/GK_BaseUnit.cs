@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// The base of every unit: its group, team and type, its model and the animator that plays the
+/// model's clips. Display models (collection screens) use it alone.
+/// </summary>
+public class GK_BaseUnit : MonoBehaviour
+{
+	public int GroupNo = -1;
+	public byte TeamID;
+	public UnitType UnitType;
+
+	// True for a model that is only shown, not fought with.
+	public bool IsDisplayOnly;
+
+	public UnitModelObject Model = new UnitModelObject();
+	public UnitAnimator Animator = new UnitAnimator();
+
+	public void Init(int groupNo, byte teamId, UnitType unitType, bool displayOnly)
+	{
+		GroupNo = groupNo;
+		TeamID = teamId;
+		UnitType = unitType;
+		IsDisplayOnly = displayOnly;
+	}
+}

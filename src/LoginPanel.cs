@@ -1,0 +1,143 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Login screen. Signs in as a guest: the guest id kept in the GuestID pref, a new one when there
+/// is none. Then seed, login (join first when the server has no such account), main info, town.
+/// </summary>
+public class LoginPanel : UIBasePanel
+{
+	/// <summary>
+	/// Set on logout: the player picks the sign-in again instead of signing in at once.
+	/// </summary>
+	public static bool SelectLogin = false;
+
+	public GameObject GuestLoginBtn;
+
+	public override void Init()
+	{
+		base.Init();
+
+		UIEventListener.Get(GuestLoginBtn).onClick = delegate(GameObject sender)
+		{
+			GuestLogin();
+		};
+	}
+
+	public override void LateInit()
+	{
+		base.LateInit();
+
+		GuestLoginBtn.SetActive(SelectLogin);
+		if (SelectLogin == false)
+		{
+			GuestLogin();
+		}
+	}
+
+	void GuestLogin()
+	{
+		SelectLogin = false;
+		GuestLoginBtn.SetActive(false);
+
+		GameDefine.LoginPlatformType = ePlatformType.GUEST;
+
+		string guestId = PlayerPrefs.GetString("GuestID");
+		if (string.IsNullOrEmpty(guestId))
+		{
+			guestId = System.Guid.NewGuid().ToString();
+			PlayerPrefs.SetString("GuestID", guestId);
+			PlayerPrefs.Save();
+		}
+		Immortal<NetData>.instance.PlatformID = guestId;
+
+		Immortal<SceneManager>.instance.AddIndicator(true);
+		StartCoroutine(LoginUpdate());
+	}
+
+	IEnumerator LoginUpdate()
+	{
+		// The asset download that follows the table load must be over first.
+		while (Singleton<AssetDownLoad>.instance.isLoad == false)
+			yield return null;
+
+		Singleton<WebSender>.instance.P_GET_XIGNCODE_SEED(delegate(TinyJSON.Variant response)
+		{
+			if (response["ecode"] != "0")
+			{
+				LoginFailed();
+				return;
+			}
+
+			// Off Android the native side never answers with a cookie, so the login goes without one.
+			if (GameDefine.PlatformType == ePlatformType.PC)
+			{
+				UserLogin(string.Empty);
+			}
+			else
+			{
+				Immortal<MinNativeMgr>.instance.GetXignCodeCookie(Immortal<NetData>.instance.XignCodeSeed, delegate(NativeData data)
+				{
+					UserLogin(data.InfoStr);
+				});
+			}
+		});
+	}
+
+	void UserLogin(string cookie)
+	{
+		string platformId = Immortal<NetData>.instance.PlatformID;
+		Debug.Log("UserLogin " + GameDefine.LoginPlatformType + " " + platformId);
+
+		Singleton<WebSender>.instance.P_USER_LOGIN(platformId, cookie, delegate(TinyJSON.Variant response)
+		{
+			// E_20001: no account for this id yet, so one is made and the login sent again.
+			if (response["ecode"] == "E_20001")
+			{
+				Singleton<WebSender>.instance.P_USER_REGIST(platformId, string.Empty, 0, 0, 0, delegate(TinyJSON.Variant joinResponse)
+				{
+					if (joinResponse["ecode"] != "0")
+					{
+						LoginFailed();
+						return;
+					}
+					UserLogin(cookie);
+				});
+				return;
+			}
+
+			if (response["ecode"] != "0")
+			{
+				LoginFailed();
+				return;
+			}
+
+			PlayerPrefs.SetInt("GameLoginCheck", 1);
+			PlayerPrefs.SetString("LastLoginPlatform", GameDefine.LoginPlatformType.ToString());
+			PlayerPrefs.Save();
+
+			Singleton<WebSender>.instance.P_MAIN(delegate(TinyJSON.Variant mainResponse)
+			{
+				if (mainResponse["ecode"] != "0")
+				{
+					LoginFailed();
+					return;
+				}
+
+				Immortal<SceneManager>.instance.RemoveIndicator();
+				Close();
+				Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);
+			});
+		});
+	}
+
+	// The player can try again from the guest button.
+	void LoginFailed()
+	{
+		Immortal<SceneManager>.instance.RemoveIndicator();
+		Immortal<UIMgr>.instance.OpenPopup(GameDefine.ServerErrorMsg, delegate()
+		{
+			GuestLoginBtn.SetActive(true);
+		}, false);
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections.Generic;
+using static NetData;
+
+/// <summary>
+/// 채굴건물 덱 저장
+/// </summary>
+public class MineDeckSetting : ProtocolModel
+{
+	private List<UnitData> user_pcs;
+
+	public override void ReceiveProcess(string request)
+	{
+		// The units whose placement changed come back with their new pc_position.
+		if (user_pcs != null)
+		{
+			for (int i = 0; i < user_pcs.Count; i++)
+				Immortal<NetData>.instance.AddUnitData(user_pcs[i], true);
+		}
+	}
+}

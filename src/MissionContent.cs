@@ -1,0 +1,6 @@
+/// <summary>
+/// One row of the mission list.
+/// </summary>
+public class MissionContent : SlotBase
+{
+}

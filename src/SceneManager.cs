@@ -1,0 +1,163 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Runs the game's scene states (login, town, the game modes) as components on its own GameObject,
+/// moving between them on scene actions. Also counts the busy indicators and runs the loading tip.
+/// </summary>
+public class SceneManager : Immortal<SceneManager>
+{
+	public enum eLoadingTipType
+	{
+		NONE,
+		TOWN,
+		SECRET_RAID,
+	}
+
+	/// <summary>
+	/// True from a lobby action until its follow-up has run in town. The town keeps the loading
+	/// tip up meanwhile; the follow-up hides it.
+	/// </summary>
+	public static bool LobbyActionEventCheck = false;
+
+	SceneStateBase curState;
+
+	int indicatorCount;
+	public int IndicatorCount { get { return indicatorCount; } }
+
+	public AtlasMgr AtlasMgr { get { return Immortal<AtlasMgr>.instance; } }
+
+	protected override void Init()
+	{
+		AddState<LoginState>();
+		AddState<TownState>();
+		AddState<WorldBossGameState>();
+		AddState<GameReadyState>();
+	}
+
+	void AddState<T>() where T : SceneStateBase
+	{
+		T state = gameObject.AddComponent<T>();
+		state.parent = this;
+		state.enabled = false;
+	}
+
+	public T GetState<T>() where T : SceneStateBase
+	{
+		return GetComponent<T>();
+	}
+
+	public void ActionEvent(_ACTION action)
+	{
+		SceneStateBase next = NextState(action);
+		if (next == null)
+		{
+			Debug.Log("SceneManager: " + action + " is not available yet");
+			return;
+		}
+
+		// The new state is entered once the old one has finished leaving.
+		if (curState == null)
+		{
+			curState = next;
+			next.OnEnter(null);
+			return;
+		}
+
+		curState.OnExit(() =>
+		{
+			curState = next;
+			next.OnEnter(null);
+		});
+	}
+
+	SceneStateBase NextState(_ACTION action)
+	{
+		switch (action)
+		{
+		case _ACTION.GO_LOGIN:
+			return GetState<LoginState>();
+		case _ACTION.GO_TOWN:
+		case _ACTION.GO_NEXT:
+			// GO_NEXT is the result screens' way back to town.
+			return GetState<TownState>();
+		case _ACTION.PLAY_WORLDBOSS:
+			// Sent again from inside the world boss, it goes round through GameReadyState.
+			if (curState is WorldBossGameState)
+				return GetState<GameReadyState>();
+			return GetState<WorldBossGameState>();
+		}
+
+		return null;
+	}
+
+	/// <summary>
+	/// Goes to town, then runs the follow-up there (from the screen of the given mode).
+	/// </summary>
+	public void LobbyActionEvent(_STATE state, _ACTION action, uint value = 0)
+	{
+		LobbyActionEventCheck = true;
+		ActionEvent(_ACTION.GO_TOWN);
+		StartCoroutine(LobbyActionUpdate(state, action));
+	}
+
+	IEnumerator LobbyActionUpdate(_STATE state, _ACTION action)
+	{
+		// IsUILoad drops when the town is entered and comes back once its panels are ready.
+		while (TownState.IsUILoad)
+			yield return null;
+
+		while (!TownState.TownActive || !TownState.IsUILoad || !Singleton<StructureMgr, StructureBase>.instance.IsLoadSuccess)
+			yield return null;
+
+		LobbyActionEventCheck = false;
+		ShowLoadingTipPanel(false);
+
+		switch (action)
+		{
+		case _ACTION.GO_TOWN:
+			break;
+		case _ACTION.GO_MAP:
+			if (state == _STATE.RAID_GAME)
+				UIMgr.Open("Raid/RaidPanel", Immortal<NetData>.instance.curRaidType, false);
+			else
+				UIMgr.Open("MapSelectPanel");
+			break;
+		case _ACTION.GO_MINE:
+			UIMgr.GoToQuarry();
+			break;
+		case _ACTION.GO_MINE_PVP:
+			UIMgr.GoToMineStart();
+			break;
+		case _ACTION.GO_GUILDWAR:
+			UIMgr.Open("Guild/GuildWarPanel");
+			break;
+		case _ACTION.GO_GUILDCAMP:
+			UIMgr.Open("Guild/GuildWarCampsPanel", NetData.GW_LandInfo, NetData.GW_DefLandData);
+			break;
+		default:
+			ActionEvent(action);
+			break;
+		}
+	}
+
+	// Counts the requests that hold the screen busy; showIcon asks for the spinning icon too.
+	public void AddIndicator(bool showIcon = true)
+	{
+		++indicatorCount;
+	}
+
+	public void RemoveIndicator()
+	{
+		--indicatorCount;
+	}
+
+	/// <summary>
+	/// Shows or hides the loading tip (the tip picked by type); callback runs once it is up.
+	/// </summary>
+	public void ShowLoadingTipPanel(bool show, System.Action callback = null, eLoadingTipType type = eLoadingTipType.NONE)
+	{
+		if (callback != null)
+			callback();
+	}
+}

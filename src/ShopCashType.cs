@@ -1,0 +1,7 @@
+public enum ShopCashType
+{
+    None = 0,
+    Ruby,
+    Gold,
+    Energy,
+}

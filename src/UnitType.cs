@@ -1,0 +1,8 @@
+public enum UnitType
+{
+    Unit = 0,
+    Npc,
+    Boss,
+    Prop,
+    Barricade,
+}

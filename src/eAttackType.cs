@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of hit a unit takes.
+/// </summary>
+public enum eAttackType
+{
+    Range = 0,
+}

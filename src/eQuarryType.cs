@@ -1,0 +1,6 @@
+public enum eQuarryType
+{
+    MY = 0,
+    TARGET,
+    Revenge,
+}

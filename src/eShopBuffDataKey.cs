@@ -1,0 +1,9 @@
+/// <summary>
+/// A shop buff's buffType.
+/// </summary>
+public enum eShopBuffDataKey
+{
+    ATK_BUFF = 1,
+    DEF_BUFF = 2,
+    HEALTH_BUFF = 3,
+}
