@@ -49,7 +49,7 @@ public class DataManager
 	}
 
 	// Progress through the current guild level, 0 to 1 (1 at the top level).
-	public static float GuildExpToPercent(uint exp)
+	public static float GuildExpToPercent(ulong exp)
 	{
 		ushort level = GetGuildLevel(exp);
 		GuildLowData.LevelDataInfo data = LowDataMgr.GetGuildLevelData(level);

@@ -14,7 +14,7 @@ public class GameInfoBase : MonoBehaviour
 	public static bool NotTimeUpdate;
 
 	// The quest id of the unit-death hint the revive panel shows.
-	public static int UnitDieQuestId;
+	public static uint UnitDieQuestId;
 
 	private GAME_MODE gameMode;
 	public virtual GAME_MODE GameMode

@@ -23,7 +23,7 @@ public class GuildWarOccupyContent : SlotBase
 		// Find returns default(byte), 0, when there is no match. That works as "not occupied"
 		// because campid is never 0.
 		byte id = 0;
-		id = Immortal<NetData>.instance.CampIdList.Find ((byte u)=>{
+		id = (byte)Immortal<NetData>.instance.CampIdList.Find ((int u)=>{
 			return u == campid;	
 		} );
 

@@ -632,6 +632,11 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	#region Equipment, Gem
 
+	public static Dictionary<uint, EquipmentLowData.DataInfo> EquipmentDataDic
+	{
+		get { return _EquipmentLowData.DataInfoDic; }
+	}
+
 	public static EquipmentLowData.DataInfo GetEquipmentData(uint id)
 	{
 		EquipmentLowData.DataInfo info;

@@ -48,7 +48,7 @@ public partial class NetData
 	{
 		public uint guild_gsn;
 		public int guild_position;
-		public int contribution_point;
+		public uint contribution_point;
 		public int donation_amount;
 		public ulong guild_join_dt;
 
@@ -66,7 +66,7 @@ public partial class NetData
 		public uint exp;
 		public uint honor_rank;
 		public int guild_position;
-		public int contribution_point;
+		public uint contribution_point;
 		public int donation_amount;
 		public ulong last_conn_dt;
 		public ulong last_donation_dt;

@@ -208,11 +208,13 @@ public class Unit : GK_BaseUnit
 		cachedTransform.LookAt(pos);
 	}
 
-	public void CalculatePath(Vector3 target, bool keepLast = true)
+	// Sets the path target; false when the unit can't move.
+	public bool CalculatePath(Vector3 target, bool keepLast = true)
 	{
 		if (keepLast)
 			lastLocation = cachedTransform.position;
 		pathTarget = target;
+		return !isStatic;
 	}
 
 	// Steps toward the path target; true while the unit is still farther than stopDistance.
@@ -273,7 +275,7 @@ public class Unit : GK_BaseUnit
 	}
 
 	// Pushes the unit away from pusher, power units over time seconds.
-	public void SetPush(int power, GameObject pusher, float time)
+	public void SetPush(uint power, GameObject pusher, float time)
 	{
 		if (isStatic || IsDie)
 			return;
@@ -295,9 +297,14 @@ public class Unit : GK_BaseUnit
 		}
 	}
 
-	public void SetEvasion()
+	// Dodges; false when the unit can't dodge now.
+	public bool SetEvasion()
 	{
+		if (!NotChangeStateCehck_Evasion())
+			return false;
+
 		ChangeState(UnitState.Evasion);
+		return true;
 	}
 
 	// Evasion is refused while dying, stunned, already evading or using a skill.
@@ -369,6 +376,12 @@ public class Unit : GK_BaseUnit
 			navAgent.radius = size.x;
 			navAgent.height = size.y;
 		}
+	}
+
+	// Gives the unit's models the rim shader in the unit rim colour.
+	public void ChangeRimShader()
+	{
+		UIHelper.SetRimShaderColor(GetComponentsInChildren<SkinnedMeshRenderer>(true));
 	}
 
 	/// <summary>

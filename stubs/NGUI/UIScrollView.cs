@@ -42,6 +42,19 @@ public class UIScrollView : MonoBehaviour
         if (panel != null) panel.clipOffset = new Vector2(mStartClip.x + pos.x, mStartClip.y + pos.y);
     }
 
+    // Back to the start position.
+    public void SetPanelPos()
+    {
+        SetPanelPos(Vector3.zero);
+    }
+
+    // Stops a running spring move, so the panel stays where it is put.
+    public void DisableSpring()
+    {
+        SpringPanel sp = GetComponent<SpringPanel>();
+        if (sp != null) sp.enabled = false;
+    }
+
     public void MoveRelative(Vector3 relative)
     {
         Init();

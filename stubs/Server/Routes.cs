@@ -216,10 +216,13 @@ namespace GameServerStandIn
 			while (FindByUserKey("u" + number) != null) number++;
 
 			JsonObject account = newAccount.DeepClone().AsObject();
+			// A join that names no nickname or unit keeps new_account's.
+			string nickname = (string)request["nickname"];
+			if (string.IsNullOrEmpty(nickname)) nickname = (string)newAccount["account_info"]["nickname"];
 			account["account_info"] = new JsonObject
 			{
 				["userkey"] = "u" + number,
-				["nickname"] = Routes.Copy(request["nickname"]),
+				["nickname"] = nickname,
 				["platform_id"] = Routes.Copy(request["platform_id"]),
 				["platform_type"] = Routes.Copy(request["platform_type"]),
 			};
@@ -227,7 +230,7 @@ namespace GameServerStandIn
 			account["account_device"]["push_type"] = Routes.Copy(request["push_type"]);
 
 			JsonArray units = account["user_pcs"] as JsonArray;
-			if (units != null && units.Count > 0 && request["pc_id"] != null)
+			if (units != null && units.Count > 0 && request["pc_id"] != null && (uint)request["pc_id"] != 0)
 			{
 				units[0]["pc_id"] = Routes.Copy(request["pc_id"]);
 			}

@@ -1,0 +1,51 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The tables in data/ loaded through JsonLoader's and LowDataMgr's own code, and NetData's rules the reply models use.
+[Collection("engine")]
+public class DataTests
+{
+    static string DataFolder()
+    {
+        var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(dir.FullName, "data"))) dir = dir.Parent;
+        return Path.Combine(dir.FullName, "data");
+    }
+
+    [Fact]
+    public void DownloadedTableFilesLoadIntoLowDataMgr()
+    {
+        var loader = Singleton<JsonLoader>.instance;
+        foreach (var file in Directory.GetFiles(DataFolder(), "*_Binary.json"))
+            loader.LoadedProtoDatas[Path.GetFileName(file)] = File.ReadAllBytes(file);
+        GameDefine.LowDataBinaryLoad = true;
+        bool loaded = false;
+        Immortal<LowDataMgr>.instance.NotAssetLoad = true;
+        Immortal<LowDataMgr>.instance.LowdataLoadEndCB = () => loaded = true;
+
+        Immortal<LowDataMgr>.instance.LoadLowDataALL(null);
+        loader.LoadedProtoDatas.Clear();
+
+        Assert.True(loaded);
+        Assert.Equal("Log out", LowDataMgr.GetLocale(8016).title);
+        Assert.Equal(100101u, LowDataMgr.GetBuildData(1001).stringId);
+        Assert.Equal(40f, LowDataMgr.GetConfigValue("EnterPoint_Energy_Max"));
+        Assert.Null(LowDataMgr.GetUnitData(999999));
+    }
+
+    [Fact]
+    public void UnitsAreAddedReplacedAndRemovedByGsn()
+    {
+        var net = Immortal<NetData>.instance;
+        net.AddUnitData(new NetData.UnitData { pc_gsn = 7, pc_id = 610, pc_exp = 0 });
+        net.AddUnitData(new NetData.UnitData { pc_gsn = 7, pc_id = 610, pc_exp = 300 }, false);
+        Assert.Equal(0u, net.GetUnitData(7).pc_exp);
+
+        net.AddUnitData(new NetData.UnitData { pc_gsn = 7, pc_id = 610, pc_exp = 300 });
+        Assert.Equal(300u, net.GetUnitData(7).pc_exp);
+
+        net.RemoveUnitData(7);
+        Assert.Null(net.GetUnitData(7));
+    }
+}
