@@ -64,9 +64,21 @@ static class Program
         int quiet = 0;
         for (int i = 0; i < MaxSettleFrames && quiet < QuietFrames && !PlayerLoop.QuitRequested; i++)
         {
-            PlayerLoop.Step();
+            Frame();
             quiet = Pending() ? 0 : quiet + 1;
         }
+    }
+
+    static List<string> shownPanels = new List<string>();
+
+    // One frame; panels that opened or closed in it are logged.
+    static void Frame()
+    {
+        PlayerLoop.Step();
+        var now = Panels().ConvertAll(p => p.name);
+        foreach (string name in now) if (!shownPanels.Contains(name)) Console.WriteLine("player: panel opened: " + name);
+        foreach (string name in shownPanels) if (!now.Contains(name)) Console.WriteLine("player: panel closed: " + name);
+        shownPanels = now;
     }
 
     static bool Pending()
@@ -91,7 +103,7 @@ static class Program
                 float seconds;
                 if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) || seconds < 0f) break;
                 int frames = (int)Math.Round(seconds / PlayerLoop.FrameTime);
-                for (int i = 0; i < frames && !PlayerLoop.QuitRequested; i++) PlayerLoop.Step();
+                for (int i = 0; i < frames && !PlayerLoop.QuitRequested; i++) Frame();
                 Console.WriteLine("waited " + rest + " s");
                 return true;
             case "click":
@@ -101,7 +113,7 @@ static class Program
                     string text = rest.Substring(4);
                     if (!GUI.drawn.Contains("Button: " + text)) { Console.WriteLine("no such object: " + rest); return true; }
                     GUI.Click(text);
-                    PlayerLoop.Step();
+                    Frame();
                     Console.WriteLine("clicked " + rest);
                     return true;
                 }
