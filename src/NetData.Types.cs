@@ -173,7 +173,7 @@ public partial class NetData
 
 	public class MaterialItemData
 	{
-		public uint material_id;
+		public int material_id;
 		public int cnt;
 	}
 

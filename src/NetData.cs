@@ -290,7 +290,7 @@ public partial class NetData : Immortal<NetData>
 	{
 		if (data == null)
 			return;
-		materialDatas[data.material_id] = data;
+		materialDatas[(uint)data.material_id] = data;
 	}
 
 	public MaterialItemData GetMaterialItemData(int materialId)

@@ -327,7 +327,7 @@ public class RaidResultPanel : UIBasePanel
             RaidLowData.DataInfo raidData = LowDataMgr.GetRaidData(RaidDiffList.SelectRaidID);
             NetData.GachaData rewardData = new NetData.GachaData();
             rewardData.userMaterial = new NetData.MaterialItemData();
-            rewardData.userMaterial.material_id = (uint)raidData.clearItem;
+            rewardData.userMaterial.material_id = (int)raidData.clearItem;
             rewardData.userMaterial.cnt = (int)raidData.clearItemValue;
 
             // Inserted at index 0, so the clear reward is the first slot built in the grid below.

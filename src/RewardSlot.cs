@@ -42,7 +42,7 @@ public class RewardSlot : MonoBehaviour
 				itemCount.text = UnitSummonPanel.SetValueComma(data.heart);
 				break;
 			case 7:
-				Show(itemSprite, LowDataMgr.GetItemLowdata(data.userMaterial.material_id).icon);
+				Show(itemSprite, LowDataMgr.GetItemLowdata((uint)data.userMaterial.material_id).icon);
 				itemCount.text = UnitSummonPanel.SetValueComma(data.userMaterial.cnt);
 				break;
 			case 10:

@@ -8,7 +8,7 @@ using UnityEngine;
 public class SkillController : MonoBehaviour
 {
 	public Unit Owner;
-	public List<ActiveSkill> SkillList = new List<ActiveSkill>();
+	public ActiveSkill[] SkillList = new ActiveSkill[0];
 
 	private uint unitId;
 
@@ -27,7 +27,7 @@ public class SkillController : MonoBehaviour
 		if (GameInfoBase.NotTimeUpdate)
 			return;
 
-		for (int i = 0; i < SkillList.Count; i++)
+		for (int i = 0; i < SkillList.Length; i++)
 		{
 			if (SkillList[i] != null && SkillList[i].CoolTime > 0f)
 				SkillList[i].CoolTime = System.Math.Max(0f, SkillList[i].CoolTime - Time.deltaTime);
@@ -42,23 +42,23 @@ public class SkillController : MonoBehaviour
 			? LowDataMgr.GetSkillActions(unitId, pc.syncData.Grade)
 			: LowDataMgr.GetSkillActions(unitId, 0, true);
 
-		SkillList.Clear();
-		for (int slot = 0; slot < GameDefine.MaxActiveSkillCount; slot++)
+		SkillList = new ActiveSkill[GameDefine.MaxActiveSkillCount];
+		for (int slot = 0; slot < SkillList.Length; slot++)
 		{
 			SkillTablesLowData.ActionInfo action = actions.Find(info => info.skillIdx == slot + 1);
-			SkillList.Add(action != null ? new ActiveSkill(action) : null);
+			SkillList[slot] = action != null ? new ActiveSkill(action) : null;
 		}
 	}
 
 	public bool IsAbleSkill(int slot)
 	{
-		return slot >= 0 && slot < SkillList.Count && SkillList[slot] != null && SkillList[slot].CoolTime <= 0f;
+		return slot >= 0 && slot < SkillList.Length && SkillList[slot] != null && SkillList[slot].CoolTime <= 0f;
 	}
 
 	// Makes every skill usable at once.
 	public void ResetSkill()
 	{
-		for (int i = 0; i < SkillList.Count; i++)
+		for (int i = 0; i < SkillList.Length; i++)
 		{
 			if (SkillList[i] != null)
 				SkillList[i].CoolTime = 0f;
@@ -68,7 +68,7 @@ public class SkillController : MonoBehaviour
 	// The skill in slot starts its cool time, the action row's cooltime.
 	public void StartCoolTime(int slot)
 	{
-		if (slot >= 0 && slot < SkillList.Count && SkillList[slot] != null)
+		if (slot >= 0 && slot < SkillList.Length && SkillList[slot] != null)
 			SkillList[slot].CoolTime = SkillList[slot].Action.cooltime;
 	}
 }

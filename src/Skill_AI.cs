@@ -22,7 +22,7 @@ public class Skill_AI : MonoBehaviour
 		if (unit.GetTarget() == null)
 			return;
 
-		for (int slot = 0; slot < unit.SkillCtlr.SkillList.Count; slot++)
+		for (int slot = 0; slot < unit.SkillCtlr.SkillList.Length; slot++)
 		{
 			if (unit.SkillCtlr.IsAbleSkill(slot))
 			{

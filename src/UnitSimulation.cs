@@ -193,7 +193,7 @@ public class UnitSimulation : MonoBehaviour
         {
             if (item.Value.skillIdx == idx +1)
             {
-                MainUnit.SkillCtlr.SkillList[(int)idx].CoolTime = 0f;
+                MainUnit.SkillCtlr.SkillList[idx].CoolTime = 0f;
                 MainUnit.UseSkill((int)idx);
             }
         }

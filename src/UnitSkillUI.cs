@@ -75,7 +75,7 @@ public class UnitSkillUI
 		if (!enabled || notSkill || skill.CoolTime > 0f || unit.IsDie)
 			return;
 
-		int slot = unit.SkillCtlr.SkillList.IndexOf(skill);
+		int slot = System.Array.IndexOf(unit.SkillCtlr.SkillList, skill);
 		if (slot >= 0 && targetingSystem.allUnits.Contains(unit as Pc))
 			unit.UseSkill(slot);
 	}
