@@ -124,6 +124,8 @@ public class LoginPanel : UIBasePanel
 					return;
 				}
 
+				// TownState asks for a reconnect once the server day differs from this one.
+				PlayerPrefs.SetInt("LoginDay", UIMgr.UnixTimeToDateTime(NetData.GameTimeSec).Day);
 				Immortal<SceneManager>.instance.RemoveIndicator();
 				Close();
 				Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);

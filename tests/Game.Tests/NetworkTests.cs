@@ -28,6 +28,8 @@ public class NetworkTests
             Assert.Contains("\"nickname\":\"Bryn\"", server.Requests[0].body);
         }
         Assert.Equal("Bryn", nameAtCallback);
+        // TimeSet hands the reply's server time to the game clock.
+        Assert.InRange(NetData.GameTimeSec, 1797000000UL, 1797000060UL);
     }
 
     [Fact]
