@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 코멘트 추가
+/// Adds a comment.
 /// </summary>
 public class AddNpcBoardModel : ProtocolModel
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 건물 최초 구매
+/// First purchase of a building.
 /// </summary>
 public class BuildBuy : ProtocolModel
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 건물 업그레이드(캐쉬)
+/// Building upgrade paid in cash.
 /// </summary>
 public class BuildCwalUpgradeReceiver : ProtocolModel
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 채굴건물 정보
+/// Mine building info.
 /// </summary>
 public class BuildMineInfoReceiver : ProtocolModel
 {

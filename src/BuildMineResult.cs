@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 채굴건물 원정 결과
+/// Mine building expedition result.
 /// </summary>
 public class BuildMineResult : ProtocolModel
 {

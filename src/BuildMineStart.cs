@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 채굴건물 전투 시작 (원정, 약탈)
+/// Mine building battle start (expedition, raid).
 /// </summary>
 public class BuildMineStart : ProtocolModel
 {

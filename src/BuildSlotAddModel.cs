@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 건물 슬롯 추가
+/// Adds a building slot.
 /// </summary>
 public class BuildSlotAddModel : ProtocolModel
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 유닛제작소 제작
+/// Unit workshop crafting.
 /// </summary>
 public class BuildUnitMix : ProtocolModel
 {

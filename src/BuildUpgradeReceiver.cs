@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 건물 업그레이드
+/// Building upgrade.
 /// </summary>
 public class BuildUpgradeReceiver : ProtocolModel
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 캐시상점 구매 완료 (마켓): the goods arrive by mail.
+/// Cash shop purchase finished (market): the goods arrive by mail.
 /// </summary>
 public class CashBuyEnd : ProtocolModel
 {

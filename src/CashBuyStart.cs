@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 캐쉬상점 일반구매 준비: the reply only opens the market purchase, so nothing is stored.
+/// Cash shop purchase start: the reply only opens the market purchase, so nothing is stored.
 /// </summary>
 public class CashBuyStart : ProtocolModel
 {

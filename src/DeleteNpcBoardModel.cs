@@ -3,7 +3,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 코멘트 삭제
+/// Deletes a comment.
 /// </summary>
 public class DeleteNpcBoardModel : ProtocolModel
 {

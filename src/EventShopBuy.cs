@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 캐쉬상점 패키지구매(캐쉬)
+/// Cash shop package purchase paid in cash.
 /// </summary>
 public class EventShopBuy : ProtocolModel
 {

@@ -10,9 +10,6 @@ public class GK_BaseUnit : MonoBehaviour
 	public byte TeamID;
 	public UnitType UnitType;
 
-	// True for a model that is only shown, not fought with.
-	public bool IsDisplayOnly;
-
 	public UnitModelObject Model = new UnitModelObject();
 	public UnitAnimator Animator = new UnitAnimator();
 
@@ -21,6 +18,5 @@ public class GK_BaseUnit : MonoBehaviour
 		GroupNo = groupNo;
 		TeamID = teamId;
 		UnitType = unitType;
-		IsDisplayOnly = displayOnly;
 	}
 }

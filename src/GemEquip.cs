@@ -4,7 +4,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 보석장착
+/// Equips a gem.
 /// </summary>
 public class GemEquip : ProtocolModel
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 아이템 강화
+/// Item enchant.
 /// </summary>
 public class ItemEnchantReceiver : ProtocolModel
 {

@@ -3,7 +3,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 아이템 잠금: each call flips the item between unlocked (0) and locked (2).
+/// Item lock: each call flips the item between unlocked (0) and locked (2).
 /// </summary>
 public class ItemLockModel : ProtocolModel
 {

@@ -4,7 +4,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 아이템 판매
+/// Item sale.
 /// </summary>
 public class ItemSellModel : ProtocolModel
 {

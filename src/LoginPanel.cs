@@ -87,7 +87,6 @@ public class LoginPanel : UIBasePanel
 	void UserLogin(string cookie)
 	{
 		string platformId = Immortal<NetData>.instance.PlatformID;
-		Debug.Log("UserLogin " + GameDefine.LoginPlatformType + " " + platformId);
 
 		Singleton<WebSender>.instance.P_USER_LOGIN(platformId, cookie, delegate(TinyJSON.Variant response)
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 신비의 상점 구매 슬롯오픈
+/// Opens a purchase slot of the magic store.
 /// </summary>
 public class MagicStoreAddSlot : ProtocolModel
 {

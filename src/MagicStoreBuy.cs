@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 신비의 상점 아이템 구매
+/// Item purchase in the magic store.
 /// </summary>
 public class MagicStoreBuy : ProtocolModel
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 우편 받기(선택영웅)
+/// Takes a mail with a unit of choice.
 /// </summary>
 public class MailGetPcChoice : ProtocolModel
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 유닛 재료 아이템 리스트
+/// List of unit material items.
 /// </summary>
 public class MaterialItemGet : ProtocolModel
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 채굴건물 덱 저장
+/// Saves the mine building deck.
 /// </summary>
 public class MineDeckSetting : ProtocolModel
 {

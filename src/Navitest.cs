@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Walks a town unit with its NavMeshAgent; SetStop halts it.
+/// On a walking town unit: SetStop halts its NavMeshAgent.
 /// </summary>
 public class Navitest : MonoBehaviour
 {

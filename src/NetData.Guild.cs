@@ -234,7 +234,6 @@ public partial class NetData
 		public string userkey;
 		public string user_nickname;
 		public uint user_rep_id;
-		public int user_level;
 		public ulong occupation_start_dt;
 	}
 

@@ -190,8 +190,6 @@ public partial class NetData
 	{
 		public uint building_id;
 		public int pc_gsn;
-		public double train_start_dt;
-		public double train_expire_dt;
 	}
 
 	public class UnitCollections
@@ -293,7 +291,6 @@ public partial class NetData
 		public int attend_id;
 		public int attend_type;
 		public int attend_cnt;
-		public double last_attend_dt;
 	}
 
 	public class UnitMaxLevelData
@@ -304,7 +301,6 @@ public partial class NetData
 	public class TreasureData
 	{
 		public uint box_id;
-		public double open_dt;
 	}
 
 	public class HotTimeMainData
@@ -966,9 +962,7 @@ public partial class NetData
 	public class UnitSlotData
 	{
 		public UnitData unitData;
-		public eInvenType invenType;
 		public bool bSelected;
-		public bool bSelectable = true;
 		public bool OnlyIcon;
 		public int Level;
 
@@ -1000,7 +994,6 @@ public partial class NetData
 			data.pc_id = unitId;
 			data.star_grade = lowData.defaultGrade;
 			UnitSlotData slot = CreateSlotData(data, onlyIcon);
-			slot.bSelectable = selectable;
 			slot.bSelected = selected;
 			return slot;
 		}
@@ -1008,8 +1001,6 @@ public partial class NetData
 		public void Setup(UnitData data, eInvenType type, bool selectable = true, bool selected = false)
 		{
 			unitData = data;
-			invenType = type;
-			bSelectable = selectable;
 			bSelected = selected;
 			OnlyIcon = false;
 			Level = DataManager.GetUnitLevel(data.star_grade, data.pc_exp, data.pc_transcend_grade);

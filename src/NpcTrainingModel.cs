@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 훈련소 가동
+/// Starts the training ground.
 /// </summary>
 public class NpcTrainingModel : ProtocolModel
 {

@@ -4,7 +4,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 유닛 판매
+/// Unit sale.
 /// </summary>
 public class PcSellModel : ProtocolModel
 {

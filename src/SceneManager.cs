@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Runs the game's scene states (login, town, the game modes) as components on its own GameObject,
-/// moving between them on scene actions. Also counts the busy indicators and runs the loading tip.
+/// moving between them on scene actions. Also counts the busy indicators.
 /// </summary>
 public class SceneManager : Immortal<SceneManager>
 {
@@ -141,7 +141,7 @@ public class SceneManager : Immortal<SceneManager>
 		}
 	}
 
-	// Counts the requests that hold the screen busy; showIcon asks for the spinning icon too.
+	// Counts the requests that hold the screen busy; no icon is drawn, so showIcon is not read.
 	public void AddIndicator(bool showIcon = true)
 	{
 		++indicatorCount;
@@ -153,7 +153,7 @@ public class SceneManager : Immortal<SceneManager>
 	}
 
 	/// <summary>
-	/// Shows or hides the loading tip (the tip picked by type); callback runs once it is up.
+	/// There is no loading tip view, so nothing is shown; callback runs at once.
 	/// </summary>
 	public void ShowLoadingTipPanel(bool show, System.Action callback = null, eLoadingTipType type = eLoadingTipType.NONE)
 	{

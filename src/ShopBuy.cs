@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 골드상점 구매: the goods arrive by mail, energy and the like through the user info.
+/// Gold shop purchase: the goods arrive by mail, energy and the like through the user info.
 /// </summary>
 public class ShopBuy : ProtocolModel
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using static NetData;
 
 /// <summary>
-/// 골드상점 선택권 구매
+/// Gold shop voucher purchase.
 /// </summary>
 public class ShopItemBuy : ProtocolModel
 {

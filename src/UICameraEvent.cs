@@ -10,8 +10,7 @@ public class UICameraEvent : MonoBehaviour
 {
 	public float MoveTime = 1f;
 
-	// The UI object the event frames (may be null), the camera's target position and angle.
-	public GameObject FocusObj;
+	// The camera's target position and angle.
 	Vector3 targetPos;
 	Quaternion targetRot;
 
@@ -27,7 +26,6 @@ public class UICameraEvent : MonoBehaviour
 
 	public void Setup(GameObject focus, Vector3 pos, Vector3 angle)
 	{
-		FocusObj = focus;
 		targetPos = pos;
 		targetRot = Quaternion.Euler(angle);
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 각성
+/// Unit awaken.
 /// </summary>
 public class UnitAwaken : ProtocolModel
 {

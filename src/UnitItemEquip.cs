@@ -3,7 +3,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 장착
+/// Equips an item on a unit.
 /// </summary>
 public class UnitItemEquip : ProtocolModel
 {

@@ -3,7 +3,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 해제
+/// Unequips an item from a unit.
 /// </summary>
 public class UnitItemUnEquip : ProtocolModel
 {

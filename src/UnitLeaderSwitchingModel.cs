@@ -3,7 +3,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 대표유닛 변경
+/// Changes the leader unit.
 /// </summary>
 public class UnitLeaderSwitchingModel : ProtocolModel
 {

@@ -3,7 +3,7 @@ using TinyJSON;
 using static NetData;
 
 /// <summary>
-/// 영웅 잠금: each call flips the unit between OFF and SIMPLE.
+/// Unit lock: each call flips the unit between OFF and SIMPLE.
 /// </summary>
 public class UnitLockModel : ProtocolModel
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Unit management screen (부대 관리). Opened with the panel type and, optionally, the gsn of the
+/// Unit management screen. Opened with the panel type and, optionally, the gsn of the
 /// unit to focus.
 /// </summary>
 public class UnitManagerPanel : UIBasePanel

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static NetData;
 
 /// <summary>
-/// 유닛 만렙, 성급 (/pc/level/max, /pc/upstar)
+/// Unit to max level, star up (/pc/level/max, /pc/upstar)
 /// </summary>
 public class UnitMaxLevel : ProtocolModel
 {

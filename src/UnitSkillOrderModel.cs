@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 영웅 스킬순서변경: the client keeps no skill order, so nothing is stored.
+/// Unit skill order change: the client keeps no skill order, so nothing is stored.
 /// </summary>
 public class UnitSkillOrderModel : ProtocolModel
 {

@@ -12,13 +12,13 @@ public static class AudioController
 	public static AudioCategory NewCategory(string categoryName)
 	{
 		AudioCategory category;
-		if (!categories.TryGetValue(categoryName, out category)) categories[categoryName] = category = new AudioCategory(categoryName);
+		if (!categories.TryGetValue(categoryName, out category)) categories[categoryName] = category = new AudioCategory();
 		return category;
 	}
 
 	public static void AddToCategory(AudioCategory category, AudioClip audioClip, string audioID)
 	{
-		items[audioID] = new AudioItem(audioClip);
+		items[audioID] = new AudioItem();
 	}
 
 	public static AudioItem GetAudioItem(string audioID)

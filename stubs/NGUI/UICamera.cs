@@ -8,7 +8,7 @@ public class UICamera : MonoBehaviour
 
     public bool allowMultiTouch = true;
 
-    public new Camera camera { get { return GetComponent<Camera>(); } }
+    public Camera camera { get { return GetComponent<Camera>(); } }
 
     public static Camera mainCamera
     {
@@ -61,15 +61,6 @@ public class UICamera : MonoBehaviour
         if (input == null || !CanReceive(go)) return false;
         input.isSelected = true;
         input.value = text;
-        return true;
-    }
-
-    public static bool Submit(GameObject go)
-    {
-        UIInput input = go == null ? null : go.GetComponent<UIInput>();
-        if (input == null || !CanReceive(go)) return false;
-        input.Submit();
-        input.isSelected = false;
         return true;
     }
 }

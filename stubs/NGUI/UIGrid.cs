@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
+    public enum Arrangement { Horizontal }
 
     public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine;
@@ -44,11 +44,9 @@ public class UIGrid : MonoBehaviour
         foreach (Transform t in children)
         {
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (arrangement == Arrangement.Horizontal) { maxX = System.Math.Max(maxX, x); maxY = System.Math.Max(maxY, y); }
-            else { maxX = System.Math.Max(maxX, y); maxY = System.Math.Max(maxY, x); }
+            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
+            maxX = System.Math.Max(maxX, x);
+            maxY = System.Math.Max(maxY, y);
             if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: an editable text value with selection, onChange and onSubmit.
+// Stand-in for NGUI's UIInput: an editable text value with selection and onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +10,6 @@ public class UIInput : MonoBehaviour
     public string savedAs = "";
     public GameObject selectOnTab;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
     [SerializeField] protected string mValue = "";
     UITexture mCaret;
@@ -52,10 +51,5 @@ public class UIInput : MonoBehaviour
                 if (mCaret != null) mCaret.enabled = false;
             }
         }
-    }
-
-    public void Submit()
-    {
-        EventDelegate.Execute(onSubmit);
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-    public enum RenderQueue { Automatic, StartAt, Explicit }
+    public enum RenderQueue { Automatic }
 
     public float alpha = 1f;
     public int depth;

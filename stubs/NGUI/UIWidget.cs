@@ -1,15 +1,13 @@
-// Stand-in for NGUI's UIWidget: a drawable's color, size, depth and anchor, kept as state.
+// Stand-in for NGUI's UIWidget: a drawable's color and size, kept as state; anchors and colliders need no updating here.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft = 0, Left = 3, Center = 4 }
 
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
-    public int depth;
-    Transform mAnchorTarget;
 
     public float alpha
     {
@@ -21,7 +19,7 @@ public class UIWidget : MonoBehaviour
 
     public void ResizeCollider() { }
 
-    public void SetAnchor(Transform t) { mAnchorTarget = t; }
+    public void SetAnchor(Transform t) { }
 
     public void UpdateAnchors() { }
 }

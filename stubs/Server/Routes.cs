@@ -53,7 +53,7 @@ namespace GameServerStandIn
 			{
 				case "/user/xigncode/get":
 					JsonObject seed = Ok(route);
-					seed["xigncode_seed"] = "standin-seed";
+					seed["xigncode_seed"] = Guid.NewGuid().ToString("N");
 					return await Reply(ctx, seed);
 
 				case "/user/join":

@@ -48,16 +48,7 @@ namespace TinyJSON
 
 		public static implicit operator string(Variant v) { return ReferenceEquals(v, null) ? null : v.ToString(); }
 		public static implicit operator bool(Variant v) { return Convert.ToBoolean(v.Value, Inv); }
-		public static implicit operator byte(Variant v) { return Convert.ToByte(v.Value, Inv); }
-		public static implicit operator sbyte(Variant v) { return Convert.ToSByte(v.Value, Inv); }
-		public static implicit operator short(Variant v) { return Convert.ToInt16(v.Value, Inv); }
 		public static implicit operator ushort(Variant v) { return Convert.ToUInt16(v.Value, Inv); }
-		public static implicit operator int(Variant v) { return Convert.ToInt32(v.Value, Inv); }
 		public static implicit operator uint(Variant v) { return Convert.ToUInt32(v.Value, Inv); }
-		public static implicit operator long(Variant v) { return Convert.ToInt64(v.Value, Inv); }
-		public static implicit operator ulong(Variant v) { return Convert.ToUInt64(v.Value, Inv); }
-		public static implicit operator float(Variant v) { return Convert.ToSingle(v.Value, Inv); }
-		public static implicit operator double(Variant v) { return Convert.ToDouble(v.Value, Inv); }
-		public static implicit operator decimal(Variant v) { return Convert.ToDecimal(v.Value, Inv); }
 	}
 }

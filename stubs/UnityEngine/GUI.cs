@@ -11,16 +11,12 @@ namespace UnityEngine
         public static readonly List<string> drawn = new List<string>();
 
         static readonly List<string> pendingClicks = new List<string>();
-        static string pendingText;
 
         // Called by the frame loop before it runs the OnGUI methods.
         public static void BeginPass() { drawn.Clear(); }
 
         // The next Button drawn with this text returns true once.
         public static void Click(string buttonText) { pendingClicks.Add(buttonText); }
-
-        // The next TextField drawn returns this text.
-        public static void Type(string text) { pendingText = text; }
 
         public static void Window(int id, Rect clientRect, WindowFunction func, string text)
         {
@@ -38,11 +34,6 @@ namespace UnityEngine
 
         public static string TextArea(Rect position, string text) { drawn.Add("TextArea: " + text); return text; }
 
-        public static string TextField(Rect position, string text)
-        {
-            if (pendingText != null) { text = pendingText; pendingText = null; }
-            drawn.Add("TextField: " + text);
-            return text;
-        }
+        public static string TextField(Rect position, string text) { drawn.Add("TextField: " + text); return text; }
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
             }
         }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static string version { get { return "1.0"; } }
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
         public static void Quit() { Debug.Log("Application.Quit"); PlayerLoop.QuitRequested = true; }

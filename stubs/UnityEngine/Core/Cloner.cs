@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -22,15 +22,8 @@ namespace UnityEngine
             copy.name = srcGo.name + "(Clone)";
             foreach (var (src, dst) in pairs) CopyFields(src, dst, map);
 
-            var t = copy.transform;
-            var st = srcGo.transform;
-            if ((object)parent != null)
-            {
-                t.parentField = parent;
-                parent.children.Add(t);
-            }
-            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
-            else if (worldSpace || (object)parent == null) { t.position = st.position; t.rotation = st.rotation; }
+            copy.transform.position = srcGo.transform.position;
+            copy.transform.rotation = srcGo.transform.rotation;
 
             var tree = new List<GameObject>();
             Walk(copy, tree);

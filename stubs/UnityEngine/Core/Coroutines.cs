@@ -32,7 +32,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     internal static class Coroutines
@@ -138,12 +137,6 @@ namespace UnityEngine
             co.done = true;
             running.Remove(co);
             if (co.nested != null && !co.nested.done) Kill(co.nested);
-        }
-
-        internal static void Clear()
-        {
-            foreach (var co in running) co.done = true;
-            running.Clear();
         }
     }
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
-        public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { PlayerLoop.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { PlayerLoop.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return PlayerLoop.HasInvoke(this, null); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.HasInvoke(this, methodName); }
+        public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time); }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
-        class InvokeEntry { public MonoBehaviour mb; public string method; public double due; public float repeat; public bool cancelled; }
+        class InvokeEntry { public MonoBehaviour mb; public string method; public double due; public bool cancelled; }
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 
         public static void Step()
@@ -44,23 +44,6 @@ namespace UnityEngine
                 Step();
             }
             return done();
-        }
-
-        public static void Reset()
-        {
-            GameObject.creatingAssets = false;
-            for (int pass = 0; pass < 5 && LiveObjects().Count > 0; pass++)
-                foreach (var go in LiveObjects())
-                    if ((object)go.transform.parentField == null) DestroyNow(go);
-            foreach (var go in objects) { go.live = false; go.destroyed = true; }
-            objects.Clear();
-            Coroutines.Clear();
-            invokes.Clear();
-            pendingDestroys.Clear();
-            SceneManagement.SceneManager.ResetState();
-            Resources.ClearCache();
-            Time.ResetTime();
-            QuitRequested = false;
         }
 
         internal static void Register(GameObject go) { go.live = true; objects.Add(go); }
@@ -150,26 +133,21 @@ namespace UnityEngine
         {
             if (mb.destroyed) return;
             Lifecycle.Disable(mb);
-            CancelInvokes(mb, null);
+            CancelInvokes(mb);
             if (mb.awoken) Lifecycle.Call(mb, "OnDestroy");
             mb.destroyed = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
-            invokes.Add(new InvokeEntry { mb = mb, method = method, due = Time.timeAsDouble + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { mb = mb, method = method, due = Time.timeAsDouble + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour mb, string method)
+        static void CancelInvokes(MonoBehaviour mb)
         {
             foreach (var e in invokes)
-                if (ReferenceEquals(e.mb, mb) && (method == null || e.method == method)) e.cancelled = true;
+                if (ReferenceEquals(e.mb, mb)) e.cancelled = true;
             invokes.RemoveAll(e => e.cancelled);
-        }
-
-        internal static bool HasInvoke(MonoBehaviour mb, string method)
-        {
-            return invokes.Exists(e => !e.cancelled && ReferenceEquals(e.mb, mb) && (method == null || e.method == method));
         }
 
         static void RunInvokes()
@@ -178,7 +156,7 @@ namespace UnityEngine
             {
                 if (e.cancelled || e.due > Time.timeAsDouble) continue;
                 if (e.mb.destroyed) { e.cancelled = true; continue; }
-                if (e.repeat > 0f) e.due += e.repeat; else e.cancelled = true;
+                e.cancelled = true;
                 Lifecycle.Call(e.mb, e.method);
             }
             invokes.RemoveAll(e => e.cancelled);

@@ -10,7 +10,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
         static Store store;
@@ -31,18 +30,15 @@ namespace UnityEngine
         }
 
         static void Write() { var d = Data; File.WriteAllText(loadedFrom, JsonConvert.SerializeObject(d, Formatting.Indented)); }
-        static void Remove(string key) { var d = Data; d.ints.Remove(key); d.floats.Remove(key); d.strings.Remove(key); }
+        static void Remove(string key) { var d = Data; d.ints.Remove(key); d.strings.Remove(key); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Data.ints.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Data.floats.TryGetValue(key, out var v) ? v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Data.strings.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Write(); }
-        public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; Write(); }
         public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value; Write(); }
-        public static bool HasKey(string key) { var d = Data; return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key); }
+        public static bool HasKey(string key) { var d = Data; return d.ints.ContainsKey(key) || d.strings.ContainsKey(key); }
         public static void DeleteKey(string key) { Remove(key); Write(); }
         public static void DeleteAll() { var unused = Data; store = new Store(); Write(); }
         public static void Save() { Write(); }

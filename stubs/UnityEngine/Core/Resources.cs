@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Resources and TextAsset: views read from JSON files under a "Resources" folder, built once as prefabs.
+// Stand-in for UnityEngine's Resources: views read from JSON files under a "Resources" folder, built once as prefabs.
 // View file format: Resources/<path>.json, one object (the view root), each object being
 //   {"name": "X", "active": true, "components": [ {"type": "UILabel", "fields": { ... }} ], "children": [ {...}, ... ]}
 // "name" defaults to the file name for the root, "active" to true; "components" and "children" may be left out.
@@ -8,7 +8,7 @@
 // {"ref": "Child/Sub"} is the object at that path under the view root ("" = the root itself), giving its GameObject,
 // its Transform or its component of the member's (element) type. The Resources folder is GAME_RESOURCES_PATH, else the
 // nearest "Resources" folder found walking up from the current directory, then from AppContext.BaseDirectory.
-// <path>.txt / .bytes / .json give a TextAsset; another asset type with no file is a blank instance named after the path.
+// Another asset type (no file) is a blank instance named after the path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,20 +18,11 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    public class TextAsset : Object
-    {
-        internal byte[] data = new byte[0];
-        public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return data; } }
-    }
-
     public sealed class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-        internal static void ClearCache() { cache.Clear(); }
 
         static string Root()
         {
@@ -46,16 +37,12 @@ namespace UnityEngine
             return null;
         }
 
-        static string FileFor(string path, params string[] extensions)
+        static string ViewFile(string path)
         {
             string root = Root();
             if (root == null) return null;
-            foreach (var ext in extensions)
-            {
-                string file = Path.GetFullPath(Path.Combine(root, path + ext));
-                if (File.Exists(file)) return file;
-            }
-            return null;
+            string file = Path.GetFullPath(Path.Combine(root, path + ".json"));
+            return File.Exists(file) ? file : null;
         }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -63,27 +50,14 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             var type = systemTypeInstance;
-            if (type == typeof(TextAsset))
-            {
-                string textFile = FileFor(path, ".txt", ".bytes", ".json");
-                if (textFile == null) return null;
-                if (!cache.TryGetValue(textFile + "|text", out var asset))
-                    cache[textFile + "|text"] = asset = new TextAsset { name = Path.GetFileNameWithoutExtension(path), data = File.ReadAllBytes(textFile) };
-                return asset;
-            }
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                string viewFile = FileFor(path, ".json");
+                string viewFile = ViewFile(path);
                 if (viewFile != null)
                 {
                     if (!cache.TryGetValue(viewFile, out var view)) cache[viewFile] = view = BuildView(viewFile, path);
                     var go = (GameObject)view;
                     return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
-                }
-                if (type == typeof(Object))
-                {
-                    string textFile = FileFor(path, ".txt", ".bytes");
-                    return textFile == null ? null : Load(path, typeof(TextAsset));
                 }
                 return null;
             }
@@ -98,8 +72,6 @@ namespace UnityEngine
             }
             return blank;
         }
-
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 
         static GameObject BuildView(string file, string path)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's old component shortcuts (animation, renderer, collider, camera) and GameObject.CreatePrimitive.
+// Stand-in for UnityEngine's old component shortcuts (animation, renderer, collider) and GameObject.CreatePrimitive.
 namespace UnityEngine
 {
     public partial class Component
@@ -6,7 +6,6 @@ namespace UnityEngine
         public Animation animation { get { return go.GetComponent<Animation>(); } }
         public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
         public Collider collider { get { return go.GetComponent<Collider>(); } }
-        public Camera camera { get { return go.GetComponent<Camera>(); } }
     }
 
     public sealed partial class GameObject
@@ -14,7 +13,6 @@ namespace UnityEngine
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {

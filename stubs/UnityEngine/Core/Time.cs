@@ -10,10 +10,7 @@ namespace UnityEngine
         public static float time { get { return (float)now; } }
         public static float deltaTime { get { return PlayerLoop.FrameTime * timeScale; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return (float)unscaledNow; } }
-        public static float unscaledDeltaTime { get { return PlayerLoop.FrameTime; } }
         public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get { return frames; } }
 
         internal static double timeAsDouble { get { return now; } }
@@ -22,12 +19,6 @@ namespace UnityEngine
             frames++;
             unscaledNow += step;
             now += step * timeScale;
-        }
-        internal static void ResetTime()
-        {
-            now = unscaledNow = 0;
-            frames = 0;
-            timeScale = 1f;
         }
     }
 }

@@ -17,20 +17,16 @@ namespace UnityEngine
         volatile bool done;
         byte[] data;
         string errorText;
-        Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public string url { get; private set; }
         public bool isDone { get { return done; } }
         public string error { get { return done ? errorText : null; } }
         public byte[] bytes { get { return done ? data ?? new byte[0] : new byte[0]; } }
         public string text { get { return done && data != null ? Encoding.UTF8.GetString(data).TrimStart('\uFEFF') : ""; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public Dictionary<string, string> responseHeaders { get { return done ? headers : new Dictionary<string, string>(); } }
         public ThreadPriority threadPriority { get; set; }
 
         public WWW(string url) : this(url, (HttpContent)null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.Content(), form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0]), null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, new ByteArrayContent(postData ?? new byte[0]), headers) { }
 
         static readonly List<Task> inFlight = new List<Task>();
@@ -71,8 +67,6 @@ namespace UnityEngine
                 using (var response = await client.SendAsync(request, cancel.Token))
                 {
                     data = await response.Content.ReadAsByteArrayAsync();
-                    foreach (var h in response.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    foreach (var h in response.Content.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                     if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
