@@ -12,7 +12,7 @@ public class QuestLowData
 		public UInt32 group;
 		public byte acceptType;
 		public UInt32 acceptValue;
-		public byte flagType;
+		public ushort flagType;
 		public UInt32 flagValue01;
 		public UInt32 flagValue02;
 		public byte tutorial;
@@ -34,7 +34,7 @@ public class QuestLowData
 				tempDataInfo.group = UInt32.Parse(jsonObject[i]["group_ui"].ToString());
 				tempDataInfo.acceptType = byte.Parse(jsonObject[i]["acceptType_b"].ToString());
 				tempDataInfo.acceptValue = UInt32.Parse(jsonObject[i]["acceptValue_ui"].ToString());
-				tempDataInfo.flagType = byte.Parse(jsonObject[i]["flagType_b"].ToString());
+				tempDataInfo.flagType = ushort.Parse(jsonObject[i]["flagType_us"].ToString());
 				tempDataInfo.flagValue01 = UInt32.Parse(jsonObject[i]["flagValue01_ui"].ToString());
 				tempDataInfo.flagValue02 = UInt32.Parse(jsonObject[i]["flagValue02_ui"].ToString());
 				tempDataInfo.tutorial = byte.Parse(jsonObject[i]["tutorial_b"].ToString());

@@ -14,7 +14,6 @@ static class Program
     const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT | wait SECONDS | quit";
 
     static Type basePanelType;
-    static IList wwwInFlight;     // the engine stand-in's list of requests started and not yet waited for
 
     static int Main(string[] args)
     {
@@ -37,8 +36,6 @@ static class Program
         }
         foreach (Type t in game.GetTypes())
             if (t.Name == "UIBasePanel") { basePanelType = t; break; }
-        FieldInfo inFlight = typeof(WWW).GetField("inFlight", BindingFlags.Static | BindingFlags.NonPublic);
-        wwwInFlight = inFlight == null ? null : inFlight.GetValue(null) as IList;
 
         Console.OutputEncoding = Encoding.UTF8;
         new GameObject(startName).AddComponent(startType);
@@ -83,8 +80,7 @@ static class Program
 
     static bool Pending()
     {
-        if (wwwInFlight == null) return false;
-        lock (wwwInFlight) return wwwInFlight.Count > 0;
+        return WWW.pending;
     }
 
     // Returns false when the player should stop.

@@ -31,6 +31,9 @@ namespace UnityEngine
 
         static readonly List<Task> inFlight = new List<Task>();
 
+        // For the host: a request was started and not yet waited for.
+        public static bool pending { get { lock (inFlight) return inFlight.Count > 0; } }
+
         WWW(string url, HttpContent body, Dictionary<string, string> requestHeaders)
         {
             this.url = url;
