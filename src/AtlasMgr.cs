@@ -36,9 +36,7 @@ public class AtlasMgr : Immortal<AtlasMgr>
 
 	public static UIAtlas GetAtlases(int idx)
 	{
-		UIAtlas atlas;
-		instance.atlases.TryGetValue(idx, out atlas);
-		return atlas;
+		return instance.atlases.GetValueOrDefault(idx);
 	}
 
 	public static UIAtlas GetAtlases(AtlasName name)

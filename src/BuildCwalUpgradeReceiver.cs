@@ -1,23 +1,6 @@
-using UnityEngine;
-using static NetData;
-
 /// <summary>
-/// Building upgrade paid in cash.
+/// Building upgrade paid in cash: the reply and its handling are those of the plain upgrade.
 /// </summary>
-public class BuildCwalUpgradeReceiver : ProtocolModel
+public class BuildCwalUpgradeReceiver : BuildUpgradeReceiver
 {
-	private UserInfo user_main_info;
-	private BuildInfo user_build;
-
-	public override void ReceiveProcess(string request)
-	{
-		if (user_main_info != null)
-			Immortal<NetData>.instance.userInfo.Set(user_main_info, false);
-
-		if (user_build != null)
-		{
-			Immortal<NetData>.instance.AddBuildData(user_build, true);
-			MissionManager.BuildingUpgradeCheck(user_build);
-		}
-	}
 }

@@ -31,9 +31,7 @@ namespace FSM
 		// The current state's object (null when none was added for it).
 		public BaseState<P> Current()
 		{
-			BaseState<P> state;
-			states.TryGetValue(current, out state);
-			return state;
+			return states.GetValueOrDefault(current);
 		}
 
 		public void AddState(S state, BaseState<P> stateObj)

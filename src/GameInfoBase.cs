@@ -184,9 +184,7 @@ public class GameInfoBase : MonoBehaviour
 
 	public PlayerController FindPlayerController(int teamId)
 	{
-		PlayerController ctlr;
-		playerControllers.TryGetValue(teamId, out ctlr);
-		return ctlr;
+		return playerControllers.GetValueOrDefault(teamId);
 	}
 
 	// The local player's controller (team 0).

@@ -198,9 +198,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 	/// </summary>
 	public static float GetConfigValue(string name)
 	{
-		float value;
-		ConfigDic.TryGetValue(name, out value);
-		return value;
+		return ConfigDic.GetValueOrDefault(name);
 	}
 
 	#region Locale
@@ -210,16 +208,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 	/// </summary>
 	public static LocaleLowData.DataInfo GetLocale(uint id)
 	{
-		LocaleLowData.DataInfo info;
-		_LocaleLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _LocaleLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	public static LocaleLowData.QuestInfo GetQuestLocale(uint questId)
 	{
-		LocaleLowData.QuestInfo info;
-		_LocaleLowData.QuestInfoDic.TryGetValue(questId, out info);
-		return info;
+		return _LocaleLowData.QuestInfoDic.GetValueOrDefault(questId);
 	}
 
 	#endregion
@@ -266,30 +260,22 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static ResourceLowData.AniInfo GetAniResourceData(uint id)
 	{
-		ResourceLowData.AniInfo info;
-		_ResourceLowData.AniInfoDic.TryGetValue(id, out info);
-		return info;
+		return _ResourceLowData.AniInfoDic.GetValueOrDefault(id);
 	}
 
 	public static ResourceLowData.UnitInfo GetUnitResourceData(uint id)
 	{
-		ResourceLowData.UnitInfo info;
-		_ResourceLowData.UnitInfoDic.TryGetValue(id, out info);
-		return info;
+		return _ResourceLowData.UnitInfoDic.GetValueOrDefault(id);
 	}
 
 	public static ResourceLowData.SoundInfo GetSoundResourceData(uint id)
 	{
-		ResourceLowData.SoundInfo info;
-		_ResourceLowData.SoundInfoDic.TryGetValue(id, out info);
-		return info;
+		return _ResourceLowData.SoundInfoDic.GetValueOrDefault(id);
 	}
 
 	public static ResourceLowData.DummyInfo GetUnitDummyData(uint id)
 	{
-		ResourceLowData.DummyInfo info;
-		_ResourceLowData.DummyInfoDic.TryGetValue(id, out info);
-		return info;
+		return _ResourceLowData.DummyInfoDic.GetValueOrDefault(id);
 	}
 
 	#endregion
@@ -298,16 +284,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static ItemLowData.DataInfo GetItemLowdata(uint id)
 	{
-		ItemLowData.DataInfo info;
-		_ItemLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _ItemLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	public static StoreLowData.DataInfo GetStoreData(uint storeId)
 	{
-		StoreLowData.DataInfo info;
-		_StoreLowData.DataInfoDic.TryGetValue(storeId, out info);
-		return info;
+		return _StoreLowData.DataInfoDic.GetValueOrDefault(storeId);
 	}
 
 	public static Dictionary<uint, StoreLowData.GuildInfo> GetGuildShopDic()
@@ -317,9 +299,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static MailLowData.DataInfo GetMailData(ushort index)
 	{
-		MailLowData.DataInfo info;
-		_MailLowData.DataInfoDic.TryGetValue(index, out info);
-		return info;
+		return _MailLowData.DataInfoDic.GetValueOrDefault(index);
 	}
 
 	#endregion
@@ -328,9 +308,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static StageLowData.DataInfo GetStage(uint stageId)
 	{
-		StageLowData.DataInfo info;
-		_StageLowData.DataInfoDic.TryGetValue(stageId, out info);
-		return info;
+		return _StageLowData.DataInfoDic.GetValueOrDefault(stageId);
 	}
 
 	public static Dictionary<uint, StageLowData.BossIntroInfo> GetStageBossInfoDic()
@@ -366,30 +344,22 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static RaidLowData.DataInfo GetRaidData(uint id)
 	{
-		RaidLowData.DataInfo info;
-		_RaidLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _RaidLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	public static RaidLowData.SecretDataInfo GetSecretRaidData(uint id)
 	{
-		RaidLowData.SecretDataInfo info;
-		_RaidLowData.SecretDataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _RaidLowData.SecretDataInfoDic.GetValueOrDefault(id);
 	}
 
 	public static RaidLowData.BossInfo GetRaidBossData(uint raidId)
 	{
-		RaidLowData.BossInfo info;
-		_RaidLowData.BossInfoDic.TryGetValue(raidId, out info);
-		return info;
+		return _RaidLowData.BossInfoDic.GetValueOrDefault(raidId);
 	}
 
 	public static WorldBossLowData.DataInfo GetWorldBossData(uint stageId)
 	{
-		WorldBossLowData.DataInfo info;
-		_WorldBossLowData.DataInfoDic.TryGetValue(stageId, out info);
-		return info;
+		return _WorldBossLowData.DataInfoDic.GetValueOrDefault(stageId);
 	}
 
 	public static List<WorldBossLowData.DataInfo> GetWorldBossDataList()
@@ -399,16 +369,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static WorldBossLowData.PatternValueInfo GetWorldBossPatternData(int id)
 	{
-		WorldBossLowData.PatternValueInfo info;
-		_WorldBossLowData.PatternValueInfoDic.TryGetValue((uint)id, out info);
-		return info;
+		return _WorldBossLowData.PatternValueInfoDic.GetValueOrDefault((uint)id);
 	}
 
 	public static TrapLowData.DataInfo GetTrapData(uint id)
 	{
-		TrapLowData.DataInfo info;
-		_TrapLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _TrapLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	#endregion
@@ -417,9 +383,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static QuestLowData.DataInfo GetQuestData(uint questId)
 	{
-		QuestLowData.DataInfo info;
-		_QuestLowData.DataInfoDic.TryGetValue(questId, out info);
-		return info;
+		return _QuestLowData.DataInfoDic.GetValueOrDefault(questId);
 	}
 
 	public static Dictionary<uint, QuestLowData.DataInfo> GetQuestDatas()
@@ -451,9 +415,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static UnitLowData.DataInfo GetUnitData(uint id)
 	{
-		UnitLowData.DataInfo info;
-		_UnitLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _UnitLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	/// <summary>
@@ -481,23 +443,17 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static UnitLowData.AbilityInfo GetUnitAbilityData(uint id)
 	{
-		UnitLowData.AbilityInfo info;
-		_UnitLowData.AbilityInfoDic.TryGetValue(id, out info);
-		return info;
+		return _UnitLowData.AbilityInfoDic.GetValueOrDefault(id);
 	}
 
 	public static UnitLowData.PerLevelUpInfo GetUnitPerLevelUpData(uint id)
 	{
-		UnitLowData.PerLevelUpInfo info;
-		_UnitLowData.PerLevelUpInfoDic.TryGetValue(id, out info);
-		return info;
+		return _UnitLowData.PerLevelUpInfoDic.GetValueOrDefault(id);
 	}
 
 	public static UnitLowData.EnemyInfo GetUnitOfEnemyData(uint id)
 	{
-		UnitLowData.EnemyInfo info;
-		_UnitLowData.EnemyInfoDic.TryGetValue(id, out info);
-		return info;
+		return _UnitLowData.EnemyInfoDic.GetValueOrDefault(id);
 	}
 
 	/// <summary>
@@ -639,16 +595,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static EquipmentLowData.DataInfo GetEquipmentData(uint id)
 	{
-		EquipmentLowData.DataInfo info;
-		_EquipmentLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _EquipmentLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	public static EquipmentLowData.AbilityInfo GetEquipmentAbilityInfo(ushort typeIdx)
 	{
-		EquipmentLowData.AbilityInfo info;
-		_EquipmentLowData.AbilityInfoDic.TryGetValue(typeIdx, out info);
-		return info;
+		return _EquipmentLowData.AbilityInfoDic.GetValueOrDefault(typeIdx);
 	}
 
 	public static EquipmentLowData.EnchantmentInfo GetEquipmentEnchantData(int equipmentType, int grade, int enchant)
@@ -663,9 +615,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static EquipmentLowData.OptionInfo GetEquipmentOptionData(uint id)
 	{
-		EquipmentLowData.OptionInfo info;
-		_EquipmentLowData.OptionInfoDic.TryGetValue(id, out info);
-		return info;
+		return _EquipmentLowData.OptionInfoDic.GetValueOrDefault(id);
 	}
 
 	/// <summary>
@@ -673,16 +623,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 	/// </summary>
 	public static EquipmentLowData.OptionGradeNameInfo GetEquipmentPrefixInfo(byte optionCount)
 	{
-		EquipmentLowData.OptionGradeNameInfo info;
-		_EquipmentLowData.OptionGradeNameInfoDic.TryGetValue(optionCount, out info);
-		return info;
+		return _EquipmentLowData.OptionGradeNameInfoDic.GetValueOrDefault(optionCount);
 	}
 
 	public static GemLowData.DataInfo GetGemData(uint id)
 	{
-		GemLowData.DataInfo info;
-		_GemLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _GemLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	#endregion
@@ -691,9 +637,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static BuildLowData.DataInfo GetBuildData(uint id)
 	{
-		BuildLowData.DataInfo info;
-		_BuildLowData.DataInfoDic.TryGetValue(id, out info);
-		return info;
+		return _BuildLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
 	/// <summary>
@@ -714,9 +658,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static BuildLowData.OptionInfo GetBuildOptionData(uint id)
 	{
-		BuildLowData.OptionInfo info;
-		_BuildLowData.OptionInfoDic.TryGetValue(id, out info);
-		return info;
+		return _BuildLowData.OptionInfoDic.GetValueOrDefault(id);
 	}
 
 	public static BuildLowData.UpgradeInfo GetBuildUpgradeData(uint buildId, int level)
@@ -742,9 +684,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static BuildLowData.MineInfo GetBuildMineInfo(uint id)
 	{
-		BuildLowData.MineInfo info;
-		_BuildLowData.MineInfoDic.TryGetValue(id, out info);
-		return info;
+		return _BuildLowData.MineInfoDic.GetValueOrDefault(id);
 	}
 
 	/// <summary>
@@ -828,9 +768,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static DailyCheckLowData.DataInfo GetIndexDailyData(int index)
 	{
-		DailyCheckLowData.DataInfo info;
-		_DailyCheckLowData.DataInfoDic.TryGetValue(index, out info);
-		return info;
+		return _DailyCheckLowData.DataInfoDic.GetValueOrDefault(index);
 	}
 
 	public static DailyCheckLowData.DataInfo GetDailyData(int type)
@@ -852,9 +790,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static GachaLowData.HonorStoreInfo GetGachaHonorData(uint id)
 	{
-		GachaLowData.HonorStoreInfo info;
-		_GachaLowData.HonorStoreInfoDic.TryGetValue(id, out info);
-		return info;
+		return _GachaLowData.HonorStoreInfoDic.GetValueOrDefault(id);
 	}
 
 	public static List<GachaLowData.PrayInfo> GetPrayInfos()
@@ -891,9 +827,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 
 	public static EventLowData.PackageInfo GetEventPackageData(uint id)
 	{
-		EventLowData.PackageInfo info;
-		_EventLowData.PackageInfoDic.TryGetValue(id, out info);
-		return info;
+		return _EventLowData.PackageInfoDic.GetValueOrDefault(id);
 	}
 
 	#endregion

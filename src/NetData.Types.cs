@@ -531,19 +531,9 @@ public partial class NetData
 		public List<PvpHistoryInfo> historyInfoList = new List<PvpHistoryInfo>();
 	}
 
-	public class HonorRankInfo
+	// An honor match's history row has the pvp row's fields.
+	public class HonorHistoryInfo : PvpHistoryInfo
 	{
-		public int rank;
-		public string nickname;
-		public uint rep_pc_id;
-	}
-
-	public class HonorHistoryInfo
-	{
-		public string userkey;
-		public string nickname;
-		public bool is_win;
-		public double reg_dt;
 	}
 
 	public class HonorMain

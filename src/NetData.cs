@@ -126,9 +126,7 @@ public partial class NetData : Immortal<NetData>
 
 	public UnitData GetUnitData(uint gsn)
 	{
-		UnitData data;
-		unitDatas.TryGetValue(gsn, out data);
-		return data;
+		return unitDatas.GetValueOrDefault(gsn);
 	}
 
 	public Dictionary<uint, UnitData> GetUnitDatas()
@@ -194,9 +192,7 @@ public partial class NetData : Immortal<NetData>
 
 	public ItemData GetItemData(uint gsn)
 	{
-		ItemData data;
-		itemDatas.TryGetValue(gsn, out data);
-		return data;
+		return itemDatas.GetValueOrDefault(gsn);
 	}
 
 	public Dictionary<uint, ItemData> GetItemDatas()
@@ -295,9 +291,7 @@ public partial class NetData : Immortal<NetData>
 
 	public MaterialItemData GetMaterialItemData(int materialId)
 	{
-		MaterialItemData data;
-		materialDatas.TryGetValue((uint)materialId, out data);
-		return data;
+		return materialDatas.GetValueOrDefault((uint)materialId);
 	}
 
 	public void ClearBuildDatas()
@@ -316,9 +310,7 @@ public partial class NetData : Immortal<NetData>
 
 	public BuildInfo GetBuildData(uint buildingId)
 	{
-		BuildInfo data;
-		buildDatas.TryGetValue(buildingId, out data);
-		return data;
+		return buildDatas.GetValueOrDefault(buildingId);
 	}
 
 	public Dictionary<uint, BuildInfo> GetBuildDatas()
@@ -384,9 +376,7 @@ public partial class NetData : Immortal<NetData>
 
 	public UnitData GetTargetUnitData(uint gsn)
 	{
-		UnitData data;
-		targetUnitDatas.TryGetValue(gsn, out data);
-		return data;
+		return targetUnitDatas.GetValueOrDefault(gsn);
 	}
 
 	public BuildInfo GetTargetBuildData(uint buildingId)
@@ -608,9 +598,7 @@ public partial class NetData : Immortal<NetData>
 
 	public DailyTicket GetDailyTicket(DailyTicketType type)
 	{
-		DailyTicket ticket;
-		dailyTicketDic.TryGetValue(type, out ticket);
-		return ticket;
+		return dailyTicketDic.GetValueOrDefault(type);
 	}
 
 	public void AddShopData(ShopData data)
@@ -744,9 +732,7 @@ public partial class NetData : Immortal<NetData>
 
 	public MineHistoryGroup GetMineHistroyData(int id)
 	{
-		MineHistoryGroup data;
-		MineHistoryDic.TryGetValue(id, out data);
-		return data;
+		return MineHistoryDic.GetValueOrDefault(id);
 	}
 	#endregion
 

@@ -97,9 +97,13 @@ public class NetworkBase : Immortal<NetworkBase>
 	{
 		protected override List<MemberInfo> GetSerializableMembers(Type objectType)
 		{
-			// Compiler-made backing fields are left out.
-			return objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.Where(f => !f.Name.StartsWith("<")).Cast<MemberInfo>().ToList();
+			// Private fields of base classes too, which GetFields leaves out; compiler-made backing
+			// fields are left out.
+			List<FieldInfo> fields = objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).ToList();
+			for (Type t = objectType.BaseType; t != null; t = t.BaseType)
+				fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(f => f.IsPrivate && !fields.Exists(g => g.Name == f.Name)));
+			return fields.Where(f => !f.Name.StartsWith("<")).Cast<MemberInfo>().ToList();
 		}
 
 		protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

@@ -51,4 +51,12 @@ public class NetworkTests
             Send(server, cb => Singleton<WebSender>.instance.P_GET_XIGNCODE_SEED(cb));
         Assert.Equal("s33d", Immortal<NetData>.instance.XignCodeSeed);
     }
+
+    [Fact]
+    public void AReplyModelDerivedFromAnotherFillsTheBaseModelsPrivateFields()
+    {
+        using (var server = new FakeGameServer(FakeGameServer.Ok("\"user_build\":{\"building_id\":1002,\"building_level\":4}")))
+            Send(server, cb => Singleton<WebSender>.instance.P_BUILD_CWALUPGRADE(1002, cb));
+        Assert.Equal(4, (int)Immortal<NetData>.instance.GetBuildData(1002).building_level);
+    }
 }
