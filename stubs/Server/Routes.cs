@@ -14,7 +14,7 @@ namespace GameServerStandIn
 	/// moduleName) plus the fields of the route's reply model, taken from the request or the account.
 	/// No game rule is computed: a route that would need one is not served.
 	/// </summary>
-	public static class Routes
+	public static partial class Routes
 	{
 		public const string CookieName = "standin_user";
 
@@ -31,6 +31,17 @@ namespace GameServerStandIn
 			["/user/info/update"] = (account, body) => account["user_introduce"] = Copy(body["info"]),
 			["/user/pushtype/update"] = (account, body) => account["account_device"]["push_type"] = Copy(body["pushType"]),
 		};
+
+		// Routes of the other files of this class (one file an area): the action gets the account and the request
+		// and returns the reply (Ok(route) with the model's fields, or Fail). Each file adds its table with Serve.
+		static Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>> served;
+
+		static int Serve(Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>> table)
+		{
+			if (served == null) served = new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>();
+			foreach (KeyValuePair<string, Func<string, JsonObject, JsonObject, JsonObject>> route in table) served[route.Key] = route.Value;
+			return table.Count;
+		}
 
 		// The account the last login / join / rejoin chose, for clients that send no cookie.
 		static JsonObject lastAccount;
@@ -96,6 +107,15 @@ namespace GameServerStandIn
 					return await Reply(ctx, Fail(route, NoAccount, "not logged in"));
 				if (action != null) action(account, body);
 				return await Reply(ctx, Ok(route), account);
+			}
+
+			Func<string, JsonObject, JsonObject, JsonObject> areaRoute;
+			if (served != null && served.TryGetValue(route, out areaRoute))
+			{
+				account = Current(ctx);
+				if (account == null)
+					return await Reply(ctx, Fail(route, NoAccount, "not logged in"));
+				return await Reply(ctx, areaRoute(route, account, body), account);
 			}
 
 			return await Reply(ctx, Fail(route, NotServed, "route not served by the server stand-in"));

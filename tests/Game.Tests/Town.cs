@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The start, in-process, once per test run: the server stand-in (kept until the run ends), then the start object
+// until the town shows. Tests of the jobs go on from the town and leave the game there.
+public static class Town
+{
+    static int serverPort;
+    static Process server;
+
+    // What VillagePanel showed when the town was first entered.
+    public static string FirstNickname, FirstGold;
+
+    // Before any request is made: the updater address in JsonLoader reaches the stand-in through http_proxy,
+    // loopback addresses (the stand-in's game server, the tests' own listeners) go direct; a clean persistent folder.
+    [ModuleInitializer]
+    internal static void PointTheGameAtThisMachine()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        serverPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + serverPort);
+        Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
+        string persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
+    }
+
+    static void StartServer()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "stubs", "Server", "Server.csproj"))) dir = dir.Parent;
+        string dll = Path.Combine(dir.FullName, "stubs", "Server", "bin", "Debug", "net10.0", "Server.dll");
+        server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + serverPort) { RedirectStandardOutput = true, UseShellExecute = false });
+        server.OutputDataReceived += (s, e) => { };
+        server.BeginOutputReadLine();
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch (InvalidOperationException) { } };
+        for (int i = 0; i < 100; i++)
+        {
+            try { using (var c = new TcpClient("127.0.0.1", serverPort)) return; }
+            catch (SocketException) { System.Threading.Thread.Sleep(100); }
+        }
+        throw new Exception("the server stand-in did not start");
+    }
+
+    // Starts the game the first time; each call returns with VillagePanel shown.
+    public static void Enter()
+    {
+        if (server == null)
+        {
+            StartServer();
+            new GameObject("GameMain").AddComponent<GameMain>();
+            Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
+            PlayerLoop.RunFrames(30);
+            var village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
+            FirstNickname = village.NicknameLbl.text;
+            FirstGold = village.GoldLbl.text;
+        }
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
+    }
+
+    // Clicks an object by its path inside an open panel, as the player's `click PANEL/PATH` does, then lets the
+    // game settle for the given frames.
+    public static void Click(string panel, string path, int frames = 60)
+    {
+        GameObject root = UIMgr.GetUI(panel);
+        Assert.NotNull(root);
+        Transform target = root.transform.Find(path);
+        Assert.NotNull(target);
+        UICamera.Click(target.gameObject);
+        PlayerLoop.RunFrames(frames);
+    }
+}
