@@ -28,6 +28,7 @@ public class VillagePanel : UIBasePanel
 	public GameObject ShopBtn;
 	public GameObject CollectionBtn;
 	public GameObject OptionBtn;
+	public GameObject MailBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -70,6 +71,11 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(OptionBtn).onClick = (sender) =>
 		{
 			UIMgr.GoToGameOption();
+		};
+
+		UIEventListener.Get(MailBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMail();
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
