@@ -292,6 +292,11 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _StoreLowData.DataInfoDic.GetValueOrDefault(storeId);
 	}
 
+	public static Dictionary<uint, StoreLowData.DataInfo> GetStoreDic()
+	{
+		return _StoreLowData.DataInfoDic;
+	}
+
 	public static Dictionary<uint, StoreLowData.GuildInfo> GetGuildShopDic()
 	{
 		return _StoreLowData.GuildInfoDic;

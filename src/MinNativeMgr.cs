@@ -272,6 +272,8 @@ public class MinNativeMgr : Immortal<MinNativeMgr>
 		CB = _CB;
 		if(MinNativeManager != null)
 			MinNativeManager.Call("GoogleBilling", ProductID, payload);
+		else
+			StoreBilling.Buy(ProductID, payload);
 	}
 	
 	// 구글 소모 아이템 리스트
@@ -281,6 +283,8 @@ public class MinNativeMgr : Immortal<MinNativeMgr>
 		CB = _CB;
 		if(MinNativeManager != null)
 			MinNativeManager.Call("GoogleBilling_ConsumeList");
+		else
+			StoreBilling.ConsumeList();
 	}
 	
 	// 구글 결재 아이템 완료(아이템 지급완료시 호출)
@@ -289,6 +293,8 @@ public class MinNativeMgr : Immortal<MinNativeMgr>
 		Debug.Log("GoogleBillingConsume");
 		if(MinNativeManager != null)
 			MinNativeManager.Call("GoogleBillingConsume", purchaseToken);
+		else
+			StoreBilling.Consume(purchaseToken);
 	}
 	
 	//////////////////////////////////////////////////////////////////////////////////////

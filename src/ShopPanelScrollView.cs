@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The shop's product list for one tab. Each slot shows a product's name and price; a click opens
-/// ShopPopupPanel with the slot's data.
+/// The shop's product list for one tab: the buildings on the Build tab, else the visible store
+/// rows of the tab's category. Each slot shows a product's name and price; a click opens
+/// ShopPopupPanel with the slot's data and the purchase to run when Buy passes its checks.
 /// </summary>
 public class ShopPanelScrollView : MonoBehaviour
 {
@@ -19,6 +20,7 @@ public class ShopPanelScrollView : MonoBehaviour
 	public UIGrid Grid;
 	public GameObject SlotPrefab;
 
+	// The section the list starts with (its goods come first).
 	[HideInInspector]
 	public ShopCashType curCashType = ShopCashType.None;
 
@@ -34,7 +36,6 @@ public class ShopPanelScrollView : MonoBehaviour
 		curShopType = type;
 		itemlist.Clear();
 
-		// Buildings are the only products the tables can list; store rows are looked up by id.
 		if (type == ShopType.Build)
 		{
 			foreach (BuildLowData.DataInfo data in LowDataMgr.GetBuildBuffInfoList())
@@ -42,6 +43,29 @@ public class ShopPanelScrollView : MonoBehaviour
 				Slotdata slot = new Slotdata();
 				slot.itemid = data.id;
 				slot.isbuild = true;
+				itemlist.Add(slot);
+			}
+		}
+		else if (TabCategory.ContainsKey(type))
+		{
+			List<StoreLowData.DataInfo> rows = new List<StoreLowData.DataInfo>();
+			foreach (StoreLowData.DataInfo data in LowDataMgr.GetStoreDic().Values)
+			{
+				if (data.category == (uint)TabCategory[type] && data.visible)
+					rows.Add(data);
+			}
+			rows.Sort((a, b) =>
+			{
+				int section = (CashType(b) == curCashType).CompareTo(CashType(a) == curCashType);
+				return section != 0 ? section : a.storeId.CompareTo(b.storeId);
+			});
+
+			foreach (StoreLowData.DataInfo data in rows)
+			{
+				Slotdata slot = new Slotdata();
+				slot.itemid = data.storeId;
+				slot.isSpecial = type == ShopType.Special;
+				slot.isSapphire = type == ShopType.Sapphire;
 				itemlist.Add(slot);
 			}
 		}
@@ -55,6 +79,7 @@ public class ShopPanelScrollView : MonoBehaviour
 		for (int i = 0; i < itemlist.Count; i++)
 		{
 			GameObject go = Instantiate(SlotPrefab) as GameObject;
+			go.name = "Slot" + i;
 			go.transform.parent = Grid.transform;
 			go.transform.localScale = Vector3.one;
 			go.SetActive(true);
@@ -71,16 +96,82 @@ public class ShopPanelScrollView : MonoBehaviour
 			OpenPopup(select);
 	}
 
+	// The store category each tab lists (the Honor tab's goods are not store rows).
+	static readonly Dictionary<ShopType, eShopCategory> TabCategory = new Dictionary<ShopType, eShopCategory>
+	{
+		{ ShopType.Cash, eShopCategory.CASH_SHOP },
+		{ ShopType.Special, eShopCategory.SPECIAL_SHOP },
+		{ ShopType.InGame, eShopCategory.INGAME_SHOP },
+		{ ShopType.Package, eShopCategory.PACKAGE_SHOP },
+		{ ShopType.Sapphire, eShopCategory.GUILD_SHOP },
+	};
+
+	// The section of the cash shop a product belongs to, by what it sells (ShopPopupPanel's icons).
+	static ShopCashType CashType(StoreLowData.DataInfo data)
+	{
+		switch (data.sellType)
+		{
+			case 3: return ShopCashType.Gold;
+			case 10:
+			case 13: return ShopCashType.Energy;
+			case 12: return ShopCashType.Ruby;
+		}
+		return ShopCashType.None;
+	}
+
 	void FillSlot(GameObject go, Slotdata slot)
 	{
-		BuildLowData.DataInfo data = LowDataMgr.GetBuildData(slot.itemid);
-		UIBasePanel.Find<UILabel>(go.transform, "NameLbl").text = LowDataMgr.GetLocale(data.stringId).title;
-		UIBasePanel.Find<UILabel>(go.transform, "PriceLbl").text = data.buyCost.ToString("N0");
+		UILabel name = UIBasePanel.Find<UILabel>(go.transform, "NameLbl");
+		UILabel price = UIBasePanel.Find<UILabel>(go.transform, "PriceLbl");
+		if (slot.isbuild)
+		{
+			BuildLowData.DataInfo data = LowDataMgr.GetBuildData(slot.itemid);
+			name.text = LowDataMgr.GetLocale(data.stringId).title;
+			price.text = data.buyCost.ToString("N0");
+		}
+		else
+		{
+			StoreLowData.DataInfo data = LowDataMgr.GetStoreData(slot.itemid);
+			name.text = LowDataMgr.GetLocale(data.stringId).title;
+			// Goods paid with real money show the market's price.
+			if (data.buyCostType == 4)
+				UIMgr.SetCountryCost(price, data);
+			else
+				price.text = data.buyCost.ToString("N0");
+		}
 		UIEventListener.Get(go).onClick = (sender) => OpenPopup(slot);
 	}
 
 	void OpenPopup(Slotdata slot)
 	{
-		UIMgr.Open("Shop/ShopPopupPanel", curShopType, slot);
+		System.Action buy = null;
+		if (!slot.isbuild)
+			buy = () => Buy(LowDataMgr.GetStoreData(slot.itemid));
+		UIMgr.Open("Shop/ShopPopupPanel", curShopType, slot, buy);
+	}
+
+	// The purchase as MiniShopItem makes it: real money through the market, the rest by the
+	// store's buy request. The new balances reach the screens through the reply's user info.
+	void Buy(StoreLowData.DataInfo data)
+	{
+		if (data.buyCostType == 4)
+		{
+			UIHelper.Payment(data.storeId, GameDefine.MaketType == eMaketType.IOS ? data.iOSproductId : data.productId, data, delegate(bool Endvalue)
+			{
+				if (Endvalue == true)
+					Immortal<UIMgr>.instance.OpenPopup(LowDataMgr.GetLocale(2568).desc);
+			});
+			return;
+		}
+
+		Singleton<WebSender>.instance.P_SHOP_BUY((int)data.storeId, delegate(TinyJSON.Variant json)
+		{
+			// Goods that come by mail show in the mail box.
+			if ((string)json["ecode"] == "0")
+			{
+				Singleton<EventListner>.instance.TriggerEvent("OnNewMailCheck");
+				Immortal<UIMgr>.instance.OpenPopup(LowDataMgr.GetLocale(2571).title, null, false);
+			}
+		});
 	}
 }

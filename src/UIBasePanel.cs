@@ -63,6 +63,7 @@ public class UIBasePanel : MonoBehaviour
 	{
 		parameters = args;
 		gameObject.SetActive(true);
+		Immortal<UIMgr>.instance.OnShowPanel(this);
 		LateInit();
 	}
 

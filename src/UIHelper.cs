@@ -212,17 +212,56 @@ public class UIHelper
 
 	#region Payment
 
-	// In-app purchase of a shop product. There is no store on this host: the purchase is
-	// reported as not made.
+	// In-app purchase of a shop product: the server opens the order, the market takes the
+	// payment, and the market's receipt goes back to the server, which hands over the goods.
 	public static void Payment(uint storeId, string productId, StoreLowData.DataInfo data, System.Action<bool> EndCallBack)
 	{
-		EndCallBack(false);
+		Singleton<WebSender>.instance.P_CASHBUY_START(storeId, (json) =>
+		{
+			MarketPayment(json, productId, (receipt, signature, callback) => Singleton<WebSender>.instance.P_CASHBUY_END(receipt, signature, callback), EndCallBack);
+		});
 	}
 
-	// In-app purchase of an event package; as Payment, reported as not made.
+	// In-app purchase of an event package; as Payment, with the market product the order names.
 	public static void PaymentPackage(uint productGsn, System.Action<bool> EndCallBack)
 	{
-		EndCallBack(false);
+		Singleton<WebSender>.instance.P_PACKAGE_BUY(productGsn, (json) =>
+		{
+			MarketPayment(json, (string)json["product_id"], (receipt, signature, callback) => Singleton<WebSender>.instance.P_PACKAGE_END(productGsn, receipt, signature, callback), EndCallBack);
+		});
+	}
+
+	// The market's part of a payment, once the server has answered the order (ready): the
+	// market's answer is "receipt json*signature*purchase token", and the purchase is consumed once
+	// the server has taken the receipt.
+	static void MarketPayment(TinyJSON.Variant ready, string productId, System.Action<string, string, NetCallBack> sendReceipt, System.Action<bool> EndCallBack)
+	{
+		if ((string)ready["ecode"] != "0")
+		{
+			EndCallBack(false);
+			return;
+		}
+
+		Immortal<MinNativeMgr>.instance.SetGoogleBilling(productId, (string)ready["payload"], (native) =>
+		{
+			string[] receipt = native.InfoStr.Split('*');
+			if (native.Success == false || receipt.Length < 3)
+			{
+				EndCallBack(false);
+				return;
+			}
+
+			sendReceipt(receipt[0], receipt[1], (json) =>
+			{
+				if ((string)json["ecode"] != "0")
+				{
+					EndCallBack(false);
+					return;
+				}
+				Immortal<MinNativeMgr>.instance.GoogleBillingConsume(receipt[2]);
+				EndCallBack(true);
+			});
+		});
 	}
 
 	#endregion

@@ -1085,7 +1085,7 @@ public partial class UIMgr : Immortal<UIMgr>
 		}
 	}
 
-	protected void OnShowPanel(UIBasePanel basePanel)
+	public void OnShowPanel(UIBasePanel basePanel)
 	{
 		if (basePanel.ShowOption == UIMgr.ShowOption.Ignore)
 		{

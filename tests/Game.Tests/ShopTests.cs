@@ -1,0 +1,95 @@
+using UnityEngine;
+using Xunit;
+
+// J06: the shop opened with the town's ShopBtn, its goods bought against the server stand-in (data/Store_Data.json:
+// Ruby x10 for KRW 1,100 on the Cash tab, Energy x10 for 500 gold and Energy x100 for 5,000 gold on the In-Game tab).
+[Collection("engine")]
+public class ShopTests
+{
+	static NetData Net { get { return Immortal<NetData>.instance; } }
+
+	// From the town: the shop, its tab, the tab's slot, then Buy on the slot's popup.
+	static void Buy(string tab, string slot)
+	{
+		Town.Click("VillagePanel", "VillageMenu/ShopBtn");
+		Town.Click("Shop/ShopPanel", "TabGroup/" + tab);
+		Town.Click("Shop/ShopPanel", "ScrollView/Grid/" + slot);
+		Town.Click("Shop/ShopPopupPanel", "BuyButton");
+	}
+
+	static string Message()
+	{
+		GameObject popup = UIMgr.GetUI("Popup/PopupBase");
+		return popup != null && popup.activeSelf ? popup.transform.Find("Message").GetComponent<UILabel>().text : null;
+	}
+
+	static void CloseMessageAndLeave()
+	{
+		if (Message() != null)
+			Town.Click("Popup/PopupBase", "OkBtn");
+		GameObject shopPopup = UIMgr.GetUI("Shop/ShopPopupPanel");
+		if (shopPopup != null && shopPopup.activeSelf)
+			Town.Click("Shop/ShopPopupPanel", "CloseButton");
+		Town.Click("AssetInfoPanel", "TitleGroup/TitleBackPanel/BackBtn");
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
+
+	[Fact]
+	public void AGoldPurchaseLowersTheGoldShownAndAddsWhatWasBought()
+	{
+		Town.Enter();
+		uint gold = Net.Gold, energy = Net.userInfo.energy;
+
+		Buy("InGame", "Slot0");
+
+		Assert.Equal("The purchase is complete.", Message());
+		Assert.Equal(gold - 500, Net.Gold);
+		Assert.Equal(energy + 10, Net.userInfo.energy);
+		Assert.Contains(Net.shopInfoList, s => s.product_id == 3001);
+		CloseMessageAndLeave();
+		Assert.Equal((gold - 500).ToString("N0"), UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>().GoldLbl.text);
+	}
+
+	[Fact]
+	public void BuyingWithTooLittleGoldShowsTheShortfallAndSendsNothing()
+	{
+		Town.Enter();
+		uint gold = Net.Gold;
+		Assert.True(gold < 5000);
+
+		Buy("InGame", "Slot1");
+
+		Assert.Equal(string.Format("Not enough gold: {0} more needed.", 5000 - gold), Message());
+		Assert.Equal(gold, Net.Gold);
+		CloseMessageAndLeave();
+	}
+
+	[Fact]
+	public void ACashPurchaseEndsUnpaidUnlessTheStoreTakesThePayment()
+	{
+		Town.Enter();
+		uint cash = Net.Cash;
+
+		Buy("Cash", "Slot0");
+		Assert.Null(Message());
+		Assert.Equal(cash, Net.Cash);
+		CloseMessageAndLeave();
+
+		// Paid: the receipt goes to the server, the rubies arrive and the purchase is consumed (nothing to restore).
+		StoreBilling.Paid = true;
+		try
+		{
+			Buy("Cash", "Slot0");
+		}
+		finally
+		{
+			StoreBilling.Paid = false;
+		}
+		Assert.Equal(LowDataMgr.GetLocale(2568).desc, Message());
+		Assert.Equal(cash + 10, Net.Cash);
+		bool restore = false;
+		Immortal<MinNativeMgr>.instance.GetGoogleConsumeList(data => restore = true);
+		Assert.False(restore);
+		CloseMessageAndLeave();
+	}
+}
