@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // J06: the shop opened with the town's ShopBtn, its goods bought against the server stand-in (data/Store_Data.json:
-// Ruby x10 for KRW 1,100 on the Cash tab, Energy x10 for 500 gold and Energy x100 for 5,000 gold on the In-Game tab).
+// on the Cash tab Gold x1,000 for 10 rubies, then Ruby x10 for KRW 1,100 (the gold first, as the town opens it);
+// on the In-Game tab Energy x10 for 500 gold and Energy x100 for 5,000 gold).
 [Collection("engine")]
 public class ShopTests
 {
@@ -70,7 +71,7 @@ public class ShopTests
 		Town.Enter();
 		uint cash = Net.Cash;
 
-		Buy("Cash", "Slot0");
+		Buy("Cash", "Slot1");
 		Assert.Null(Message());
 		Assert.Equal(cash, Net.Cash);
 		CloseMessageAndLeave();
@@ -79,7 +80,7 @@ public class ShopTests
 		StoreBilling.Paid = true;
 		try
 		{
-			Buy("Cash", "Slot0");
+			Buy("Cash", "Slot1");
 		}
 		finally
 		{
@@ -91,5 +92,23 @@ public class ShopTests
 		Immortal<MinNativeMgr>.instance.GetGoogleConsumeList(data => restore = true);
 		Assert.False(restore);
 		CloseMessageAndLeave();
+	}
+
+	// ReadyPanel, RaidResultPanel and InGameRevivePanel open the mini shop with false when rubies run short.
+	[Fact]
+	public void TheMiniShopListsTheMarketGoodsAndItsPurchaseEndsUnpaid()
+	{
+		Town.Enter();
+		uint cash = Net.Cash;
+		UIMgr.Open("Shop/MiniShopPanel", false);
+		PlayerLoop.RunFrames(5);
+
+		Town.Click("Shop/MiniShopPanel", "Grid/Item0");
+		Assert.Equal("Buy this product for 1100?", Message());
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Assert.Null(Message());
+		Assert.Equal(cash, Net.Cash);
+		Town.Click("Shop/MiniShopPanel", "CloseBtn");
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 	}
 }
