@@ -34,6 +34,7 @@ public class FreeScrollGrid : MonoBehaviour
 		while (m_cellList.Count < m_itemList.Count)
 		{
 			GameObject go = Instantiate(CellPrefab) as GameObject;
+			go.name = CellPrefab.name + m_cellList.Count;
 			go.transform.parent = transform;
 			go.transform.localRotation = Quaternion.identity;
 			go.transform.localScale = Vector3.one;
