@@ -72,8 +72,15 @@ static class Program
     static void Frame()
     {
         PlayerLoop.Step();
-        var now = Panels().ConvertAll(p => p.name);
-        foreach (string name in now) if (!shownPanels.Contains(name)) Console.WriteLine("player: panel opened: " + name);
+        List<GameObject> panels = Panels();
+        var now = panels.ConvertAll(p => p.name);
+        foreach (GameObject panel in panels)
+        {
+            if (shownPanels.Contains(panel.name)) continue;
+            Console.WriteLine("player: panel opened: " + panel.name);
+            // A message that goes by itself (the toast) is shown as it opens.
+            if (basePanelType != null && panel.GetComponent(basePanelType) == null) ShowChildren(panel.transform, "");
+        }
         foreach (string name in shownPanels) if (!now.Contains(name)) Console.WriteLine("player: panel closed: " + name);
         shownPanels = now;
     }
@@ -150,7 +157,8 @@ static class Program
     {
         if (!go.activeInHierarchy) return false;
         if (basePanelType == null) return go.GetComponent<UIPanel>() != null;
-        return go.GetComponent(basePanelType) != null;
+        // A panel of the game's, or another UIPanel on its own (the toast message).
+        return go.GetComponent(basePanelType) != null || go.GetComponent<UIPanel>() != null;
     }
 
     static GameObject FindByPath(string path)
