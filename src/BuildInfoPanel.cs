@@ -23,8 +23,18 @@ public class BuildInfoPanel : UIBasePanel
 	{
 		base.Init();
 
+		// An upgrade the gold (or, for a ruby building, the rubies) doesn't cover shows the shortfall and sends nothing.
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
 		{
+			bool ruby = LowDataMgr.GetBuildData(buildId).buyCostType == 2;
+			uint cost = LowDataMgr.GetBuildUpgradeData(buildId, buildLevel).upGradeCost;
+			uint held = ruby ? Immortal<NetData>.instance.Cash : Immortal<NetData>.instance.Gold;
+			if (held < cost)
+			{
+				Immortal<UIMgr>.instance.OpenPopup(string.Format(LowDataMgr.GetLocale(ruby ? 50052u : 50051u).desc, cost - held));
+				return;
+			}
+
 			Singleton<WebSender>.instance.P_BUILD_UPGRADE(buildId, (TinyJSON.Variant json) =>
 			{
 				if ((bool)json["success"] == false)

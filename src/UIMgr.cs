@@ -1702,7 +1702,7 @@ public partial class UIMgr : Immortal<UIMgr>
 			}, false, false);
 		};
 		NextStap = false;
-		Immortal<UIMgr>.instance.UICamera.enabled = false;
+		Immortal<UIMgr>.instance.UICamera.enabled = true;
 		while(!NextStap)
 		{
 			yield return null;

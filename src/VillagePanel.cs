@@ -33,6 +33,7 @@ public class VillagePanel : UIBasePanel
 	public UILabel BuildNameLbl;
 	public UILabel BuildLevelLbl;
 	public GameObject UpgradeBtn;
+	public GameObject EnterBtn;
 	public GameObject BuildCloseBtn;
 
 	uint buildId;
@@ -75,6 +76,18 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
 		{
 			Immortal<UIMgr>.instance.SetBuildUpgradeEvent(buildId, false);
+		};
+
+		// Enters the building's own screen: summon (1021), fusion (1031), training (1041), prayer (1071).
+		UIEventListener.Get(EnterBtn).onClick = (sender) =>
+		{
+			switch (buildId)
+			{
+				case 1021: UIMgr.GoToSummonPanel(); break;
+				case 1031: Hide(); UIMgr.Open("UnitMixPanel"); break;
+				case 1041: UIMgr.GoToTraining(); break;
+				case 1071: Hide(); UIMgr.Open("HopePanel"); break;
+			}
 		};
 
 		// Leaving a building's menu drops its selection mark and goes back to the village menu.
@@ -124,6 +137,7 @@ public class VillagePanel : UIBasePanel
 		BuildLevelLbl.text = "Lv." + level;
 		// A building at its top level can't be upgraded.
 		UpgradeBtn.SetActive(level < data.maxLevel);
+		EnterBtn.SetActive(buildId == 1021 || buildId == 1031 || buildId == 1041 || buildId == 1071);
 	}
 
 	void OnUpdateAssets(object obj)
