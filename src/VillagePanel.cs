@@ -28,6 +28,7 @@ public class VillagePanel : UIBasePanel
 	public GameObject ShopBtn;
 	public GameObject CollectionBtn;
 	public GameObject OptionBtn;
+	public GameObject GuildBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -70,6 +71,17 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(OptionBtn).onClick = (sender) =>
 		{
 			UIMgr.GoToGameOption();
+		};
+
+		// The guild's screen: the player's own guild once the server names one, else the create/join/search screen.
+		UIEventListener.Get(GuildBtn).onClick = (sender) =>
+		{
+			Singleton<WebSender>.instance.P_GUILD_INFO((response) =>
+			{
+				if ((string)response["ecode"] != "0")
+					return;
+				UIMgr.Open(Immortal<NetData>.instance.MyGuildInfoData.myGuildData.guild_position == 0 ? "Guild/GuildPanel" : "Guild/MyGuildPanel");
+			});
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>

@@ -17,6 +17,9 @@ public static class Town
     // What VillagePanel showed when the town was first entered.
     public static string FirstNickname, FirstGold;
 
+    // The game server's address the updater gave; tests against their own listener move Auth's address away.
+    static string gameUrl;
+
     // Before any request is made: the updater address in JsonLoader reaches the stand-in through http_proxy,
     // loopback addresses (the stand-in's game server, the tests' own listeners) go direct; a clean persistent folder.
     [ModuleInitializer]
@@ -61,7 +64,9 @@ public static class Town
             var village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
             FirstNickname = village.NicknameLbl.text;
             FirstGold = village.GoldLbl.text;
+            gameUrl = Auth.ActionUrl;
         }
+        Auth.SetActionUrl(gameUrl);
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
     }
 

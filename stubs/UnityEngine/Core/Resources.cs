@@ -6,7 +6,7 @@
 // "fields" sets fields (any access, inherited) or else settable properties: plain values are converted with Newtonsoft to the
 // member's type (Vector3 as {"x":1,"y":2,"z":3}, enums by name or number), arrays/lists element by element, and
 // {"ref": "Child/Sub"} is the object at that path under the view root ("" = the root itself), giving its GameObject,
-// its Transform or its component of the member's (element) type. The Resources folder is GAME_RESOURCES_PATH, else the
+// its Transform or its component of the member's (element) type; an object for a class member is built field by field. The Resources folder is GAME_RESOURCES_PATH, else the
 // nearest "Resources" folder found walking up from the current directory, then from AppContext.BaseDirectory.
 // Another asset type (no file) is a blank instance named after the path.
 using System;
@@ -155,6 +155,13 @@ namespace UnityEngine
                     foreach (var item in items) list.Add(item);
                     return list;
                 }
+            }
+            if (value is JObject fields && type.IsClass && type != typeof(string))
+            {
+                // A serialized class (e.g. an EventDelegate with its target): built field by field, so fields may be refs.
+                object made = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                foreach (var field in fields.Properties()) type.GetField(field.Name, Flags).SetValue(made, Convert(field.Value, type.GetField(field.Name, Flags).FieldType, root));
+                return made;
             }
             return value.ToObject(type);
         }

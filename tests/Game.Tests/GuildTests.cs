@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The guild (J21) from the town's guild button, against the server stand-in.
+[Collection("engine")]
+public class GuildTests
+{
+    static T Find<T>(string panel, string path) where T : Component
+    {
+        return UIMgr.GetUI(panel).transform.Find(path).GetComponent<T>();
+    }
+
+    [Fact]
+    public void GuildIsCreatedItsBoardWrittenAndItsMembersShown()
+    {
+        Town.Enter();
+        NetData net = Immortal<NetData>.instance;
+        Assert.True(UICamera.Click(UIMgr.GetUI("VillagePanel").transform.Find("VillageMenu/GuildBtn").gameObject));
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("Guild/GuildPanel") != null, 600));
+        PlayerLoop.RunFrames(5);
+
+        // An empty name leaves the create button without its collider: the click is refused.
+        Assert.False(UICamera.Click(UIMgr.GetUI("Guild/GuildPanel").transform.Find("CreateMenu/CreateBtn").gameObject));
+        UICamera.Type(UIMgr.GetUI("Guild/GuildPanel").transform.Find("CreateMenu/GuildName").gameObject, "Moonfall");
+        long gold = net.Gold;
+        Town.Click("Guild/GuildPanel", "CreateMenu/CreateBtn");
+
+        Assert.Null(UIMgr.GetUI("Guild/GuildPanel"));
+        Assert.Equal("Moonfall", Find<UILabel>("Guild/MyGuildPanel", "InfoMenu/GuildNameLbl").text);
+        Assert.Equal((int)GuildMemberPosition.Master, net.MyGuildInfoData.myGuildData.guild_position);
+        Assert.Equal(gold - (long)LowDataMgr.GetConfigValue("Guild_Make_Gold"), (long)net.Gold);
+
+        Town.Click("Guild/MyGuildPanel", "Tabs/BoardTab");
+        Town.Click("Guild/MyGuildPanel", "BoardMenu/WriteBtn");
+        UICamera.Type(UIMgr.GetUI("Guild/GuildBoardRwPanel").transform.Find("TitleInput").gameObject, "Welcome");
+        UICamera.Type(UIMgr.GetUI("Guild/GuildBoardRwPanel").transform.Find("ContentInput").gameObject, "First war on Sunday");
+        Town.Click("Guild/GuildBoardRwPanel", "Write/RegisterBtn");
+        Assert.Null(UIMgr.GetUI("Guild/GuildBoardRwPanel"));
+        Assert.Equal("Welcome", Find<UILabel>("Guild/MyGuildPanel", "BoardMenu/Grid/Row(Clone)/TitleLbl").text);
+
+        Town.Click("Guild/MyGuildPanel", "Tabs/MemberTab");
+        Assert.Equal(Town.FirstNickname, Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/Grid/Row(Clone)/NickNameLbl").text);
+        Assert.Equal("1/30", Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/GuildMemberCountLbl").text);
+
+        UIMgr.Close("Guild/MyGuildPanel");
+        PlayerLoop.RunFrames(5);
+    }
+}
