@@ -239,6 +239,8 @@ namespace GameServerStandIn
 			// A join that names no nickname or unit keeps new_account's.
 			string nickname = (string)request["nickname"];
 			if (string.IsNullOrEmpty(nickname)) nickname = (string)newAccount["account_info"]["nickname"];
+			// Nicknames stay one an account (the guild's member rows are matched by nickname): a taken one gets the number.
+			if (FindByNickname(nickname) != null) nickname += number;
 			account["account_info"] = new JsonObject
 			{
 				["userkey"] = "u" + number,
