@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's units for the guild war attack deck: a tap puts a unit in or out of the deck (three
-/// units a round, three rounds), the save button sends the deck.
+/// units a round, three rounds), the save button sends the deck and starts the attack with it.
 /// </summary>
 public class GuildAtkDeckSettingList : MonoBehaviour
 {
@@ -120,6 +120,16 @@ public class GuildAtkDeckSettingList : MonoBehaviour
 				return;
 
 			Immortal<NetData>.instance.GuildDeckList = sendDeck;
+
+			// The saved deck attacks the panel's camp; the battle is the PvP state's.
+			uint terrGuildGsn = _parentPanel.Guilddata != null ? _parentPanel.Guilddata.guild_gsn : 0;
+			Singleton<WebSender>.instance.P_GUILD_WAR_START(_parentPanel.LandInfo.index, _parentPanel.CampId, terrGuildGsn, sendDeck, (res2) =>
+			{
+				if ((string)res2["ecode"] != "0")
+					return;
+
+				Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
+			});
 		});
 	}
 }

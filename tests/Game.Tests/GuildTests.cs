@@ -44,6 +44,8 @@ public class GuildTests
         Assert.Equal("1/30", Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/GuildMemberCountLbl").text);
 
         UIMgr.Close("Guild/MyGuildPanel");
-        PlayerLoop.RunFrames(5);
+        bool deleted = false;
+        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
+        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
     }
 }

@@ -1,0 +1,153 @@
+// Stand-in for the game's server: the guild war routes, with the camps and territories kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		public const string NoAttack = "E_30011"; // /guild/war/attack/result with no attack started
+
+		// Camps taken: {territory_id, camp_id, guild_gsn, userkey, user_nickname, user_rep_id, occupation_start_dt}.
+		static readonly List<JsonObject> warCamps = new List<JsonObject>();
+		// Territories held, every camp taken by one guild: {territory_id, guild_gsn, guild_name, occupation_dt, last_reward_dt}.
+		static readonly List<JsonObject> warLands = new List<JsonObject>();
+
+		static readonly int guildWarRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			["/guild/war/info"] = (route, account, body) =>
+			{
+				JsonObject r = Ok(route);
+				JsonObject guild = MyGuild(account);
+				if (guild != null)
+				{
+					r["guild"] = GuildData(guild);
+					r["guild_buffs"] = Copy(guild["buffs"]);
+				}
+				r["battle_terrs"] = new JsonArray(warCamps.Select(c => N(c["territory_id"])).Distinct().Select(t => (JsonNode)BattleTerritory(t)).ToArray());
+				r["defence_terrs"] = new JsonArray(warLands.Select(l => (JsonNode)l.DeepClone()).ToArray());
+				return r;
+			},
+			["/guild/war/dcamps"] = (route, account, body) =>
+			{
+				JsonObject r = Ok(route);
+				r["battle_camps"] = Camps(N(body["territory_id"]));
+				return r;
+			},
+			["/guild/war/camps"] = (route, account, body) =>
+			{
+				long territory = N(body["territory_id"]);
+				JsonObject r = Ok(route);
+				r["battle_camps"] = Camps(territory);
+				r["defence_camps"] = new JsonArray();
+				r["ranks"] = new JsonArray(warCamps.Where(c => N(c["territory_id"]) == territory).GroupBy(c => N(c["guild_gsn"]))
+					.Select(g => (JsonNode)new JsonObject { ["guild_gsn"] = g.Key, ["guild_name"] = Copy(FindGuild(g.Key)?["guild_name"]), ["score"] = g.Count() }).ToArray());
+				return r;
+			},
+			["/guild/deck"] = (route, account, body) =>
+			{
+				account["guild_deck"] = Copy(body["pc_gsn_arr"]);
+				return Ok(route);
+			},
+			["/guild/war/attack"] = (route, account, body) =>
+			{
+				// The attack the result will name; a ticket of the day is used.
+				JsonObject guild = MyGuild(account);
+				if (guild == null) return Fail(route, NoGuild, "the account is in no guild");
+				account["guild_war_attack"] = new JsonObject { ["territory_id"] = Copy(body["territory_id"]), ["camp_id"] = Copy(body["camp_id"]) };
+				JsonObject r = GuildReply(Ok(route), guild);
+				r["user_daily_ticket"] = UseTicket(account, 2);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				return r;
+			},
+			["/guild/war/attack/result"] = (route, account, body) =>
+			{
+				JsonObject guild = MyGuild(account);
+				JsonNode attack = account["guild_war_attack"];
+				if (guild == null || attack == null) return Fail(route, NoAttack, "no attack started");
+				account.Remove("guild_war_attack");
+				long territory = N(attack["territory_id"]), campId = N(attack["camp_id"]);
+				JsonObject r = GuildReply(Ok(route), guild);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				if (body["win"] == null || !(bool)body["win"]) return r;
+
+				// A camp won is the attacker's; every camp of the land held by one guild makes the land that guild's.
+				warCamps.RemoveAll(c => N(c["territory_id"]) == territory && N(c["camp_id"]) == campId);
+				JsonObject camp = new JsonObject
+				{
+					["territory_id"] = territory, ["camp_id"] = campId, ["guild_gsn"] = Copy(guild["guild_gsn"]), ["userkey"] = Accounts.UserKey(account),
+					["user_nickname"] = Copy(account["account_info"]["nickname"]), ["user_rep_id"] = RepUnit(account), ["occupation_start_dt"] = Now(),
+				};
+				warCamps.Add(camp);
+				r["camp"] = camp.DeepClone();
+				r["battle_terr"] = BattleTerritory(territory);
+				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => N(l["index_ui"]) == territory);
+				long held = warCamps.Count(c => N(c["territory_id"]) == territory && N(c["guild_gsn"]) == N(guild["guild_gsn"]));
+				if (land != null && held >= N(land["camp_b"]))
+				{
+					warLands.RemoveAll(l => N(l["territory_id"]) == territory);
+					JsonObject heldLand = new JsonObject
+					{
+						["territory_id"] = territory, ["guild_gsn"] = Copy(guild["guild_gsn"]), ["guild_name"] = Copy(guild["guild_name"]),
+						["occupation_dt"] = Now(), ["last_reward_dt"] = Now(),
+					};
+					warLands.Add(heldLand);
+					r["defence_terr"] = heldLand.DeepClone();
+				}
+				return r;
+			},
+			["/guild/war/reward/take"] = (route, account, body) =>
+			{
+				JsonObject land = HeldLand(account, N(body["territory_id"]));
+				if (land == null) return Fail(route, NoGuild, "the guild holds no such territory");
+				land["last_reward_dt"] = Now();
+				return GuildReply(Ok(route), MyGuild(account));
+			},
+			["/guild/war/giveup"] = (route, account, body) =>
+			{
+				long territory = N(body["territory_id"]);
+				JsonObject land = HeldLand(account, territory);
+				if (land == null) return Fail(route, NoGuild, "the guild holds no such territory");
+				warLands.Remove(land);
+				warCamps.RemoveAll(c => N(c["territory_id"]) == territory && N(c["guild_gsn"]) == N(land["guild_gsn"]));
+				return GuildReply(Ok(route), MyGuild(account));
+			},
+		});
+
+		// The territory's taken camps, as GuildWarAttackerCampData.
+		static JsonArray Camps(long territory)
+		{
+			return new JsonArray(warCamps.Where(c => N(c["territory_id"]) == territory).Select(c => (JsonNode)c.DeepClone()).ToArray());
+		}
+
+		// The guild holding the most camps of the territory, with the number of camps it holds as its rate.
+		static JsonObject BattleTerritory(long territory)
+		{
+			IGrouping<long, JsonObject> best = warCamps.Where(c => N(c["territory_id"]) == territory).GroupBy(c => N(c["guild_gsn"])).OrderByDescending(g => g.Count()).First();
+			return new JsonObject
+			{
+				["territory_id"] = territory, ["guild_gsn"] = best.Key, ["guild_name"] = Copy(FindGuild(best.Key)?["guild_name"]), ["occupation_rate"] = best.Count(),
+			};
+		}
+
+		static JsonObject HeldLand(JsonObject account, long territory)
+		{
+			JsonObject guild = MyGuild(account);
+			return guild == null ? null : warLands.Find(l => N(l["territory_id"]) == territory && N(l["guild_gsn"]) == N(guild["guild_gsn"]));
+		}
+
+		// The account's daily ticket of the id, one more used today.
+		static JsonNode UseTicket(JsonObject account, int id)
+		{
+			JsonArray tickets = account["daily_ticket"] as JsonArray;
+			if (tickets == null) account["daily_ticket"] = tickets = new JsonArray();
+			JsonNode ticket = tickets.FirstOrDefault(t => N(t["daily_ticket_id"]) == id);
+			if (ticket == null) tickets.Add(ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 });
+			ticket["daily_ticket_cnt"] = N(ticket["daily_ticket_cnt"]) + 1;
+			ticket["last_ticket_use_dt"] = Now();
+			return ticket.DeepClone();
+		}
+	}
+}
