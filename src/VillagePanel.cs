@@ -29,6 +29,7 @@ public class VillagePanel : UIBasePanel
 	public GameObject CollectionBtn;
 	public GameObject OptionBtn;
 	public GameObject MailBtn;
+	public GameObject GuildBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -77,6 +78,17 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(MailBtn).onClick = (sender) =>
 		{
 			UIMgr.GoToMail();
+		};
+
+		// The guild's screen: the player's own guild once the server names one, else the create/join/search screen.
+		UIEventListener.Get(GuildBtn).onClick = (sender) =>
+		{
+			Singleton<WebSender>.instance.P_GUILD_INFO((response) =>
+			{
+				if ((string)response["ecode"] != "0")
+					return;
+				UIMgr.Open(Immortal<NetData>.instance.MyGuildInfoData.myGuildData.guild_position == 0 ? "Guild/GuildPanel" : "Guild/MyGuildPanel");
+			});
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
