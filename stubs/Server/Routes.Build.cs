@@ -101,19 +101,5 @@ namespace GameServerStandIn
 			account["user_collections"].AsArray().Add(new JsonObject { ["pc_id"] = pcId });
 			return Copy(pc).AsObject();
 		}
-
-		static JsonArray Table(string name)
-		{
-			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, name + ".json"))).AsArray();
-		}
-
-		static JsonNode Row(string table, Func<JsonNode, bool> match)
-		{
-			foreach (JsonNode row in Table(table))
-			{
-				if (match(row)) return row;
-			}
-			return null;
-		}
 	}
 }

@@ -13,7 +13,6 @@ namespace GameServerStandIn
 		public const string GuildNameBad = "E_30002"; // /guild/make with an empty or taken name
 		public const string InGuild = "E_30003";      // the account is in a guild or has asked to join one
 		public const string JoinClosed = "E_30004";   // /guild/join to a guild that takes no requests (join_type 2)
-		public const string NotEnough = "E_30005";    // the account's or the guild's gold is less than the cost
 
 		// Each guild: the GuildData fields plus "members" ({userkey, guild_position, contribution_point,
 		// donation_amount, guild_join_dt}), "standby" (userkeys), "board" (posts) and "buffs".
@@ -415,12 +414,6 @@ namespace GameServerStandIn
 			member["guild_position"] = target;
 			Member(guild, Accounts.UserKey(account))["guild_position"] = own;
 			return GuildReply(Ok(route), guild);
-		}
-
-		// The rows of a table file of the data folder (readable form).
-		static JsonArray Table(string name)
-		{
-			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, name + ".json"))).AsArray();
 		}
 
 		static double ConfigValue(string name)

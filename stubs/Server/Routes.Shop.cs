@@ -8,7 +8,6 @@ namespace GameServerStandIn
 {
 	public static partial class Routes
 	{
-		public const string NotEnough = "E_30001";   // the account holds less than the price
 		public const string NoProduct = "E_30002";   // no store row for the storeid or product
 
 		// The account field a store row's buyCostType pays with, and the one its sellType adds to.

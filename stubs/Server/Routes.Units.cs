@@ -110,19 +110,11 @@ namespace GameServerStandIn
 
 		static long SellCost(JsonNode item)
 		{
-			JsonNode data = Row("Equipment_Data.json", row => row["id_ui"].ToString() == item["item_id"].ToString());
+			JsonNode data = Row("Equipment_Data", row => row["id_ui"].ToString() == item["item_id"].ToString());
 			if (data == null) return 0;
-			JsonNode cost = Row("Equipment_Enchantment.json", row => row["equipmentType_b"].ToString() == data["equipmentType_b"].ToString()
+			JsonNode cost = Row("Equipment_Enchantment", row => row["equipmentType_b"].ToString() == data["equipmentType_b"].ToString()
 				&& row["grade_b"].ToString() == item["star_grade"].ToString() && row["enchant_b"].ToString() == item["enchant_grade"].ToString());
 			return cost == null ? 0 : Num(cost["sellCost_ui"]);
-		}
-
-		// The first row of a data/ table that matches.
-		static JsonNode Row(string table, Func<JsonNode, bool> match)
-		{
-			foreach (JsonNode row in JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, table))).AsArray())
-				if (match(row)) return row;
-			return null;
 		}
 	}
 }

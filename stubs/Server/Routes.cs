@@ -23,6 +23,7 @@ namespace GameServerStandIn
 		public const string NoAccount = "E_20001";     // no account for platform_id, or no one logged in
 		public const string AccountExists = "E_20002"; // /user/join with a platform_id that has an account
 		public const string NicknameTaken = "E_20003"; // /user/dup/nickname
+		public const string NotEnough = "E_30001";     // the account (or its guild) holds less than the cost
 
 		// Routes answered with the bare envelope; the action stores what the request says, when anything.
 		static readonly Dictionary<string, Action<JsonObject, JsonObject>> simple = new Dictionary<string, Action<JsonObject, JsonObject>>
@@ -138,6 +139,22 @@ namespace GameServerStandIn
 				if (account != null) return account;
 			}
 			return lastAccount;
+		}
+
+		// The rows of a table file of the data folder (readable form), by its name without ".json".
+		static JsonArray Table(string name)
+		{
+			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, name + ".json"))).AsArray();
+		}
+
+		// The first row of a table that matches, or null.
+		static JsonNode Row(string table, Func<JsonNode, bool> match)
+		{
+			foreach (JsonNode row in Table(table))
+			{
+				if (match(row)) return row;
+			}
+			return null;
 		}
 
 		static JsonObject Ok(string route)
