@@ -10,6 +10,8 @@ public class LoginState : SceneStateBase
 	{
 		base.OnEnter(callback);
 
+		// Back from a logout, the town's screens go with the town.
+		UIMgr.ClearAll();
 		LoadLevelAsync("Login", OpenIntro);
 	}
 

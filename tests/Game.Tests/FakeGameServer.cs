@@ -41,9 +41,14 @@ public sealed class FakeGameServer : IDisposable
                 reply = replies.Count > 0 ? replies.Dequeue() : "{\"success\":false,\"ecode\":\"999\"}";
             }
             byte[] bytes = Encoding.UTF8.GetBytes(reply);
-            ctx.Response.ContentType = "application/json";
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
+            // The listener may be closed by the test while a late request is answered.
+            try
+            {
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) { return; }
         }
     }
 

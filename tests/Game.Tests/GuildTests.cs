@@ -40,7 +40,7 @@ public class GuildTests
         Assert.Equal("Welcome", Find<UILabel>("Guild/MyGuildPanel", "BoardMenu/Grid/Row(Clone)/TitleLbl").text);
 
         Town.Click("Guild/MyGuildPanel", "Tabs/MemberTab");
-        Assert.Equal(Town.FirstNickname, Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/Grid/Row(Clone)/NickNameLbl").text);
+        Assert.Equal(Immortal<NetData>.instance.Nickname, Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/Grid/Row(Clone)/NickNameLbl").text);
         Assert.Equal("1/30", Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/GuildMemberCountLbl").text);
 
         UIMgr.Close("Guild/MyGuildPanel");

@@ -52,10 +52,19 @@ public static class Town
         throw new Exception("the server stand-in did not start");
     }
 
-    // Starts the game the first time; each call returns with VillagePanel shown.
+    // Starts the game the first time; each call returns with VillagePanel shown, signed in as a new guest
+    // (the game's own way back to the login: no guest id, GO_LOGIN), so each test starts from data/account.json.
     public static void Enter()
     {
-        if (server == null)
+        if (server != null)
+        {
+            Auth.SetActionUrl(gameServerUrl);
+            PlayerPrefs.SetString("GuestID", string.Empty);
+            Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);
+            Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
+            Click("LoginPanel", "GuestLoginBtn", 1);
+        }
+        else
         {
             StartServer();
             new GameObject("GameMain").AddComponent<GameMain>();
