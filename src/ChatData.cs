@@ -40,6 +40,23 @@ public class ChatData
 	// The guild chat messages shown in the chat view.
 	public static List<ChatDataInfo> ViewGuildChatList = new List<ChatDataInfo>();
 
+	// The normal chat messages received, oldest first.
+	public static List<ChatDataInfo> ChatList = new List<ChatDataInfo>();
+
+	// A message from the chat server: dropped when its sender is on the block list, else kept in its
+	// list, and the chat screen is told ("OnChatMessage").
+	public static void AddChatData(bool guild, ChatDataInfo data)
+	{
+		if (ChatBlackList.Exists(u => u.userkey == data.userkey))
+			return;
+
+		if (guild)
+			AddViewGuildChatData(data);
+		else
+			ChatList.Add(data);
+		Singleton<EventListner>.instance.TriggerEvent("OnChatMessage", data);
+	}
+
 	public static void SendMsg(ChatType type, ChatDataInfo data)
 	{
 		data.type = (int)type;
@@ -71,6 +88,14 @@ public class ChatData
 		ChatDataInfo data = MakeMyData();
 		data.unitData = unit;
 		SendMsg(type, data);
+	}
+
+	// Sends a line of normal chat from this account.
+	public static void SendChatMsg(string msg)
+	{
+		ChatDataInfo data = MakeMyData();
+		data.msg = msg;
+		SendMsg(ChatType.Normal, data);
 	}
 
 	static ChatDataInfo MakeMyData()

@@ -1,12 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// Chat screen with the block list. parameters[0] may be an Action run when the screen goes away.
+/// Chat screen: the normal chat rows (ChatContent), a line to send, and the block list.
+/// parameters[0] may be an Action run when the screen goes away.
 /// </summary>
 public class ChattingPanel : UIBasePanel
 {
 	public UIButton CloseBtn;
 	public FreeScrollGrid BlackListGrid;
+
+	public UIGrid ChatGrid;
+	public ChatContent ChatRow;
+	public UIInput ChatInput;
+	public GameObject SendBtn;
 
 	System.Action closeCallback;
 
@@ -14,10 +20,20 @@ public class ChattingPanel : UIBasePanel
 	{
 		base.Init();
 
+		ChatRow.gameObject.SetActive(false);
+
 		UIEventListener.Get(CloseBtn.gameObject).onClick = delegate (GameObject sender)
 		{
 			Hide();
 		};
+
+		UIEventListener.Get(SendBtn).onClick = delegate (GameObject sender)
+		{
+			ChatData.SendChatMsg(ChatInput.value);
+			ChatInput.value = string.Empty;
+		};
+
+		Singleton<EventListner>.instance.RegisterListner("OnChatMessage", OnChatMessage);
 	}
 
 	public override void LateInit()
@@ -25,7 +41,39 @@ public class ChattingPanel : UIBasePanel
 		base.LateInit();
 
 		closeCallback = (parameters.Length > 0) ? parameters[0] as System.Action : null;
+		SetChatList();
 		SetBlackList();
+	}
+
+	// Rebuilds the chat rows from ChatData.ChatList.
+	void SetChatList()
+	{
+		ChatGrid.transform.DestroyChildren(true);
+		for (int i = 0; i < ChatData.ChatList.Count; i++)
+		{
+			AddRow(ChatData.ChatList[i]);
+		}
+		ChatGrid.Reposition();
+	}
+
+	void AddRow(ChatData.ChatDataInfo data)
+	{
+		GameObject row = Instantiate(ChatRow.gameObject) as GameObject;
+		row.transform.parent = ChatGrid.transform;
+		row.transform.localScale = Vector3.one;
+		row.SetActive(true);
+		row.GetComponent<ChatContent>().Init(data);
+	}
+
+	void OnChatMessage(object data)
+	{
+		if (!gameObject.activeSelf)
+			return;
+		ChatData.ChatDataInfo info = data as ChatData.ChatDataInfo;
+		if (info.type == (int)ChatType.Guild)
+			return;
+		AddRow(info);
+		ChatGrid.Reposition();
 	}
 
 	// Rebuilds the block list from ChatData.ChatBlackList.
@@ -53,6 +101,12 @@ public class ChattingPanel : UIBasePanel
 	{
 		RunCloseCallback();
 		base.Close();
+	}
+
+	public override void OnDestroy()
+	{
+		Singleton<EventListner>.instance.RemoveEvent("OnChatMessage", OnChatMessage);
+		base.OnDestroy();
 	}
 
 	void RunCloseCallback()

@@ -1,18 +1,75 @@
 using System;
+using System.Collections.Concurrent;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// The normal and guild chat connections. The server hands out the chat host and port
-/// (NetData.ChatConnectionInfo) but the game's code has no chat wire protocol, so nothing opens
-/// these sockets: they stay null and sends report "not connected".
+/// The normal and guild chat connections, opened to the chat host and port the server hands out
+/// (NetData.ChatConnectionInfo, GuildChatConnectionInfo). Each message is a ChatDataInfo as JSON;
+/// what arrives is handed to ChatData on the next frame.
 /// </summary>
 public class ChattingWebSocket : Immortal<ChattingWebSocket>
 {
 	public ClientWebSocket ws;
 	public ClientWebSocket ws_guild;
+
+	// Messages received on the sockets' threads, with whether they came on the guild connection.
+	readonly ConcurrentQueue<Tuple<bool, string>> received = new ConcurrentQueue<Tuple<bool, string>>();
+
+	// Opens the connection to the given chat address; a failure sets ChatData.bChatErr.
+	public void Connect(bool guild, NetData.GuildChatInfo info)
+	{
+		if (info == null || string.IsNullOrEmpty(info.host))
+			return;
+
+		ClientWebSocket socket = new ClientWebSocket();
+		if (guild) ws_guild = socket; else ws = socket;
+		Uri uri = new Uri("ws://" + info.host + ":" + info.port + "/?chatkey=" + Uri.EscapeDataString(info.chatkey ?? string.Empty));
+		socket.ConnectAsync(uri, CancellationToken.None).ContinueWith(task =>
+		{
+			if (task.IsFaulted)
+				ChatData.bChatErr = true;
+			else
+				Receive(guild, socket);
+		});
+	}
+
+	async void Receive(bool guild, ClientWebSocket socket)
+	{
+		byte[] buffer = new byte[16384];
+		try
+		{
+			while (socket.State == WebSocketState.Open)
+			{
+				int length = 0;
+				WebSocketReceiveResult part;
+				do
+				{
+					part = await socket.ReceiveAsync(new ArraySegment<byte>(buffer, length, buffer.Length - length), CancellationToken.None);
+					length += part.Count;
+				} while (!part.EndOfMessage && length < buffer.Length);
+				if (part.MessageType == WebSocketMessageType.Close)
+					break;
+				received.Enqueue(Tuple.Create(guild, Encoding.UTF8.GetString(buffer, 0, length)));
+			}
+		}
+		catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException)
+		{
+			ChatData.bChatErr = true;
+		}
+	}
+
+	void Update()
+	{
+		Tuple<bool, string> message;
+		while (received.TryDequeue(out message))
+		{
+			ChatData.ChatDataInfo data = TinyJSON.JSON.Load(message.Item2).Make<ChatData.ChatDataInfo>();
+			ChatData.AddChatData(message.Item1, data);
+		}
+	}
 
 	public bool IsConnected(bool guild)
 	{

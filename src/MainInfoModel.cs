@@ -181,6 +181,7 @@ public class MainInfoModel : ProtocolModel
         if (chat_normal != null)
         {
             netData.ChatConnectionInfo.Set(chat_normal);
+            Immortal<ChattingWebSocket>.instance.Connect(false, netData.ChatConnectionInfo);
         }
 
         // Guild chat info is rebuilt on every login and set to null when the reply has none, so

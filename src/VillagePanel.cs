@@ -28,6 +28,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject ShopBtn;
 	public GameObject CollectionBtn;
 	public GameObject OptionBtn;
+	public GameObject FriendBtn;
+	public GameObject MissionBtn;
+	public GameObject ChatBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -70,6 +73,21 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(OptionBtn).onClick = (sender) =>
 		{
 			UIMgr.GoToGameOption();
+		};
+
+		UIEventListener.Get(FriendBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToFriendPanel();
+		};
+
+		UIEventListener.Get(MissionBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMission();
+		};
+
+		UIEventListener.Get(ChatBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Chatting/ChattingPanel");
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>

@@ -34,6 +34,7 @@ namespace GameServerStandIn
 		public static int Main(string[] args)
 		{
 			Port = ReadPort(args);
+			Chat.ReadAddress(args);
 			DataPath = FindDataPath();
 			if (DataPath == null)
 			{
@@ -44,8 +45,13 @@ namespace GameServerStandIn
 
 			WebApplicationBuilder builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.ClearProviders();
-			builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, Port));
+			builder.WebHost.ConfigureKestrel(options =>
+			{
+				options.Listen(IPAddress.Loopback, Port);
+				if (Chat.Port != 0) options.Listen(IPAddress.Parse(Chat.Host), Chat.Port);
+			});
 			WebApplication app = builder.Build();
+			app.UseWebSockets();
 			app.Run(Handle);
 
 			Console.WriteLine("server: listening on " + GameServerUrl + ", data " + DataPath + ", " + Accounts.Count + " account(s)");
@@ -86,7 +92,11 @@ namespace GameServerStandIn
 			string path = ctx.Request.Path.Value ?? "/";
 			string note;
 
-			if (HttpMethods.IsConnect(ctx.Request.Method))
+			if (Chat.Port != 0 && ctx.Connection.LocalPort == Chat.Port)
+			{
+				note = await Chat.Serve(ctx);
+			}
+			else if (HttpMethods.IsConnect(ctx.Request.Method))
 			{
 				// No tunnels: only plain http requests are served.
 				ctx.Response.StatusCode = 501;

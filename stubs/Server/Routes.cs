@@ -96,6 +96,7 @@ namespace GameServerStandIn
 					{
 						main[field.Key] = Copy(field.Value);
 					}
+					if (Chat.Port != 0) main["chat_normal"] = new JsonObject { ["chatkey"] = Accounts.UserKey(account), ["host"] = Chat.Host, ["port"] = Chat.Port };
 					return await Reply(ctx, main, account);
 			}
 
@@ -201,6 +202,11 @@ namespace GameServerStandIn
 		public static string UserKey(JsonObject account)
 		{
 			return (string)account["account_info"]["userkey"];
+		}
+
+		public static IEnumerable<JsonObject> All()
+		{
+			foreach (JsonNode account in accounts) yield return account.AsObject();
 		}
 
 		public static JsonObject Find(string platformId)

@@ -32,12 +32,22 @@ public static class Town
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
     }
 
+    // A free loopback port, for the chat server stand-in.
+    static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     static void StartServer()
     {
         var dir = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(dir.FullName, "stubs", "Server", "Server.csproj"))) dir = dir.Parent;
         string dll = Path.Combine(dir.FullName, "stubs", "Server", "bin", "Debug", "net10.0", "Server.dll");
-        server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + serverPort) { RedirectStandardOutput = true, UseShellExecute = false });
+        server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + serverPort + " --chat 127.0.0.1:" + FreePort()) { RedirectStandardOutput = true, UseShellExecute = false });
         server.OutputDataReceived += (s, e) => { };
         server.BeginOutputReadLine();
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch (InvalidOperationException) { } };

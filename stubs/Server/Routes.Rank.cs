@@ -1,0 +1,36 @@
+// Stand-in for the game's server: the weekly account exp ranking.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		// The accounts by the exp they hold, highest first (rows as PvpRankInfo reads them), and the caller's place.
+		static readonly int rankRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			["/rank/exp/account/weekly"] = (route, account, body) =>
+			{
+				List<JsonObject> order = Accounts.All().OrderByDescending(a => (long)a["user_main_info"]["account_exp"]).ToList();
+				JsonArray ranks = new JsonArray();
+				for (int i = 0; i < order.Count; i++)
+				{
+					JsonArray units = order[i]["user_pcs"] as JsonArray;
+					ranks.Add(new JsonObject
+					{
+						["rank"] = i + 1,
+						["nickname"] = Copy(order[i]["account_info"]["nickname"]),
+						["score"] = Copy(order[i]["user_main_info"]["account_exp"]),
+						["rep_pc_id"] = units != null && units.Count > 0 ? Copy(units[0]["pc_id"]) : 0,
+					});
+				}
+				JsonObject r = Ok(route);
+				r["ranks"] = ranks;
+				r["my_rank"] = order.IndexOf(account) + 1;
+				return r;
+			},
+		});
+	}
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Friends, chat, missions and the week's ranking, from the town's screen against the server stand-in.
+[Collection("engine")]
+public class SocialTests
+{
+    const string Friends = "Friend/FriendManagementPanel";
+
+    static NetData Net { get { return Immortal<NetData>.instance; } }
+
+    // Opens the friend screen on a tab and waits for its reply.
+    static FriendManagementPanel OpenFriends(string tabBtn)
+    {
+        Town.Click("VillagePanel", "VillageMenu/FriendBtn");
+        Town.Click(Friends, tabBtn);
+        return UIMgr.GetUI(Friends).GetComponent<FriendManagementPanel>();
+    }
+
+    static Transform Cell(FriendManagementPanel panel, string nickname)
+    {
+        foreach (Transform cell in panel.Grid.transform)
+            if (cell.GetComponent<UIFriendManagementListCellController>().NickLbl.text.EndsWith(nickname)) return cell;
+        return null;
+    }
+
+    static void ClickAndWait(GameObject go, Func<bool> done)
+    {
+        UICamera.Click(go);
+        Assert.True(PlayerLoop.RunUntil(done, 600));
+        PlayerLoop.RunFrames(30);
+    }
+
+    // The data/account.json account Arden, signed in on its own connection (cookies keep it apart from the game's).
+    static HttpClient SignInAsArden()
+    {
+        var arden = new HttpClient(new HttpClientHandler { UseProxy = false, CookieContainer = new CookieContainer() });
+        arden.BaseAddress = new Uri(Auth.ActionUrl);
+        string login = arden.PostAsync("/user/login", new StringContent("{\"platform_id\":\"guest-0001\"}")).Result.Content.ReadAsStringAsync().Result;
+        Assert.Contains("\"ecode\":\"0\"", login);
+        return arden;
+    }
+
+    [Fact]
+    public void AFriendRequestedFromTheTownIsAcceptedByTheOtherAccountAndDeleted()
+    {
+        Town.Enter();
+        FriendManagementPanel panel = OpenFriends("RecommendTabBtn");
+        Transform arden = Cell(panel, "Arden");
+        ClickAndWait(arden.Find("RequestBtn").gameObject, () => Net.friendList.Exists(f => f.nickname == "Arden"));
+        Assert.Equal((int)UIFriendManagementListCellController.RELATION_STATE.SENT, Net.friendList.Find(f => f.nickname == "Arden").relation_state);
+
+        // Refused: a second request to someone already asked.
+        string ecode = null;
+        Singleton<WebSender>.instance.P_FRIEND_REQUEST("u1", (response) => { ecode = (string)response["ecode"]; });
+        Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
+        Assert.Equal("E_20206", ecode);
+
+        using (HttpClient other = SignInAsArden())
+        {
+            string accept = other.PostAsync("/friend/accept", new StringContent("{\"userkey\":\"" + Net.accountinfo.userkey + "\"}")).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("\"ecode\":\"0\"", accept);
+        }
+        Town.Click(Friends, "ListTabBtn");
+        arden = Cell(panel, "Arden");
+        Assert.Equal("ALREADY", arden.GetComponent<UIFriendManagementListCellController>().StateLbl.text);
+
+        ClickAndWait(arden.Find("DeleteBtn").gameObject, () => !Net.friendList.Exists(f => f.nickname == "Arden"));
+        Town.Click(Friends, "CloseBtn");
+    }
+
+    [Fact]
+    public void AChatLineFromAnotherClientIsShownAndABlockedSendersLinesAreNot()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/ChatBtn");
+        ChattingPanel chat = UIMgr.GetUI("Chatting/ChattingPanel").GetComponent<ChattingPanel>();
+        int rows = chat.ChatGrid.transform.childCount;
+
+        var info = Net.ChatConnectionInfo;
+        using (var other = new ClientWebSocket())
+        {
+            other.ConnectAsync(new Uri("ws://" + info.host + ":" + info.port + "/"), CancellationToken.None).Wait();
+            Action<string> say = (msg) => other.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(
+                "{\"type\":0,\"userkey\":\"other\",\"nickname\":\"Other\",\"msg\":\"" + msg + "\",\"LeaderUnitData\":{\"pc_id\":610}}")),
+                WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+
+            say("hello");
+            Assert.True(PlayerLoop.RunUntil(() => chat.ChatGrid.transform.childCount == rows + 1, 600));
+            ChatContent row = chat.ChatGrid.transform.GetChild(rows).GetComponent<ChatContent>();
+            Assert.Equal("[Other]", row.ChatNickLbl.text);
+            Assert.Equal("hello", row.ChatMsgLbl.text);
+
+            // The sender's name opens the user's panel; blocking there hides the sender's next lines.
+            UICamera.Click(row.ChatNickLbl.gameObject);
+            PlayerLoop.RunFrames(5);
+            Town.Click("Chatting/ChattingInfoPanel", "DenyBtn");
+            Assert.True(ChatData.ChatBlackList.Exists(u => u.userkey == "other"));
+            say("again");
+            PlayerLoop.RunFrames(60);
+            Assert.Equal(rows + 1, chat.ChatGrid.transform.childCount);
+        }
+        ChatData.ChatBlackList.RemoveAll(u => u.userkey == "other");
+        UIMgr.GetUI("Chatting/ChattingInfoPanel").GetComponent<UIBasePanel>().Close();
+        chat.Close();
+        PlayerLoop.RunFrames(5);
+    }
+
+    [Fact]
+    public void HeartsToFriendsCompleteTheMissionWhoseRewardIsTakenOnce()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/MissionBtn");
+        PieceEventContent row = UIMgr.GetUI("Mission/MissionPanel").GetComponentInChildren<PieceEventContent>();
+        // Refused: no reward button before the hearts are sent.
+        Assert.False(row.GetBtm.activeSelf);
+        Assert.Equal("0/1", row.GaugeLbl.text);
+        Town.Click("Mission/MissionPanel", "CloseBtn");
+
+        OpenFriends("HeartBtn");
+        Assert.True(PlayerLoop.RunUntil(() => Net.QuestDic.ContainsKey(1001), 600));
+        Town.Click(Friends, "CloseBtn");
+
+        uint gold = Net.userInfo.gold;
+        Town.Click("VillagePanel", "VillageMenu/MissionBtn");
+        row = UIMgr.GetUI("Mission/MissionPanel").GetComponentInChildren<PieceEventContent>();
+        ClickAndWait(row.GetBtm, () => Net.userInfo.gold == gold + 500);
+        Assert.False(row.gameObject.activeSelf);
+
+        // Refused: the reward once taken is not given again.
+        string ecode = null;
+        Singleton<WebSender>.instance.P_QUEST_CLEAR(1001, (response) => { ecode = (string)response["ecode"]; });
+        Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
+        Assert.Equal("E_20301", ecode);
+        Assert.Equal(gold + 500, Net.userInfo.gold);
+        Town.Click("Mission/MissionPanel", "CloseBtn");
+    }
+
+    [Fact]
+    public void TheWeeksRankingListsTheAccountsByExp()
+    {
+        Town.Enter();
+        FriendManagementPanel panel = OpenFriends("RankTabBtn");
+        Assert.True(PlayerLoop.RunUntil(() => panel.Grid.transform.childCount > 1, 600));
+        var first = panel.Grid.transform.GetChild(0).GetComponent<UIFriendManagementListCellController>();
+        Assert.Equal("1. Arden", first.NickLbl.text);
+        Assert.Equal(1200.ToString("N0"), first.LevelLbl.text);
+        Town.Click(Friends, "CloseBtn");
+    }
+}
