@@ -49,6 +49,12 @@ public class SceneManager : Immortal<SceneManager>
 
 	public void ActionEvent(_ACTION action)
 	{
+		if (action == _ACTION.GO_FRIEND_TOWN)
+		{
+			GoFriendTown();
+			return;
+		}
+
 		SceneStateBase next = NextState(action);
 		if (next == null)
 		{
@@ -94,6 +100,20 @@ public class SceneManager : Immortal<SceneManager>
 	/// <summary>
 	/// Goes to town, then runs the follow-up there (from the screen of the given mode).
 	/// </summary>
+	// A friend's town is this town with the friend's buildings: the visit's reply (FriendVisitModel)
+	// fills friendVisitInfo, the town's screen shows the friend and the buildings are built from it.
+	void GoFriendTown()
+	{
+		Singleton<WebSender>.instance.P_FRIEND_VISIT(UIHelper.SelectFriendUserKey, (response) =>
+		{
+			if ((string)response["ecode"] != "0")
+				return;
+
+			UIMgr.Open("VillagePanel", VillagePanel.eVillage.FriendMenu);
+			Singleton<StructureMgr, StructureBase>.instance.FriendInfoBuild(Immortal<NetData>.instance.friendVisitInfo.accountInfo.account_exp);
+		});
+	}
+
 	public void LobbyActionEvent(_STATE state, _ACTION action, uint value = 0)
 	{
 		LobbyActionEventCheck = true;

@@ -53,7 +53,11 @@ public class UIFriendManagementListCellController : MonoBehaviour
 		UIEventListener.Get(AcceptBtn).onClick = (sender) => { Singleton<WebSender>.instance.P_FRIEND_ACCEPT(userkey, parent.OnFriendChanged); };
 		UIEventListener.Get(RejectBtn).onClick = (sender) => { Singleton<WebSender>.instance.P_FRIEND_REJECT(userkey, parent.OnFriendChanged); };
 		UIEventListener.Get(DeleteBtn).onClick = (sender) => { Singleton<WebSender>.instance.P_FRIEND_DELETE(userkey, parent.OnFriendChanged); };
-		UIEventListener.Get(VisitBtn).onClick = (sender) => { UIHelper.FriendVisit(userkey); };
+		UIEventListener.Get(VisitBtn).onClick = (sender) =>
+		{
+			parent.Hide();
+			UIHelper.FriendVisit(userkey);
+		};
 	}
 
 	// A ranking line: place, nickname and exp, no buttons.

@@ -38,6 +38,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject UpgradeBtn;
 	public GameObject BuildCloseBtn;
 
+	public GameObject FriendMenu;
+	public GameObject HomeBtn;
+
 	uint buildId;
 
 	public override void Init()
@@ -102,6 +105,14 @@ public class VillagePanel : UIBasePanel
 			Show(eVillage.VillageMenu);
 		};
 
+		// Leaving a friend's town builds the player's own buildings again.
+		UIEventListener.Get(HomeBtn).onClick = (sender) =>
+		{
+			Immortal<NetData>.instance.friendVisitInfo.Clear();
+			Show(eVillage.VillageMenu);
+			Singleton<StructureMgr, StructureBase>.instance.BuildAll();
+		};
+
 		Singleton<EventListner>.instance.RegisterListner("OnUpdateAssets", OnUpdateAssets);
 	}
 
@@ -114,6 +125,7 @@ public class VillagePanel : UIBasePanel
 
 		VillageMenu.SetActive(curVillage == eVillage.VillageMenu);
 		BuildMenu.SetActive(curVillage == eVillage.BuildMenu);
+		FriendMenu.SetActive(curVillage == eVillage.FriendMenu);
 
 		SetAccountInfo();
 		if (curVillage == eVillage.BuildMenu)
@@ -129,6 +141,12 @@ public class VillagePanel : UIBasePanel
 		NetData netData = Immortal<NetData>.instance;
 		NicknameLbl.text = netData.Nickname;
 		LevelLbl.text = "Lv." + netData.UserLevel;
+		// In a friend's town the name and level are the friend's.
+		if (curVillage == eVillage.FriendMenu)
+		{
+			NicknameLbl.text = netData.friendVisitInfo.accountInfo.nickname;
+			LevelLbl.text = "Lv." + DataManager.GetAccountLevel(netData.friendVisitInfo.accountInfo.account_exp);
+		}
 		GoldLbl.text = netData.Gold.ToString("N0");
 		CashLbl.text = netData.Cash.ToString("N0");
 	}

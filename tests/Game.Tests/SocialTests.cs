@@ -72,6 +72,16 @@ public class SocialTests
         arden = Cell(panel, "Arden");
         Assert.Equal("ALREADY", arden.GetComponent<UIFriendManagementListCellController>().StateLbl.text);
 
+        // A visit shows the friend's town, and home goes back to the player's own.
+        VillagePanel village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
+        ClickAndWait(arden.Find("VisitBtn").gameObject, () => village.FriendMenu.activeInHierarchy);
+        Assert.Equal("Arden", village.NicknameLbl.text);
+        Town.Click("VillagePanel", "FriendMenu/HomeBtn");
+        Assert.True(village.VillageMenu.activeSelf);
+        Assert.Equal(Net.Nickname, village.NicknameLbl.text);
+
+        panel = OpenFriends("ListTabBtn");
+        arden = Cell(panel, "Arden");
         ClickAndWait(arden.Find("DeleteBtn").gameObject, () => !Net.friendList.Exists(f => f.nickname == "Arden"));
         Town.Click(Friends, "CloseBtn");
     }
