@@ -24,13 +24,20 @@ public class ChattingWebSocket : Immortal<ChattingWebSocket>
 		if (info == null || string.IsNullOrEmpty(info.host))
 			return;
 
+		// A new address (each /main) replaces the connection open before.
+		ClientWebSocket old = guild ? ws_guild : ws;
 		ClientWebSocket socket = new ClientWebSocket();
 		if (guild) ws_guild = socket; else ws = socket;
+		if (old != null)
+			old.Dispose();
 		Uri uri = new Uri("ws://" + info.host + ":" + info.port + "/?chatkey=" + Uri.EscapeDataString(info.chatkey ?? string.Empty));
 		socket.ConnectAsync(uri, CancellationToken.None).ContinueWith(task =>
 		{
 			if (task.IsFaulted)
-				ChatData.bChatErr = true;
+			{
+				if (socket == (guild ? ws_guild : ws))
+					ChatData.bChatErr = true;
+			}
 			else
 				Receive(guild, socket);
 		});
@@ -57,7 +64,9 @@ public class ChattingWebSocket : Immortal<ChattingWebSocket>
 		}
 		catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException)
 		{
-			ChatData.bChatErr = true;
+			// Only the connection in use counts; one replaced by Connect is not an error.
+			if (socket == (guild ? ws_guild : ws))
+				ChatData.bChatErr = true;
 		}
 	}
 
