@@ -62,9 +62,10 @@ public class ChattingWebSocket : Immortal<ChattingWebSocket>
 				received.Enqueue(Tuple.Create(guild, Encoding.UTF8.GetString(buffer, 0, length)));
 			}
 		}
-		catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException)
+		catch (Exception)
 		{
-			// Only the connection in use counts; one replaced by Connect is not an error.
+			// The connection broke, or was closed (this loop must not throw). Only the connection in use
+			// counts: one replaced by Connect is no error.
 			if (socket == (guild ? ws_guild : ws))
 				ChatData.bChatErr = true;
 		}
