@@ -30,6 +30,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject OptionBtn;
 	public GameObject MailBtn;
 	public GameObject GuildBtn;
+	public GameObject FriendBtn;
+	public GameObject MissionBtn;
+	public GameObject ChatBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -37,6 +40,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject UpgradeBtn;
 	public GameObject EnterBtn;
 	public GameObject BuildCloseBtn;
+
+	public GameObject FriendMenu;
+	public GameObject HomeBtn;
 
 	uint buildId;
 
@@ -91,6 +97,21 @@ public class VillagePanel : UIBasePanel
 			});
 		};
 
+		UIEventListener.Get(FriendBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToFriendPanel();
+		};
+
+		UIEventListener.Get(MissionBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMission();
+		};
+
+		UIEventListener.Get(ChatBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Chatting/ChattingPanel");
+		};
+
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
 		{
 			Immortal<UIMgr>.instance.SetBuildUpgradeEvent(buildId, false);
@@ -115,6 +136,14 @@ public class VillagePanel : UIBasePanel
 			Show(eVillage.VillageMenu);
 		};
 
+		// Leaving a friend's town builds the player's own buildings again.
+		UIEventListener.Get(HomeBtn).onClick = (sender) =>
+		{
+			Immortal<NetData>.instance.friendVisitInfo.Clear();
+			Show(eVillage.VillageMenu);
+			Singleton<StructureMgr, StructureBase>.instance.BuildAll();
+		};
+
 		Singleton<EventListner>.instance.RegisterListner("OnUpdateAssets", OnUpdateAssets);
 	}
 
@@ -127,6 +156,7 @@ public class VillagePanel : UIBasePanel
 
 		VillageMenu.SetActive(curVillage == eVillage.VillageMenu);
 		BuildMenu.SetActive(curVillage == eVillage.BuildMenu);
+		FriendMenu.SetActive(curVillage == eVillage.FriendMenu);
 
 		SetAccountInfo();
 		if (curVillage == eVillage.BuildMenu)
@@ -142,6 +172,12 @@ public class VillagePanel : UIBasePanel
 		NetData netData = Immortal<NetData>.instance;
 		NicknameLbl.text = netData.Nickname;
 		LevelLbl.text = "Lv." + netData.UserLevel;
+		// In a friend's town the name and level are the friend's.
+		if (curVillage == eVillage.FriendMenu)
+		{
+			NicknameLbl.text = netData.friendVisitInfo.accountInfo.nickname;
+			LevelLbl.text = "Lv." + DataManager.GetAccountLevel(netData.friendVisitInfo.accountInfo.account_exp);
+		}
 		GoldLbl.text = netData.Gold.ToString("N0");
 		CashLbl.text = netData.Cash.ToString("N0");
 	}
