@@ -399,6 +399,8 @@ public partial class NetData
 			{
 				pinfo = info;
 				store_type = info.store_type;
+				// store_type 1 is the special list, 2 the icon package, 3 the condition package.
+				packType = store_type == 1 ? PackType.SPECIAL : store_type == 2 ? PackType.ICON : PackType.CONDITION;
 			}
 			packinfoDic[info.product_gsn] = info;
 		}
