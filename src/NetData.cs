@@ -23,7 +23,8 @@ public partial class NetData : Immortal<NetData>
 	public string PhoneAndroidID = string.Empty;
 	public string GoogleAdId = string.Empty;
 	public string XignCodeSeed;
-	public bool GuestLogin;
+	// Signed in as a guest (no platform account linked).
+	public bool GuestLogin { get { return GameDefine.LoginPlatformType == ePlatformType.GUEST; } }
 
 	public static ulong GameTimeSec
 	{

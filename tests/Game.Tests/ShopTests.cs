@@ -71,7 +71,9 @@ public class ShopTests
 		Town.Enter();
 		uint cash = Net.Cash;
 
+		// The new account is a guest's: the code asks first, and the player buys as a guest.
 		Buy("Cash", "Slot1");
+		Town.Click("Popup/PopupThreeBtn", "Btn2");
 		Assert.Null(Message());
 		Assert.Equal(cash, Net.Cash);
 		CloseMessageAndLeave();
@@ -81,6 +83,7 @@ public class ShopTests
 		try
 		{
 			Buy("Cash", "Slot1");
+			Town.Click("Popup/PopupThreeBtn", "Btn2");
 		}
 		finally
 		{
@@ -106,6 +109,7 @@ public class ShopTests
 		Town.Click("Shop/MiniShopPanel", "Grid/Item0");
 		Assert.Equal("Buy this product for 1100?", Message());
 		Town.Click("Popup/PopupBase", "OkBtn");
+		Town.Click("Popup/PopupThreeBtn", "Btn2");
 		Assert.Null(Message());
 		Assert.Equal(cash, Net.Cash);
 		Town.Click("Shop/MiniShopPanel", "CloseBtn");
