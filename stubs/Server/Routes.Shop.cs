@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the shop routes (store purchases, market orders and receipts).
+// Stand-in for the game's server: the shop routes (store purchases, market orders and receipts, event packages).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +60,50 @@ namespace GameServerStandIn
 				reply["user_main_info"] = Copy(user);
 				return reply;
 			},
+			// An event package's market order: the account's product the request names.
+			["/store/purchase/package/ready"] = (route, account, body) =>
+			{
+				JsonObject product = Product(account, body["product_gsn"]);
+				if (product == null) return Fail(route, NoProduct, "no product for this product_gsn");
+				JsonObject reply = Ok(route);
+				reply["payload"] = Guid.NewGuid().ToString("N");
+				reply["product_id"] = "package_" + product["package_id"];
+				return reply;
+			},
+			// The package's receipt: the purchase counts against the product's buy limit.
+			["/store/purchase/package"] = (route, account, body) =>
+			{
+				JsonObject product = Product(account, body["product_gsn"]);
+				if (product == null) return Fail(route, NoProduct, "no product for this product_gsn");
+				if (account["user_product_events"] == null) account["user_product_events"] = new JsonArray();
+				JsonObject record = null;
+				foreach (JsonNode r in account["user_product_events"].AsArray())
+				{
+					if ((uint)r["product_gsn"] == (uint)product["product_gsn"]) record = r.AsObject();
+				}
+				if (record == null)
+				{
+					record = new JsonObject { ["product_gsn"] = Copy(product["product_gsn"]), ["package_id"] = Copy(product["package_id"]), ["buy_cnt"] = 0 };
+					account["user_product_events"].AsArray().Add(record);
+				}
+				record["buy_cnt"] = (int)record["buy_cnt"] + 1;
+				JsonObject reply = Ok(route);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				reply["user_product_event"] = Copy(record);
+				return reply;
+			},
 		});
+
+		// The account's event product (the /main reply's products) with the product_gsn the request names.
+		static JsonObject Product(JsonObject account, JsonNode productGsn)
+		{
+			if (account["products"] == null || productGsn == null) return null;
+			foreach (JsonNode product in account["products"].AsArray())
+			{
+				if ((uint)product["product_gsn"] == (uint)productGsn) return product.AsObject();
+			}
+			return null;
+		}
 
 		// The row of data/Store_Data.json whose column holds the value the request names.
 		static JsonObject StoreRow(string column, JsonNode value)

@@ -115,4 +115,42 @@ public class ShopTests
 		Town.Click("Shop/MiniShopPanel", "CloseBtn");
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 	}
+
+	// The town's popup queue (StructureMgr.StartTown, after the Town scene's buildings, which are not written here)
+	// opens the package popup with the first package EventProductMgr queued: account.json's condition package.
+	[Fact]
+	public void AnEventPackagesMarketPurchaseEndsUnpaid()
+	{
+		Town.Enter();
+		EventProductMgr.ShowEventProductSave();
+		UIMgr.Open("EventPopup/EventProductPopup", Net.eventPopupQue.Dequeue());
+		PlayerLoop.RunFrames(5);
+		EventProductPopup popup = UIMgr.GetUI("EventPopup/EventProductPopup").GetComponent<EventProductPopup>();
+		Assert.Equal("Starter Pack", popup.Labels[0].text);
+		Assert.Equal("KRW 3,300", popup.Labels[4].text);
+
+		Town.Click("EventPopup/EventProductPopup", "BuyBtn");
+		Assert.Equal("Buy this product for KRW 3,300?", Message());
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Assert.Null(Message());
+		Assert.Empty(Net.productInfoList);
+
+		// Paid: the purchase counts against the package's limit and the popup closes.
+		StoreBilling.Paid = true;
+		try
+		{
+			Town.Click("EventPopup/EventProductPopup", "BuyBtn");
+			Town.Click("Popup/PopupBase", "OkBtn");
+			Town.Click("Popup/PopupBase", "OkBtn");
+		}
+		finally
+		{
+			StoreBilling.Paid = false;
+		}
+		Assert.Equal(LowDataMgr.GetLocale(2569).title, Message());
+		Assert.Equal(1, Net.productInfoList.Find(p => p.product_gsn == 1).buy_cnt);
+		Assert.Null(UIMgr.GetUI("EventPopup/EventProductPopup"));
+		Town.Click("Popup/PopupBase", "OkBtn");
+	}
 }
