@@ -153,4 +153,22 @@ public class ShopTests
 		Assert.Null(UIMgr.GetUI("EventPopup/EventProductPopup"));
 		Town.Click("Popup/PopupBase", "OkBtn");
 	}
+
+	// The same queue opens the surprise shop with the surprise products on sale (account.json's store_type 4 product).
+	[Fact]
+	public void TheSurpriseShopsMarketPurchaseEndsUnpaid()
+	{
+		Town.Enter();
+		Net.SurpriseShopListUpdate();
+		UIMgr.Open("EventPopup/SurpriseShopPopup", Net.SurpriseShopList);
+		PlayerLoop.RunFrames(5);
+
+		Town.Click("EventPopup/SurpriseShopPopup", "Grid/Product0");
+		Assert.Equal("Buy this product for KRW 5,500?", Message());
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Assert.Null(Message());
+		Assert.DoesNotContain(Net.productInfoList, p => p.product_gsn == 2);
+		Town.Click("EventPopup/SurpriseShopPopup", "CloseBtn");
+		Assert.Null(UIMgr.GetUI("EventPopup/SurpriseShopPopup"));
+	}
 }
