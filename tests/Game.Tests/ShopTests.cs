@@ -71,7 +71,9 @@ public class ShopTests
 		Town.Enter();
 		uint cash = Net.Cash;
 
+		// The new account is a guest's: the code asks first, and the player buys as a guest.
 		Buy("Cash", "Slot1");
+		Town.Click("Popup/PopupThreeBtn", "Btn2");
 		Assert.Null(Message());
 		Assert.Equal(cash, Net.Cash);
 		CloseMessageAndLeave();
@@ -81,6 +83,7 @@ public class ShopTests
 		try
 		{
 			Buy("Cash", "Slot1");
+			Town.Click("Popup/PopupThreeBtn", "Btn2");
 		}
 		finally
 		{
@@ -106,9 +109,66 @@ public class ShopTests
 		Town.Click("Shop/MiniShopPanel", "Grid/Item0");
 		Assert.Equal("Buy this product for 1100?", Message());
 		Town.Click("Popup/PopupBase", "OkBtn");
+		Town.Click("Popup/PopupThreeBtn", "Btn2");
 		Assert.Null(Message());
 		Assert.Equal(cash, Net.Cash);
 		Town.Click("Shop/MiniShopPanel", "CloseBtn");
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
+
+	// The town's popup queue (StructureMgr.StartTown, after the Town scene's buildings, which are not written here)
+	// opens the package popup with the first package EventProductMgr queued: account.json's condition package.
+	[Fact]
+	public void AnEventPackagesMarketPurchaseEndsUnpaid()
+	{
+		Town.Enter();
+		EventProductMgr.ShowEventProductSave();
+		UIMgr.Open("EventPopup/EventProductPopup", Net.eventPopupQue.Dequeue());
+		PlayerLoop.RunFrames(5);
+		EventProductPopup popup = UIMgr.GetUI("EventPopup/EventProductPopup").GetComponent<EventProductPopup>();
+		Assert.Equal("Starter Pack", popup.Labels[0].text);
+		Assert.Equal("KRW 3,300", popup.Labels[4].text);
+
+		Town.Click("EventPopup/EventProductPopup", "BuyBtn");
+		Assert.Equal("Buy this product for KRW 3,300?", Message());
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Assert.Null(Message());
+		Assert.Empty(Net.productInfoList);
+
+		// Paid: the purchase counts against the package's limit and the popup closes.
+		StoreBilling.Paid = true;
+		try
+		{
+			Town.Click("EventPopup/EventProductPopup", "BuyBtn");
+			Town.Click("Popup/PopupBase", "OkBtn");
+			Town.Click("Popup/PopupBase", "OkBtn");
+		}
+		finally
+		{
+			StoreBilling.Paid = false;
+		}
+		Assert.Equal(LowDataMgr.GetLocale(2569).title, Message());
+		Assert.Equal(1, Net.productInfoList.Find(p => p.product_gsn == 1).buy_cnt);
+		Assert.Null(UIMgr.GetUI("EventPopup/EventProductPopup"));
+		Town.Click("Popup/PopupBase", "OkBtn");
+	}
+
+	// The same queue opens the surprise shop with the surprise products on sale (account.json's store_type 4 product).
+	[Fact]
+	public void TheSurpriseShopsMarketPurchaseEndsUnpaid()
+	{
+		Town.Enter();
+		Net.SurpriseShopListUpdate();
+		UIMgr.Open("EventPopup/SurpriseShopPopup", Net.SurpriseShopList);
+		PlayerLoop.RunFrames(5);
+
+		Town.Click("EventPopup/SurpriseShopPopup", "Grid/Product0");
+		Assert.Equal("Buy this product for KRW 5,500?", Message());
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Assert.Null(Message());
+		Assert.DoesNotContain(Net.productInfoList, p => p.product_gsn == 2);
+		Town.Click("EventPopup/SurpriseShopPopup", "CloseBtn");
+		Assert.Null(UIMgr.GetUI("EventPopup/SurpriseShopPopup"));
 	}
 }
