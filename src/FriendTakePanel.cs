@@ -101,6 +101,7 @@ public class FriendTakePanel : UIBasePanel
 				return;
 
 			// GO_MAP from town enters the stage's map.
+			SingleGameState.lastSelectStageId = stageid;
 			Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_MAP);
 		});
 	}

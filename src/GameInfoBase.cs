@@ -51,6 +51,9 @@ public class GameInfoBase : MonoBehaviour
 
 	public InGameHUDPanel HudPanel;
 
+	// Decides the dodges of every unit in the game.
+	public UnitAI unitAI;
+
 	// The panel the units' boards (names, HP bars) sit on.
 	public UIPanel BoardPanel;
 
@@ -93,6 +96,7 @@ public class GameInfoBase : MonoBehaviour
 		effectPool = PoolManager.Pools.Create("Effect");
 
 		BoardPanel = new GameObject("BoardPanel").AddComponent<UIPanel>();
+		unitAI = gameObject.AddComponent<UnitAI>();
 	}
 
 	protected virtual void Start()
@@ -263,6 +267,7 @@ public class GameInfoBase : MonoBehaviour
 		for (int i = 0; i < owner.Units.Count; i++)
 		{
 			Pc pc = owner.Units[i];
+			pc.gameObject.SetActive(true);
 			pc.CharInfo.Hp = pc.CharInfo.MaxHp;
 			pc.ChangeState(UnitState.Idle, true);
 			characterMgr.AddUnit(pc);

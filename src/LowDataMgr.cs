@@ -311,6 +311,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _StageLowData.DataInfoDic.GetValueOrDefault(stageId);
 	}
 
+	// The stage's npc placement rows, in file order.
+	public static List<StageLowData.NpcPostingInfo> GetStageNpcPostingList(uint stageId)
+	{
+		return _StageLowData.NpcPostingInfoList.FindAll(info => info.stageId == stageId);
+	}
+
 	public static Dictionary<uint, StageLowData.BossIntroInfo> GetStageBossInfoDic()
 	{
 		return _StageLowData.BossIntroInfoDic;

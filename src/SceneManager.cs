@@ -33,6 +33,7 @@ public class SceneManager : Immortal<SceneManager>
 		AddState<TownState>();
 		AddState<WorldBossGameState>();
 		AddState<GameReadyState>();
+		AddState<SingleGameState>();
 	}
 
 	void AddState<T>() where T : SceneStateBase
@@ -81,6 +82,9 @@ public class SceneManager : Immortal<SceneManager>
 		case _ACTION.GO_NEXT:
 			// GO_NEXT is the result screens' way back to town.
 			return GetState<TownState>();
+		case _ACTION.GO_MAP:
+			// Sent from town once the stage has started: the stage's map.
+			return GetState<SingleGameState>();
 		case _ACTION.PLAY_WORLDBOSS:
 			// Sent again from inside the world boss, it goes round through GameReadyState.
 			if (curState is WorldBossGameState)

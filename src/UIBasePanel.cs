@@ -19,7 +19,7 @@ public class UIBasePanel : MonoBehaviour
 	public float Depth = 0f;
 	public float ZThickness = 0f;
 
-	public object[] parameters = new object[0];
+	public object[] parameters;
 
 	public List<EventDelegate> onClose = new List<EventDelegate>();
 	public List<EventDelegate> onHide = new List<EventDelegate>();

@@ -69,7 +69,41 @@ public class Unit : GK_BaseUnit
 		SkillCtlr = gameObject.AddComponent<SkillController>();
 		SkillCtlr.Owner = this;
 		FSM = new global::FSM.FSM<UnitState, UnitState, Unit>(this);
+		AddState<IdleState>(UnitState.Idle);
+		AddState<MoveState>(UnitState.Move);
+		AddState<AttackState>(UnitState.Attack);
+		AddState<ManualAttackState>(UnitState.ManualAttack);
+		AddState<SkillState>(UnitState.Skill);
+		AddState<EvasionState>(UnitState.Evasion);
+		AddState<StunState>(UnitState.Stun);
+		AddState<UnitStateBase>(UnitState.Evnet);
+		if (this is Prop)
+			AddState<Prop_DyingState>(UnitState.Dying);
+		else
+			AddState<DyingState>(UnitState.Dying);
+		AddState<DeadState>(UnitState.Dead);
 		lastLocation = transform.position;
+	}
+
+	void AddState<T>(UnitState state) where T : UnitStateBase
+	{
+		T stateObj = gameObject.AddComponent<T>();
+		stateObj.OnInitialize(this);
+		FSM.AddState(state, stateObj);
+	}
+
+	// A unit without a living target takes the nearest living unit of the other side.
+	protected virtual void Update()
+	{
+		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || !Usable || StopState || isStatic)
+			return;
+
+		Unit target = GetTarget();
+		if (target != null && !target.IsDie)
+			return;
+
+		target = G_GameInfo.CharacterMgr.FindTargetByTeam(TeamID == 0 ? 1 : 0, this, float.MaxValue, 360f);
+		SetTarget(target != null ? target.GetInstanceID() : -1);
 	}
 
 	/// <summary>
@@ -83,6 +117,9 @@ public class Unit : GK_BaseUnit
 
 		if (G_GameInfo.GameInfo != null)
 			G_GameInfo.CharacterMgr.AddUnit(this);
+
+		CurrentState = UnitState.Idle;
+		FSM.Enable(UnitState.Idle);
 	}
 
 	protected virtual void OnDestroy()
@@ -131,6 +168,8 @@ public class Unit : GK_BaseUnit
 
 		UnitState prev = CurrentState;
 		CurrentState = state;
+		if (FSM.IsEnable)
+			FSM.Enable(state);
 
 		if (state == UnitState.Skill && prev != UnitState.Skill)
 			SkillCtlr.StartCoolTime((int)UseSkillSlot);
