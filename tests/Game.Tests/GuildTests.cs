@@ -48,4 +48,34 @@ public class GuildTests
         Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
         Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
     }
+
+    [Fact]
+    public void SearchByIdTakesOnlyANumberAndANameNoGuildHoldsFindsNothing()
+    {
+        Town.Enter();
+        Assert.True(UICamera.Click(UIMgr.GetUI("VillagePanel").transform.Find("VillageMenu/GuildBtn").gameObject));
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("Guild/GuildPanel") != null, 600));
+        PlayerLoop.RunFrames(5);
+        Town.Click("Guild/GuildPanel", "Tabs/SearchTab");
+        Transform search = UIMgr.GetUI("Guild/GuildPanel").transform.Find("SearchMenu");
+
+        // By id (the default) the text must be a number: an error popup, and no result.
+        UICamera.Type(search.Find("SearchInput").gameObject, "abc");
+        Town.Click("Guild/GuildPanel", "SearchMenu/SearchBtn");
+        Assert.Equal("숫자만 입력 가능", UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+        Assert.Null(search.Find("Row(Clone)"));
+        UIMgr.Close("Popup/PopupBase");
+
+        // By name, a name no guild holds: the server answers without a guild.
+        Town.Click("Guild/GuildPanel", "SearchMenu/CheckBox/GuildNameBtn");
+        UICamera.Type(search.Find("SearchInput").gameObject, "Nowhere");
+        Town.Click("Guild/GuildPanel", "SearchMenu/SearchBtn");
+        Assert.Null(Immortal<NetData>.instance.TempGuildData);
+        Assert.Null(search.Find("Row(Clone)"));
+        Assert.Equal("검색결과가 없습니다.", UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+
+        UIMgr.Close("Popup/PopupBase");
+        UIMgr.Close("Guild/GuildPanel");
+        PlayerLoop.RunFrames(5);
+    }
 }
