@@ -11,7 +11,7 @@ static class Program
 {
     const int QuietFrames = 150;  // a command's effects are settled after this many frames (5 s of game time) with no request in flight
     const int MaxSettleFrames = 9000;
-    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT | wait SECONDS | quit";
+    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT (\\n: Enter) | wait SECONDS | quit";
 
     static Type basePanelType;
 
@@ -121,7 +121,8 @@ static class Program
             case "type":
                 int space = rest.IndexOf(' ');
                 if (space <= 0) break;
-                string path = rest.Substring(0, space), value = rest.Substring(space + 1);
+                // "\n" in TEXT is a new line (the Enter key of a text field).
+                string path = rest.Substring(0, space), value = rest.Substring(space + 1).Replace("\\n", "\n");
                 GameObject field = FindByPath(path);
                 if (field == null) Console.WriteLine("no such object: " + path);
                 else if (!UICamera.Type(field, value)) Console.WriteLine("not an input that takes text: " + path);
@@ -160,8 +161,21 @@ static class Program
         {
             if (path == panel.name) return panel;
             if (!path.StartsWith(panel.name + "/")) continue;
-            Transform t = panel.transform.Find(path.Substring(panel.name.Length + 1));
-            if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            Transform t = FindActive(panel.transform, path.Substring(panel.name.Length + 1).Split('/'), 0);
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    // The first active object at the path; of rows with one name (a list's copies) the first whose rest of the path is active.
+    static Transform FindActive(Transform parent, string[] names, int index)
+    {
+        if (index == names.Length) return parent;
+        foreach (Transform child in parent)
+        {
+            if (child.name != names[index] || !child.gameObject.activeInHierarchy) continue;
+            Transform found = FindActive(child, names, index + 1);
+            if (found != null) return found;
         }
         return null;
     }
