@@ -542,7 +542,8 @@ public partial class NetData : Immortal<NetData>
 	}
 
 	/// <summary>
-	/// The round (1..3) in which the unit fights: guild decks hold three units per round.
+	/// The round (0..2, GuildMatchGameInfo's Round1..Round3) in which the unit fights: guild decks hold three units
+	/// per round; a unit not in the deck fights in the first.
 	/// </summary>
 	public byte GetTeamRoundNumber(bool myTeam, uint gsn)
 	{
@@ -557,7 +558,7 @@ public partial class NetData : Immortal<NetData>
 			deck = new List<uint> { d.guild_pc_gsn_1, d.guild_pc_gsn_2, d.guild_pc_gsn_3, d.guild_pc_gsn_4, d.guild_pc_gsn_5, d.guild_pc_gsn_6, d.guild_pc_gsn_7, d.guild_pc_gsn_8, d.guild_pc_gsn_9 };
 		}
 		int idx = deck.IndexOf(gsn);
-		return idx < 0 ? (byte)0 : (byte)(idx / 3 + 1);
+		return idx < 0 ? (byte)0 : (byte)(idx / 3);
 	}
 	#endregion
 
