@@ -31,9 +31,9 @@ namespace GameServerStandIn
 				if (GuildGsn(account) != 0)
 					return Fail(route, InGuild, "the account is in a guild");
 				long cost = (long)ConfigValue("Guild_Make_Gold");
-				if (N(account["user_main_info"]["gold"]) < cost)
+				if (Num(account["user_main_info"]["gold"]) < cost)
 					return Fail(route, NotEnough, "not enough gold");
-				account["user_main_info"]["gold"] = N(account["user_main_info"]["gold"]) - cost;
+				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) - cost;
 				JsonObject guild = new JsonObject
 				{
 					["guild_gsn"] = ++lastGuildGsn, ["guild_name"] = name,
@@ -49,28 +49,28 @@ namespace GameServerStandIn
 			["/guild/list/lately"] = (route, account, body) =>
 			{
 				// The page after the guild the request names (0: the first), newest first.
-				long after = N(body["guild_gsn"]);
+				long after = Num(body["guild_gsn"]);
 				JsonObject r = Ok(route);
-				r["guilds"] = new JsonArray(guilds.Where(g => after == 0 || N(g["guild_gsn"]) < after)
-					.OrderByDescending(g => N(g["guild_gsn"])).Take(20).Select(g => (JsonNode)GuildData(g)).ToArray());
+				r["guilds"] = new JsonArray(guilds.Where(g => after == 0 || Num(g["guild_gsn"]) < after)
+					.OrderByDescending(g => Num(g["guild_gsn"])).Take(20).Select(g => (JsonNode)GuildData(g)).ToArray());
 				return r;
 			},
 			["/guild/search"] = (route, account, body) =>
 			{
-				long gsn = N(body["guild_gsn"]);
+				long gsn = Num(body["guild_gsn"]);
 				string name = (string)body["guild_name"];
-				JsonObject found = guilds.Find(g => gsn != 0 ? N(g["guild_gsn"]) == gsn : (string)g["guild_name"] == name);
+				JsonObject found = guilds.Find(g => gsn != 0 ? Num(g["guild_gsn"]) == gsn : (string)g["guild_name"] == name);
 				JsonObject r = Ok(route);
 				if (found != null) r["guild"] = GuildData(found);
 				return r;
 			},
 			["/guild/join"] = (route, account, body) =>
 			{
-				JsonObject guild = guilds.Find(g => N(g["guild_gsn"]) == N(body["guild_gsn"]));
+				JsonObject guild = guilds.Find(g => Num(g["guild_gsn"]) == Num(body["guild_gsn"]));
 				if (guild == null) return Fail(route, NoGuild, "no such guild");
 				if (GuildGsn(account) != 0) return Fail(route, InGuild, "the account is in a guild or has asked to join one");
-				if (N(guild["join_type"]) == 2) return Fail(route, JoinClosed, "the guild takes no requests");
-				if (N(guild["join_type"]) == 0)
+				if (Num(guild["join_type"]) == 2) return Fail(route, JoinClosed, "the guild takes no requests");
+				if (Num(guild["join_type"]) == 0)
 					AddMember(guild, account, 3);
 				else
 				{
@@ -111,7 +111,7 @@ namespace GameServerStandIn
 			},
 			["/guild/etc/members"] = (route, account, body) =>
 			{
-				JsonObject guild = FindGuild(N(body["guild_gsn"]));
+				JsonObject guild = FindGuild(Num(body["guild_gsn"]));
 				if (guild == null) return Fail(route, NoGuild, "no such guild");
 				JsonObject r = Members(Ok(route), guild, account);
 				r["guild_name"] = Copy(guild["guild_name"]);
@@ -149,12 +149,12 @@ namespace GameServerStandIn
 			{
 				JsonObject guild = MyGuild(account);
 				if (guild == null) return Fail(route, NoGuild, "the account is in no guild");
-				long gold = N(body["gold"]);
-				if (N(account["user_main_info"]["gold"]) < gold) return Fail(route, NotEnough, "not enough gold");
-				account["user_main_info"]["gold"] = N(account["user_main_info"]["gold"]) - gold;
-				guild["guild_gold"] = N(guild["guild_gold"]) + gold;
+				long gold = Num(body["gold"]);
+				if (Num(account["user_main_info"]["gold"]) < gold) return Fail(route, NotEnough, "not enough gold");
+				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) - gold;
+				guild["guild_gold"] = Num(guild["guild_gold"]) + gold;
 				JsonObject me = Member(guild, Accounts.UserKey(account));
-				me["donation_amount"] = N(me["donation_amount"]) + gold;
+				me["donation_amount"] = Num(me["donation_amount"]) + gold;
 				me["last_donation_dt"] = Now();
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_main_info"] = Copy(account["user_main_info"]);
@@ -165,7 +165,7 @@ namespace GameServerStandIn
 			{
 				JsonObject guild = MyGuild(account);
 				if (guild == null) return Fail(route, NoGuild, "the account is in no guild");
-				JsonObject master = (JsonObject)guild["members"].AsArray().FirstOrDefault(m => N(m["guild_position"]) == 1);
+				JsonObject master = (JsonObject)guild["members"].AsArray().FirstOrDefault(m => Num(m["guild_position"]) == 1);
 				if (master != null) master["guild_position"] = 3;
 				Member(guild, Accounts.UserKey(account))["guild_position"] = 1;
 				return Ok(route);
@@ -176,7 +176,7 @@ namespace GameServerStandIn
 				JsonObject guild = MyGuild(account);
 				JsonObject target = guild == null ? null : Member(guild, (string)body["userkey"]);
 				if (target == null) return Fail(route, NoGuild, "no such member");
-				target["guild_position"] = N(target["guild_position"]) == 3 ? 2 : 3;
+				target["guild_position"] = Num(target["guild_position"]) == 3 ? 2 : 3;
 				return Ok(route);
 			},
 			["/guild/ban"] = (route, account, body) =>
@@ -191,14 +191,14 @@ namespace GameServerStandIn
 				// The buff and its cost are the Store_Guild row the request names.
 				JsonObject guild = MyGuild(account);
 				if (guild == null) return Fail(route, NoGuild, "the account is in no guild");
-				JsonNode row = Table("Store_Guild").FirstOrDefault(s => N(s["storeId_ui"]) == N(body["storeid"]));
+				JsonNode row = Table("Store_Guild").FirstOrDefault(s => Num(s["storeId_ui"]) == Num(body["storeid"]));
 				if (row == null) return Fail(route, NotServed, "no such store row");
-				if (N(guild["guild_gold"]) < N(row["guildGold_ui"])) return Fail(route, NotEnough, "not enough guild gold");
-				guild["guild_gold"] = N(guild["guild_gold"]) - N(row["guildGold_ui"]);
+				if (Num(guild["guild_gold"]) < Num(row["guildGold_ui"])) return Fail(route, NotEnough, "not enough guild gold");
+				guild["guild_gold"] = Num(guild["guild_gold"]) - Num(row["guildGold_ui"]);
 				JsonArray buffs = guild["buffs"].AsArray();
-				JsonNode old = buffs.FirstOrDefault(b => N(b["guild_buff_id"]) == N(row["buffType_b"]));
+				JsonNode old = buffs.FirstOrDefault(b => Num(b["guild_buff_id"]) == Num(row["buffType_b"]));
 				if (old != null) buffs.Remove(old);
-				buffs.Add(new JsonObject { ["guild_buff_id"] = N(row["buffType_b"]), ["guild_buff_expire_dt"] = Now() + N(row["buffTime_ui"]) * 1000 });
+				buffs.Add(new JsonObject { ["guild_buff_id"] = Num(row["buffType_b"]), ["guild_buff_expire_dt"] = Now() + Num(row["buffTime_ui"]) * 1000 });
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["guild_buffs"] = Copy(buffs);
 				return r;
@@ -211,7 +211,7 @@ namespace GameServerStandIn
 			},
 			["/guild/ranks"] = (route, account, body) =>
 			{
-				List<JsonObject> ranked = guilds.OrderByDescending(g => N(g["guild_exp"])).ToList();
+				List<JsonObject> ranked = guilds.OrderByDescending(g => Num(g["guild_exp"])).ToList();
 				JsonObject r = Ok(route);
 				r["guilds"] = new JsonArray(ranked.Select(g => (JsonNode)GuildData(g)).ToArray());
 				r["my_rank"] = ranked.IndexOf(MyGuild(account)) + 1;
@@ -222,9 +222,9 @@ namespace GameServerStandIn
 				// The 20 posts before the one the request names (none: the newest).
 				JsonObject guild = MyGuild(account);
 				if (guild == null) return Fail(route, NoGuild, "the account is in no guild");
-				long before = body["board_guild_gsn"] == null ? long.MaxValue : N(body["board_guild_gsn"]);
+				long before = body["board_guild_gsn"] == null ? long.MaxValue : Num(body["board_guild_gsn"]);
 				JsonObject r = Ok(route);
-				r["board_arr"] = new JsonArray(guild["board"].AsArray().Where(p => N(p["board_guild_gsn"]) < before).Reverse().Take(20)
+				r["board_arr"] = new JsonArray(guild["board"].AsArray().Where(p => Num(p["board_guild_gsn"]) < before).Reverse().Take(20)
 					.Select(p => (JsonNode)Post(p, account)).ToArray());
 				return r;
 			},
@@ -248,18 +248,12 @@ namespace GameServerStandIn
 			{
 				// The client names the post by the number it holds as board_pc_gsn, the same as board_guild_gsn here.
 				JsonObject guild = MyGuild(account);
-				JsonNode post = guild == null ? null : guild["board"].AsArray().FirstOrDefault(p => N(p["board_guild_gsn"]) == N(body["board_guild_gsn"]));
+				JsonNode post = guild == null ? null : guild["board"].AsArray().FirstOrDefault(p => Num(p["board_guild_gsn"]) == Num(body["board_guild_gsn"]));
 				if (post == null) return Fail(route, NoGuild, "no such post");
 				guild["board"].AsArray().Remove(post);
 				return Ok(route);
 			},
 		});
-
-		// A number of a request or of the kept state, whichever numeric type it was stored with.
-		static long N(JsonNode node)
-		{
-			return node == null ? 0 : (long)double.Parse(node.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture);
-		}
 
 		static long Now()
 		{
@@ -269,12 +263,12 @@ namespace GameServerStandIn
 		// The guild the account is in or has asked to join (0: none).
 		static long GuildGsn(JsonObject account)
 		{
-			return N(account["user_main_info"]["join_guild_gsn"]);
+			return Num(account["user_main_info"]["join_guild_gsn"]);
 		}
 
 		static JsonObject FindGuild(long gsn)
 		{
-			return guilds.Find(g => N(g["guild_gsn"]) == gsn);
+			return guilds.Find(g => Num(g["guild_gsn"]) == gsn);
 		}
 
 		// The guild the account is a member of, else null.
@@ -328,7 +322,7 @@ namespace GameServerStandIn
 		static long RepUnit(JsonObject account)
 		{
 			JsonArray units = account["user_pcs"] as JsonArray;
-			return units != null && units.Count > 0 ? N(units[0]["pc_id"]) : 0;
+			return units != null && units.Count > 0 ? Num(units[0]["pc_id"]) : 0;
 		}
 
 		// GuildInfoModel's fields: the account, its guild (or join request, at position 0) and the guild's master.
@@ -339,17 +333,17 @@ namespace GameServerStandIn
 			JsonObject me = guild == null ? null : Member(guild, Accounts.UserKey(account));
 			reply["user_guild"] = new JsonObject
 			{
-				["guild_gsn"] = guild == null ? 0 : N(guild["guild_gsn"]), ["guild_position"] = me == null ? 0 : N(me["guild_position"]),
-				["contribution_point"] = me == null ? 0 : N(me["contribution_point"]), ["donation_amount"] = me == null ? 0 : N(me["donation_amount"]),
-				["guild_join_dt"] = me == null ? 0 : N(me["guild_join_dt"]),
+				["guild_gsn"] = guild == null ? 0 : Num(guild["guild_gsn"]), ["guild_position"] = me == null ? 0 : Num(me["guild_position"]),
+				["contribution_point"] = me == null ? 0 : Num(me["contribution_point"]), ["donation_amount"] = me == null ? 0 : Num(me["donation_amount"]),
+				["guild_join_dt"] = me == null ? 0 : Num(me["guild_join_dt"]),
 			};
 			if (guild == null) return reply;
 			reply["guild"] = GuildData(guild);
 			reply["guild_buffs"] = Copy(guild["buffs"]);
-			JsonObject master = Accounts.FindByUserKey((string)guild["members"].AsArray().FirstOrDefault(m => N(m["guild_position"]) == 1)?["userkey"]);
+			JsonObject master = Accounts.FindByUserKey((string)guild["members"].AsArray().FirstOrDefault(m => Num(m["guild_position"]) == 1)?["userkey"]);
 			reply["guild_master_nickname"] = master == null ? null : Copy(master["account_info"]["nickname"]);
 			reply["guild_master_lastdt"] = Now();
-			reply["guild_exp_rank"] = guilds.Count(g => N(g["guild_exp"]) > N(guild["guild_exp"])) + 1;
+			reply["guild_exp_rank"] = guilds.Count(g => Num(g["guild_exp"]) > Num(guild["guild_exp"])) + 1;
 			return reply;
 		}
 

@@ -26,23 +26,23 @@ namespace GameServerStandIn
 					r["guild"] = GuildData(guild);
 					r["guild_buffs"] = Copy(guild["buffs"]);
 				}
-				r["battle_terrs"] = new JsonArray(warCamps.Select(c => N(c["territory_id"])).Distinct().Select(t => (JsonNode)BattleTerritory(t)).ToArray());
+				r["battle_terrs"] = new JsonArray(warCamps.Select(c => Num(c["territory_id"])).Distinct().Select(t => (JsonNode)BattleTerritory(t)).ToArray());
 				r["defence_terrs"] = new JsonArray(warLands.Select(l => (JsonNode)l.DeepClone()).ToArray());
 				return r;
 			},
 			["/guild/war/dcamps"] = (route, account, body) =>
 			{
 				JsonObject r = Ok(route);
-				r["battle_camps"] = Camps(N(body["territory_id"]));
+				r["battle_camps"] = Camps(Num(body["territory_id"]));
 				return r;
 			},
 			["/guild/war/camps"] = (route, account, body) =>
 			{
-				long territory = N(body["territory_id"]);
+				long territory = Num(body["territory_id"]);
 				JsonObject r = Ok(route);
 				r["battle_camps"] = Camps(territory);
 				r["defence_camps"] = new JsonArray();
-				r["ranks"] = new JsonArray(warCamps.Where(c => N(c["territory_id"]) == territory).GroupBy(c => N(c["guild_gsn"]))
+				r["ranks"] = new JsonArray(warCamps.Where(c => Num(c["territory_id"]) == territory).GroupBy(c => Num(c["guild_gsn"]))
 					.Select(g => (JsonNode)new JsonObject { ["guild_gsn"] = g.Key, ["guild_name"] = Copy(FindGuild(g.Key)?["guild_name"]), ["score"] = g.Count() }).ToArray());
 				return r;
 			},
@@ -68,13 +68,13 @@ namespace GameServerStandIn
 				JsonNode attack = account["guild_war_attack"];
 				if (guild == null || attack == null) return Fail(route, NoAttack, "no attack started");
 				account.Remove("guild_war_attack");
-				long territory = N(attack["territory_id"]), campId = N(attack["camp_id"]);
+				long territory = Num(attack["territory_id"]), campId = Num(attack["camp_id"]);
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				if (body["win"] == null || !(bool)body["win"]) return r;
 
 				// A camp won is the attacker's; every camp of the land held by one guild makes the land that guild's.
-				warCamps.RemoveAll(c => N(c["territory_id"]) == territory && N(c["camp_id"]) == campId);
+				warCamps.RemoveAll(c => Num(c["territory_id"]) == territory && Num(c["camp_id"]) == campId);
 				JsonObject camp = new JsonObject
 				{
 					["territory_id"] = territory, ["camp_id"] = campId, ["guild_gsn"] = Copy(guild["guild_gsn"]), ["userkey"] = Accounts.UserKey(account),
@@ -83,11 +83,11 @@ namespace GameServerStandIn
 				warCamps.Add(camp);
 				r["camp"] = camp.DeepClone();
 				r["battle_terr"] = BattleTerritory(territory);
-				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => N(l["index_ui"]) == territory);
-				long held = warCamps.Count(c => N(c["territory_id"]) == territory && N(c["guild_gsn"]) == N(guild["guild_gsn"]));
-				if (land != null && held >= N(land["camp_b"]))
+				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => Num(l["index_ui"]) == territory);
+				long held = warCamps.Count(c => Num(c["territory_id"]) == territory && Num(c["guild_gsn"]) == Num(guild["guild_gsn"]));
+				if (land != null && held >= Num(land["camp_b"]))
 				{
-					warLands.RemoveAll(l => N(l["territory_id"]) == territory);
+					warLands.RemoveAll(l => Num(l["territory_id"]) == territory);
 					JsonObject heldLand = new JsonObject
 					{
 						["territory_id"] = territory, ["guild_gsn"] = Copy(guild["guild_gsn"]), ["guild_name"] = Copy(guild["guild_name"]),
@@ -100,18 +100,18 @@ namespace GameServerStandIn
 			},
 			["/guild/war/reward/take"] = (route, account, body) =>
 			{
-				JsonObject land = HeldLand(account, N(body["territory_id"]));
+				JsonObject land = HeldLand(account, Num(body["territory_id"]));
 				if (land == null) return Fail(route, NoGuild, "the guild holds no such territory");
 				land["last_reward_dt"] = Now();
 				return GuildReply(Ok(route), MyGuild(account));
 			},
 			["/guild/war/giveup"] = (route, account, body) =>
 			{
-				long territory = N(body["territory_id"]);
+				long territory = Num(body["territory_id"]);
 				JsonObject land = HeldLand(account, territory);
 				if (land == null) return Fail(route, NoGuild, "the guild holds no such territory");
 				warLands.Remove(land);
-				warCamps.RemoveAll(c => N(c["territory_id"]) == territory && N(c["guild_gsn"]) == N(land["guild_gsn"]));
+				warCamps.RemoveAll(c => Num(c["territory_id"]) == territory && Num(c["guild_gsn"]) == Num(land["guild_gsn"]));
 				return GuildReply(Ok(route), MyGuild(account));
 			},
 		});
@@ -119,13 +119,13 @@ namespace GameServerStandIn
 		// The territory's taken camps, as GuildWarAttackerCampData.
 		static JsonArray Camps(long territory)
 		{
-			return new JsonArray(warCamps.Where(c => N(c["territory_id"]) == territory).Select(c => (JsonNode)c.DeepClone()).ToArray());
+			return new JsonArray(warCamps.Where(c => Num(c["territory_id"]) == territory).Select(c => (JsonNode)c.DeepClone()).ToArray());
 		}
 
 		// The guild holding the most camps of the territory, with the number of camps it holds as its rate.
 		static JsonObject BattleTerritory(long territory)
 		{
-			IGrouping<long, JsonObject> best = warCamps.Where(c => N(c["territory_id"]) == territory).GroupBy(c => N(c["guild_gsn"])).OrderByDescending(g => g.Count()).First();
+			IGrouping<long, JsonObject> best = warCamps.Where(c => Num(c["territory_id"]) == territory).GroupBy(c => Num(c["guild_gsn"])).OrderByDescending(g => g.Count()).First();
 			return new JsonObject
 			{
 				["territory_id"] = territory, ["guild_gsn"] = best.Key, ["guild_name"] = Copy(FindGuild(best.Key)?["guild_name"]), ["occupation_rate"] = best.Count(),
@@ -135,7 +135,7 @@ namespace GameServerStandIn
 		static JsonObject HeldLand(JsonObject account, long territory)
 		{
 			JsonObject guild = MyGuild(account);
-			return guild == null ? null : warLands.Find(l => N(l["territory_id"]) == territory && N(l["guild_gsn"]) == N(guild["guild_gsn"]));
+			return guild == null ? null : warLands.Find(l => Num(l["territory_id"]) == territory && Num(l["guild_gsn"]) == Num(guild["guild_gsn"]));
 		}
 
 		// The account's daily ticket of the id, one more used today.
@@ -143,9 +143,9 @@ namespace GameServerStandIn
 		{
 			JsonArray tickets = account["daily_ticket"] as JsonArray;
 			if (tickets == null) account["daily_ticket"] = tickets = new JsonArray();
-			JsonNode ticket = tickets.FirstOrDefault(t => N(t["daily_ticket_id"]) == id);
+			JsonNode ticket = tickets.FirstOrDefault(t => Num(t["daily_ticket_id"]) == id);
 			if (ticket == null) tickets.Add(ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 });
-			ticket["daily_ticket_cnt"] = N(ticket["daily_ticket_cnt"]) + 1;
+			ticket["daily_ticket_cnt"] = Num(ticket["daily_ticket_cnt"]) + 1;
 			ticket["last_ticket_use_dt"] = Now();
 			return ticket.DeepClone();
 		}

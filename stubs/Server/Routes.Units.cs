@@ -45,11 +45,6 @@ namespace GameServerStandIn
 		});
 
 		// A number of the account or the request, however it was stored.
-		static long Num(JsonNode value)
-		{
-			return value == null ? 0 : long.Parse(value.ToString());
-		}
-
 		// The entry of the account's list whose key field equals the request's value.
 		static JsonNode Held(JsonObject account, string list, string key, JsonNode value)
 		{

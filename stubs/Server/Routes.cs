@@ -148,6 +148,12 @@ namespace GameServerStandIn
 			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, name + ".json"))).AsArray();
 		}
 
+		// A number of a request, a row or the kept state, whichever numeric type (or string) it was stored with; 0 when absent.
+		static long Num(JsonNode node)
+		{
+			return node == null ? 0 : (long)double.Parse(node.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		// The first row of a table that matches, or null.
 		static JsonNode Row(string table, Func<JsonNode, bool> match)
 		{
