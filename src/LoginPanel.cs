@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Login screen. Signs in as a guest: the guest id kept in the GuestID pref, a new one when there
-/// is none. Then seed, login (join first when the server has no such account), main info, town.
+/// is none. Then seed, login (join first when the server has no such account; a reconnection of the
+/// account that did not log out last time), the day's attendance, main info, town.
 /// </summary>
 public class LoginPanel : UIBasePanel
 {
@@ -88,7 +89,7 @@ public class LoginPanel : UIBasePanel
 	{
 		string platformId = Immortal<NetData>.instance.PlatformID;
 
-		Singleton<WebSender>.instance.P_USER_LOGIN(platformId, cookie, delegate(TinyJSON.Variant response)
+		NetCallBack loggedIn = delegate(TinyJSON.Variant response)
 		{
 			// E_20001: no account for this id yet, so one is made and the login sent again.
 			if (response["ecode"] == "E_20001")
@@ -115,21 +116,31 @@ public class LoginPanel : UIBasePanel
 			PlayerPrefs.SetString("LastLoginPlatform", GameDefine.LoginPlatformType.ToString());
 			PlayerPrefs.Save();
 
-			Singleton<WebSender>.instance.P_MAIN(delegate(TinyJSON.Variant mainResponse)
+			// The day's attendance is checked first, so /main lists it with the programs.
+			Singleton<WebSender>.instance.P_CHECK_ATTEND(delegate(TinyJSON.Variant attendResponse)
 			{
-				if (mainResponse["ecode"] != "0")
+				Singleton<WebSender>.instance.P_MAIN(delegate(TinyJSON.Variant mainResponse)
 				{
-					LoginFailed();
-					return;
-				}
+					if (mainResponse["ecode"] != "0")
+					{
+						LoginFailed();
+						return;
+					}
 
-				// TownState asks for a reconnect once the server day differs from this one.
-				PlayerPrefs.SetInt("LoginDay", UIMgr.UnixTimeToDateTime(NetData.GameTimeSec).Day);
-				Immortal<SceneManager>.instance.RemoveIndicator();
-				Close();
-				Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);
+					// TownState asks for a reconnect once the server day differs from this one.
+					PlayerPrefs.SetInt("LoginDay", UIMgr.UnixTimeToDateTime(NetData.GameTimeSec).Day);
+					Immortal<SceneManager>.instance.RemoveIndicator();
+					Close();
+					Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);
+				});
 			});
-		});
+		};
+
+		// GameLoginCheck stays 1 until a logout: the account signed in last time connects again.
+		if (PlayerPrefs.GetInt("GameLoginCheck") == 1)
+			Singleton<WebSender>.instance.P_USER_REJOIN(platformId, loggedIn);
+		else
+			Singleton<WebSender>.instance.P_USER_LOGIN(platformId, cookie, loggedIn);
 	}
 
 	// The player can try again from the guest button.

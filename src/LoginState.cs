@@ -10,6 +10,8 @@ public class LoginState : SceneStateBase
 	{
 		base.OnEnter(callback);
 
+		// Back from the town (a logout, a leave, a reconnection) its screens go.
+		UIMgr.ClearAll();
 		LoadLevelAsync("Login", OpenIntro);
 	}
 

@@ -16,6 +16,8 @@ public class VillagePanel : UIBasePanel
 	// The menu shown last; the town's buildings read it.
 	public static eVillage curVillage = eVillage.VillageMenu;
 
+	// The account's part of the screen; a click shows the account's level and buffs.
+	public GameObject AccountGroup;
 	public UILabel NicknameLbl;
 	public UILabel LevelLbl;
 	public UILabel GoldLbl;
@@ -41,6 +43,11 @@ public class VillagePanel : UIBasePanel
 	public override void Init()
 	{
 		base.Init();
+
+		UIEventListener.Get(AccountGroup).onClick = (sender) =>
+		{
+			UIMgr.Open("AccountBuffPanel");
+		};
 
 		UIEventListener.Get(BattleBtn).onClick = (sender) =>
 		{

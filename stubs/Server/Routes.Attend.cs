@@ -1,0 +1,25 @@
+// Stand-in for the game's server: the attendance route.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		static readonly int attendRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			// The day's check: each running program of the account counts one more day, once a day (attend_day keeps the last one).
+			["/main/attend"] = (route, account, body) =>
+			{
+				string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+				if ((string)account["attend_day"] != today && account["attends"] != null)
+				{
+					foreach (JsonNode attend in account["attends"].AsArray()) attend["attend_cnt"] = (int)attend["attend_cnt"] + 1;
+					account["attend_day"] = today;
+				}
+				return Ok(route);
+			},
+		});
+	}
+}
