@@ -1,0 +1,63 @@
+using UnityEngine;
+using Xunit;
+
+// The options screen from the town's option button: push consent (two confirmations, then P_SET_PUSH) and settings.
+[Collection("engine")]
+public class OptionsTests
+{
+    const string Panel = "GameOption/GameOptionPanel";
+
+    static void ConfirmPopup()
+    {
+        PlayerLoop.RunFrames(5);
+        Town.Click("Popup/PopupBase", "OkBtn");
+    }
+
+    [Fact]
+    public void PushConsentAndSettingsAreKept()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/OptionBtn");
+        Town.Click(Panel, "Tabs/Notice");
+        bool day = DataManager.GetGameOption(eNotice.Daytime);
+
+        // Night push off: asked, confirmed with the time, then the combined type goes to the server.
+        Town.Click(Panel, "NoticeMenu/NightContent/DenyBtn");
+        ConfirmPopup();
+        ConfirmPopup();
+        Assert.False(DataManager.GetGameOption(eNotice.Night));
+        Assert.Equal(day ? 2 : 0, Immortal<NetData>.instance.accountDevice.push_type);
+
+        Town.Click(Panel, "Tabs/Option");
+        bool bgm = DataManager.GetGameOption(eGameOption.BackGroundSound);
+        Town.Click(Panel, "OptionMenu/BgmContent/" + (bgm ? "OffToggle" : "OnToggle"));
+        Assert.Equal(!bgm, DataManager.GetGameOption(eGameOption.BackGroundSound));
+
+        Town.Click(Panel, "CloseBtn");
+        Assert.Null(UIMgr.GetUI(Panel));
+    }
+
+    [Fact]
+    public void NightPushWaitsForDaytimePush()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/OptionBtn");
+        Town.Click(Panel, "Tabs/Notice");
+        if (DataManager.GetGameOption(eNotice.Daytime))
+        {
+            Town.Click(Panel, "NoticeMenu/DayContent/DenyBtn");
+            ConfirmPopup();
+            ConfirmPopup();
+        }
+        short pushType = Immortal<NetData>.instance.accountDevice.push_type;
+
+        Town.Click(Panel, "NoticeMenu/NightContent/AgreeBtn");
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(LowDataMgr.GetLocale(8056u).desc, UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+        Town.Click("Popup/PopupBase", "OkBtn");
+        Assert.False(DataManager.GetGameOption(eNotice.Night));
+        Assert.Equal(pushType, Immortal<NetData>.instance.accountDevice.push_type);
+
+        Town.Click(Panel, "CloseBtn");
+    }
+}
