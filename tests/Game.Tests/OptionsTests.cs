@@ -60,4 +60,26 @@ public class OptionsTests
 
         Town.Click(Panel, "CloseBtn");
     }
+
+    // The battle HUDs open the pause (no battle scene here, so the test opens it as they do).
+    [Fact]
+    public void ThePauseFreezesTheGameAndItsOptionsGoBackToIt()
+    {
+        Town.Enter();
+        GameObject pause = UIMgr.Open("InGame/InGamePausePanel", GAME_MODE.SINGLE);
+        PlayerLoop.RunFrames(2);
+        Assert.Equal(0f, Time.timeScale);
+
+        Town.Click("InGame/InGamePausePanel", "Btn/OptionBtn");
+        bool fx = DataManager.GetGameOption(eGameOption.FxSound);
+        Town.Click("InGame/InGameOptionPanel", "ScrollView/Grid/Sfx/" + (fx ? "OffBtn" : "OnBtn"));
+        Assert.Equal(!fx, DataManager.GetGameOption(eGameOption.FxSound));
+        Town.Click("InGame/InGameOptionPanel", "CloseBtn");
+        Assert.True(pause.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+
+        Town.Click("InGame/InGamePausePanel", "Btn/ContinueBtn");
+        Assert.Equal(GameDefine.DefaultTimeScale, Time.timeScale);
+        Assert.Null(UIMgr.GetUI("InGame/InGamePausePanel"));
+    }
 }
