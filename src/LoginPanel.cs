@@ -4,7 +4,8 @@ using System.Collections;
 /// <summary>
 /// Login screen. Signs in as a guest: the guest id kept in the GuestID pref, a new one when there
 /// is none. Then seed, login (join first when the server has no such account; a reconnection of the
-/// account that did not log out last time), the day's attendance, main info, town.
+/// account that did not log out last time; a new account picks its nickname), the day's attendance,
+/// main info, town.
 /// </summary>
 public class LoginPanel : UIBasePanel
 {
@@ -15,6 +16,14 @@ public class LoginPanel : UIBasePanel
 
 	public GameObject GuestLoginBtn;
 
+	// The nickname a new account picks: checked against the banned words, then by the server.
+	public GameObject NickGroup;
+	public UIInput NickInput;
+	public GameObject NickOkBtn;
+
+	// This login made the account.
+	bool joined;
+
 	public override void Init()
 	{
 		base.Init();
@@ -23,6 +32,11 @@ public class LoginPanel : UIBasePanel
 		{
 			GuestLogin();
 		};
+
+		UIEventListener.Get(NickOkBtn).onClick = delegate(GameObject sender)
+		{
+			SetNickname(NickInput.value);
+		};
 	}
 
 	public override void LateInit()
@@ -30,6 +44,7 @@ public class LoginPanel : UIBasePanel
 		base.LateInit();
 
 		GuestLoginBtn.SetActive(SelectLogin);
+		NickGroup.SetActive(false);
 		if (SelectLogin == false)
 		{
 			GuestLogin();
@@ -101,6 +116,7 @@ public class LoginPanel : UIBasePanel
 						LoginFailed();
 						return;
 					}
+					joined = true;
 					UserLogin(cookie);
 				});
 				return;
@@ -116,24 +132,13 @@ public class LoginPanel : UIBasePanel
 			PlayerPrefs.SetString("LastLoginPlatform", GameDefine.LoginPlatformType.ToString());
 			PlayerPrefs.Save();
 
-			// The day's attendance is checked first, so /main lists it with the programs.
-			Singleton<WebSender>.instance.P_CHECK_ATTEND(delegate(TinyJSON.Variant attendResponse)
+			if (joined)
 			{
-				Singleton<WebSender>.instance.P_MAIN(delegate(TinyJSON.Variant mainResponse)
-				{
-					if (mainResponse["ecode"] != "0")
-					{
-						LoginFailed();
-						return;
-					}
-
-					// TownState asks for a reconnect once the server day differs from this one.
-					PlayerPrefs.SetInt("LoginDay", UIMgr.UnixTimeToDateTime(NetData.GameTimeSec).Day);
-					Immortal<SceneManager>.instance.RemoveIndicator();
-					Close();
-					Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);
-				});
-			});
+				Immortal<SceneManager>.instance.RemoveIndicator();
+				NickGroup.SetActive(true);
+				return;
+			}
+			EnterTown();
 		};
 
 		// GameLoginCheck stays 1 until a logout: the account signed in last time connects again.
@@ -141,6 +146,63 @@ public class LoginPanel : UIBasePanel
 			Singleton<WebSender>.instance.P_USER_REJOIN(platformId, loggedIn);
 		else
 			Singleton<WebSender>.instance.P_USER_LOGIN(platformId, cookie, loggedIn);
+	}
+
+	void SetNickname(string nickname)
+	{
+		if (nickname.Length == 0)
+		{
+			Immortal<UIMgr>.instance.OpenPopup("닉네임을 입력해 주세요.", null, false);
+			return;
+		}
+		if (LowDataMgr.BanNickWordCheck(nickname))
+		{
+			Immortal<UIMgr>.instance.OpenPopup("사용 할 수 없는 단어입니다.", null, false);
+			return;
+		}
+
+		Singleton<WebSender>.instance.P_NICK_DUP(nickname, delegate(TinyJSON.Variant dupResponse)
+		{
+			if (dupResponse["ecode"] != "0")
+			{
+				Immortal<UIMgr>.instance.OpenPopup("이미 사용 중인 닉네임입니다.", null, false);
+				return;
+			}
+			Singleton<WebSender>.instance.P_NICK_UPDATE(nickname, delegate(TinyJSON.Variant response)
+			{
+				if (response["ecode"] != "0")
+				{
+					LoginFailed();
+					return;
+				}
+				joined = false;
+				NickGroup.SetActive(false);
+				Immortal<SceneManager>.instance.AddIndicator(true);
+				EnterTown();
+			});
+		});
+	}
+
+	void EnterTown()
+	{
+		// The day's attendance is checked first, so /main lists it with the programs.
+		Singleton<WebSender>.instance.P_CHECK_ATTEND(delegate(TinyJSON.Variant attendResponse)
+		{
+			Singleton<WebSender>.instance.P_MAIN(delegate(TinyJSON.Variant mainResponse)
+			{
+				if (mainResponse["ecode"] != "0")
+				{
+					LoginFailed();
+					return;
+				}
+
+				// TownState asks for a reconnect once the server day differs from this one.
+				PlayerPrefs.SetInt("LoginDay", UIMgr.UnixTimeToDateTime(NetData.GameTimeSec).Day);
+				Immortal<SceneManager>.instance.RemoveIndicator();
+				Close();
+				Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);
+			});
+		});
 	}
 
 	// The player can try again from the guest button.

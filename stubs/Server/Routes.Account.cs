@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the account routes beside login (leave, the day's attendance).
+// Stand-in for the game's server: the account routes beside login (nickname, leave, the day's attendance).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -9,6 +9,8 @@ namespace GameServerStandIn
 	{
 		static readonly int accountRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
+			["/user/nickname/update"] = (route, account, body) => { account["account_info"]["nickname"] = Copy(body["nickname"]); return Ok(route); },
+
 			// The account no longer answers to its platform id: a login with it finds no account (and joins anew).
 			["/user/leave"] = (route, account, body) => { account["account_info"]["platform_id"] = null; return Ok(route); },
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The account: AccountBuffPanel from the town's account info (greeting against the ban-word list) and the options
-// screen's account tab (leave, back to the login, the guest joining anew).
+// screen's account tab (leave, back to the login, the guest joining anew with a nickname it picks).
 [Collection("engine")]
 public class AccountTests
 {
@@ -33,7 +33,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void LeavingGoesBackToTheLoginWhereTheGuestJoinsAnew()
+    public void LeavingGoesBackToTheLoginWhereTheGuestJoinsAnewUnderANewNickname()
     {
         Town.Enter();
         string userkey = Immortal<NetData>.instance.accountinfo.userkey;
@@ -46,7 +46,20 @@ public class AccountTests
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null, 600));
         Assert.Null(UIMgr.GetUI("GameOption/GameOptionPanel"));
         Town.Click("LoginPanel", "GuestLoginBtn");
+
+        // The new account picks a nickname: an empty one, a banned word and one in use are refused.
+        LoginPanel login = UIMgr.GetUI("LoginPanel").GetComponent<LoginPanel>();
+        Assert.True(PlayerLoop.RunUntil(() => login.NickGroup.activeSelf, 600));
+        foreach (string[] refused in new[] { new[] { "", "닉네임을 입력해 주세요." }, new[] { "GMaster", "사용 할 수 없는 단어입니다." }, new[] { "Arden", "이미 사용 중인 닉네임입니다." } })
+        {
+            login.NickInput.value = refused[0];
+            Town.Click("LoginPanel", "NickGroup/NickOkBtn");
+            Assert.Equal(refused[1], UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+            Town.Click("Popup/PopupBase", "OkBtn");
+            Assert.True(login.NickGroup.activeSelf);
+        }
         Town.Enter();
         Assert.NotEqual(userkey, Immortal<NetData>.instance.accountinfo.userkey);
+        Assert.Equal(Town.Nickname, Immortal<NetData>.instance.Nickname);
     }
 }

@@ -11,8 +11,8 @@ public class StartTests
         Town.Enter();
         Assert.Equal("Town", Application.loadedLevelName);
         Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("GuestID")));
-        // The new guest account is data/account.json's new_account.
-        Assert.Equal("Guest", Town.FirstNickname);
+        // The new guest account is data/account.json's new_account, with the nickname picked at the login.
+        Assert.Equal("Tester1", Town.FirstNickname);
         Assert.Equal(1000.ToString("N0"), Town.FirstGold);
     }
 }

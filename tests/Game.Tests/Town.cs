@@ -17,6 +17,10 @@ public static class Town
     // What VillagePanel showed when the town was first entered.
     public static string FirstNickname, FirstGold;
 
+    // The nicknames the new guest accounts picked on the login screen, the last one last.
+    public static int Nicknames;
+    public static string Nickname { get { return "Tester" + Nicknames; } }
+
     // The game server's address the start gave; tests that point the game at their own listener leave it changed.
     static string gameServerUrl;
 
@@ -59,7 +63,7 @@ public static class Town
         {
             StartServer();
             new GameObject("GameMain").AddComponent<GameMain>();
-            Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
+            PickNickname();
             PlayerLoop.RunFrames(30);
             var village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
             FirstNickname = village.NicknameLbl.text;
@@ -67,6 +71,20 @@ public static class Town
             gameServerUrl = Auth.ActionUrl;
         }
         Auth.SetActionUrl(gameServerUrl);
+        PickNickname();
+    }
+
+    // A new account picks its nickname before the town; then the town shows.
+    static void PickNickname()
+    {
+        System.Func<bool> asked = () => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").GetComponent<LoginPanel>().NickGroup.activeSelf;
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null || asked(), 3000));
+        if (asked())
+        {
+            Nicknames++;
+            UIMgr.GetUI("LoginPanel").GetComponent<LoginPanel>().NickInput.value = Nickname;
+            Click("LoginPanel", "NickGroup/NickOkBtn", 1);
+        }
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
     }
 
