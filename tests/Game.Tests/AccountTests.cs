@@ -6,6 +6,13 @@ using Xunit;
 [Collection("engine")]
 public class AccountTests
 {
+    // The popup that comes with a server's reply.
+    static Popupbase Popup()
+    {
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("Popup/PopupBase") != null, 600));
+        return UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>();
+    }
+
     [Fact]
     public void TheGreetingIsCheckedAgainstTheBanWordsThenSaved()
     {
@@ -24,7 +31,7 @@ public class AccountTests
 
         panel.GreetingInput.value = "Hi all";
         Town.Click("AccountBuffPanel", "GreetingMenu/ChangeGreetingBtn");
-        Assert.Equal("Hi all", Immortal<NetData>.instance.UserIntroduce);
+        Assert.True(PlayerLoop.RunUntil(() => Immortal<NetData>.instance.UserIntroduce == "Hi all", 600));
         Assert.Equal("Hi all", panel.GreetingFixLbl.text);
         Assert.False(panel.GreetingMenu.activeSelf);
 
@@ -40,6 +47,7 @@ public class AccountTests
         Town.Click("VillagePanel", "VillageMenu/OptionBtn");
         Town.Click("GameOption/GameOptionPanel", "AccountMenu/WithdrawBtn");
         Town.Click("Popup/PopupBase", "OkBtn");
+        Popup();
         Town.Click("Popup/PopupBase", "OkBtn");
 
         // The town's screens are gone; the login offers the guest sign-in again.
@@ -54,7 +62,7 @@ public class AccountTests
         {
             login.NickInput.value = refused[0];
             Town.Click("LoginPanel", "NickGroup/NickOkBtn");
-            Assert.Equal(refused[1], UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+            Assert.Equal(refused[1], Popup().MsgLbl.text);
             Town.Click("Popup/PopupBase", "OkBtn");
             Assert.True(login.NickGroup.activeSelf);
         }

@@ -17,6 +17,13 @@ public class MailTests
         });
     }
 
+    // The mailbox asks the server for the list when it opens; the rows come with the reply.
+    static void OpenMailbox()
+    {
+        Town.Click("VillagePanel", "VillageMenu/MailBtn");
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("MailPanel").transform.Find("MailList/Grid").childCount == Net.mails.Count, 600));
+    }
+
     static string Send(System.Action<NetCallBack> request)
     {
         string ecode = null;
@@ -29,14 +36,14 @@ public class MailTests
     public void MailTakenReachesNetDataAndTheTownAndIsNotGivenTwice()
     {
         Town.Enter();
-        Town.Click("VillagePanel", "VillageMenu/MailBtn");
+        OpenMailbox();
         NetData.MailData gold = MailOf(RewardType.Gold);
         Assert.NotNull(gold);
         uint before = Net.Gold;
         uint value = LowDataMgr.GetMailData((ushort)gold.mail_id).value;
 
         Town.Click("MailPanel", "MailList/Grid/Mail" + gold.mail_gsn + "/GetBtn");
-        Assert.Equal(before + value, Net.Gold);
+        Assert.True(PlayerLoop.RunUntil(() => Net.Gold == before + value, 600));
         Assert.DoesNotContain(Net.mails, m => m.mail_gsn == gold.mail_gsn);
         Assert.Null(UIMgr.GetUI("MailPanel").transform.Find("MailList/Grid/Mail" + gold.mail_gsn));
 
@@ -46,6 +53,7 @@ public class MailTests
 
         // Take all: the asset mails go, the item choice stays.
         Town.Click("MailPanel", "AllGetBtn");
+        Assert.True(PlayerLoop.RunUntil(() => MailOf(RewardType.Ruby) == null, 600));
         Assert.Null(MailOf(RewardType.Ruby));
         Assert.NotNull(MailOf(RewardType.SelectItem));
 
@@ -57,7 +65,7 @@ public class MailTests
     public void AHeroMailListsTheHeroesAndGivesTheOneChosen()
     {
         Town.Enter();
-        Town.Click("VillagePanel", "VillageMenu/MailBtn");
+        OpenMailbox();
         NetData.MailData hero = MailOf(RewardType.Character, 0);
         Assert.NotNull(hero);
         int units = Net.GetUnitDatas().Count;
@@ -66,7 +74,7 @@ public class MailTests
         Town.Click("MailPanel", "MailList/Grid/Mail" + hero.mail_gsn + "/GetBtn");
         Assert.Equal(LowDataMgr.UnitDataDic.Count, UIMgr.GetUI("MailPanel").transform.Find("ChoicePanel/Grid").childCount);
         Town.Click("MailPanel", "ChoicePanel/Grid/Choice620");
-        Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+        Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitDatas().Count == units + 1, 600));
         Assert.Equal(620u, Net.GetUnitDatas().Values.OrderBy(u => u.pc_gsn).Last().pc_id);
         Assert.DoesNotContain(Net.mails, m => m.mail_gsn == hero.mail_gsn);
         Town.Click("MailPanel", "CloseBtn");

@@ -37,6 +37,20 @@ public class OptionsTests
         Assert.Null(UIMgr.GetUI(Panel));
     }
 
+    // The screens' help buttons open the help tab at their topic.
+    [Fact]
+    public void AHelpButtonOpensItsTopic()
+    {
+        Town.Enter();
+        UIMgr.GoToGameOption(3, 1);
+        PlayerLoop.RunFrames(10);
+        GameOptionPanel panel = UIMgr.GetUI(Panel).GetComponent<GameOptionPanel>();
+        Assert.True(panel.helpMenu.gameObject.activeSelf);
+        Assert.False(panel.accountMenu.gameObject.activeSelf);
+        Assert.Equal(LowDataMgr.GetLocale(8063u).desc, panel.helpMenu.ContentLbl.text);
+        Town.Click(Panel, "CloseBtn");
+    }
+
     [Fact]
     public void NightPushWaitsForDaytimePush()
     {

@@ -21,7 +21,8 @@ public static class Town
     public static int Nicknames;
     public static string Nickname { get { return "Tester" + Nicknames; } }
 
-    // The game server's address the start gave; tests that point the game at their own listener leave it changed.
+    // The game server's address the start gave; tests that point the game at their own listener leave it (and the
+    // game clock, which each reply sets) changed.
     static string gameServerUrl;
 
     // Before any request is made: the updater address in JsonLoader reaches the stand-in through http_proxy,
@@ -70,7 +71,14 @@ public static class Town
             FirstGold = village.GoldLbl.text;
             gameServerUrl = Auth.ActionUrl;
         }
-        Auth.SetActionUrl(gameServerUrl);
+        if (Auth.ActionUrl != gameServerUrl)
+        {
+            // The reply of the test's listener set the game clock too: a reply of the stand-in sets it back.
+            Auth.SetActionUrl(gameServerUrl);
+            bool answered = false;
+            Singleton<WebSender>.instance.P_GET_XIGNCODE_SEED(reply => answered = true);
+            Assert.True(PlayerLoop.RunUntil(() => answered, 600));
+        }
         PickNickname();
     }
 
