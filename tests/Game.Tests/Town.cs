@@ -17,7 +17,12 @@ public static class Town
     // What VillagePanel showed when the town was first entered.
     public static string FirstNickname, FirstGold;
 
-    // The game server's address the start gave; tests that point the game at their own listener leave it changed.
+    // The nicknames the new guest accounts picked on the login screen, the last one last.
+    public static int Nicknames;
+    public static string Nickname { get { return "Tester" + Nicknames; } }
+
+    // The game server's address the start gave; tests that point the game at their own listener leave it (and the
+    // game clock, which each reply sets) changed.
     static string gameServerUrl;
 
     // Before any request is made: the updater address in JsonLoader reaches the stand-in through http_proxy,
@@ -66,26 +71,44 @@ public static class Town
     // (the game's own way back to the login: no guest id, GO_LOGIN), so each test starts from data/account.json.
     public static void Enter()
     {
-        if (server != null)
-        {
-            Auth.SetActionUrl(gameServerUrl);
-            PlayerPrefs.SetString("GuestID", string.Empty);
-            Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);
-            Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
-            Click("LoginPanel", "GuestLoginBtn", 1);
-        }
-        else
+        if (server == null)
         {
             StartServer();
             new GameObject("GameMain").AddComponent<GameMain>();
-            Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
+            PickNickname();
             PlayerLoop.RunFrames(30);
             var village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
             FirstNickname = village.NicknameLbl.text;
             FirstGold = village.GoldLbl.text;
             gameServerUrl = Auth.ActionUrl;
+            return;
         }
-        Auth.SetActionUrl(gameServerUrl);
+        if (Auth.ActionUrl != gameServerUrl)
+        {
+            // The reply of the test's listener set the game clock too: a reply of the stand-in sets it back.
+            Auth.SetActionUrl(gameServerUrl);
+            bool answered = false;
+            Singleton<WebSender>.instance.P_GET_XIGNCODE_SEED(reply => answered = true);
+            Assert.True(PlayerLoop.RunUntil(() => answered, 600));
+        }
+        PlayerPrefs.SetString("GuestID", string.Empty);
+        Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
+        Click("LoginPanel", "GuestLoginBtn", 1);
+        PickNickname();
+    }
+
+    // A new account picks its nickname before the town; then the town shows.
+    static void PickNickname()
+    {
+        System.Func<bool> asked = () => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").GetComponent<LoginPanel>().NickGroup.activeSelf;
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null || asked(), 3000));
+        if (asked())
+        {
+            Nicknames++;
+            UIMgr.GetUI("LoginPanel").GetComponent<LoginPanel>().NickInput.value = Nickname;
+            Click("LoginPanel", "NickGroup/NickOkBtn", 1);
+        }
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
     }
 
