@@ -185,7 +185,8 @@ public class EquipItemPanel : UIBasePanel
 
         if (item.Count > CreateObjects.Count)
         {
-            for (int i = 0; i < (item.Count - CreateObjects.Count); i++)
+            int addCount = item.Count - CreateObjects.Count;
+            for (int i = 0; i < addCount; i++)
             {
                 GameObject obj = Instantiate(preFab) as GameObject;
                 obj.transform.AttachTo(grid.transform);
