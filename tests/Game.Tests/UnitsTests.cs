@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Units, equipment and collection from the town: the unit screen with LeaderSettingPanel, EquipItemPanel, the
+// collection; then the sort and stat rules these screens show.
+[Collection("engine")]
+public class UnitsTests
+{
+    static NetData Net { get { return Immortal<NetData>.instance; } }
+
+    // The toast's message while it shows (it hides itself after two seconds).
+    static string Toast()
+    {
+        ToastMsgPanel toast = Object.FindObjectOfType<ToastMsgPanel>();
+        return toast == null ? null : toast.MsgLbl.text;
+    }
+
+    static void ChooseUnit(uint gsn)
+    {
+        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
+            if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
+        PlayerLoop.RunFrames(5);
+    }
+
+    static void LockByLeaderSetting(NetData.UnitData unit, uint expected)
+    {
+        Town.Click("UnitManagerPanel", "SettingBtn", 5);
+        Town.Click("LeaderSettingPanel", "UnitLockObj", 5);
+        Town.Click("LeaderSettingPanel", "ChangeBtn", 5);
+        Assert.True(PlayerLoop.RunUntil(() => unit.pc_lock_state == expected, 300));
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("Popup/PopupBase") != null, 60));
+        Town.Click("Popup/PopupBase", "OkBtn", 5);
+    }
+
+    [Fact]
+    public void TheUnitScreenLocksAndUnlocksAHeroAndRefusesToSellALockedOne()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        UnitManagerPanel panel = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>();
+        int count = Net.GetUnitDatas().Count;
+        Assert.Equal(count + "/" + Net.userInfo.pc_slot_cnt, panel.UnitCountLbl.text);
+
+        NetData.UnitData leader = new List<NetData.UnitData>(Net.GetUnitDatas().Values).Find(u => u.pc_lock_state == NetData.PC_LOCK_TYPE.LEADER);
+        ChooseUnit(leader.pc_gsn);
+        Assert.Equal(NetData.UnitSlotData.CreateSlotData(leader, true).GetUnitName(), panel.MiniInfo.nameLbl.text);
+        Town.Click("UnitManagerPanel", "SettingBtn", 5);
+        Town.Click("LeaderSettingPanel", "SellBtn", 5);
+        Assert.Equal(LowDataMgr.GetLocale(1452).title, Toast());
+        Assert.NotNull(UIMgr.GetUI("LeaderSettingPanel"));
+        Assert.Null(UIMgr.GetUI("Popup/SellPopupbase"));
+        Town.Click("LeaderSettingPanel", "CloseBtn", 5);
+
+        NetData.UnitData other = new List<NetData.UnitData>(Net.GetUnitDatas().Values).Find(u => u.pc_lock_state == NetData.PC_LOCK_TYPE.OFF);
+        ChooseUnit(other.pc_gsn);
+        LockByLeaderSetting(other, NetData.PC_LOCK_TYPE.SIMPLE);
+        LockByLeaderSetting(other, NetData.PC_LOCK_TYPE.OFF);
+        Assert.Equal(count, Net.GetUnitDatas().Count);
+
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.NotNull(UIMgr.GetUI("VillagePanel"));
+    }
+
+    [Fact]
+    public void EquipItemPanelSellsAnUnlockedSwordRefusesTheLockedOneAndEquipsIt()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        uint unitGsn = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>().SelectUnitGsn;
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        EquipItemPanel equip = UIMgr.GetUI("EquipItemPanel").GetComponent<EquipItemPanel>();
+        Town.Click("EquipItemPanel", "SellModeBtn", 5);
+
+        UnitItemSlot locked = null, unlocked = null;
+        foreach (UnitItemSlot slot in equip.grid.GetComponentsInChildren<UnitItemSlot>())
+        {
+            if (slot.ItemData.item_lock_state == 2) locked = slot;
+            else unlocked = slot;
+        }
+        uint lockedGsn = locked.EquipItemGsn, soldGsn = unlocked.EquipItemGsn;
+        uint gold = Net.userInfo.gold;
+
+        UICamera.Click(locked.gameObject);
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(LowDataMgr.GetLocale(1448).desc, Toast());
+        Assert.Equal("0", equip.sellPriceLbl.text);
+
+        UICamera.Click(unlocked.gameObject);
+        PlayerLoop.RunFrames(5);
+        EquipmentLowData.DataInfo data = LowDataMgr.GetEquipmentData(unlocked.ItemData.item_id);
+        uint price = LowDataMgr.GetEquipmentEnchantData(data.equipmentType, unlocked.ItemData.star_grade, unlocked.ItemData.enchant_grade).sellCost;
+        Assert.Equal(price.ToString(), equip.sellPriceLbl.text);
+        Town.Click("EquipItemPanel", "LeftPanel/SellBtn", 5);
+        Town.Click("Popup/PopupBase", "OkBtn", 5);
+        Assert.True(PlayerLoop.RunUntil(() => Net.GetItemData(soldGsn) == null, 300));
+        Assert.True(PlayerLoop.RunUntil(() => Net.userInfo.gold == gold + price, 300));
+        Assert.NotNull(Net.GetItemData(lockedGsn));
+
+        // Back in equip mode the locked sword is the one listed: equipping unlocks it first.
+        Town.Click("EquipItemPanel", "SellModeBtn", 5);
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn", 5);
+        Town.Click("Popup/PopupBase", "OkBtn", 5);
+        Assert.True(PlayerLoop.RunUntil(() => Net.GetItemData(lockedGsn).equip_target_gsn == unitGsn, 300));
+        Assert.Equal(0, Net.GetItemData(lockedGsn).item_lock_state);
+        Assert.True(PlayerLoop.RunUntil(() => !equip.gameObject.activeSelf, 60));
+
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.NotNull(UIMgr.GetUI("VillagePanel"));
+    }
+
+    [Fact]
+    public void TheCollectionShowsAHerosMaxStatsAndRefusesASourceNotYetOpen()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/CollectionBtn");
+        Town.Click("Collection/CollectionPanel", "CharGroup/PropertiTab/Forest");
+        CollectionCharModel model = UIMgr.GetUI("Collection/CollectionPanel").GetComponent<CollectionPanel>().Charmodelcs;
+
+        // The first hero of the element is chosen; its stats are those of its top level.
+        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeInfo(610, 0);
+        UnitLowData.PerLevelUpInfo perLevel = LowDataMgr.GetUnitPerLevelUpData(grade.perLevelUpId);
+        Assert.Equal(LowDataMgr.GetLocale(grade.stringId).title, model.charnamelabel.text);
+        Assert.Equal((grade.atk + perLevel.atkPerLevel * grade.maxLevel).ToString(), model.atklabel.text);
+        Assert.Equal((grade.hp + perLevel.hpPerLevel * grade.maxLevel).ToString(), model.hplabel.text);
+
+        Town.Click("Collection/CollectionPanel", "RightTab/ZoneInfo");
+        Town.Click("Collection/CollectionPanel", "CharRightGroup/ZoneInfo/ScrollView/Grid/Cell0");
+        if (Net.StageClearList.Count == 0)
+        {
+            Assert.Equal("아직 입장할 수 없습니다.", UIMgr.GetUI("Popup/PopupBase").transform.Find("Message").GetComponent<UILabel>().text);
+            Town.Click("Popup/PopupBase", "OkBtn", 5);
+        }
+
+        Immortal<UIMgr>.instance.Prev();
+        PlayerLoop.RunFrames(30);
+        Assert.NotNull(UIMgr.GetUI("VillagePanel"));
+    }
+
+    static NetData.UnitSlotData Slot(uint pcId, int grade, double registered)
+    {
+        NetData.UnitSlotData slot = new NetData.UnitSlotData();
+        slot.Setup(new NetData.UnitData { pc_id = pcId, star_grade = grade, pc_reg_dt = registered }, eInvenType.WakeUp);
+        return slot;
+    }
+
+    [Fact]
+    public void TheGradeSortBreaksTiesByRegistrationAndChoosingItAgainReversesTheOrder()
+    {
+        Town.Enter();
+        NetData.UnitSlotData a = Slot(610, 2, 1), b = Slot(620, 1, 2), c = Slot(610, 2, 0);
+        List<NetData.UnitSlotData> list = new List<NetData.UnitSlotData> { a, b, c };
+
+        Singleton<SorttingUnit>.instance.SorttingStart(list, SorttingUnit.SortState.Grade, false);
+        bool up = Singleton<SorttingUnit>.instance.m_bGrade;
+        Assert.Equal(up ? new[] { b, c, a } : new[] { a, c, b }, list.ToArray());
+
+        Singleton<SorttingUnit>.instance.SorttingStart(list, SorttingUnit.SortState.Grade, true);
+        Assert.Equal(!up, Singleton<SorttingUnit>.instance.m_bGrade);
+        Assert.Equal(up ? new[] { a, c, b } : new[] { b, c, a }, list.ToArray());
+        Assert.Equal((int)SorttingUnit.SortState.Grade, Singleton<SorttingUnit>.instance.SortTabState);
+    }
+
+    [Fact]
+    public void AHerosStatsAreItsGradesBaseStats()
+    {
+        Town.Enter();
+        NetData.UnitData unit = new NetData.UnitData { pc_gsn = 9999, pc_id = 620, star_grade = 1 };
+        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeData(620, 1, 0);
+
+        NetData.UnitSlotData slot = NetData.UnitSlotData.CreateSlotData(unit, true);
+        Assert.Equal((float)grade.atk, slot.GetUnitStatus("Atk"));
+        Assert.Equal((float)grade.def, slot.GetUnitStatus("Def"));
+        Assert.Equal((float)grade.hp, slot.GetUnitStatus("Hp"));
+    }
+}
