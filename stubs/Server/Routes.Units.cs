@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the unit routes (lock, leader switch, sale) and the item routes (equip, unequip, lock, sale).
+// Stand-in for the game's server: the unit routes (lock, leader switch, sale, the heroes' comment boards) and the item routes
+// (equip, unequip, lock, sale).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +43,64 @@ namespace GameServerStandIn
 				reply["user_main_info"] = Copy(account["user_main_info"]);
 				return reply;
 			},
+			["/board/pc"] = (route, account, body) =>
+			{
+				JsonArray list = new JsonArray();
+				foreach (JsonObject comment in Board(body["pc_id"]))
+					list.Add(Comment(comment, account));
+				JsonObject reply = Ok(route);
+				reply["board_arr"] = list;
+				return reply;
+			},
+			["/board/pc/insert"] = (route, account, body) =>
+			{
+				JsonObject comment = new JsonObject
+				{
+					["board_pc_gsn"] = ++lastComment,
+					["nickname"] = Copy(account["account_info"]["nickname"]),
+					["title"] = "",
+					["comment"] = Copy(body["comment"]),
+					["write_dt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+					["userkey"] = Accounts.UserKey(account),
+				};
+				Board(body["pc_id"]).Add(comment);
+				JsonObject reply = Ok(route);
+				reply["board"] = Comment(comment, account);
+				return reply;
+			},
+			// Only the writer deletes a comment.
+			["/board/pc/del"] = (route, account, body) =>
+			{
+				List<JsonObject> board = Board(body["pc_id"]);
+				JsonObject comment = board.Find(c => c["board_pc_gsn"].ToString() == (body["board_pc_gsn"] ?? "").ToString());
+				if (comment == null || (string)comment["userkey"] != Accounts.UserKey(account)) return Fail(route, NoSuchComment, "no comment of this account");
+				board.Remove(comment);
+				return Ok(route);
+			},
 		});
+
+		public const string NoSuchComment = "E_30003"; // a board_pc_gsn the account did not write
+
+		// The heroes' comment boards by pc_id, shared by the accounts; each comment keeps its writer's userkey.
+		static readonly Dictionary<string, List<JsonObject>> boards = new Dictionary<string, List<JsonObject>>();
+		static long lastComment;
+
+		static List<JsonObject> Board(JsonNode pcId)
+		{
+			string key = pcId == null ? "" : pcId.ToString();
+			List<JsonObject> board;
+			if (!boards.TryGetValue(key, out board)) boards[key] = board = new List<JsonObject>();
+			return board;
+		}
+
+		// A comment as UnitBoardInfo reads it: is_me in place of the writer.
+		static JsonObject Comment(JsonObject comment, JsonObject account)
+		{
+			JsonObject info = comment.DeepClone().AsObject();
+			info.Remove("userkey");
+			info["is_me"] = (string)comment["userkey"] == Accounts.UserKey(account);
+			return info;
+		}
 
 		// A number of the account or the request, however it was stored.
 		static long Num(JsonNode value)

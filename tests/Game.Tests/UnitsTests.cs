@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Units, equipment and collection from the town: the unit screen with LeaderSettingPanel, EquipItemPanel, the
-// collection; then the sort and stat rules these screens show.
+// collection and its hero board; then the sort and stat rules these screens show.
 [Collection("engine")]
 public class UnitsTests
 {
@@ -59,7 +59,7 @@ public class UnitsTests
         Assert.Equal(count, Net.GetUnitDatas().Count);
 
         Town.Click("UnitManagerPanel", "CloseBtn");
-        Assert.NotNull(UIMgr.GetUI("VillagePanel"));
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
 
     [Fact]
@@ -106,7 +106,7 @@ public class UnitsTests
         Assert.True(PlayerLoop.RunUntil(() => !equip.gameObject.activeSelf, 60));
 
         Town.Click("UnitManagerPanel", "CloseBtn");
-        Assert.NotNull(UIMgr.GetUI("VillagePanel"));
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
 
     [Fact]
@@ -134,7 +134,31 @@ public class UnitsTests
 
         Immortal<UIMgr>.instance.Prev();
         PlayerLoop.RunFrames(30);
-        Assert.NotNull(UIMgr.GetUI("VillagePanel"));
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
+    public void TheHeroBoardOfTheCollectionAddsAndDeletesTheAccountsComment()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/CollectionBtn");
+        Town.Click("Collection/CollectionPanel", "CharGroup/PropertiTab/Forest");
+        Town.Click("Collection/CollectionPanel", "CharRightGroup/CharModel/UnitInfoBtn");
+        int count = Net.UnitBoardList.Count;
+
+        UICamera.Type(UIMgr.GetUI("AssessmentPanel").transform.Find("CommentInput").gameObject, "A fine knight.");
+        Town.Click("AssessmentPanel", "AddBtn");
+        Assert.Equal(count + 1, Net.UnitBoardList.Count);
+        string row = "BoardGrid/Comment" + count;
+        Assert.Equal("A fine knight.", UIMgr.GetUI("AssessmentPanel").transform.Find(row + "/CommentLbl").GetComponent<UILabel>().text);
+
+        Town.Click("AssessmentPanel", row + "/DeleteBtn");
+        Assert.Equal(count, Net.UnitBoardList.Count);
+        Town.Click("AssessmentPanel", "CloseBtn");
+
+        Immortal<UIMgr>.instance.Prev();
+        PlayerLoop.RunFrames(30);
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
 
     static NetData.UnitSlotData Slot(uint pcId, int grade, double registered)
