@@ -110,6 +110,21 @@ public class UnitsTests
     }
 
     [Fact]
+    public void TheInventorysItemTabListsTheAccountsItems()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/InventoryBtn");
+        Town.Click("Inventory/InventoryPanel", "ItemTabBtn");
+        InventoryPanel inventory = UIMgr.GetUI("Inventory/InventoryPanel").GetComponent<InventoryPanel>();
+        UnitItemSlot[] slots = inventory.ItemGrid.GetComponentsInChildren<UnitItemSlot>();
+        Assert.Equal(Net.GetItemDatas().Count, slots.Length);
+        foreach (UnitItemSlot slot in slots) Assert.Same(Net.GetItemData(slot.EquipItemGsn), slot.ItemData);
+
+        Town.Click("Inventory/InventoryPanel", "CloseBtn");
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
     public void TheCollectionShowsAHerosMaxStatsAndRefusesASourceNotYetOpen()
     {
         Town.Enter();
@@ -183,6 +198,22 @@ public class UnitsTests
         Assert.Equal(!up, Singleton<SorttingUnit>.instance.m_bGrade);
         Assert.Equal(up ? new[] { a, c, b } : new[] { b, c, a }, list.ToArray());
         Assert.Equal((int)SorttingUnit.SortState.Grade, Singleton<SorttingUnit>.instance.SortTabState);
+    }
+
+    [Fact]
+    public void TheItemEnchantSortOrdersByEnchantAndChoosingItAgainReversesIt()
+    {
+        Town.Enter();
+        NetData.ItemData a = new NetData.ItemData { enchant_grade = 3 }, b = new NetData.ItemData { enchant_grade = 1 }, c = new NetData.ItemData { enchant_grade = 2 };
+        List<NetData.ItemData> list = new List<NetData.ItemData> { a, b, c };
+
+        Singleton<SorttingItem>.instance.SorttingStart(list, SorttingItem.SortState.Enchant, false);
+        bool up = Singleton<SorttingItem>.instance.m_bEnchant;
+        Assert.Equal(up ? new[] { b, c, a } : new[] { a, c, b }, list.ToArray());
+
+        Singleton<SorttingItem>.instance.SorttingStart(list, SorttingItem.SortState.Enchant, true);
+        Assert.Equal(up ? new[] { a, c, b } : new[] { b, c, a }, list.ToArray());
+        Assert.Equal((int)SorttingItem.SortState.Enchant, Singleton<SorttingItem>.instance.SortTabState);
     }
 
     [Fact]
