@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the unit routes (lock, leader switch, sale, the heroes' comment boards) and the item routes
-// (equip, unequip, lock, sale).
+// (equip, unequip, lock, enchant, sale).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -145,6 +145,18 @@ namespace GameServerStandIn
 				item["item_lock_state"] = Num(item["item_lock_state"]) == 2 ? 0 : 2;
 				return Ok(route);
 			},
+			// The item goes up one enchant grade when Equipment_Enchantment has a row for it (its type, grade and next enchant).
+			["/item/force"] = (route, account, body) =>
+			{
+				JsonNode item = Held(account, "user_items", "item_gsn", body["item_gsn"]);
+				if (item == null) return Fail(route, NoSuchItem, "no such item");
+				if (EnchantRow(item, Num(item["enchant_grade"]) + 1) == null) return Fail(route, NoEnchant, "no higher enchant for this item");
+				item["enchant_grade"] = Num(item["enchant_grade"]) + 1;
+				JsonObject reply = Ok(route);
+				reply["user_item"] = Copy(item);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				return reply;
+			},
 			// Each sold item pays the sellCost of its row in Equipment_Enchantment (its type, grade and enchant).
 			["/item/sell"] = (route, account, body) =>
 			{
@@ -166,13 +178,21 @@ namespace GameServerStandIn
 			},
 		});
 
+		public const string NoEnchant = "E_30004"; // /item/force on an item at its top enchant
+
 		static long SellCost(JsonNode item)
 		{
-			JsonNode data = Row("Equipment_Data.json", row => row["id_ui"].ToString() == item["item_id"].ToString());
-			if (data == null) return 0;
-			JsonNode cost = Row("Equipment_Enchantment.json", row => row["equipmentType_b"].ToString() == data["equipmentType_b"].ToString()
-				&& row["grade_b"].ToString() == item["star_grade"].ToString() && row["enchant_b"].ToString() == item["enchant_grade"].ToString());
+			JsonNode cost = EnchantRow(item, Num(item["enchant_grade"]));
 			return cost == null ? 0 : Num(cost["sellCost_ui"]);
+		}
+
+		// The item's Equipment_Enchantment row at the given enchant grade.
+		static JsonNode EnchantRow(JsonNode item, long enchant)
+		{
+			JsonNode data = Row("Equipment_Data.json", row => row["id_ui"].ToString() == item["item_id"].ToString());
+			if (data == null) return null;
+			return Row("Equipment_Enchantment.json", row => row["equipmentType_b"].ToString() == data["equipmentType_b"].ToString()
+				&& row["grade_b"].ToString() == item["star_grade"].ToString() && Num(row["enchant_b"]) == enchant);
 		}
 
 		// The first row of a data/ table that matches.

@@ -110,6 +110,33 @@ public class UnitsTests
     }
 
     [Fact]
+    public void EnchantingAnItemRaisesItsEnchantUntilTheTableEnds()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/UpgradeBtn");
+        EquipmentEnchantPanel enchant = UIMgr.GetUI("Equipment/EquipmentEnchantPanel").GetComponent<EquipmentEnchantPanel>();
+        NetData.ItemData item = Net.GetItemData((uint)enchant.parameters[0]);
+        EquipmentLowData.DataInfo data = LowDataMgr.GetEquipmentData(item.item_id);
+
+        // Each click raises the enchant while the table has the next grade; at the last one the server refuses.
+        for (int grade = item.enchant_grade; ; grade++)
+        {
+            bool next = LowDataMgr.GetEquipmentEnchantData(data.equipmentType, item.star_grade, grade + 1) != null;
+            Town.Click("Equipment/EquipmentEnchantPanel", "EnchantBtn");
+            Assert.Equal(next ? grade + 1 : grade, Net.GetItemData(item.item_gsn).enchant_grade);
+            Assert.Equal("+" + Net.GetItemData(item.item_gsn).enchant_grade, enchant.EnchantLbl.text);
+            if (!next) break;
+        }
+
+        Town.Click("Equipment/EquipmentEnchantPanel", "CloseBtn", 5);
+        Town.Click("EquipItemPanel", "CloseBtn", 5);
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
     public void TheInventorysItemTabListsTheAccountsItems()
     {
         Town.Enter();
