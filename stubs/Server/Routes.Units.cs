@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the unit routes (lock, leader switch, sale) and the item routes (equip, unequip, lock, sale).
+// Stand-in for the game's server: the unit routes (lock, leader switch, sale, the heroes' comment boards) and the item routes
+// (equip, unequip, lock, enchant, sale).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,9 +43,65 @@ namespace GameServerStandIn
 				reply["user_main_info"] = Copy(account["user_main_info"]);
 				return reply;
 			},
+			["/board/pc"] = (route, account, body) =>
+			{
+				JsonArray list = new JsonArray();
+				foreach (JsonObject comment in Board(body["pc_id"]))
+					list.Add(Comment(comment, account));
+				JsonObject reply = Ok(route);
+				reply["board_arr"] = list;
+				return reply;
+			},
+			["/board/pc/insert"] = (route, account, body) =>
+			{
+				JsonObject comment = new JsonObject
+				{
+					["board_pc_gsn"] = ++lastComment,
+					["nickname"] = Copy(account["account_info"]["nickname"]),
+					["title"] = "",
+					["comment"] = Copy(body["comment"]),
+					["write_dt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+					["userkey"] = Accounts.UserKey(account),
+				};
+				Board(body["pc_id"]).Add(comment);
+				JsonObject reply = Ok(route);
+				reply["board"] = Comment(comment, account);
+				return reply;
+			},
+			// Only the writer deletes a comment.
+			["/board/pc/del"] = (route, account, body) =>
+			{
+				List<JsonObject> board = Board(body["pc_id"]);
+				JsonObject comment = board.Find(c => c["board_pc_gsn"].ToString() == (body["board_pc_gsn"] ?? "").ToString());
+				if (comment == null || (string)comment["userkey"] != Accounts.UserKey(account)) return Fail(route, NoSuchComment, "no comment of this account");
+				board.Remove(comment);
+				return Ok(route);
+			},
 		});
 
-		// A number of the account or the request, however it was stored.
+		public const string NoSuchComment = "E_30003"; // a board_pc_gsn the account did not write
+
+		// The heroes' comment boards by pc_id, shared by the accounts; each comment keeps its writer's userkey.
+		static readonly Dictionary<string, List<JsonObject>> boards = new Dictionary<string, List<JsonObject>>();
+		static long lastComment;
+
+		static List<JsonObject> Board(JsonNode pcId)
+		{
+			string key = pcId == null ? "" : pcId.ToString();
+			List<JsonObject> board;
+			if (!boards.TryGetValue(key, out board)) boards[key] = board = new List<JsonObject>();
+			return board;
+		}
+
+		// A comment as UnitBoardInfo reads it: is_me in place of the writer.
+		static JsonObject Comment(JsonObject comment, JsonObject account)
+		{
+			JsonObject info = comment.DeepClone().AsObject();
+			info.Remove("userkey");
+			info["is_me"] = (string)comment["userkey"] == Accounts.UserKey(account);
+			return info;
+		}
+
 		// The entry of the account's list whose key field equals the request's value.
 		static JsonNode Held(JsonObject account, string list, string key, JsonNode value)
 		{
@@ -82,6 +139,18 @@ namespace GameServerStandIn
 				item["item_lock_state"] = Num(item["item_lock_state"]) == 2 ? 0 : 2;
 				return Ok(route);
 			},
+			// The item goes up one enchant grade when Equipment_Enchantment has a row for it (its type, grade and next enchant).
+			["/item/force"] = (route, account, body) =>
+			{
+				JsonNode item = Held(account, "user_items", "item_gsn", body["item_gsn"]);
+				if (item == null) return Fail(route, NoSuchItem, "no such item");
+				if (EnchantRow(item, Num(item["enchant_grade"]) + 1) == null) return Fail(route, NoEnchant, "no higher enchant for this item");
+				item["enchant_grade"] = Num(item["enchant_grade"]) + 1;
+				JsonObject reply = Ok(route);
+				reply["user_item"] = Copy(item);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				return reply;
+			},
 			// Each sold item pays the sellCost of its row in Equipment_Enchantment (its type, grade and enchant).
 			["/item/sell"] = (route, account, body) =>
 			{
@@ -103,13 +172,21 @@ namespace GameServerStandIn
 			},
 		});
 
+		public const string NoEnchant = "E_30004"; // /item/force on an item at its top enchant
+
 		static long SellCost(JsonNode item)
 		{
-			JsonNode data = Row("Equipment_Data", row => row["id_ui"].ToString() == item["item_id"].ToString());
-			if (data == null) return 0;
-			JsonNode cost = Row("Equipment_Enchantment", row => row["equipmentType_b"].ToString() == data["equipmentType_b"].ToString()
-				&& row["grade_b"].ToString() == item["star_grade"].ToString() && row["enchant_b"].ToString() == item["enchant_grade"].ToString());
+			JsonNode cost = EnchantRow(item, Num(item["enchant_grade"]));
 			return cost == null ? 0 : Num(cost["sellCost_ui"]);
+		}
+
+		// The item's Equipment_Enchantment row at the given enchant grade.
+		static JsonNode EnchantRow(JsonNode item, long enchant)
+		{
+			JsonNode data = Row("Equipment_Data", row => row["id_ui"].ToString() == item["item_id"].ToString());
+			if (data == null) return null;
+			return Row("Equipment_Enchantment", row => row["equipmentType_b"].ToString() == data["equipmentType_b"].ToString()
+				&& row["grade_b"].ToString() == item["star_grade"].ToString() && Num(row["enchant_b"]) == enchant);
 		}
 	}
 }
