@@ -68,7 +68,8 @@ public class ReadyPanel : UIBasePanel
         InfiniteTop,
         Raid,
         WorldBoss,
-        StoryDungeon,
+        // MyUnitList's name for the single stage's deck.
+        StoryDungeon = Single,
     }
 
     /// <summary>

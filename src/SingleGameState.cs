@@ -20,6 +20,13 @@ public class SingleGameState : SceneStateBase
 		});
 	}
 
+	// The stage's screens (HUD, result) close when it is left.
+	public override void OnExit(System.Action callback)
+	{
+		UIMgr.ClearAll();
+		base.OnExit(callback);
+	}
+
 	void OnLevelWasLoaded(int level)
 	{
 		StageLowData.DataInfo stage = LowDataMgr.GetStage(lastSelectStageId);
@@ -32,6 +39,8 @@ public class SingleGameState : SceneStateBase
 			IsMapLoad = true;
 		}, false);
 
+		// The town's screens close; the stage opens its own.
+		UIMgr.ClearAll();
 		SceneSetting();
 		InitGame();
 

@@ -53,7 +53,7 @@ namespace GameServerStandIn
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				return r;
 			},
-			// A clear (clear_rank above 0) keeps the best rank and pays the stage row's clear gold and account exp.
+			// A clear (clear_rank above 0) keeps the best rank, adds its stars to the stage's total and pays the stage row's clear gold and account exp.
 			["/stage/end"] = (route, account, body) =>
 			{
 				JsonObject stage;
@@ -74,6 +74,8 @@ namespace GameServerStandIn
 				if (rank > 0)
 				{
 					row["clear_rank"] = Math.Max((uint)Num(row["clear_rank"]), rank);
+					row["total_star_cnt"] = Num(row["total_star_cnt"]) + rank;
+					row["last_challenge_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 					info["gold"] = (long)Num(info["gold"]) + (long)Num(stage["clearRewardGold_ui"]);
 					info["account_exp"] = (long)Num(info["account_exp"]) + (long)Num(stage["accountExp_ui"]);
 				}

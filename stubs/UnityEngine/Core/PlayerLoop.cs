@@ -100,9 +100,12 @@ namespace UnityEngine
                 if (go.isAsset) { Debug.LogError("Destroying assets is not permitted: " + go.name); return; }
                 var tree = new List<GameObject>();
                 Collect(go, tree);
+                // As in Unity, every OnDestroy of the tree runs while the others are still alive (a child may look up its panel).
+                var torn = new List<MonoBehaviour>();
                 foreach (var g in tree)
                     foreach (var c in g.components.ToArray())
-                        if (c is MonoBehaviour mb) Teardown(mb);
+                        if (c is MonoBehaviour mb && !mb.destroyed) { Teardown(mb, false); torn.Add(mb); }
+                foreach (var mb in torn) mb.destroyed = true;
                 if ((object)go.transform.parentField != null) go.transform.parentField.children.Remove(go.transform);
                 go.transform.parentField = null;
                 foreach (var g in tree)
@@ -129,13 +132,13 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) Collect(child.go, tree);
         }
 
-        static void Teardown(MonoBehaviour mb)
+        static void Teardown(MonoBehaviour mb, bool mark = true)
         {
             if (mb.destroyed) return;
             Lifecycle.Disable(mb);
             CancelInvokes(mb);
             if (mb.awoken) Lifecycle.Call(mb, "OnDestroy");
-            mb.destroyed = true;
+            if (mark) mb.destroyed = true;
         }
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time)
