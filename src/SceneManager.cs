@@ -127,6 +127,13 @@ public class SceneManager : Immortal<SceneManager>
 			else
 				UIMgr.Open("MapSelectPanel");
 			break;
+		case _ACTION.GO_RETRY:
+			// The revive panel's retry: the ready screen of the stage again.
+			if (state == _STATE.SINGLE_GAME)
+				UIMgr.Open("Ready/ReadyPanel", ReadyPanel.eReadyState.Single, SingleGameState.lastSelectStageId);
+			else
+				ActionEvent(action);
+			break;
 		case _ACTION.GO_MINE:
 			UIMgr.GoToQuarry();
 			break;
