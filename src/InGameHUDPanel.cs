@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle HUD of the raid and world boss modes: the time left, the boss's pattern messages
-/// (HUD_RAIDMSG) and the dodge cool time.
+/// The battle HUD of the stage, raid and world boss modes: the time left, the boss's pattern
+/// messages (HUD_RAIDMSG), the dodge cool time and the pause button.
 /// </summary>
 public class InGameHUDPanel : UIBasePanel
 {
 	public GameObject MsgInfo;
 	public UILabel MsgLbl;
 	public UILabel TimeLbl;
+	public GameObject PauseBtn;
 
 	// Seconds since the last dodge; the dodge is ready at EvasionMaxTime.
 	public float EvasionTime;
@@ -23,6 +24,11 @@ public class InGameHUDPanel : UIBasePanel
 		// The config value is in milliseconds; the dodge is ready from the start.
 		EvasionTime = EvasionMaxTime = LowDataMgr.GetConfigValue("Unit_Dodge_CoolTime") / 1000f;
 		MsgInfo.SetActive(false);
+
+		UIEventListener.Get(PauseBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("InGame/InGamePausePanel", G_GameInfo.GameMode);
+		};
 
 		Singleton<EventListner>.instance.RegisterListner("HUD_RAIDMSG", SetRaidMessage);
 	}
@@ -40,6 +46,11 @@ public class InGameHUDPanel : UIBasePanel
 
 		if (MsgInfo.activeSelf && msgHideTime <= Time.time)
 			MsgInfo.SetActive(false);
+
+		UIEventListener.Get(PauseBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("InGame/InGamePausePanel", G_GameInfo.GameMode);
+		};
 	}
 
 	// Shows the seconds left as minutes:seconds.

@@ -27,7 +27,7 @@ public class StageTests
         double energy = Immortal<NetData>.instance.Energy;
         StartStageFromTown(101);
         SingleGameInfo game = (SingleGameInfo)G_GameInfo.GameInfo;
-        Assert.Equal(energy - 5, Immortal<NetData>.instance.Energy);
+        Assert.Equal(energy - LowDataMgr.GetStage(101).useValue, Immortal<NetData>.instance.Energy);
         Assert.Equal(2, game.characterMgr.AliveList(eTeamType.Team2).Count);
         Assert.Null(UIMgr.GetUI("Ready/ReadyPanel"));
 
@@ -155,6 +155,30 @@ public class StageTests
         Assert.Equal(UnitState.Idle, weak.CurrentState);
 
         game.ForcedGameEnd();
+        Assert.True(PlayerLoop.RunUntil(ResultShown, 600));
+        Town.Click("StageStarViewPanel", "TownBtn", 1);
+        Town.Enter();
+    }
+
+    [Fact]
+    public void PauseStopsTheClockAndRepeatModeStartsTheStageAgain()
+    {
+        SingleGameInfo game = StartStage(101);
+        Town.Click("InGame/InGameHUDPanel", "PauseBtn", 5);
+        float paused = game.playingTime;
+        PlayerLoop.RunFrames(30);
+        Assert.Equal(paused, game.playingTime);
+        Town.Click("InGame/InGamePausePanel", "Btn/ContinueBtn", 30);
+        Assert.True(game.playingTime > paused);
+
+        SingleGameInfo.AutoStartActive = true;
+        Assert.True(PlayerLoop.RunUntil(ResultShown, 6000));
+        double energy = Immortal<NetData>.instance.Energy;
+        Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo != null && G_GameInfo.GameInfo != game && G_GameInfo.GameInfo.GameLive, 1000));
+        Assert.Equal(energy - LowDataMgr.GetStage(101).useValue, Immortal<NetData>.instance.Energy);
+
+        SingleGameInfo.AutoStartActive = false;
+        G_GameInfo.GameInfo.ForcedGameEnd();
         Assert.True(PlayerLoop.RunUntil(ResultShown, 600));
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
