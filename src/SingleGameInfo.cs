@@ -45,19 +45,27 @@ public class SingleGameInfo : GameInfoBase
 		HudPanel = UIMgr.Open("InGame/InGameHUDPanel").GetComponent<InGameHUDPanel>();
 	}
 
+	// The stage's boss intro row (null for a stage without a boss).
+	StageLowData.BossIntroInfo BossIntro
+	{
+		get { return LowDataMgr.GetStageBossInfoDic().GetValueOrDefault(StageID); }
+	}
+
 	/// <summary>
 	/// Each posting row puts unitNum npcs of unitId in a line across the field, its group 8 units
-	/// further on than the one before, facing the player's side.
+	/// further on than the one before, facing the player's side. The boss of the intro row is
+	/// spawned as a boss.
 	/// </summary>
 	void SpawnNpcs()
 	{
+		StageLowData.BossIntroInfo bossIntro = BossIntro;
 		List<StageLowData.NpcPostingInfo> rows = LowDataMgr.GetStageNpcPostingList(StageID);
 		for (int i = 0; i < rows.Count; i++)
 		{
 			for (int n = 0; n < rows[i].unitNum; n++)
 			{
 				Vector3 pos = new Vector3(n * 2f - (rows[i].unitNum - 1), 0f, 8f * (rows[i].groupNo + 1));
-				SpawnNpc(rows[i].unitId, eTeamType.Team2, (int)rows[i].groupNo, pos, Quaternion.Euler(0f, 180f, 0f));
+				SpawnNpc(rows[i].unitId, eTeamType.Team2, (int)rows[i].groupNo, pos, Quaternion.Euler(0f, 180f, 0f), bossIntro != null && rows[i].unitId == bossIntro.bossEnemyId);
 			}
 		}
 	}
@@ -85,6 +93,9 @@ public class SingleGameInfo : GameInfoBase
 			unit.skill_AI = unit.gameObject.AddComponent<Skill_AI>();
 			unit.skill_AI.Setup(unit);
 		}
+		// The boss's banner shows for two seconds.
+		if (BossIntro != null)
+			UIMgr.Open("BossCutscenePanel", 2f);
 	}
 
 	protected override void Update()
