@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The battle HUD of the stage, raid and world boss modes: the time left, the boss's pattern
-/// messages (HUD_RAIDMSG), the dodge cool time and the pause button.
+/// messages (HUD_RAIDMSG), the dodge cool time, the party panel of the player's units and the
+/// pause button.
 /// </summary>
 public class InGameHUDPanel : UIBasePanel
 {
@@ -10,6 +11,7 @@ public class InGameHUDPanel : UIBasePanel
 	public UILabel MsgLbl;
 	public UILabel TimeLbl;
 	public GameObject PauseBtn;
+	public PCInfoComponent PartyInfo;
 
 	// Seconds since the last dodge; the dodge is ready at EvasionMaxTime.
 	public float EvasionTime;
@@ -24,6 +26,8 @@ public class InGameHUDPanel : UIBasePanel
 		// The config value is in milliseconds; the dodge is ready from the start.
 		EvasionTime = EvasionMaxTime = LowDataMgr.GetConfigValue("Unit_Dodge_CoolTime") / 1000f;
 		MsgInfo.SetActive(false);
+
+		PartyInfo.Init(G_GameInfo.PlayerController);
 
 		UIEventListener.Get(PauseBtn).onClick = (sender) =>
 		{
@@ -46,6 +50,8 @@ public class InGameHUDPanel : UIBasePanel
 
 		if (MsgInfo.activeSelf && msgHideTime <= Time.time)
 			MsgInfo.SetActive(false);
+
+		PartyInfo.Init(G_GameInfo.PlayerController);
 
 		UIEventListener.Get(PauseBtn).onClick = (sender) =>
 		{
