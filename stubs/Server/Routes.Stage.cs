@@ -53,7 +53,7 @@ namespace GameServerStandIn
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				return r;
 			},
-			// A clear (clear_rank above 0) keeps the best rank, adds its stars to the stage's total and pays the stage row's clear gold and account exp.
+			// A clear (clear_rank above 0) keeps the best rank, adds its stars to the stage's total, pays the stage row's clear gold and account exp and gives its clear exp to the units the request names.
 			["/stage/end"] = (route, account, body) =>
 			{
 				JsonObject stage;
@@ -80,10 +80,25 @@ namespace GameServerStandIn
 					info["account_exp"] = (long)Num(info["account_exp"]) + (long)Num(stage["accountExp_ui"]);
 				}
 
+				// The units the request names get the stage row's clear exp.
+				JsonArray pcs = new JsonArray();
+				if (rank > 0 && body["unit_num_arr"] is JsonArray gsns)
+				{
+					foreach (JsonNode pc in account["user_pcs"].AsArray())
+					{
+						foreach (JsonNode gsn in gsns)
+						{
+							if (Num(pc["pc_gsn"]) != Num(gsn)) continue;
+							pc["pc_exp"] = Num(pc["pc_exp"]) + Num(stage["clearRewardExp_ui"]);
+							pcs.Add(Copy(pc));
+						}
+					}
+				}
+
 				JsonObject r = Ok(route);
 				r["user_stage"] = row != null ? Copy(row) : new JsonObject { ["stage_id"] = stageId, ["clear_rank"] = 0 };
 				r["user_main_info"] = Copy(info);
-				r["user_pcs"] = new JsonArray();
+				r["user_pcs"] = pcs;
 				return r;
 			},
 		});

@@ -25,15 +25,19 @@ public class StageTests
     public void AStageChosenInTownIsWonSentShownAndLeftForTown()
     {
         double energy = Immortal<NetData>.instance.Energy;
+        long exp = Immortal<NetData>.instance.GetUnitData(1).pc_exp;
         StartStageFromTown(101);
         SingleGameInfo game = (SingleGameInfo)G_GameInfo.GameInfo;
         Assert.Equal(energy - LowDataMgr.GetStage(101).useValue, Immortal<NetData>.instance.Energy);
         Assert.Equal(2, game.characterMgr.AliveList(eTeamType.Team2).Count);
         Assert.Null(UIMgr.GetUI("Ready/ReadyPanel"));
+        PlayerLoop.RunFrames(2);
+        Assert.EndsWith("/" + game.FindOwnerPlayerController().Leader.CharInfo.MaxHp, UIMgr.GetUI("InGame/InGameHUDPanel").transform.Find("PartyInfo/Leader/HpSlider/hpValue").GetComponent<UILabel>().text);
 
         Assert.True(PlayerLoop.RunUntil(ResultShown, 6000));
         Assert.Empty(game.characterMgr.AliveList(eTeamType.Team2));
         Assert.Contains(Immortal<NetData>.instance.StageClearList, s => s.stage_id == 101 && s.clear_rank > 0);
+        Assert.Equal(exp + LowDataMgr.GetStage(101).clearRewardExp, Immortal<NetData>.instance.GetUnitData(1).pc_exp);
 
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
