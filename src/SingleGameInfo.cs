@@ -106,8 +106,7 @@ public class SingleGameInfo : GameInfoBase
 			return;
 
 		int timeLeft = (int)(StageInfo.limitTime - playingTime);
-		if (HudPanel != null)
-			HudPanel.TimeUpdate(timeLeft);
+		HudPanel.TimeUpdate(timeLeft);
 
 		if (characterMgr.AliveList(eTeamType.Team2).Count == 0)
 			EndGame(true);
@@ -152,8 +151,7 @@ public class SingleGameInfo : GameInfoBase
 	{
 		base.EndGame(isSuccess);
 
-		if (HudPanel != null)
-			HudPanel.Hide();
+		HudPanel.Hide();
 
 		uint rank = ClearRank(isSuccess);
 		List<uint> units = new List<uint>();
