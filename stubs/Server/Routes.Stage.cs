@@ -19,17 +19,15 @@ namespace GameServerStandIn
 		{
 			["/user/attack/deck"] = (route, account, body) =>
 			{
-				JsonObject decks = account["attack_decks"] as JsonObject;
-				if (decks == null) account["attack_decks"] = decks = new JsonObject();
-				decks[body["contents_type"].ToString()] = Copy(body["pc_gsn_arr"]);
+				// Kept as /main sends them (MainInfoModel's attack_decks): one deck a contents_type.
+				JsonArray decks = account["attack_decks"] as JsonArray;
+				if (decks == null) account["attack_decks"] = decks = new JsonArray();
+				JsonNode deck = null;
+				foreach (JsonNode d in decks)
+					if (Num(d["contents_type"]) == Num(body["contents_type"])) deck = d;
+				if (deck == null) decks.Add(deck = new JsonObject { ["contents_type"] = Copy(body["contents_type"]) });
+				deck["pc_gsn_arr"] = Copy(body["pc_gsn_arr"]);
 				return Ok(route);
-			},
-			// No friend lends a hero on this server.
-			["/friend/takes"] = (route, account, body) =>
-			{
-				JsonObject r = Ok(route);
-				r["take_friends"] = new JsonArray();
-				return r;
 			},
 			// The energy the stage row names (useValue) is spent.
 			["/stage/start"] = (route, account, body) =>
