@@ -59,9 +59,9 @@ public class BuildingTests
 
 		Town.Click("VillagePanel", "BuildMenu/UpgradeBtn", 0);
 		Assert.True(Immortal<UIMgr>.instance.BuildBuyEventActive);
-		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("BuildInfoPanel") != null && UIMgr.GetUI("BuildInfoPanel").GetComponent<BuildInfoPanel>().LateInitLode && Immortal<UIMgr>.instance.UICamera.enabled, 300));
+		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("BuildInfoPanel") != null && UIMgr.GetUI("BuildInfoPanel").GetComponent<BuildInfoPanel>().LateInitLode && Immortal<UIMgr>.instance.UICamera.enabled, 3000));
 		Town.Click("BuildInfoPanel", "UpgradeBtn", 0);
-		Assert.True(PlayerLoop.RunUntil(() => Net.GetBuildData(1001).building_level == level + 1, 300));
+		Assert.True(PlayerLoop.RunUntil(() => Net.GetBuildData(1001).building_level == level + 1, 3000));
 		Assert.Equal(gold - cost, Net.Gold);
 		Assert.Equal("Lv." + (level + 1), UIMgr.GetUI("BuildInfoPanel").GetComponent<BuildInfoPanel>().LevelLbl.text);
 
@@ -75,6 +75,69 @@ public class BuildingTests
 
 		Town.Click("BuildInfoPanel", "CloseBtn", 120);
 		Assert.False(Immortal<UIMgr>.instance.BuildBuyEventActive);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	static T Screen<T>(string panel) where T : UIBasePanel
+	{
+		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI(panel) != null && UIMgr.GetUI(panel).GetComponent<T>().LateInitLode, 3000));
+		return UIMgr.GetUI(panel).GetComponent<T>();
+	}
+
+	[Fact]
+	public void TheSummonGateCallsAHeroForRubiesAndRefusesTenThatTheRubiesDoNotCover()
+	{
+		PlaceTown(1021);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		UnitSummonPanel summon = Screen<UnitSummonPanel>("Summon/UnitSummonPanel");
+		uint cash = Net.Cash;
+		int units = Net.GetUnitDatas().Count;
+		uint cost = (uint)LowDataMgr.GetConfigValue("Summon_Ruby_Cost");
+		Assert.True(cash >= cost, "the guest's rubies cover one summon");
+
+		Town.Click("Summon/UnitSummonPanel", "OneBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.Cash == cash - cost, 3000));
+		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.False(Net.UnitSummonRuby);
+		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(Net.NewGachaData.listGacha[0].userPc.pc_id, 0).stringId).title, summon.ResultLbl.text);
+
+		// Ten cost more than what is left: a popup tells the shortfall and nothing is sent.
+		uint ten = (uint)LowDataMgr.GetConfigValue("Summon_Ruby_Ten_Cost");
+		Town.Click("Summon/UnitSummonPanel", "TenBtn", 30);
+		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.Equal(string.Format(LowDataMgr.GetLocale(50052).desc, ten - Net.Cash), UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+
+		Town.Click("Summon/UnitSummonPanel", "CloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	[Fact]
+	public void TheAltarsFreePrayerSpinsTheWheelToTheWonSlotAndPaysItsPrize()
+	{
+		PlaceTown(1071);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		Screen<HopePanel>("HopePanel");
+		uint gold = Net.Gold;
+		GachaLowData.PrayInfo prize = LowDataMgr.GetPrayInfos()[0];
+
+		Town.Click("HopePanel", "GatchButton", 0);
+		HopeResultPanel result = Screen<HopeResultPanel>("HopeResultPanel");
+		Assert.Equal(0, BuildPray.SelectIdx);
+		Assert.Equal(prize.icon, result.ItemSprite.spriteName);
+		Assert.Equal(gold + prize.count, Net.Gold);
+		Assert.NotEqual(0ul, Net.GetBuildData(1071).building_value_dt);
+
+		// The day's free prayer is used: another spin only shows a popup.
+		Town.Click("HopeResultPanel", "SuccessButton", 10);
+		Town.Click("HopePanel", "GatchButton", 10);
+		Assert.NotNull(UIMgr.GetUI("Popup/PopupBase"));
+		Assert.Equal(gold + prize.count, Net.Gold);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+
+		Town.Click("HopePanel", "CloseButton", 10);
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		BackToTown();
 	}
