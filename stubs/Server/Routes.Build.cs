@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the town building routes (level-up, summon, prayer).
+// Stand-in for the game's server: the town building routes (level-up, summon, unit mix, prayer).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,29 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["gacha_list"] = new JsonArray(new JsonObject { ["listGacha"] = list });
+				return r;
+			},
+			// The Build_MixRecipe row of id_ui: its costGold is paid, the units of pc_gsn_arr are used up, the recipe's unit
+			// is made.
+			["/build/recipe"] = (route, account, body) =>
+			{
+				uint id = (uint)body["id_ui"];
+				JsonNode recipe = Row("Build_MixRecipe", r => (uint)r["id_ui"] == id);
+				if (recipe == null)
+					return Fail(route, NoBuilding, "no recipe " + id);
+				if (!Pay(account, "gold", (long)recipe["costGold_ui"]))
+					return Fail(route, TooFew, "too few resources for the mix");
+				JsonArray units = account["user_pcs"].AsArray();
+				foreach (JsonNode gsn in body["pc_gsn_arr"].AsArray())
+				{
+					for (int i = units.Count - 1; i >= 0; i--)
+					{
+						if ((long)units[i]["pc_gsn"] == (long)gsn) units.RemoveAt(i);
+					}
+				}
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["gacha"] = new JsonObject { ["listGacha"] = new JsonArray(new JsonObject { ["reward_type"] = 1, ["userPc"] = AddUnit(account, id) }) };
 				return r;
 			},
 			// The free daily prayer wins the first Gacha_Pray row; a gold or ruby prize is added to the account.

@@ -141,4 +141,44 @@ public class BuildingTests
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		BackToTown();
 	}
+
+	[Fact]
+	public void TheWorkshopFusesTheRecipesHeroesForGoldIntoItsHeroAndPresentsIt()
+	{
+		PlaceTown(1031);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		UnitMixPanel mix = Screen<UnitMixPanel>("UnitMixPanel");
+		BuildLowData.MixRecipeInfo recipe = LowDataMgr.GetBuildMixRecipeInfos()[0];
+		uint ingredient = uint.Parse(recipe.recipe[0]);
+		NetData.UnitData used = mix.unitList.Find(u => u.unitData.pc_id == ingredient).unitData;
+		uint gold = Net.Gold;
+		Assert.True(gold >= recipe.costGold, "the guest's gold covers the recipe");
+
+		// The recipe's tile, then its ingredient slot, whose picker lists the fitting heroes.
+		Town.Click("UnitMixPanel", "List/Grid/MixContent", 10);
+		Assert.Equal(recipe.costGold.ToString("#,##0"), mix.GoldPrice.text);
+		Town.Click("UnitMixPanel", "Recipe/SelectItem01", 0);
+		UnitMixSelectPanel picker = Screen<UnitMixSelectPanel>("SummonMix/UnitMixSelectPanel");
+		UnitMixSelectContent candidate = picker.SelectContentList.Find(c => c.unitdata.pc_gsn == used.pc_gsn);
+		UICamera.Click(candidate.gameObject);
+		Town.Click("SummonMix/UnitMixSelectPanel", "SelectButton", 10);
+		Assert.True(mix.SelectContentList[0].ItemSelectCheck);
+
+		// Two confirmations, then the request; the made hero is presented.
+		Town.Click("UnitMixPanel", "MixBtn", 10);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+		Town.Click("Popup/PopupBase", "OkBtn", 0);
+		AwakenDirectionPanel made = Screen<AwakenDirectionPanel>("AwakenDirectionPanel");
+		Assert.Equal(gold - recipe.costGold, Net.Gold);
+		Assert.Null(Net.GetUnitData(used.pc_gsn));
+		Assert.Equal(recipe.id, Net.NewGachaData.listGacha[0].userPc.pc_id);
+		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(recipe.id, 0).stringId).title, made.NameLbl.text);
+
+		Town.Click("AwakenDirectionPanel", "OkBtn", 10);
+		// The picker hid itself and still heads UIMgr's list of shown panels: the first back only hides it again.
+		Town.Click("UnitMixPanel", "PanelCloseBtn", 10);
+		Town.Click("UnitMixPanel", "PanelCloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
 }
