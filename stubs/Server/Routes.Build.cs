@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the town building routes (level-up, summon, unit mix, prayer).
+// Stand-in for the game's server: the town building routes (level-up, summon, unit mix, training, prayer).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +72,37 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["gacha"] = new JsonObject { ["listGacha"] = new JsonArray(new JsonObject { ["reward_type"] = 1, ["userPc"] = AddUnit(account, id) }) };
+				return r;
+			},
+			// A training is kept in the account's list; slot_number is its place among the training ground's trainings.
+			["/build/training"] = (route, account, body) =>
+			{
+				if (Building(account, 1041) == null)
+					return Fail(route, NoBuilding, "no training ground");
+				JsonObject train = new JsonObject { ["building_id"] = 1041, ["pc_gsn"] = Copy(body["pc_gsn"]) };
+				account["user_build_trains"].AsArray().Add(train);
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_build_train"] = Copy(train);
+				return r;
+			},
+			["/build/training/result"] = (route, account, body) =>
+			{
+				JsonArray trains = account["user_build_trains"].AsArray();
+				List<JsonNode> ground = new List<JsonNode>();
+				foreach (JsonNode t in trains)
+				{
+					if ((int)t["building_id"] == 1041) ground.Add(t);
+				}
+				int slot = (int)body["slot_number"];
+				if (slot < 0 || slot >= ground.Count)
+					return Fail(route, NoBuilding, "no training in slot " + slot);
+				trains.Remove(ground[slot]);
+				JsonObject r = Ok(route);
+				foreach (JsonNode unit in account["user_pcs"].AsArray())
+				{
+					if ((long)unit["pc_gsn"] == (long)ground[slot]["pc_gsn"]) r["user_pc"] = Copy(unit);
+				}
 				return r;
 			},
 			// The free daily prayer wins the first Gacha_Pray row; a gold or ruby prize is added to the account.

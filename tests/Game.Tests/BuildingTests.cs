@@ -181,4 +181,32 @@ public class BuildingTests
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		BackToTown();
 	}
+
+	[Fact]
+	public void TheTrainingGroundTrainsAHeroInItsNextSlotAndHandsItBack()
+	{
+		PlaceTown(1041);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		Screen<UnitTrainningPanel>("UnitTrainningPanel");
+		uint gsn = 0;
+		foreach (uint unit in Net.GetUnitDatas().Keys)
+		{
+			if (!Net.BuildTrains.Exists(t => t.pc_gsn == unit)) gsn = unit;
+		}
+		int trainings = Net.BuildTrains.Count;
+
+		Town.Click("UnitTrainningPanel", "List/Grid/Unit_" + gsn + "/TrainBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.BuildTrains.Count == trainings + 1, 3000));
+		Assert.Equal(1041u, Net.BuildTrains.Find(t => t.pc_gsn == gsn).building_id);
+		PlayerLoop.RunFrames(5);
+		Assert.Equal(LowDataMgr.GetLocale(104103).title, UIMgr.GetUI("UnitTrainningPanel").transform.Find("List/Grid/Unit_" + gsn + "/StateLbl").GetComponent<UILabel>().text);
+
+		Town.Click("UnitTrainningPanel", "List/Grid/Unit_" + gsn + "/CompleteBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.BuildTrains.Count == trainings, 3000));
+		Assert.NotNull(Net.GetUnitData(gsn));
+
+		Town.Click("UnitTrainningPanel", "CloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
 }
