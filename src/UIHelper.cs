@@ -161,13 +161,21 @@ public class UIHelper
 		});
 	}
 
-	// Places a town unit's model under parent and counts it.
+	// Places a town unit's model under parent and counts it: a walking unit the player can tap, kept in
+	// VillageUnitDic by its gsn.
 	public static void CreateTownUnit(uint unitGsn, GameObject parent)
 	{
 		CreateAndPlacementUnit(unitGsn, parent.transform, 1f, (GameObject go) =>
 		{
-			if (go != null)
-				CreateTownUnitCount++;
+			if (go == null)
+				return;
+
+			CreateTownUnitCount++;
+			go.AddComponent<Navitest>();
+			go.AddComponent<InputTownUnit>().Init(Immortal<NetData>.instance.GetUnitData(unitGsn));
+			NetData.VillageUnitInfo info = new NetData.VillageUnitInfo();
+			info.obj = go;
+			Immortal<NetData>.instance.VillageUnitDic[unitGsn] = info;
 		});
 	}
 

@@ -209,4 +209,24 @@ public class BuildingTests
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		BackToTown();
 	}
+
+	[Fact]
+	public void TappingATownUnitShowsItsInfo()
+	{
+		// TownState places the town units after the buildings, which need the scene: placed here as it does.
+		Town.Enter();
+		uint gsn = 0;
+		foreach (uint unit in Net.GetUnitDatas().Keys) gsn = unit;
+		if (!Net.VillageUnitDic.ContainsKey(gsn))
+			UIHelper.CreateTownUnit(gsn, new GameObject("UnitParent"));
+		GameObject walker = Net.VillageUnitDic[gsn].obj;
+
+		walker.GetComponent<InputTownUnit>().InputEvent(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.CLICK });
+		UnitInfoPanel info = Screen<UnitInfoPanel>("UnitInfoPanel");
+		Assert.True(info.bGetItemLink);
+		Assert.True(info.BackGround.gameObject.activeSelf);
+		info.Close();
+		PlayerLoop.RunFrames(5);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
 }
