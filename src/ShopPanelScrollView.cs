@@ -79,8 +79,28 @@ public class ShopPanelScrollView : MonoBehaviour
 		UIEventListener.Get(go).onClick = (sender) => OpenPopup(slot);
 	}
 
+	// A building's Buy runs its purchase (or, when held, its upgrade) event.
 	void OpenPopup(Slotdata slot)
 	{
-		UIMgr.Open("Shop/ShopPopupPanel", curShopType, slot);
+		UIMgr.Open("Shop/ShopPopupPanel", curShopType, slot, slot.isbuild ? (System.Action)(() => BuyBuild(slot.itemid)) : null);
+	}
+
+	// A held building goes to the upgrade event; another is bought, placed and shown by the purchase event.
+	public static void BuyBuild(uint buildId)
+	{
+		if (Immortal<NetData>.instance.GetBuildData(buildId) != null)
+		{
+			Immortal<UIMgr>.instance.SetBuildUpgradeEvent(buildId, true);
+			return;
+		}
+
+		Singleton<WebSender>.instance.BUILD_BUY(buildId, (json) =>
+		{
+			if ((bool)json["success"] == false)
+				return;
+
+			Singleton<StructureMgr, StructureBase>.instance.NewCreateBuild();
+			Immortal<UIMgr>.instance.SetBuildBuyEvent(buildId);
+		});
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the town building routes (level-up, summon, unit mix, training, prayer).
+// Stand-in for the game's server: the town building routes (buy, level-up, summon, unit mix, training, prayer).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,22 @@ namespace GameServerStandIn
 				if (!Pay(account, (int)data["buyCostType_b"] == 2 ? "cash" : "gold", (long)row["upGradeCost_ui"]))
 					return Fail(route, TooFew, "too few resources for the upgrade");
 				build["building_level"] = (int)build["building_level"] + 1;
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_build"] = Copy(build);
+				return r;
+			},
+			// A building the account doesn't hold, for the Build_Data row's buyCost in its currency, at level 1.
+			["/build/buy"] = (route, account, body) =>
+			{
+				uint id = (uint)body["id_ui"];
+				JsonNode data = Row("Build_Data", r => (uint)r["id_ui"] == id);
+				if (data == null || Building(account, id) != null)
+					return Fail(route, NoBuilding, "building " + id + " can't be bought");
+				if (!Pay(account, (int)data["buyCostType_b"] == 2 ? "cash" : "gold", (long)data["buyCost_ui"]))
+					return Fail(route, TooFew, "too few resources for the building");
+				JsonObject build = new JsonObject { ["building_id"] = id, ["building_level"] = 1 };
+				account["user_builds"].AsArray().Add(build);
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["user_build"] = Copy(build);

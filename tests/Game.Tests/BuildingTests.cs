@@ -16,7 +16,7 @@ public class BuildingTests
 		StructureMgr mgr = Singleton<StructureMgr, StructureBase>.instance;
 		if (!mgr.CreateBuildDic.ContainsKey(buildId) || mgr.CreateBuildDic[buildId].obj == null)
 		{
-			foreach (string marker in new[] { "Civilization_Castle_Position", "Build_Summon_Position", "Build_Mix_Position", "Build_Training_Position", "Build_Pray_Position" })
+			foreach (string marker in new[] { "Civilization_Castle_Position", "Build_Summon_Position", "Build_Mix_Position", "Build_Training_Position", "Build_Pray_Position", "Build_Extract_Position" })
 			{
 				if (GameObject.Find(marker) == null)
 					new GameObject(marker);
@@ -227,6 +227,30 @@ public class BuildingTests
 		Assert.True(info.BackGround.gameObject.activeSelf);
 		info.Close();
 		PlayerLoop.RunFrames(5);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
+
+	[Fact]
+	public void BuyingABuildingPlacesItAndPresentsItInThePurchaseEvent()
+	{
+		PlaceTown(1001);
+		BackToTown();
+		Assert.Null(Net.GetBuildData(1081));
+		uint gold = Net.Gold;
+		BuildLowData.DataInfo data = LowDataMgr.GetBuildData(1081);
+
+		// What the shop popup's Buy runs for a building the account doesn't hold.
+		ShopPanelScrollView.BuyBuild(1081);
+		Assert.True(PlayerLoop.RunUntil(() => Net.GetBuildData(1081) != null, 3000));
+		Assert.Equal(gold - data.buyCost, Net.Gold);
+		Assert.True(Immortal<UIMgr>.instance.BuildBuyEventActive);
+		BuildBuyInfoPanel info = null;
+		Assert.True(PlayerLoop.RunUntil(() => (info = Object.FindObjectOfType<BuildBuyInfoPanel>()) != null && info.gameObject.activeSelf && Immortal<UIMgr>.instance.UICamera.enabled, 3000));
+		Assert.True(Singleton<StructureMgr, StructureBase>.instance.CreateBuildDic[1081].obj.activeSelf);
+		Assert.Equal(LowDataMgr.GetLocale(data.stringId).title, info.NameLbl.text);
+
+		UICamera.Click(info.OkBtn);
+		Assert.True(PlayerLoop.RunUntil(() => !Immortal<UIMgr>.instance.BuildBuyEventActive, 3000));
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 	}
 }
