@@ -78,7 +78,7 @@ public class VillagePanel : UIBasePanel
 			Immortal<UIMgr>.instance.SetBuildUpgradeEvent(buildId, false);
 		};
 
-		// Enters the building's own screen: summon (1021), fusion (1031), training (1041), prayer (1071).
+		// Enters the building's own screen: summon (1021), fusion (1031), training (1041), magic store (1051), prayer (1071).
 		UIEventListener.Get(EnterBtn).onClick = (sender) =>
 		{
 			switch (buildId)
@@ -86,6 +86,7 @@ public class VillagePanel : UIBasePanel
 				case 1021: UIMgr.GoToSummonPanel(); break;
 				case 1031: Hide(); UIMgr.Open("UnitMixPanel"); break;
 				case 1041: UIMgr.GoToTraining(); break;
+				case 1051: Hide(); UIMgr.Open("MagicShopInfoPanel"); break;
 				case 1071: Hide(); UIMgr.Open("HopePanel"); break;
 			}
 		};
@@ -137,7 +138,7 @@ public class VillagePanel : UIBasePanel
 		BuildLevelLbl.text = "Lv." + level;
 		// A building at its top level can't be upgraded.
 		UpgradeBtn.SetActive(level < data.maxLevel);
-		EnterBtn.SetActive(buildId == 1021 || buildId == 1031 || buildId == 1041 || buildId == 1071);
+		EnterBtn.SetActive(buildId == 1021 || buildId == 1031 || buildId == 1041 || buildId == 1051 || buildId == 1071);
 	}
 
 	void OnUpdateAssets(object obj)

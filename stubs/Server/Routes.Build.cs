@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the town building routes (buy, level-up, summon, unit mix, training, prayer).
+// Stand-in for the game's server: the town building routes (buy, level-up, summon, unit mix, training, magic store, prayer).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -119,6 +119,37 @@ namespace GameServerStandIn
 				{
 					if ((long)unit["pc_gsn"] == (long)ground[slot]["pc_gsn"]) r["user_pc"] = Copy(unit);
 				}
+				return r;
+			},
+			// The account's store slots; a bought one has product_buy_type 1.
+			["/build/magicstore"] = (route, account, body) =>
+			{
+				JsonObject build = Building(account, 1051);
+				if (build == null || account["user_magic_stores"] == null)
+					return Fail(route, NoBuilding, "no magic store");
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_build"] = Copy(build);
+				r["user_magic_stores"] = Copy(account["user_magic_stores"]);
+				return r;
+			},
+			// The slot's product_cost in gold; the product is the Gacha_HonorStore row of gacha_magic_id (a unit).
+			["/build/magicstore/buy"] = (route, account, body) =>
+			{
+				JsonNode slot = null;
+				foreach (JsonNode s in account["user_magic_stores"]?.AsArray() ?? new JsonArray())
+				{
+					if ((int)s["slot_number"] == (int)body["slot_number"] && (uint)s["gacha_honor_id"] == (uint)body["gacha_magic_id"]) slot = s;
+				}
+				JsonNode product = slot == null ? null : Row("Gacha_HonorStore", r => (uint)r["id_ui"] == (uint)slot["gacha_honor_id"]);
+				if (product == null || (int)slot["product_buy_type"] == 1 || (int)product["rewardType_b"] != 1)
+					return Fail(route, NoBuilding, "no such product for sale");
+				if (!Pay(account, "gold", (long)slot["product_cost"]))
+					return Fail(route, TooFew, "too few resources for the product");
+				slot["product_buy_type"] = 1;
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_pc"] = AddUnit(account, (uint)product["itemLink_ui"]);
 				return r;
 			},
 			// The free daily prayer wins the first Gacha_Pray row; a gold or ruby prize is added to the account.

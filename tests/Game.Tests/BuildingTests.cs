@@ -16,7 +16,7 @@ public class BuildingTests
 		StructureMgr mgr = Singleton<StructureMgr, StructureBase>.instance;
 		if (!mgr.CreateBuildDic.ContainsKey(buildId) || mgr.CreateBuildDic[buildId].obj == null)
 		{
-			foreach (string marker in new[] { "Civilization_Castle_Position", "Build_Summon_Position", "Build_Mix_Position", "Build_Training_Position", "Build_Pray_Position", "Build_Extract_Position" })
+			foreach (string marker in new[] { "Civilization_Castle_Position", "Build_Summon_Position", "Build_Mix_Position", "Build_Training_Position", "Build_Pray_Position", "Build_Extract_Position", "Build_Magic_Position" })
 			{
 				if (GameObject.Find(marker) == null)
 					new GameObject(marker);
@@ -252,5 +252,36 @@ public class BuildingTests
 		UICamera.Click(info.OkBtn);
 		Assert.True(PlayerLoop.RunUntil(() => !Immortal<UIMgr>.instance.BuildBuyEventActive, 3000));
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
+
+	[Fact]
+	public void TheMagicStoreSellsASlotsHeroForGoldAndRefusesWhatTheGoldDoesNotCover()
+	{
+		PlaceTown(1051);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		Screen<MagicShopInfoPanel>("MagicShopInfoPanel");
+		Assert.True(PlayerLoop.RunUntil(() => Net.MagicStoreList.Count > 0 && UIMgr.GetUI("MagicShopInfoPanel").transform.Find("List/Grid/Slot_1") != null, 3000));
+		NetData.HonorStoreInfo cheap = Net.MagicStoreList.Find(s => s.slot_number == 1);
+		NetData.HonorStoreInfo dear = Net.MagicStoreList.Find(s => s.slot_number == 2);
+		uint gold = Net.Gold;
+		int units = Net.GetUnitDatas().Count;
+		Assert.True(gold >= cheap.product_cost && gold < dear.product_cost);
+
+		Town.Click("MagicShopInfoPanel", "List/Grid/Slot_1/BuyBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitDatas().Count == units + 1, 3000));
+		Assert.Equal(gold - (uint)cheap.product_cost, Net.Gold);
+		Assert.True(PlayerLoop.RunUntil(() => Net.MagicStoreList.Find(s => s.slot_number == 1).product_buy_type == 1, 3000));
+		PlayerLoop.RunFrames(5);
+		Assert.True(UIMgr.GetUI("MagicShopInfoPanel").transform.Find("List/Grid/Slot_1/SoldLbl").gameObject.activeSelf);
+
+		// The second slot costs more than the gold: a popup tells the shortfall and nothing is sent.
+		Town.Click("MagicShopInfoPanel", "List/Grid/Slot_2/BuyBtn", 30);
+		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.Equal(string.Format(LowDataMgr.GetLocale(50051).desc, dear.product_cost - Net.Gold), UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+
+		Town.Click("MagicShopInfoPanel", "CloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
 	}
 }
