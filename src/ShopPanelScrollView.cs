@@ -142,11 +142,12 @@ public class ShopPanelScrollView : MonoBehaviour
 		UIEventListener.Get(go).onClick = (sender) => OpenPopup(slot);
 	}
 
+	// A building's Buy runs its purchase (or, when held, its upgrade) event.
 	void OpenPopup(Slotdata slot)
 	{
-		System.Action buy = null;
-		if (!slot.isbuild)
-			buy = () => Buy(LowDataMgr.GetStoreData(slot.itemid));
+		System.Action buy = () => Buy(LowDataMgr.GetStoreData(slot.itemid));
+		if (slot.isbuild)
+			buy = () => BuyBuild(slot.itemid);
 		UIMgr.Open("Shop/ShopPopupPanel", curShopType, slot, buy);
 	}
 
@@ -172,6 +173,25 @@ public class ShopPanelScrollView : MonoBehaviour
 				Singleton<EventListner>.instance.TriggerEvent("OnNewMailCheck");
 				Immortal<UIMgr>.instance.OpenPopup(LowDataMgr.GetLocale(2571).title, null, false);
 			}
+		});
+	}
+
+	// A held building goes to the upgrade event; another is bought, placed and shown by the purchase event.
+	public static void BuyBuild(uint buildId)
+	{
+		if (Immortal<NetData>.instance.GetBuildData(buildId) != null)
+		{
+			Immortal<UIMgr>.instance.SetBuildUpgradeEvent(buildId, true);
+			return;
+		}
+
+		Singleton<WebSender>.instance.BUILD_BUY(buildId, (json) =>
+		{
+			if ((bool)json["success"] == false)
+				return;
+
+			Singleton<StructureMgr, StructureBase>.instance.NewCreateBuild();
+			Immortal<UIMgr>.instance.SetBuildBuyEvent(buildId);
 		});
 	}
 }

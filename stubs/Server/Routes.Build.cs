@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the town building routes (level-up, summon, prayer).
+// Stand-in for the game's server: the town building routes (buy, level-up, summon, unit mix, training, magic store, prayer).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +30,22 @@ namespace GameServerStandIn
 				r["user_build"] = Copy(build);
 				return r;
 			},
+			// A building the account doesn't hold, for the Build_Data row's buyCost in its currency, at level 1.
+			["/build/buy"] = (route, account, body) =>
+			{
+				uint id = (uint)body["id_ui"];
+				JsonNode data = Row("Build_Data", r => (uint)r["id_ui"] == id);
+				if (data == null || Building(account, id) != null)
+					return Fail(route, NoBuilding, "building " + id + " can't be bought");
+				if (!Pay(account, (int)data["buyCostType_b"] == 2 ? "cash" : "gold", (long)data["buyCost_ui"]))
+					return Fail(route, TooFew, "too few resources for the building");
+				JsonObject build = new JsonObject { ["building_id"] = id, ["building_level"] = 1 };
+				account["user_builds"].AsArray().Add(build);
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_build"] = Copy(build);
+				return r;
+			},
 			// summonType 1 calls one hero for Summon_Ruby_Cost, 2 calls ten for Summon_Ruby_Ten_Cost (Config_Data); the
 			// heroes are the Unit_Data rows in table order.
 			["/build/summon"] = (route, account, body) =>
@@ -49,6 +65,91 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["gacha_list"] = new JsonArray(new JsonObject { ["listGacha"] = list });
+				return r;
+			},
+			// The Build_MixRecipe row of id_ui: its costGold is paid, the units of pc_gsn_arr are used up, the recipe's unit
+			// is made.
+			["/build/recipe"] = (route, account, body) =>
+			{
+				uint id = (uint)body["id_ui"];
+				JsonNode recipe = Row("Build_MixRecipe", r => (uint)r["id_ui"] == id);
+				if (recipe == null)
+					return Fail(route, NoBuilding, "no recipe " + id);
+				if (!Pay(account, "gold", (long)recipe["costGold_ui"]))
+					return Fail(route, TooFew, "too few resources for the mix");
+				JsonArray units = account["user_pcs"].AsArray();
+				foreach (JsonNode gsn in body["pc_gsn_arr"].AsArray())
+				{
+					for (int i = units.Count - 1; i >= 0; i--)
+					{
+						if ((long)units[i]["pc_gsn"] == (long)gsn) units.RemoveAt(i);
+					}
+				}
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["gacha"] = new JsonObject { ["listGacha"] = new JsonArray(new JsonObject { ["reward_type"] = 1, ["userPc"] = AddUnit(account, id) }) };
+				return r;
+			},
+			// A training is kept in the account's list; slot_number is its place among the training ground's trainings.
+			["/build/training"] = (route, account, body) =>
+			{
+				if (Building(account, 1041) == null)
+					return Fail(route, NoBuilding, "no training ground");
+				JsonObject train = new JsonObject { ["building_id"] = 1041, ["pc_gsn"] = Copy(body["pc_gsn"]) };
+				account["user_build_trains"].AsArray().Add(train);
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_build_train"] = Copy(train);
+				return r;
+			},
+			["/build/training/result"] = (route, account, body) =>
+			{
+				JsonArray trains = account["user_build_trains"].AsArray();
+				List<JsonNode> ground = new List<JsonNode>();
+				foreach (JsonNode t in trains)
+				{
+					if ((int)t["building_id"] == 1041) ground.Add(t);
+				}
+				int slot = (int)body["slot_number"];
+				if (slot < 0 || slot >= ground.Count)
+					return Fail(route, NoBuilding, "no training in slot " + slot);
+				trains.Remove(ground[slot]);
+				JsonObject r = Ok(route);
+				foreach (JsonNode unit in account["user_pcs"].AsArray())
+				{
+					if ((long)unit["pc_gsn"] == (long)ground[slot]["pc_gsn"]) r["user_pc"] = Copy(unit);
+				}
+				return r;
+			},
+			// The account's store slots; a bought one has product_buy_type 1.
+			["/build/magicstore"] = (route, account, body) =>
+			{
+				JsonObject build = Building(account, 1051);
+				if (build == null || account["user_magic_stores"] == null)
+					return Fail(route, NoBuilding, "no magic store");
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_build"] = Copy(build);
+				r["user_magic_stores"] = Copy(account["user_magic_stores"]);
+				return r;
+			},
+			// The slot's product_cost in gold; the product is the Gacha_HonorStore row of gacha_magic_id (a unit).
+			["/build/magicstore/buy"] = (route, account, body) =>
+			{
+				JsonNode slot = null;
+				foreach (JsonNode s in account["user_magic_stores"]?.AsArray() ?? new JsonArray())
+				{
+					if ((int)s["slot_number"] == (int)body["slot_number"] && (uint)s["gacha_honor_id"] == (uint)body["gacha_magic_id"]) slot = s;
+				}
+				JsonNode product = slot == null ? null : Row("Gacha_HonorStore", r => (uint)r["id_ui"] == (uint)slot["gacha_honor_id"]);
+				if (product == null || (int)slot["product_buy_type"] == 1 || (int)product["rewardType_b"] != 1)
+					return Fail(route, NoBuilding, "no such product for sale");
+				if (!Pay(account, "gold", (long)slot["product_cost"]))
+					return Fail(route, TooFew, "too few resources for the product");
+				slot["product_buy_type"] = 1;
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_pc"] = AddUnit(account, (uint)product["itemLink_ui"]);
 				return r;
 			},
 			// The free daily prayer wins the first Gacha_Pray row; a gold or ruby prize is added to the account.

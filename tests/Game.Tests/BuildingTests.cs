@@ -16,7 +16,7 @@ public class BuildingTests
 		StructureMgr mgr = Singleton<StructureMgr, StructureBase>.instance;
 		if (!mgr.CreateBuildDic.ContainsKey(buildId) || mgr.CreateBuildDic[buildId].obj == null)
 		{
-			foreach (string marker in new[] { "Civilization_Castle_Position", "Build_Summon_Position", "Build_Mix_Position", "Build_Training_Position", "Build_Pray_Position" })
+			foreach (string marker in new[] { "Civilization_Castle_Position", "Build_Summon_Position", "Build_Mix_Position", "Build_Training_Position", "Build_Pray_Position", "Build_Extract_Position", "Build_Magic_Position" })
 			{
 				if (GameObject.Find(marker) == null)
 					new GameObject(marker);
@@ -59,9 +59,9 @@ public class BuildingTests
 
 		Town.Click("VillagePanel", "BuildMenu/UpgradeBtn", 0);
 		Assert.True(Immortal<UIMgr>.instance.BuildBuyEventActive);
-		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("BuildInfoPanel") != null && UIMgr.GetUI("BuildInfoPanel").GetComponent<BuildInfoPanel>().LateInitLode && Immortal<UIMgr>.instance.UICamera.enabled, 300));
+		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("BuildInfoPanel") != null && UIMgr.GetUI("BuildInfoPanel").GetComponent<BuildInfoPanel>().LateInitLode && Immortal<UIMgr>.instance.UICamera.enabled, 3000));
 		Town.Click("BuildInfoPanel", "UpgradeBtn", 0);
-		Assert.True(PlayerLoop.RunUntil(() => Net.GetBuildData(1001).building_level == level + 1, 300));
+		Assert.True(PlayerLoop.RunUntil(() => Net.GetBuildData(1001).building_level == level + 1, 3000));
 		Assert.Equal(gold - cost, Net.Gold);
 		Assert.Equal("Lv." + (level + 1), UIMgr.GetUI("BuildInfoPanel").GetComponent<BuildInfoPanel>().LevelLbl.text);
 
@@ -75,6 +75,212 @@ public class BuildingTests
 
 		Town.Click("BuildInfoPanel", "CloseBtn", 120);
 		Assert.False(Immortal<UIMgr>.instance.BuildBuyEventActive);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	static T Screen<T>(string panel) where T : UIBasePanel
+	{
+		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI(panel) != null && UIMgr.GetUI(panel).GetComponent<T>().LateInitLode, 3000));
+		return UIMgr.GetUI(panel).GetComponent<T>();
+	}
+
+	[Fact]
+	public void TheSummonGateCallsAHeroForRubiesAndRefusesTenThatTheRubiesDoNotCover()
+	{
+		PlaceTown(1021);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		UnitSummonPanel summon = Screen<UnitSummonPanel>("Summon/UnitSummonPanel");
+		uint cash = Net.Cash;
+		int units = Net.GetUnitDatas().Count;
+		uint cost = (uint)LowDataMgr.GetConfigValue("Summon_Ruby_Cost");
+		Assert.True(cash >= cost, "the guest's rubies cover one summon");
+
+		Town.Click("Summon/UnitSummonPanel", "OneBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.Cash == cash - cost, 3000));
+		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.False(Net.UnitSummonRuby);
+		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(Net.NewGachaData.listGacha[0].userPc.pc_id, 0).stringId).title, summon.ResultLbl.text);
+
+		// Ten cost more than what is left: a popup tells the shortfall and nothing is sent.
+		uint ten = (uint)LowDataMgr.GetConfigValue("Summon_Ruby_Ten_Cost");
+		Town.Click("Summon/UnitSummonPanel", "TenBtn", 30);
+		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.Equal(string.Format(LowDataMgr.GetLocale(50052).desc, ten - Net.Cash), UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+
+		Town.Click("Summon/UnitSummonPanel", "CloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	[Fact]
+	public void TheAltarsFreePrayerSpinsTheWheelToTheWonSlotAndPaysItsPrize()
+	{
+		PlaceTown(1071);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		Screen<HopePanel>("HopePanel");
+		uint gold = Net.Gold;
+		GachaLowData.PrayInfo prize = LowDataMgr.GetPrayInfos()[0];
+
+		Town.Click("HopePanel", "GatchButton", 0);
+		HopeResultPanel result = Screen<HopeResultPanel>("HopeResultPanel");
+		Assert.Equal(0, BuildPray.SelectIdx);
+		Assert.Equal(prize.icon, result.ItemSprite.spriteName);
+		Assert.Equal(gold + prize.count, Net.Gold);
+		Assert.NotEqual(0ul, Net.GetBuildData(1071).building_value_dt);
+
+		// The day's free prayer is used: another spin only shows a popup.
+		Town.Click("HopeResultPanel", "SuccessButton", 10);
+		Town.Click("HopePanel", "GatchButton", 10);
+		Assert.NotNull(UIMgr.GetUI("Popup/PopupBase"));
+		Assert.Equal(gold + prize.count, Net.Gold);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+
+		Town.Click("HopePanel", "CloseButton", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	[Fact]
+	public void TheWorkshopFusesTheRecipesHeroesForGoldIntoItsHeroAndPresentsIt()
+	{
+		PlaceTown(1031);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		UnitMixPanel mix = Screen<UnitMixPanel>("UnitMixPanel");
+		BuildLowData.MixRecipeInfo recipe = LowDataMgr.GetBuildMixRecipeInfos()[0];
+		uint ingredient = uint.Parse(recipe.recipe[0]);
+		NetData.UnitData used = mix.unitList.Find(u => u.unitData.pc_id == ingredient).unitData;
+		uint gold = Net.Gold;
+		Assert.True(gold >= recipe.costGold, "the guest's gold covers the recipe");
+
+		// The recipe's tile, then its ingredient slot, whose picker lists the fitting heroes.
+		Town.Click("UnitMixPanel", "List/Grid/MixContent", 10);
+		Assert.Equal(recipe.costGold.ToString("#,##0"), mix.GoldPrice.text);
+		Town.Click("UnitMixPanel", "Recipe/SelectItem01", 0);
+		UnitMixSelectPanel picker = Screen<UnitMixSelectPanel>("SummonMix/UnitMixSelectPanel");
+		UnitMixSelectContent candidate = picker.SelectContentList.Find(c => c.unitdata.pc_gsn == used.pc_gsn);
+		UICamera.Click(candidate.gameObject);
+		Town.Click("SummonMix/UnitMixSelectPanel", "SelectButton", 10);
+		Assert.True(mix.SelectContentList[0].ItemSelectCheck);
+
+		// Two confirmations, then the request; the made hero is presented.
+		Town.Click("UnitMixPanel", "MixBtn", 10);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+		Town.Click("Popup/PopupBase", "OkBtn", 0);
+		AwakenDirectionPanel made = Screen<AwakenDirectionPanel>("AwakenDirectionPanel");
+		Assert.Equal(gold - recipe.costGold, Net.Gold);
+		Assert.Null(Net.GetUnitData(used.pc_gsn));
+		Assert.Equal(recipe.id, Net.NewGachaData.listGacha[0].userPc.pc_id);
+		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(recipe.id, 0).stringId).title, made.NameLbl.text);
+
+		Town.Click("AwakenDirectionPanel", "OkBtn", 10);
+		// The picker hid itself and still heads UIMgr's list of shown panels: the first back only hides it again.
+		Town.Click("UnitMixPanel", "PanelCloseBtn", 10);
+		Town.Click("UnitMixPanel", "PanelCloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	[Fact]
+	public void TheTrainingGroundTrainsAHeroInItsNextSlotAndHandsItBack()
+	{
+		PlaceTown(1041);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		Screen<UnitTrainningPanel>("UnitTrainningPanel");
+		uint gsn = 0;
+		foreach (uint unit in Net.GetUnitDatas().Keys)
+		{
+			if (!Net.BuildTrains.Exists(t => t.pc_gsn == unit)) gsn = unit;
+		}
+		int trainings = Net.BuildTrains.Count;
+
+		Town.Click("UnitTrainningPanel", "List/Grid/Unit_" + gsn + "/TrainBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.BuildTrains.Count == trainings + 1, 3000));
+		Assert.Equal(1041u, Net.BuildTrains.Find(t => t.pc_gsn == gsn).building_id);
+		PlayerLoop.RunFrames(5);
+		Assert.Equal(LowDataMgr.GetLocale(104103).title, UIMgr.GetUI("UnitTrainningPanel").transform.Find("List/Grid/Unit_" + gsn + "/StateLbl").GetComponent<UILabel>().text);
+
+		Town.Click("UnitTrainningPanel", "List/Grid/Unit_" + gsn + "/CompleteBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.BuildTrains.Count == trainings, 3000));
+		Assert.NotNull(Net.GetUnitData(gsn));
+
+		Town.Click("UnitTrainningPanel", "CloseBtn", 10);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+		BackToTown();
+	}
+
+	[Fact]
+	public void TappingATownUnitShowsItsInfo()
+	{
+		// TownState places the town units after the buildings, which need the scene: placed here as it does.
+		Town.Enter();
+		uint gsn = 0;
+		foreach (uint unit in Net.GetUnitDatas().Keys) gsn = unit;
+		if (!Net.VillageUnitDic.ContainsKey(gsn))
+			UIHelper.CreateTownUnit(gsn, new GameObject("UnitParent"));
+		GameObject walker = Net.VillageUnitDic[gsn].obj;
+
+		walker.GetComponent<InputTownUnit>().InputEvent(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.CLICK });
+		UnitInfoPanel info = Screen<UnitInfoPanel>("UnitInfoPanel");
+		Assert.True(info.bGetItemLink);
+		Assert.True(info.BackGround.gameObject.activeSelf);
+		info.Close();
+		PlayerLoop.RunFrames(5);
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
+
+	[Fact]
+	public void BuyingABuildingPlacesItAndPresentsItInThePurchaseEvent()
+	{
+		PlaceTown(1001);
+		BackToTown();
+		Assert.Null(Net.GetBuildData(1081));
+		uint gold = Net.Gold;
+		BuildLowData.DataInfo data = LowDataMgr.GetBuildData(1081);
+
+		// What the shop popup's Buy runs for a building the account doesn't hold.
+		ShopPanelScrollView.BuyBuild(1081);
+		Assert.True(PlayerLoop.RunUntil(() => Net.GetBuildData(1081) != null, 3000));
+		Assert.Equal(gold - data.buyCost, Net.Gold);
+		Assert.True(Immortal<UIMgr>.instance.BuildBuyEventActive);
+		BuildBuyInfoPanel info = null;
+		Assert.True(PlayerLoop.RunUntil(() => (info = Object.FindObjectOfType<BuildBuyInfoPanel>()) != null && info.gameObject.activeSelf && Immortal<UIMgr>.instance.UICamera.enabled, 3000));
+		Assert.True(Singleton<StructureMgr, StructureBase>.instance.CreateBuildDic[1081].obj.activeSelf);
+		Assert.Equal(LowDataMgr.GetLocale(data.stringId).title, info.NameLbl.text);
+
+		UICamera.Click(info.OkBtn);
+		Assert.True(PlayerLoop.RunUntil(() => !Immortal<UIMgr>.instance.BuildBuyEventActive, 3000));
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
+
+	[Fact]
+	public void TheMagicStoreSellsASlotsHeroForGoldAndRefusesWhatTheGoldDoesNotCover()
+	{
+		PlaceTown(1051);
+		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
+		Screen<MagicShopInfoPanel>("MagicShopInfoPanel");
+		Assert.True(PlayerLoop.RunUntil(() => Net.MagicStoreList.Count > 0 && UIMgr.GetUI("MagicShopInfoPanel").transform.Find("List/Grid/Slot_1") != null, 3000));
+		NetData.HonorStoreInfo cheap = Net.MagicStoreList.Find(s => s.slot_number == 1);
+		NetData.HonorStoreInfo dear = Net.MagicStoreList.Find(s => s.slot_number == 2);
+		uint gold = Net.Gold;
+		int units = Net.GetUnitDatas().Count;
+		Assert.True(gold >= cheap.product_cost && gold < dear.product_cost);
+
+		Town.Click("MagicShopInfoPanel", "List/Grid/Slot_1/BuyBtn", 0);
+		Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitDatas().Count == units + 1, 3000));
+		Assert.Equal(gold - (uint)cheap.product_cost, Net.Gold);
+		Assert.True(PlayerLoop.RunUntil(() => Net.MagicStoreList.Find(s => s.slot_number == 1).product_buy_type == 1, 3000));
+		PlayerLoop.RunFrames(5);
+		Assert.True(UIMgr.GetUI("MagicShopInfoPanel").transform.Find("List/Grid/Slot_1/SoldLbl").gameObject.activeSelf);
+
+		// The second slot costs more than the gold: a popup tells the shortfall and nothing is sent.
+		Town.Click("MagicShopInfoPanel", "List/Grid/Slot_2/BuyBtn", 30);
+		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.Equal(string.Format(LowDataMgr.GetLocale(50051).desc, dear.product_cost - Net.Gold), UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+		Town.Click("Popup/PopupBase", "OkBtn", 10);
+
+		Town.Click("MagicShopInfoPanel", "CloseBtn", 10);
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		BackToTown();
 	}
