@@ -96,6 +96,8 @@ public static class Town
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
         Click("LoginPanel", "GuestLoginBtn", 1);
         PickNickname();
+        // The town's own setup goes on for some frames after its screen shows.
+        PlayerLoop.RunFrames(60);
     }
 
     // A new account picks its nickname before the town; then the town shows.
