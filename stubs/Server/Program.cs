@@ -19,6 +19,8 @@ namespace GameServerStandIn
 	///   /cdn/.../json/file_list*.json   the table files of the data folder (FileListModel rows)
 	///   /cdn/.../asset/file_list*.json  the asset bundle list: empty, there are none on this host
 	///   /cdn/.../json/NAME              the table file NAME from the data folder, as stored
+	///   /resource/upload                a table file posted by the makers' converter (dir "json"): stored in
+	///                                   the data folder and served from then on
 	///   anything else                   a game route (Routes)
 	/// </summary>
 	public static class Program
@@ -100,6 +102,10 @@ namespace GameServerStandIn
 			{
 				note = await Files(ctx, path);
 			}
+			else if (path.Equals("/resource/upload", StringComparison.Ordinal) && ctx.Request.HasFormContentType)
+			{
+				note = await Upload(ctx);
+			}
 			else
 			{
 				note = await Routes.Handle(ctx, path);
@@ -162,6 +168,34 @@ namespace GameServerStandIn
 
 			ctx.Response.StatusCode = 404;
 			return "no such file";
+		}
+
+		// The form's files, by their file name, over the table file of that name (or beside the accounts).
+		static async Task<string> Upload(HttpContext ctx)
+		{
+			IFormCollection form = await ctx.Request.ReadFormAsync();
+			JsonObject reply = new JsonObject { ["success"] = false };
+			if (form["dir"] != "json" || form.Files.Count == 0)
+			{
+				ctx.Response.StatusCode = 400;
+				await WriteJson(ctx, reply);
+				return "upload: not a table file";
+			}
+			List<string> names = new List<string>();
+			foreach (IFormFile file in form.Files)
+			{
+				string name = Path.GetFileName(file.FileName.Replace('\\', '/'));
+				string target;
+				if (!TableFiles().TryGetValue(name, out target)) target = Path.Combine(DataPath, name);
+				using (FileStream stream = File.Create(target))
+				{
+					await file.CopyToAsync(stream);
+				}
+				names.Add(name);
+			}
+			reply["success"] = true;
+			await WriteJson(ctx, reply);
+			return "upload: " + string.Join(", ", names);
 		}
 
 		// Every file under the data folder except the accounts, by file name (the first in path order wins).
