@@ -292,6 +292,11 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _StoreLowData.DataInfoDic.GetValueOrDefault(storeId);
 	}
 
+	public static Dictionary<uint, StoreLowData.DataInfo> GetStoreDic()
+	{
+		return _StoreLowData.DataInfoDic;
+	}
+
 	public static Dictionary<uint, StoreLowData.GuildInfo> GetGuildShopDic()
 	{
 		return _StoreLowData.GuildInfoDic;
@@ -309,6 +314,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 	public static StageLowData.DataInfo GetStage(uint stageId)
 	{
 		return _StageLowData.DataInfoDic.GetValueOrDefault(stageId);
+	}
+
+	// The stage's npc placement rows, in file order.
+	public static List<StageLowData.NpcPostingInfo> GetStageNpcPostingList(uint stageId)
+	{
+		return _StageLowData.NpcPostingInfoList.FindAll(info => info.stageId == stageId);
 	}
 
 	public static Dictionary<uint, StageLowData.BossIntroInfo> GetStageBossInfoDic()

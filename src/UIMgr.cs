@@ -60,6 +60,7 @@ public partial class UIMgr : Immortal<UIMgr>
 		if (null != basePanel)
 		{
 			basePanel.Show(args);
+			Immortal<UIMgr>.instance.OnShowPanel(basePanel);
 		}
 		else
 		{
@@ -1085,7 +1086,7 @@ public partial class UIMgr : Immortal<UIMgr>
 		}
 	}
 
-	protected void OnShowPanel(UIBasePanel basePanel)
+	public void OnShowPanel(UIBasePanel basePanel)
 	{
 		if (basePanel.ShowOption == UIMgr.ShowOption.Ignore)
 		{
@@ -1702,7 +1703,7 @@ public partial class UIMgr : Immortal<UIMgr>
 			}, false, false);
 		};
 		NextStap = false;
-		Immortal<UIMgr>.instance.UICamera.enabled = false;
+		Immortal<UIMgr>.instance.UICamera.enabled = true;
 		while(!NextStap)
 		{
 			yield return null;

@@ -28,12 +28,21 @@ public class VillagePanel : UIBasePanel
 	public GameObject ShopBtn;
 	public GameObject CollectionBtn;
 	public GameObject OptionBtn;
+	public GameObject MailBtn;
+	public GameObject GuildBtn;
+	public GameObject FriendBtn;
+	public GameObject MissionBtn;
+	public GameObject ChatBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
 	public UILabel BuildLevelLbl;
 	public GameObject UpgradeBtn;
+	public GameObject EnterBtn;
 	public GameObject BuildCloseBtn;
+
+	public GameObject FriendMenu;
+	public GameObject HomeBtn;
 
 	uint buildId;
 
@@ -72,9 +81,52 @@ public class VillagePanel : UIBasePanel
 			UIMgr.GoToGameOption();
 		};
 
+		UIEventListener.Get(MailBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMail();
+		};
+
+		// The guild's screen: the player's own guild once the server names one, else the create/join/search screen.
+		UIEventListener.Get(GuildBtn).onClick = (sender) =>
+		{
+			Singleton<WebSender>.instance.P_GUILD_INFO((response) =>
+			{
+				if ((string)response["ecode"] != "0")
+					return;
+				UIMgr.Open(Immortal<NetData>.instance.MyGuildInfoData.myGuildData.guild_position == 0 ? "Guild/GuildPanel" : "Guild/MyGuildPanel");
+			});
+		};
+
+		UIEventListener.Get(FriendBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToFriendPanel();
+		};
+
+		UIEventListener.Get(MissionBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMission();
+		};
+
+		UIEventListener.Get(ChatBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Chatting/ChattingPanel");
+		};
+
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
 		{
 			Immortal<UIMgr>.instance.SetBuildUpgradeEvent(buildId, false);
+		};
+
+		// Enters the building's own screen: summon (1021), fusion (1031), training (1041), prayer (1071).
+		UIEventListener.Get(EnterBtn).onClick = (sender) =>
+		{
+			switch (buildId)
+			{
+				case 1021: UIMgr.GoToSummonPanel(); break;
+				case 1031: Hide(); UIMgr.Open("UnitMixPanel"); break;
+				case 1041: UIMgr.GoToTraining(); break;
+				case 1071: Hide(); UIMgr.Open("HopePanel"); break;
+			}
 		};
 
 		// Leaving a building's menu drops its selection mark and goes back to the village menu.
@@ -82,6 +134,14 @@ public class VillagePanel : UIBasePanel
 		{
 			Singleton<StructureMgr, StructureBase>.instance.DestroySelectFx();
 			Show(eVillage.VillageMenu);
+		};
+
+		// Leaving a friend's town builds the player's own buildings again.
+		UIEventListener.Get(HomeBtn).onClick = (sender) =>
+		{
+			Immortal<NetData>.instance.friendVisitInfo.Clear();
+			Show(eVillage.VillageMenu);
+			Singleton<StructureMgr, StructureBase>.instance.BuildAll();
 		};
 
 		Singleton<EventListner>.instance.RegisterListner("OnUpdateAssets", OnUpdateAssets);
@@ -96,6 +156,7 @@ public class VillagePanel : UIBasePanel
 
 		VillageMenu.SetActive(curVillage == eVillage.VillageMenu);
 		BuildMenu.SetActive(curVillage == eVillage.BuildMenu);
+		FriendMenu.SetActive(curVillage == eVillage.FriendMenu);
 
 		SetAccountInfo();
 		if (curVillage == eVillage.BuildMenu)
@@ -111,6 +172,12 @@ public class VillagePanel : UIBasePanel
 		NetData netData = Immortal<NetData>.instance;
 		NicknameLbl.text = netData.Nickname;
 		LevelLbl.text = "Lv." + netData.UserLevel;
+		// In a friend's town the name and level are the friend's.
+		if (curVillage == eVillage.FriendMenu)
+		{
+			NicknameLbl.text = netData.friendVisitInfo.accountInfo.nickname;
+			LevelLbl.text = "Lv." + DataManager.GetAccountLevel(netData.friendVisitInfo.accountInfo.account_exp);
+		}
 		GoldLbl.text = netData.Gold.ToString("N0");
 		CashLbl.text = netData.Cash.ToString("N0");
 	}
@@ -124,6 +191,7 @@ public class VillagePanel : UIBasePanel
 		BuildLevelLbl.text = "Lv." + level;
 		// A building at its top level can't be upgraded.
 		UpgradeBtn.SetActive(level < data.maxLevel);
+		EnterBtn.SetActive(buildId == 1021 || buildId == 1031 || buildId == 1041 || buildId == 1071);
 	}
 
 	void OnUpdateAssets(object obj)

@@ -11,7 +11,7 @@ static class Program
 {
     const int QuietFrames = 150;  // a command's effects are settled after this many frames (5 s of game time) with no request in flight
     const int MaxSettleFrames = 9000;
-    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT | wait SECONDS | quit";
+    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT (\\n: Enter) | wait SECONDS | quit";
 
     static Type basePanelType;
 
@@ -72,8 +72,15 @@ static class Program
     static void Frame()
     {
         PlayerLoop.Step();
-        var now = Panels().ConvertAll(p => p.name);
-        foreach (string name in now) if (!shownPanels.Contains(name)) Console.WriteLine("player: panel opened: " + name);
+        List<GameObject> panels = Panels();
+        var now = panels.ConvertAll(p => p.name);
+        foreach (GameObject panel in panels)
+        {
+            if (shownPanels.Contains(panel.name)) continue;
+            Console.WriteLine("player: panel opened: " + panel.name);
+            // A message that goes by itself (the toast) is shown as it opens.
+            if (basePanelType != null && panel.GetComponent(basePanelType) == null) ShowChildren(panel.transform, "");
+        }
         foreach (string name in shownPanels) if (!now.Contains(name)) Console.WriteLine("player: panel closed: " + name);
         shownPanels = now;
     }
@@ -121,7 +128,8 @@ static class Program
             case "type":
                 int space = rest.IndexOf(' ');
                 if (space <= 0) break;
-                string path = rest.Substring(0, space), value = rest.Substring(space + 1);
+                // "\n" in TEXT is a new line (the Enter key of a text field).
+                string path = rest.Substring(0, space), value = rest.Substring(space + 1).Replace("\\n", "\n");
                 GameObject field = FindByPath(path);
                 if (field == null) Console.WriteLine("no such object: " + path);
                 else if (!UICamera.Type(field, value)) Console.WriteLine("not an input that takes text: " + path);
@@ -150,19 +158,32 @@ static class Program
     {
         if (!go.activeInHierarchy) return false;
         if (basePanelType == null) return go.GetComponent<UIPanel>() != null;
-        return go.GetComponent(basePanelType) != null;
+        // A panel of the game's, or another UIPanel on its own (the toast message).
+        return go.GetComponent(basePanelType) != null || go.GetComponent<UIPanel>() != null;
     }
 
     static GameObject FindByPath(string path)
     {
-        int slash = path.IndexOf('/');
-        string panelName = slash < 0 ? path : path.Substring(0, slash);
         foreach (GameObject panel in Panels())
         {
-            if (panel.name != panelName) continue;
-            if (slash < 0) return panel;
-            Transform t = panel.transform.Find(path.Substring(slash + 1));
-            if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            // A panel's name may hold slashes itself (a view in a folder: "Shop/ShopPanel").
+            if (path == panel.name) return panel;
+            if (!path.StartsWith(panel.name + "/")) continue;
+            Transform t = FindActive(panel.transform, path.Substring(panel.name.Length + 1).Split('/'), 0);
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    // The first active object at the path; of rows with one name (a list's copies) the first whose rest of the path is active.
+    static Transform FindActive(Transform parent, string[] names, int index)
+    {
+        if (index == names.Length) return parent;
+        foreach (Transform child in parent)
+        {
+            if (child.name != names[index] || !child.gameObject.activeInHierarchy) continue;
+            Transform found = FindActive(child, names, index + 1);
+            if (found != null) return found;
         }
         return null;
     }

@@ -17,6 +17,9 @@ public static class Town
     // What VillagePanel showed when the town was first entered.
     public static string FirstNickname, FirstGold;
 
+    // The game server's address the start gave; tests that point the game at their own listener leave it changed.
+    static string gameServerUrl;
+
     // Before any request is made: the updater address in JsonLoader reaches the stand-in through http_proxy,
     // loopback addresses (the stand-in's game server, the tests' own listeners) go direct; a clean persistent folder.
     [ModuleInitializer]
@@ -32,12 +35,22 @@ public static class Town
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
     }
 
+    // A free loopback port, for the chat server stand-in.
+    static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     static void StartServer()
     {
         var dir = new DirectoryInfo(AppContext.BaseDirectory);
         while (!File.Exists(Path.Combine(dir.FullName, "stubs", "Server", "Server.csproj"))) dir = dir.Parent;
         string dll = Path.Combine(dir.FullName, "stubs", "Server", "bin", "Debug", "net10.0", "Server.dll");
-        server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + serverPort) { RedirectStandardOutput = true, UseShellExecute = false });
+        server = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + serverPort + " --chat 127.0.0.1:" + FreePort()) { RedirectStandardOutput = true, UseShellExecute = false });
         server.OutputDataReceived += (s, e) => { };
         server.BeginOutputReadLine();
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch (InvalidOperationException) { } };
@@ -49,10 +62,19 @@ public static class Town
         throw new Exception("the server stand-in did not start");
     }
 
-    // Starts the game the first time; each call returns with VillagePanel shown.
+    // Starts the game the first time; each call returns with VillagePanel shown, signed in as a new guest
+    // (the game's own way back to the login: no guest id, GO_LOGIN), so each test starts from data/account.json.
     public static void Enter()
     {
-        if (server == null)
+        if (server != null)
+        {
+            Auth.SetActionUrl(gameServerUrl);
+            PlayerPrefs.SetString("GuestID", string.Empty);
+            Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);
+            Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
+            Click("LoginPanel", "GuestLoginBtn", 1);
+        }
+        else
         {
             StartServer();
             new GameObject("GameMain").AddComponent<GameMain>();
@@ -61,7 +83,9 @@ public static class Town
             var village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
             FirstNickname = village.NicknameLbl.text;
             FirstGold = village.GoldLbl.text;
+            gameServerUrl = Auth.ActionUrl;
         }
+        Auth.SetActionUrl(gameServerUrl);
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
     }
 
