@@ -37,6 +37,8 @@ public class UnitSimulation : MonoBehaviour
 
     void Start()
     {
+        // The scene's game info: it loads the tables and puts the target on the field.
+        new GameObject("SimulationGameInfo").AddComponent<SimulationGameInfo>();
         UseSkillNames = new List<string>();
 
         SetupMainCamera();

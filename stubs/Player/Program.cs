@@ -11,7 +11,7 @@ static class Program
 {
     const int QuietFrames = 150;  // a command's effects are settled after this many frames (5 s of game time) with no request in flight
     const int MaxSettleFrames = 9000;
-    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT (\\n: Enter) | wait SECONDS | quit";
+    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT (\\n: Enter) | type gui:N TEXT | wait SECONDS | quit";
 
     static Type basePanelType;
 
@@ -130,6 +130,16 @@ static class Program
                 if (space <= 0) break;
                 // "\n" in TEXT is a new line (the Enter key of a text field).
                 string path = rest.Substring(0, space), value = rest.Substring(space + 1).Replace("\\n", "\n");
+                // An OnGUI text field, by its number as `show` lists it.
+                if (path.StartsWith("gui:"))
+                {
+                    int number;
+                    if (!int.TryParse(path.Substring(4), out number) || !GUI.drawn.Exists(d => d.StartsWith("TextField " + number + ": "))) { Console.WriteLine("no such object: " + path); return true; }
+                    GUI.Type(number, value);
+                    Frame();
+                    Console.WriteLine("typed");
+                    return true;
+                }
                 GameObject field = FindByPath(path);
                 if (field == null) Console.WriteLine("no such object: " + path);
                 else if (!UICamera.Type(field, value)) Console.WriteLine("not an input that takes text: " + path);
