@@ -101,7 +101,6 @@ namespace GameServerStandIn
 			},
 		});
 
-		// A number of the request, the account or a table, whatever JSON type holds it.
 		static JsonObject StageRow(uint stageId)
 		{
 			JsonArray rows = JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Stage_Data.json"))).AsArray();
