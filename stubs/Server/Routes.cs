@@ -117,10 +117,22 @@ namespace GameServerStandIn
 				account = Current(ctx);
 				if (account == null)
 					return await Reply(ctx, Fail(route, NoAccount, "not logged in"));
-				return await Reply(ctx, areaRoute(route, account, body), account);
+				string note = await Reply(ctx, areaRoute(route, account, body), account);
+				AsRead(account);
+				return note;
 			}
 
 			return await Reply(ctx, Fail(route, NotServed, "route not served by the server stand-in"));
+		}
+
+		// The values a route wrote (a uint, a long, a string) read back as any number type, as the values read from
+		// account.json do: each part of the account is made again from its JSON text.
+		static void AsRead(JsonObject account)
+		{
+			foreach (string key in new List<string>(((IDictionary<string, JsonNode>)account).Keys))
+			{
+				if (account[key] != null) account[key] = JsonNode.Parse(account[key].ToJsonString());
+			}
 		}
 
 		static JsonObject LogIn(HttpContext ctx, JsonObject account)
