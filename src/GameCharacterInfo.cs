@@ -21,6 +21,9 @@ public class GameCharacterInfo
 
 	public int Hp;
 
+	// The buffs on the unit now.
+	public List<UnitBuff> Buffs = new List<UnitBuff>();
+
 	// The unit's attack ranges and delay.
 	private UnitLowData.AbilityInfo abilityInfo;
 
@@ -55,12 +58,12 @@ public class GameCharacterInfo
 
 	public float Atk
 	{
-		get { return Final(AbilityType.Attack) * (1f + Final(AbilityType.AttackRate)); }
+		get { return Final(AbilityType.Attack) * (1f + Final(AbilityType.AttackRate) + GetBuffValue(BuffType.Attack)); }
 	}
 
 	public float Def
 	{
-		get { return Final(AbilityType.Defence) * (1f + Final(AbilityType.DefenceRate)); }
+		get { return Final(AbilityType.Defence) * (1f + Final(AbilityType.DefenceRate) + GetBuffValue(BuffType.Def)); }
 	}
 
 	public float CriticalDmgRate
@@ -134,9 +137,15 @@ public class GameCharacterInfo
 		return addDoubleExp;
 	}
 
+	// The sum of the factor rates of the unit's buffs of the type.
 	public float GetBuffValue(BuffType type)
 	{
-		// No buff runs in this build.
-		return 0f;
+		float value = 0f;
+		for (int i = 0; i < Buffs.Count; i++)
+		{
+			if (Buffs[i].Type == type)
+				value += Buffs[i].Info.factorRate;
+		}
+		return value;
 	}
 }

@@ -50,13 +50,6 @@ public class InGameHUDPanel : UIBasePanel
 
 		if (MsgInfo.activeSelf && msgHideTime <= Time.time)
 			MsgInfo.SetActive(false);
-
-		PartyInfo.Init(G_GameInfo.PlayerController);
-
-		UIEventListener.Get(PauseBtn).onClick = (sender) =>
-		{
-			UIMgr.Open("InGame/InGamePausePanel", G_GameInfo.GameMode);
-		};
 	}
 
 	// Shows the seconds left as minutes:seconds.

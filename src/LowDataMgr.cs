@@ -545,6 +545,17 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _SkillTablesLowData.ActionInfoList.Find(info => info.unitIdx == unitId && info.skillIdx == skillIdx);
 	}
 
+	// The abilities a unit's skill applies, in table order.
+	public static List<SkillTablesLowData.AbilityInfo> GetSkillAbilities(uint unitId, uint skillIdx)
+	{
+		return _SkillTablesLowData.AbilityInfoList.FindAll(info => info.unitIdx == unitId && info.skillIdx == skillIdx);
+	}
+
+	public static SkillTablesLowData.BuffInfo GetSkillBuff(uint idx)
+	{
+		return _SkillTablesLowData.BuffInfoDic.GetValueOrDefault(idx);
+	}
+
 	public static List<SkillTablesLowData.LevelInfo> GetSkillLevelData(uint unitId, uint skillIdx)
 	{
 		return _SkillTablesLowData.LevelInfoList.FindAll(info => info.unitIdx == unitId && info.skillIdx == skillIdx);

@@ -95,7 +95,11 @@ public class Unit : GK_BaseUnit
 	// A unit without a living target takes the nearest living unit of the other side.
 	protected virtual void Update()
 	{
-		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || !Usable || StopState || isStatic)
+		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || !Usable)
+			return;
+
+		UpdateBuffs();
+		if (StopState || isStatic)
 			return;
 
 		Unit target = GetTarget();
@@ -177,7 +181,12 @@ public class Unit : GK_BaseUnit
 		if (G_GameInfo.GameInfo == null)
 			return;
 		if (state == UnitState.Dying && prev != UnitState.Dying)
+		{
+			// A fallen unit loses its buffs.
+			CharInfo.Buffs.Clear();
+			IsStun = false;
 			G_GameInfo.CharacterMgr.DieUnit(this);
+		}
 		else if (state == UnitState.Dead)
 			G_GameInfo.CharacterMgr.RemoveUnit(this);
 	}
@@ -311,6 +320,79 @@ public class Unit : GK_BaseUnit
 
 		if (CharInfo.Hp <= 0)
 			ChangeState(UnitState.Dying);
+	}
+
+	public void Heal(int amount)
+	{
+		if (!IsDie)
+			CharInfo.Hp = Math.Min(CharInfo.MaxHp, CharInfo.Hp + amount);
+	}
+
+	/// <summary>
+	/// Puts a buff of the buff table on the unit. A unit holds at most overLapCount buffs of one row
+	/// (at least one): the oldest gives way. A heal takes effect at once; a stun holds the unit in
+	/// its stun state until the buff ends.
+	/// </summary>
+	public void AddBuff(SkillTablesLowData.BuffInfo info, Unit caster)
+	{
+		if (IsDie)
+			return;
+
+		UnitBuff buff = new UnitBuff(info, caster);
+		if (buff.Type == BuffType.Heal)
+		{
+			Heal(Mathf.CeilToInt(CharInfo.MaxHp * info.factorRate));
+			return;
+		}
+
+		List<UnitBuff> same = CharInfo.Buffs.FindAll(b => b.Info.Indx == info.Indx);
+		if (same.Count >= Math.Max(1, (int)info.overLapCount))
+			CharInfo.Buffs.Remove(same[0]);
+		CharInfo.Buffs.Add(buff);
+
+		if (buff.Type == BuffType.Stun)
+			IsStun = true;
+	}
+
+	// Each buff takes effect at its tic and is taken off when its time is up.
+	void UpdateBuffs()
+	{
+		for (int i = CharInfo.Buffs.Count - 1; i >= 0 && i < CharInfo.Buffs.Count; i--)
+		{
+			UnitBuff buff = CharInfo.Buffs[i];
+			if (buff.Info.tic > 0f && buff.NextTicTime <= Time.time)
+			{
+				buff.NextTicTime += buff.Info.tic;
+				BuffTic(buff);
+				if (IsDie)
+					return;
+			}
+			if (buff.EndTime <= Time.time)
+			{
+				CharInfo.Buffs.RemoveAt(i);
+				if (buff.Type == BuffType.Stun)
+					IsStun = CharInfo.Buffs.Exists(b => b.Type == BuffType.Stun);
+			}
+		}
+	}
+
+	// A heal over time heals factorRate of the max HP; a damage over time deals factorRate of the
+	// caster's attack.
+	void BuffTic(UnitBuff buff)
+	{
+		switch (buff.Type)
+		{
+			case BuffType.HealDot:
+				Heal(Mathf.CeilToInt(CharInfo.MaxHp * buff.Info.factorRate));
+				break;
+			case BuffType.BleedingDot:
+			case BuffType.BurnDot:
+			case BuffType.PoisoningDot:
+			case BuffType.IceDot:
+				if (buff.Caster != null && buff.Caster.CharInfo != null)
+					TakeDamage(buff.Caster, 1f, buff.Caster.CharInfo.Atk * buff.Info.factorRate, eAttackType.Range);
+				break;
+		}
 	}
 
 	// Pushes the unit away from pusher, power units over time seconds.

@@ -142,7 +142,8 @@ public class StageTests
         game.AutoMode = false;
         Assert.False(game.unitAI.SetEvasion(pc, weak));
         game.AutoMode = true;
-        // A unit takes the nearest living foe and, with auto on, goes from idle to the attack.
+        // A unit takes the nearest living foe and, with auto on and its skill cooling down, goes from idle to the attack.
+        pc.SkillCtlr.StartCoolTime(0);
         PlayerLoop.RunFrames(2);
         Assert.Equal(UnitState.Attack, pc.CurrentState);
         Assert.NotSame(strong, pc.GetTarget());
