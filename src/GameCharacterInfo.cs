@@ -3,7 +3,7 @@ using UnityEngine;
 using Attribute = Kpro.Attribute;
 
 /// <summary>
-/// A unit's stats in battle: the stat sums from GK_StatGenerator, its level and its current HP.
+/// A unit's stats in battle: the stat sums from GK_StatGenerator, its level, its current HP and its buffs.
 /// </summary>
 public class GameCharacterInfo
 {
