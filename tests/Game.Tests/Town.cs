@@ -96,6 +96,8 @@ public static class Town
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
         Click("LoginPanel", "GuestLoginBtn", 1);
         PickNickname();
+        // The town scene's load may still be pending when VillagePanel opens: let it finish, as the first start does.
+        PlayerLoop.RunFrames(30);
     }
 
     // A new account picks its nickname before the town; then the town shows.
