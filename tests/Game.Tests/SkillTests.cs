@@ -85,9 +85,18 @@ public class SkillTests
         // A stun holds the unit in its stun state for its 2 s, then it acts again.
         foes[0].AddBuff(LowDataMgr.GetSkillBuff(4), pc);
         Assert.True(PlayerLoop.RunUntil(() => foes[0].CurrentState == UnitState.Stun, 10));
+        Assert.False(foes[0].SetEvasion());
         Assert.True(PlayerLoop.RunUntil(() => !foes[0].IsStun, 200));
         PlayerLoop.RunFrames(2);
         Assert.NotEqual(UnitState.Stun, foes[0].CurrentState);
+
+        // The AI uses a skill that needs its target only once the target is within the action's range.
+        pc.SkillCtlr.ResetSkill();
+        pc.SetTarget(foes[1].GetInstanceID());
+        PlayerLoop.RunFrames(2);
+        Assert.True(pc.SkillCtlr.IsAbleSkill(0));
+        pc.cachedTransform.position = foes[1].cachedTransform.position + new Vector3(0f, 0f, -1.5f);
+        Assert.True(PlayerLoop.RunUntil(() => !pc.SkillCtlr.IsAbleSkill(0), 5));
 
         // An ignore-defence buff makes the damage rule skip the target's defence; a fallen unit loses its buffs.
         pc.AddBuff(new SkillTablesLowData.BuffInfo { Indx = 99, buffType = (byte)BuffType.IgnoreDef, factorRate = 1f, durationTime = 5f }, pc);
