@@ -60,7 +60,6 @@ public partial class UIMgr : Immortal<UIMgr>
 		if (null != basePanel)
 		{
 			basePanel.Show(args);
-			Immortal<UIMgr>.instance.OnShowPanel(basePanel);
 		}
 		else
 		{
