@@ -352,6 +352,16 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _RaidLowData.SecretDataInfoDic.GetValueOrDefault(id);
 	}
 
+	public static List<RaidLowData.DataInfo> GetRaidDataList()
+	{
+		return new List<RaidLowData.DataInfo>(_RaidLowData.DataInfoDic.Values);
+	}
+
+	public static List<RaidLowData.SecretDataInfo> GetSecretRaidDataList()
+	{
+		return new List<RaidLowData.SecretDataInfo>(_RaidLowData.SecretDataInfoDic.Values);
+	}
+
 	public static RaidLowData.BossInfo GetRaidBossData(uint raidId)
 	{
 		return _RaidLowData.BossInfoDic.GetValueOrDefault(raidId);

@@ -32,6 +32,8 @@ public class SceneManager : Immortal<SceneManager>
 		AddState<LoginState>();
 		AddState<TownState>();
 		AddState<WorldBossGameState>();
+		AddState<RaidGameState>();
+		AddState<InfiniteGameState>();
 		AddState<GameReadyState>();
 	}
 
@@ -86,6 +88,14 @@ public class SceneManager : Immortal<SceneManager>
 			if (curState is WorldBossGameState)
 				return GetState<GameReadyState>();
 			return GetState<WorldBossGameState>();
+		case _ACTION.PLAY_RAID:
+			if (curState is RaidGameState)
+				return GetState<GameReadyState>();
+			return GetState<RaidGameState>();
+		case _ACTION.PLAY_INFINITE:
+			if (curState is InfiniteGameState)
+				return GetState<GameReadyState>();
+			return GetState<InfiniteGameState>();
 		}
 
 		return null;

@@ -28,6 +28,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject ShopBtn;
 	public GameObject CollectionBtn;
 	public GameObject OptionBtn;
+	public GameObject RaidBtn;
+	public GameObject WorldBossBtn;
+	public GameObject InfiniteBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -70,6 +73,22 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(OptionBtn).onClick = (sender) =>
 		{
 			UIMgr.GoToGameOption();
+		};
+
+		UIEventListener.Get(RaidBtn).onClick = (sender) =>
+		{
+			Immortal<NetData>.instance.curRaidType = eRaidType.Main;
+			UIMgr.Open("Raid/RaidPanel", Immortal<NetData>.instance.curRaidType, false);
+		};
+
+		UIEventListener.Get(WorldBossBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("WorldBoss/WorldBossSelectPanel");
+		};
+
+		UIEventListener.Get(InfiniteBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("InfiniteTop/InfiniteTopPanel");
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>

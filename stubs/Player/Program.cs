@@ -155,13 +155,12 @@ static class Program
 
     static GameObject FindByPath(string path)
     {
-        int slash = path.IndexOf('/');
-        string panelName = slash < 0 ? path : path.Substring(0, slash);
         foreach (GameObject panel in Panels())
         {
-            if (panel.name != panelName) continue;
-            if (slash < 0) return panel;
-            Transform t = panel.transform.Find(path.Substring(slash + 1));
+            // A panel's name may hold '/' (the view path UIMgr names it by).
+            if (path != panel.name && !path.StartsWith(panel.name + "/")) continue;
+            if (path == panel.name) return panel;
+            Transform t = panel.transform.Find(path.Substring(panel.name.Length + 1));
             if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
         }
         return null;

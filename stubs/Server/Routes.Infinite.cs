@@ -1,0 +1,75 @@
+// Stand-in for the game's server: the infinite tower routes.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		public const string NoInfiniteStage = "E_20140"; // a floor id the table does not hold, or no floor started
+
+		static readonly int infiniteRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			// The account's cleared floors per difficulty; the ranking holds the account itself.
+			["/infinitytower"] = (route, account, body) =>
+			{
+				JsonArray floors = InfiniteFloors(account);
+				JsonObject r = Ok(route);
+				r["user_infinitytower"] = Copy(floors);
+				r["normal_ranks"] = InfiniteRanks(account, floors, 1);
+				r["hard_ranks"] = InfiniteRanks(account, floors, 2);
+				r["normal_rank"] = 1; r["hard_rank"] = 1;
+				return r;
+			},
+			// The energy cost is the Infinite_Data row's useEnerge.
+			["/infinitytower/start"] = (route, account, body) =>
+			{
+				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)body["id_ui"]);
+				if (row == null) return Fail(route, NoInfiniteStage, "no Infinite_Data row " + body["id_ui"]);
+				JsonObject info = account["user_main_info"].AsObject();
+				uint cost = (uint)row["useEnerge_b"];
+				if ((uint)info["energy"] < cost) return Fail(route, NotEnoughEnergy, "energy below the floor's cost");
+				info["energy"] = (uint)info["energy"] - cost;
+				account["playing_floor"] = (uint)body["id_ui"];
+				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
+			},
+			// A cleared floor becomes the difficulty's last cleared floor when it is higher.
+			["/infinitytower/end"] = (route, account, body) =>
+			{
+				if (account["playing_floor"] == null) return Fail(route, NoInfiniteStage, "no floor started");
+				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)account["playing_floor"]);
+				account.Remove("playing_floor");
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				if ((bool)body["clear"])
+				{
+					JsonObject floor = null;
+					foreach (JsonNode f in InfiniteFloors(account))
+						if ((int)f["map_level"] == (int)row["mapLevel_b"]) floor = f.AsObject();
+					if (floor == null)
+						InfiniteFloors(account).Add(floor = new JsonObject { ["map_level"] = (int)row["mapLevel_b"], ["last_clear_floor"] = 0, ["last_clear_dt"] = 0 });
+					if ((int)row["level_ui"] > (int)floor["last_clear_floor"]) floor["last_clear_floor"] = (int)row["level_ui"];
+					floor["last_clear_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+					r["user_infinitytower"] = Copy(floor);
+				}
+				return r;
+			},
+		});
+
+		static JsonArray InfiniteFloors(JsonObject account)
+		{
+			if (account["user_infinitytower"] == null) account["user_infinitytower"] = new JsonArray();
+			return account["user_infinitytower"].AsArray();
+		}
+
+		static JsonArray InfiniteRanks(JsonObject account, JsonArray floors, int mapLevel)
+		{
+			JsonArray ranks = new JsonArray();
+			foreach (JsonNode f in floors)
+				if ((int)f["map_level"] == mapLevel && (int)f["last_clear_floor"] > 0)
+					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)f["last_clear_floor"], ["rep_pc_id"] = 0 });
+			return ranks;
+		}
+	}
+}

@@ -1,0 +1,95 @@
+// Stand-in for the game's server: the raid and secret dungeon routes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		// Error codes of the raid routes.
+		public const string NotEnoughRaidTicket = "E_20130"; // /raid/start without tickets and without expend_cash
+		public const string NotEnoughEnergy = "E_20131";     // a start costing more energy than the account holds
+		public const string NoRaidStage = "E_20132";         // a raid id the table does not hold
+		public const string NotEnoughCash = "E_20133";       // a paid entry costing more cash than the account holds
+
+		static readonly int raidRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			// The ticket cost is the Raid_Data row's useValue; without tickets the entry is paid with the
+			// configured cash price when the request says expend_cash.
+			["/raid/start"] = (route, account, body) =>
+			{
+				JsonObject row = TableRow("Raid_Data", "id_ui", (uint)body["raidid"]);
+				if (row == null) return Fail(route, NoRaidStage, "no Raid_Data row " + body["raidid"]);
+				JsonObject info = account["user_main_info"].AsObject();
+				uint cost = (uint)row["useValue_b"];
+				if (body["expend_cash"] != null && (bool)body["expend_cash"])
+				{
+					uint price = (uint)ConfigValue("EnterPoint_Raid_Enter_Ruby");
+					if ((uint)info["cash"] < price) return Fail(route, NotEnoughCash, "cash below the raid entry price");
+					info["cash"] = (uint)info["cash"] - price;
+				}
+				else
+				{
+					if ((uint)info["raid_ticket"] < cost) return Fail(route, NotEnoughRaidTicket, "raid tickets below the raid's cost");
+					info["raid_ticket"] = (uint)info["raid_ticket"] - cost;
+				}
+				account["playing_raid"] = (uint)body["raidid"];
+				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
+			},
+			// The energy cost is the Raid_Secret row's useEnergyValue.
+			["/raid/secret/start"] = (route, account, body) =>
+			{
+				JsonObject row = TableRow("Raid_Secret", "id_ui", (uint)body["raidid"]);
+				if (row == null) return Fail(route, NoRaidStage, "no Raid_Secret row " + body["raidid"]);
+				JsonObject info = account["user_main_info"].AsObject();
+				uint cost = (uint)row["useEnergyValue_b"];
+				if ((uint)info["energy"] < cost) return Fail(route, NotEnoughEnergy, "energy below the secret dungeon's cost");
+				info["energy"] = (uint)info["energy"] - cost;
+				account["playing_raid"] = (uint)body["raidid"];
+				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
+			},
+			["/raid/end"] = RaidEnd,
+			["/raid/secret/end"] = RaidEnd,
+		});
+
+		// A won raid is kept in user_raids (the /main reply's cleared raids).
+		static JsonObject RaidEnd(string route, JsonObject account, JsonObject body)
+		{
+			if (account["playing_raid"] == null) return Fail(route, NoRaidStage, "no raid started");
+			uint raidId = (uint)account["playing_raid"];
+			account.Remove("playing_raid");
+			if ((bool)body["success"])
+			{
+				JsonArray raids = account["user_raids"] as JsonArray;
+				if (raids == null) account["user_raids"] = raids = new JsonArray();
+				bool known = false;
+				foreach (JsonNode raid in raids) known |= (uint)raid["stage_id"] == raidId;
+				if (!known) raids.Add(new JsonObject { ["stage_id"] = raidId });
+			}
+			JsonObject r = Ok(route); r["user_main_info"] = Copy(account["user_main_info"]); return r;
+		}
+
+		// The row of data/TABLE.json whose idField is id, or null.
+		static JsonObject TableRow(string table, string idField, uint id)
+		{
+			foreach (JsonNode row in Table(table))
+				if (row[idField] != null && (uint)row[idField] == id) return row.AsObject();
+			return null;
+		}
+
+		static JsonArray Table(string table)
+		{
+			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, table + ".json"))).AsArray();
+		}
+
+		// Config_Data's value_f of name (0 when the table has no such row).
+		static float ConfigValue(string name)
+		{
+			foreach (JsonNode row in Table("Config_Data"))
+				if ((string)row["name_c"] == name) return (float)row["value_f"];
+			return 0f;
+		}
+	}
+}
