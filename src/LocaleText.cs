@@ -3,7 +3,7 @@
 /// </summary>
 public enum LocaleText : uint
 {
-	Raid_Nodungeon = 3320,
-	Raid_Nortry = 3321,
-	Raid_Nounlock = 3322,
+	Raid_Nodungeon = 1546,
+	Raid_Nortry = 1547,
+	Raid_Nounlock = 1548,
 }
