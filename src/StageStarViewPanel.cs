@@ -1,19 +1,30 @@
 using UnityEngine;
 
 /// <summary>
-/// The win screen of a raid: the stars earned (parameters: star count, stage id, the rewards), then
-/// the raid's result screen with its retry, next and town buttons.
+/// The result of a stage, opened when its end has been sent with the clear rank, the stage id and
+/// the rewards gathered: cleared or failed, the stars of the rank and the gold the account now
+/// holds. The town button (and the back key) go back to town; after a raid the next button opens
+/// the raid's result screen with its retry, next-difficulty and town buttons.
 /// </summary>
 public class StageStarViewPanel : UIBasePanel
 {
-	public GameObject[] Stars;
+	public UILabel TitleLbl;
+	public UILabel ResultLbl;
+	public UILabel StarLbl;
+	public UILabel GoldLbl;
+	public GameObject TownBtn;
 	public GameObject NextBtn;
 
 	public override void Init()
 	{
 		base.Init();
 
-		UIEventListener.Get(NextBtn).onClick = delegate(GameObject go)
+		UIEventListener.Get(TownBtn).onClick = (sender) =>
+		{
+			Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_NEXT);
+		};
+
+		UIEventListener.Get(NextBtn).onClick = (sender) =>
 		{
 			Close();
 			UIMgr.Open("RaidResultPanel", true);
@@ -23,11 +34,20 @@ public class StageStarViewPanel : UIBasePanel
 	public override void LateInit()
 	{
 		base.LateInit();
-		if (parameters == null || parameters.Length == 0)
-			return;
 
-		uint starCount = (uint)parameters[0];
-		for (int i = 0; i < Stars.Length; i++)
-			Stars[i].SetActive(i < starCount);
+		uint rank = (uint)parameters[0];
+		StageLowData.DataInfo stage = LowDataMgr.GetStage((uint)parameters[1]);
+
+		TitleLbl.text = stage != null ? LowDataMgr.GetLocale(stage.stringId).title : string.Empty;
+		ResultLbl.text = rank > 0 ? "Clear" : "Failed";
+		StarLbl.text = rank + "/3";
+		GoldLbl.text = Immortal<NetData>.instance.Gold.ToString("N0");
+		NextBtn.SetActive(G_GameInfo.GameMode == GAME_MODE.RAID);
+	}
+
+	public override PrevReturnType Prev()
+	{
+		Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_NEXT);
+		return PrevReturnType.Not;
 	}
 }
