@@ -323,9 +323,10 @@ public class GameInfoBase : MonoBehaviour
 		PrepareEnd = true;
 	}
 
+	// GameLive stays set: the raid and world boss infos read GameLive false as a game still
+	// loading, and send their play action again when it loads too long.
 	public virtual void EndGame(bool isSuccess)
 	{
-		GameLive = false;
 		isEnd = true;
 		endTime = Time.time;
 	}

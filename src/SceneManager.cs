@@ -167,10 +167,13 @@ public class SceneManager : Immortal<SceneManager>
 	}
 
 	/// <summary>
-	/// There is no loading tip view, so nothing is shown; callback runs at once.
+	/// There is no loading tip view, so nothing is shown; callback runs at once. Hiding it ends a
+	/// scene change, so the UI camera the start screens turned off takes input again.
 	/// </summary>
 	public void ShowLoadingTipPanel(bool show, System.Action callback = null, eLoadingTipType type = eLoadingTipType.NONE)
 	{
+		if (!show)
+			Immortal<UIMgr>.instance.UICamera.enabled = true;
 		if (callback != null)
 			callback();
 	}

@@ -53,9 +53,8 @@ public class Unit : GK_BaseUnit
 	protected virtual void Awake()
 	{
 		cachedTransform = transform;
+		GK_ModelCreator.SetupStandardComponent(transform);
 		navAgent = GetComponent<NavMeshAgent>();
-		if (navAgent == null)
-			navAgent = gameObject.AddComponent<NavMeshAgent>();
 		DamageMeter = new DamageMeter(this);
 
 		// The model's art is not loaded here: a blank model object keeps the animation state.
@@ -95,7 +94,7 @@ public class Unit : GK_BaseUnit
 	// A unit without a living target takes the nearest living unit of the other side.
 	protected virtual void Update()
 	{
-		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || !Usable || StopState || isStatic)
+		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || G_GameInfo.GameInfo.isEnd || !Usable || StopState || isStatic)
 			return;
 
 		Unit target = GetTarget();
@@ -300,14 +299,19 @@ public class Unit : GK_BaseUnit
 
 	public void TakeDamage(Unit attacker, float rate, float damage, eAttackType attackType)
 	{
-		if (NotDamMode || IsDie)
+		if (IsDie)
 			return;
 
+		// The meters count the hits on a unit that takes no damage too: the world boss (kept so
+		// for its whole fight) is scored by the damage done to it.
 		int dam = Mathf.CeilToInt(damage * rate);
-		CharInfo.Hp = Math.Max(0, CharInfo.Hp - dam);
 		DamageMeter.AddDamagedInfo(dam);
 		if (attacker != null)
 			attacker.DamageMeter.AddHitInfo(dam);
+		if (NotDamMode)
+			return;
+
+		CharInfo.Hp = Math.Max(0, CharInfo.Hp - dam);
 
 		if (CharInfo.Hp <= 0)
 			ChangeState(UnitState.Dying);

@@ -76,7 +76,7 @@ namespace GameServerStandIn
 		static JsonObject WorldBossRecord(JsonObject account)
 		{
 			if (account["world_boss"] == null)
-				account["world_boss"] = new JsonObject { ["BestMyRank"] = 0, ["BestTotal"] = 0, ["SumMyRank"] = 0, ["SumTotal"] = 0 };
+				account["world_boss"] = new JsonObject { ["BestMyRank"] = 0u, ["BestTotal"] = 0ul, ["SumMyRank"] = 0u, ["SumTotal"] = 0ul };
 			return account["world_boss"].AsObject();
 		}
 

@@ -19,6 +19,7 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             WWW.WaitPending();
             for (int pass = 0; pass < 10 && RunStarts(); pass++) { }
+            TriggerContacts.Step();
             foreach (var mb in Behaviours()) if (Runs(mb)) Lifecycle.Call(mb, "Update");
             RunInvokes();
             Coroutines.Resume(false);
