@@ -20,6 +20,13 @@ public class InfiniteGameState : SceneStateBase
 		});
 	}
 
+	// The game's screens (HUD, result) close when it is left.
+	public override void OnExit(System.Action callback)
+	{
+		UIMgr.ClearAll();
+		base.OnExit(callback);
+	}
+
 	void OnLevelWasLoaded(int level)
 	{
 		if (enabled == true && Application.loadedLevelName == curStageLowData.stageName)
@@ -30,6 +37,8 @@ public class InfiniteGameState : SceneStateBase
 				IsMapLoad = true;
 			}, false);
 
+			// The town's screens close; the game opens its own.
+			UIMgr.ClearAll();
 			SceneSetting();
 
 			InitGame();

@@ -22,6 +22,13 @@ public class RaidGameState : SceneStateBase
 		}, Immortal<NetData>.instance.curRaidType == eRaidType.Secret ? SceneManager.eLoadingTipType.SECRET_RAID : SceneManager.eLoadingTipType.NONE);
 	}
 
+	// The game's screens (HUD, result) close when it is left.
+	public override void OnExit(System.Action callback)
+	{
+		UIMgr.ClearAll();
+		base.OnExit(callback);
+	}
+
 	void OnLevelWasLoaded(int level)
 	{
 		if (enabled == true && Application.loadedLevelName == mapName)
@@ -32,6 +39,8 @@ public class RaidGameState : SceneStateBase
 				IsMapLoad = true;
 			}, false);
 
+			// The town's screens close; the game opens its own.
+			UIMgr.ClearAll();
 			SceneSetting();
 
 			InitGame();

@@ -155,11 +155,11 @@ static class Program
 
     static GameObject FindByPath(string path)
     {
+        // A panel's name may hold a slash itself (Ready/ReadyPanel): the path starts with the whole name.
         foreach (GameObject panel in Panels())
         {
-            // A panel's name may hold '/' (the view path UIMgr names it by).
-            if (path != panel.name && !path.StartsWith(panel.name + "/")) continue;
             if (path == panel.name) return panel;
+            if (!path.StartsWith(panel.name + "/")) continue;
             Transform t = panel.transform.Find(path.Substring(panel.name.Length + 1));
             if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
         }
