@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Game mode for a floor of the infinite tower. The map's InfiniteSpawnGroups are the floor's
 /// waves: the first spawns at the start and each one's last death (NextWave) spawns the next.
-/// Clearing the last wave wins the floor; the floor's time running out or the player's side
-/// falling loses it. The end is sent with P_INFINITE_END and the result shown in the ranking
+/// Clearing the last wave wins the floor; the floor's time running out loses it, and so does
+/// giving up in the revive panel that opens when the player's side has fallen. The end is sent with P_INFINITE_END and the result shown in the ranking
 /// screen. The revive panel brings the player's units back through RevivePlayer.
 /// </summary>
 public class InfiniteGameInfo : GameInfoBase
@@ -104,11 +104,9 @@ public class InfiniteGameInfo : GameInfoBase
 	{
 		base.OnDieUnit(deadUnit);
 
-		if (!PrepareEnd && !isEnd && deadUnit.TeamID == (byte)eTeamType.Team1 && characterMgr.AliveList(eTeamType.Team1).Count == 0)
-		{
-			PrepareEndGame(false);
-			EndGame(false);
-		}
+		// The tower has no revive: the panel offers giving up (a loss) or retrying.
+		if (!PrepareEnd && !isEnd && deadUnit.TeamID == (byte)eTeamType.Team1 && FindOwnerPlayerController().AliveCount() == 0)
+			UIMgr.Open("InGame/InGameRevivePanel");
 	}
 
 	public override void EndGame(bool isSuccess)

@@ -231,6 +231,24 @@ public class RaidGameInfo : GameInfoBase
 		SetMapData();
 	}
 	
+    // The boss's fall wins the raid; when the player's units are all down the revive panel offers
+    // a revive or giving up.
+    protected override void OnDieUnit(Unit deadUnit)
+    {
+        base.OnDieUnit(deadUnit);
+
+        if (PrepareEnd || isEnd)
+            return;
+
+        if (deadUnit == BossUnit)
+        {
+            PrepareEndGame(true);
+            EndGame(true);
+        }
+        else if (deadUnit.TeamID == (byte)eTeamType.Team1 && FindOwnerPlayerController().AliveCount() == 0)
+            UIMgr.Open("InGame/InGameRevivePanel");
+    }
+
 	public override void EndGame(bool isSuccess)
 	{
 		base.EndGame(isSuccess);

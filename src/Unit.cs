@@ -63,6 +63,9 @@ public class Unit : GK_BaseUnit
 		model.transform.localPosition = Vector3.zero;
 		model.AddComponent<Animation>();
 		Model.Init(model, gameObject, 1f);
+		// The blob shadow under the unit (blank art).
+		shadowGO = new GameObject("Shadow");
+		shadowGO.transform.parent = transform;
 		Animator.Init(model, null, null);
 
 		SkillCtlr = gameObject.AddComponent<SkillController>();

@@ -50,6 +50,16 @@ namespace GameServerStandIn
 				account["playing_raid"] = (uint)body["raidid"];
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
+			// The revive's price (Config Try_Resurrection_Ruby) is what the client checked against the cash.
+			["/raid/revive"] = (route, account, body) =>
+			{
+				if (account["playing_raid"] == null) return Fail(route, NoRaidStage, "no raid started");
+				JsonObject info = account["user_main_info"].AsObject();
+				uint price = (uint)ConfigValue("Try_Resurrection_Ruby");
+				if ((uint)info["cash"] < price) return Fail(route, NotEnoughCash, "cash below the revive price");
+				info["cash"] = (uint)info["cash"] - price;
+				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
+			},
 			["/raid/end"] = RaidEnd,
 			["/raid/secret/end"] = RaidEnd,
 		});
