@@ -104,6 +104,11 @@ public class InfiniteGameInfo : GameInfoBase
 	{
 		base.OnDieUnit(deadUnit);
 
+		// The npc's spawner tells its wave (InfiniteSpawnGroup), which sends NextWave when all fell.
+		Npc npc = deadUnit as Npc;
+		if (npc != null && npc.spawnner != null)
+			npc.spawnner.SendEvent((int)SpawnGroup.eEvent.Dead);
+
 		// The tower has no revive: the panel offers giving up (a loss) or retrying.
 		if (!PrepareEnd && !isEnd && deadUnit.TeamID == (byte)eTeamType.Team1 && FindOwnerPlayerController().AliveCount() == 0)
 			UIMgr.Open("InGame/InGameRevivePanel");

@@ -358,6 +358,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _RaidLowData.SecretDataInfoDic.GetValueOrDefault(id);
 	}
 
+	// The unit a tower floor puts in slot unitNum of spawn group groupNo, or null.
+	public static InfiniteLowData.PostingInfo GetInfinitePosting(uint stageId, uint groupNo, uint unitNum)
+	{
+		return _InfiniteLowData.PostingInfoList.Find(info => info.stageId == stageId && info.groupNo == groupNo && info.unitNum == unitNum);
+	}
+
 	public static List<RaidLowData.DataInfo> GetRaidDataList()
 	{
 		return new List<RaidLowData.DataInfo>(_RaidLowData.DataInfoDic.Values);
