@@ -25,20 +25,20 @@ namespace GameServerStandIn
 			// The energy cost is the Infinite_Data row's useEnerge.
 			["/infinitytower/start"] = (route, account, body) =>
 			{
-				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)body["id_ui"]);
+				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)Num(body["id_ui"]));
 				if (row == null) return Fail(route, NoInfiniteStage, "no Infinite_Data row " + body["id_ui"]);
 				JsonObject info = account["user_main_info"].AsObject();
-				uint cost = (uint)row["useEnerge_b"];
-				if ((uint)info["energy"] < cost) return Fail(route, NotEnoughEnergy, "energy below the floor's cost");
-				info["energy"] = (uint)info["energy"] - cost;
-				account["playing_floor"] = (uint)body["id_ui"];
+				uint cost = (uint)Num(row["useEnerge_b"]);
+				if ((uint)Num(info["energy"]) < cost) return Fail(route, NotEnoughEnergy, "energy below the floor's cost");
+				info["energy"] = (uint)Num(info["energy"]) - cost;
+				account["playing_floor"] = (uint)Num(body["id_ui"]);
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
 			// A cleared floor becomes the difficulty's last cleared floor when it is higher.
 			["/infinitytower/end"] = (route, account, body) =>
 			{
 				if (account["playing_floor"] == null) return Fail(route, NoInfiniteStage, "no floor started");
-				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)account["playing_floor"]);
+				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)Num(account["playing_floor"]));
 				account.Remove("playing_floor");
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
@@ -46,10 +46,10 @@ namespace GameServerStandIn
 				{
 					JsonObject floor = null;
 					foreach (JsonNode f in InfiniteFloors(account))
-						if ((int)f["map_level"] == (int)row["mapLevel_b"]) floor = f.AsObject();
+						if ((int)Num(f["map_level"]) == (int)Num(row["mapLevel_b"])) floor = f.AsObject();
 					if (floor == null)
-						InfiniteFloors(account).Add(floor = new JsonObject { ["map_level"] = (int)row["mapLevel_b"], ["last_clear_floor"] = 0, ["last_clear_dt"] = 0 });
-					if ((int)row["level_ui"] > (int)floor["last_clear_floor"]) floor["last_clear_floor"] = (int)row["level_ui"];
+						InfiniteFloors(account).Add(floor = new JsonObject { ["map_level"] = (int)Num(row["mapLevel_b"]), ["last_clear_floor"] = 0, ["last_clear_dt"] = 0 });
+					if ((int)Num(row["level_ui"]) > (int)Num(floor["last_clear_floor"])) floor["last_clear_floor"] = (int)Num(row["level_ui"]);
 					floor["last_clear_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 					r["user_infinitytower"] = Copy(floor);
 				}
@@ -67,8 +67,8 @@ namespace GameServerStandIn
 		{
 			JsonArray ranks = new JsonArray();
 			foreach (JsonNode f in floors)
-				if ((int)f["map_level"] == mapLevel && (int)f["last_clear_floor"] > 0)
-					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)f["last_clear_floor"], ["rep_pc_id"] = 0 });
+				if ((int)Num(f["map_level"]) == mapLevel && (int)Num(f["last_clear_floor"]) > 0)
+					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)Num(f["last_clear_floor"]), ["rep_pc_id"] = 0 });
 			return ranks;
 		}
 	}

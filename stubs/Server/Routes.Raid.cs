@@ -20,34 +20,34 @@ namespace GameServerStandIn
 			// configured cash price when the request says expend_cash.
 			["/raid/start"] = (route, account, body) =>
 			{
-				JsonObject row = TableRow("Raid_Data", "id_ui", (uint)body["raidid"]);
+				JsonObject row = TableRow("Raid_Data", "id_ui", (uint)Num(body["raidid"]));
 				if (row == null) return Fail(route, NoRaidStage, "no Raid_Data row " + body["raidid"]);
 				JsonObject info = account["user_main_info"].AsObject();
-				uint cost = (uint)row["useValue_b"];
+				uint cost = (uint)Num(row["useValue_b"]);
 				if (body["expend_cash"] != null && (bool)body["expend_cash"])
 				{
 					uint price = (uint)ConfigValue("EnterPoint_Raid_Enter_Ruby");
-					if ((uint)info["cash"] < price) return Fail(route, NotEnoughCash, "cash below the raid entry price");
-					info["cash"] = (uint)info["cash"] - price;
+					if ((uint)Num(info["cash"]) < price) return Fail(route, NotEnoughCash, "cash below the raid entry price");
+					info["cash"] = (uint)Num(info["cash"]) - price;
 				}
 				else
 				{
-					if ((uint)info["raid_ticket"] < cost) return Fail(route, NotEnoughRaidTicket, "raid tickets below the raid's cost");
-					info["raid_ticket"] = (uint)info["raid_ticket"] - cost;
+					if ((uint)Num(info["raid_ticket"]) < cost) return Fail(route, NotEnoughRaidTicket, "raid tickets below the raid's cost");
+					info["raid_ticket"] = (uint)Num(info["raid_ticket"]) - cost;
 				}
-				account["playing_raid"] = (uint)body["raidid"];
+				account["playing_raid"] = (uint)Num(body["raidid"]);
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
 			// The energy cost is the Raid_Secret row's useEnergyValue.
 			["/raid/secret/start"] = (route, account, body) =>
 			{
-				JsonObject row = TableRow("Raid_Secret", "id_ui", (uint)body["raidid"]);
+				JsonObject row = TableRow("Raid_Secret", "id_ui", (uint)Num(body["raidid"]));
 				if (row == null) return Fail(route, NoRaidStage, "no Raid_Secret row " + body["raidid"]);
 				JsonObject info = account["user_main_info"].AsObject();
-				uint cost = (uint)row["useEnergyValue_b"];
-				if ((uint)info["energy"] < cost) return Fail(route, NotEnoughEnergy, "energy below the secret dungeon's cost");
-				info["energy"] = (uint)info["energy"] - cost;
-				account["playing_raid"] = (uint)body["raidid"];
+				uint cost = (uint)Num(row["useEnergyValue_b"]);
+				if ((uint)Num(info["energy"]) < cost) return Fail(route, NotEnoughEnergy, "energy below the secret dungeon's cost");
+				info["energy"] = (uint)Num(info["energy"]) - cost;
+				account["playing_raid"] = (uint)Num(body["raidid"]);
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
 			// The revive's price (Config Try_Resurrection_Ruby) is what the client checked against the cash.
@@ -56,8 +56,8 @@ namespace GameServerStandIn
 				if (account["playing_raid"] == null) return Fail(route, NoRaidStage, "no raid started");
 				JsonObject info = account["user_main_info"].AsObject();
 				uint price = (uint)ConfigValue("Try_Resurrection_Ruby");
-				if ((uint)info["cash"] < price) return Fail(route, NotEnoughCash, "cash below the revive price");
-				info["cash"] = (uint)info["cash"] - price;
+				if ((uint)Num(info["cash"]) < price) return Fail(route, NotEnoughCash, "cash below the revive price");
+				info["cash"] = (uint)Num(info["cash"]) - price;
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
 			["/raid/end"] = RaidEnd,
@@ -68,14 +68,14 @@ namespace GameServerStandIn
 		static JsonObject RaidEnd(string route, JsonObject account, JsonObject body)
 		{
 			if (account["playing_raid"] == null) return Fail(route, NoRaidStage, "no raid started");
-			uint raidId = (uint)account["playing_raid"];
+			uint raidId = (uint)Num(account["playing_raid"]);
 			account.Remove("playing_raid");
 			if ((bool)body["success"])
 			{
 				JsonArray raids = account["user_raids"] as JsonArray;
 				if (raids == null) account["user_raids"] = raids = new JsonArray();
 				bool known = false;
-				foreach (JsonNode raid in raids) known |= (uint)raid["stage_id"] == raidId;
+				foreach (JsonNode raid in raids) known |= (uint)Num(raid["stage_id"]) == raidId;
 				if (!known) raids.Add(new JsonObject { ["stage_id"] = raidId });
 			}
 			JsonObject r = Ok(route); r["user_main_info"] = Copy(account["user_main_info"]); return r;
@@ -85,7 +85,7 @@ namespace GameServerStandIn
 		static JsonObject TableRow(string table, string idField, uint id)
 		{
 			foreach (JsonNode row in Table(table))
-				if (row[idField] != null && (uint)row[idField] == id) return row.AsObject();
+				if (row[idField] != null && (uint)Num(row[idField]) == id) return row.AsObject();
 			return null;
 		}
 

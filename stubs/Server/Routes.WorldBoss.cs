@@ -36,17 +36,17 @@ namespace GameServerStandIn
 			// addEnterCost plus addEnterCostValue for each entry past its enterCount.
 			["/worldboss/start"] = (route, account, body) =>
 			{
-				JsonObject row = TableRow("WorldBoss_Data", "worldbossStageId_ui", (uint)body["worldbossStageId_ui"]);
+				JsonObject row = TableRow("WorldBoss_Data", "worldbossStageId_ui", (uint)Num(body["worldbossStageId_ui"]));
 				if (row == null) return Fail(route, NoWorldBoss, "no WorldBoss_Data row " + body["worldbossStageId_ui"]);
 				JsonObject ticket = DailyTicket(account, WorldBossTicketId);
-				int joins = (int)ticket["daily_ticket_cnt"];
+				int joins = (int)Num(ticket["daily_ticket_cnt"]);
 				JsonObject info = account["user_main_info"].AsObject();
 				if (joins >= (int)ConfigValue("WorldBoss_Free_Count"))
 				{
 					if (body["expend_cash"] == null || !(bool)body["expend_cash"]) return Fail(route, NeedWorldBossTicket, "the day's free world boss entries are used");
-					uint price = (uint)((int)row["addEnterCost_b"] + (joins - (int)row["enterCount_b"]) * (int)row["addEnterCostValue_ui"]);
-					if ((uint)info["cash"] < price) return Fail(route, NotEnoughCash, "cash below the entry price");
-					info["cash"] = (uint)info["cash"] - price;
+					uint price = (uint)((int)Num(row["addEnterCost_b"]) + (joins - (int)Num(row["enterCount_b"])) * (int)Num(row["addEnterCostValue_ui"]));
+					if ((uint)Num(info["cash"]) < price) return Fail(route, NotEnoughCash, "cash below the entry price");
+					info["cash"] = (uint)Num(info["cash"]) - price;
 				}
 				ticket["daily_ticket_cnt"] = joins + 1;
 				ticket["last_ticket_use_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -59,9 +59,9 @@ namespace GameServerStandIn
 			["/worldboss/end"] = (route, account, body) =>
 			{
 				JsonObject record = WorldBossRecord(account);
-				ulong damage = (ulong)body["damage"];
-				ulong before = (ulong)record["BestTotal"];
-				record["SumTotal"] = (ulong)record["SumTotal"] + damage;
+				ulong damage = (ulong)Num(body["damage"]);
+				ulong before = (ulong)Num(record["BestTotal"]);
+				record["SumTotal"] = (ulong)Num(record["SumTotal"]) + damage;
 				if (damage > before) record["BestTotal"] = damage;
 				record["BestMyRank"] = 1; record["SumMyRank"] = 1;
 				JsonObject r = Ok(route);
@@ -85,8 +85,8 @@ namespace GameServerStandIn
 		{
 			JsonObject record = WorldBossRecord(account);
 			JsonArray list = new JsonArray();
-			if ((ulong)record[field] > 0)
-				list.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["damage"] = (ulong)record[field] });
+			if ((ulong)Num(record[field]) > 0)
+				list.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["damage"] = (ulong)Num(record[field]) });
 			return list;
 		}
 
@@ -96,7 +96,7 @@ namespace GameServerStandIn
 			JsonArray tickets = account["daily_ticket"] as JsonArray;
 			if (tickets == null) account["daily_ticket"] = tickets = new JsonArray();
 			foreach (JsonNode t in tickets)
-				if ((uint)t["daily_ticket_id"] == id) return t.AsObject();
+				if ((uint)Num(t["daily_ticket_id"]) == id) return t.AsObject();
 			JsonObject ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 };
 			tickets.Add(ticket);
 			return ticket;

@@ -9,10 +9,13 @@ public class NetworkTests
 
     static TinyJSON.Variant Send(FakeGameServer server, Action<NetCallBack> request)
     {
+        // The game's server address comes back afterwards, for the tests that play on against the stand-in.
+        string gameServer = Auth.ActionUrl;
         Auth.SetActionUrl(server.Url);
         TinyJSON.Variant reply = null;
         request(r => reply = r);
         Assert.True(PlayerLoop.RunUntil(() => reply != null, 300));
+        Auth.SetActionUrl(gameServer);
         return reply;
     }
 
