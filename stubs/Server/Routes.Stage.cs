@@ -97,8 +97,13 @@ namespace GameServerStandIn
 
 				JsonObject r = Ok(route);
 				r["user_stage"] = row != null ? Copy(row) : new JsonObject { ["stage_id"] = stageId, ["clear_rank"] = 0 };
-				r["user_main_info"] = Copy(info);
 				r["user_pcs"] = pcs;
+				// A clear opens the secret dungeon for an account the server keeps it open for (secret_dungeon_open).
+				bool secretOpen = rank > 0 && account["secret_dungeon_open"] != null && (bool)account["secret_dungeon_open"];
+				if (secretOpen)
+					info["last_ancient_open_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				r["is_open_secret_dungeon"] = secretOpen;
+				r["user_main_info"] = Copy(info);
 				return r;
 			},
 		});
