@@ -43,6 +43,32 @@ public class BossModeTests
     }
 
     [Fact]
+    public void TheRaidMenusSecretTabIsRefusedUntilAStageClearHasOpenedTheSecretDungeon()
+    {
+        NetData netData = Immortal<NetData>.instance;
+        bool open = netData.bSecretDungeon;
+        Town.Enter();
+        netData.bSecretDungeon = false;
+        Town.Click("VillagePanel", "VillageMenu/RaidBtn");
+        Town.Click("Raid/RaidPanel", "SecretTabBtn");
+        Assert.Equal(eRaidType.Main, netData.curRaidType);
+        Assert.NotNull(UIMgr.GetUI("Raid/RaidPanel").transform.Find("DiffList/Grid/Diff3"));
+
+        // As the stage end reply sets it when the server opened the dungeon.
+        netData.bSecretDungeon = true;
+        Town.Click("Raid/RaidPanel", "SecretTabBtn");
+        Assert.Equal(eRaidType.Secret, netData.curRaidType);
+        Transform diffs = UIMgr.GetUI("Raid/RaidPanel").transform.Find("DiffList/Grid");
+        Assert.Equal(1, diffs.childCount);
+        Assert.Equal("Water Secret Dungeon", diffs.Find("Diff1/NameLbl").GetComponent<UILabel>().text);
+
+        netData.bSecretDungeon = open;
+        netData.curRaidType = eRaidType.Main;
+        UIMgr.GetUI("Raid/RaidPanel").GetComponent<UIBasePanel>().Close();
+        PlayerLoop.RunFrames(5);
+    }
+
+    [Fact]
     public void TheWorldBossIsScoredByItsDamageAndASecondEntryTheSameDayAsksForRuby()
     {
         Town.Enter();
