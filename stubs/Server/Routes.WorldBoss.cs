@@ -13,22 +13,24 @@ namespace GameServerStandIn
 
 		const uint WorldBossTicketId = 3; // DailyTicketType.WorldBoss
 
+		// The rankings hold the accounts that fought; the account's best and total damage are kept in world_boss.
 		static readonly int worldBossRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
 			["/worldboss/info"] = (route, account, body) =>
 			{
 				JsonObject r = Ok(route);
-				r["user_world_boss"] = WorldBossRecord(account);
-				r["best_list"] = RankList(account, "BestTotal");
-				r["total_list"] = RankList(account, "SumTotal");
-				r["best_rank"] = 1; r["sum_rank"] = 1; r["best_total"] = 1; r["sum_total"] = 1;
+				uint ranked = WorldBossRanked(account);
+				r["user_world_boss"] = WorldBossRanks(ranked);
+				r["best_list"] = RankList(account, "best");
+				r["total_list"] = RankList(account, "sum");
+				r["best_rank"] = ranked; r["sum_rank"] = ranked; r["best_total"] = ranked; r["sum_total"] = ranked;
 				return r;
 			},
 			["/worldboss/best"] = (route, account, body) =>
 			{
 				JsonObject r = Ok(route);
-				r["best_list"] = RankList(account, "BestTotal");
-				r["total_list"] = RankList(account, "SumTotal");
+				r["best_list"] = RankList(account, "best");
+				r["total_list"] = RankList(account, "sum");
 				return r;
 			},
 			// Each start counts one on the day's world boss ticket. Past the free entries (Config
@@ -55,38 +57,42 @@ namespace GameServerStandIn
 				r["user_daily_ticket"] = Copy(ticket);
 				return r;
 			},
-			// The damage of the fight is added to the account's total and kept when it is its best.
+			// The fight's damage is added to the account's total and kept when it is its best.
 			["/worldboss/end"] = (route, account, body) =>
 			{
-				JsonObject record = WorldBossRecord(account);
-				ulong damage = (ulong)Num(body["damage"]);
-				ulong before = (ulong)Num(record["BestTotal"]);
-				record["SumTotal"] = (ulong)Num(record["SumTotal"]) + damage;
-				if (damage > before) record["BestTotal"] = damage;
-				record["BestMyRank"] = 1; record["SumMyRank"] = 1;
+				if (account["world_boss"] == null) account["world_boss"] = new JsonObject { ["best"] = 0L, ["sum"] = 0L };
+				JsonObject record = account["world_boss"].AsObject();
+				long damage = Num(body["damage"]);
+				long before = Num(record["best"]);
+				uint beforeRank = WorldBossRanked(account);
+				record["sum"] = Num(record["sum"]) + damage;
+				record["best"] = Math.Max(before, damage);
+				uint ranked = WorldBossRanked(account);
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
-				r["user_world_boss"] = Copy(record);
-				r["before_rank"] = 1; r["before_best_damage"] = before; r["total"] = 1; r["rank"] = 1;
+				r["user_world_boss"] = WorldBossRanks(ranked);
+				r["before_rank"] = beforeRank; r["before_best_damage"] = before; r["total"] = ranked; r["rank"] = ranked;
 				return r;
 			},
 		});
 
-		// The account's world boss record (WorldBossUserInfo's fields).
-		static JsonObject WorldBossRecord(JsonObject account)
+		// 1 (first of one) once the account has done damage, else 0 (not ranked).
+		static uint WorldBossRanked(JsonObject account)
 		{
-			if (account["world_boss"] == null)
-				account["world_boss"] = new JsonObject { ["BestMyRank"] = 0u, ["BestTotal"] = 0ul, ["SumMyRank"] = 0u, ["SumTotal"] = 0ul };
-			return account["world_boss"].AsObject();
+			return account["world_boss"] != null && Num(account["world_boss"]["sum"]) > 0 ? 1u : 0u;
 		}
 
-		// The ranking of the accounts that fought, by the record's field.
+		// WorldBossUserInfo: the account's ranks by best and by total damage, of the ranked players.
+		static JsonObject WorldBossRanks(uint ranked)
+		{
+			return new JsonObject { ["BestMyRank"] = ranked, ["BestTotal"] = ranked, ["SumMyRank"] = ranked, ["SumTotal"] = ranked };
+		}
+
 		static JsonArray RankList(JsonObject account, string field)
 		{
-			JsonObject record = WorldBossRecord(account);
 			JsonArray list = new JsonArray();
-			if ((ulong)Num(record[field]) > 0)
-				list.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["damage"] = (ulong)Num(record[field]) });
+			if (WorldBossRanked(account) > 0)
+				list.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["damage"] = Num(account["world_boss"][field]) });
 			return list;
 		}
 
