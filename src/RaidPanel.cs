@@ -38,6 +38,7 @@ public class RaidPanel : UIBasePanel
 	public override void LateInit()
 	{
 		base.LateInit();
+		UIMgr.Open("AssetInfoPanel", AssetInfoPanel.eAssetInfo.Other).GetComponent<AssetInfoPanel>().SetTitleName(LowDataMgr.GetLocale(5000017).title);
 		if (parameters == null || parameters.Length == 0)
 			return;
 

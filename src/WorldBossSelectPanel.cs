@@ -12,6 +12,7 @@ public class WorldBossSelectPanel : UIBasePanel
 	public override void LateInit()
 	{
 		base.LateInit();
+		UIMgr.Open("AssetInfoPanel", AssetInfoPanel.eAssetInfo.WorldBoss).GetComponent<AssetInfoPanel>().SetTitleName(LowDataMgr.GetLocale(24601).title);
 		SelectList.ShowList(0);
 
 		BestLbl.text = TotalLbl.text = string.Empty;
