@@ -138,9 +138,11 @@ public class SceneManager : Immortal<SceneManager>
 				UIMgr.Open("MapSelectPanel");
 			break;
 		case _ACTION.GO_RETRY:
-			// The revive panel's retry: the ready screen of the stage again.
+			// The revive panel's retry: the ready screen of the stage (or tower floor) again.
 			if (state == _STATE.SINGLE_GAME)
 				UIMgr.Open("Ready/ReadyPanel", ReadyPanel.eReadyState.Single, SingleGameState.lastSelectStageId);
+			else if (state == _STATE.INFINITE_GAME)
+				UIMgr.Open("Ready/ReadyPanel", ReadyPanel.eReadyState.InfiniteTop, InfiniteGameState.curStageLowData.id, InfiniteTopPanel.levelType);
 			else
 				ActionEvent(action);
 			break;
