@@ -32,6 +32,8 @@ public class SceneManager : Immortal<SceneManager>
 		AddState<LoginState>();
 		AddState<TownState>();
 		AddState<WorldBossGameState>();
+		AddState<RaidGameState>();
+		AddState<InfiniteGameState>();
 		AddState<GameReadyState>();
 		AddState<SingleGameState>();
 	}
@@ -96,6 +98,14 @@ public class SceneManager : Immortal<SceneManager>
 			if (curState is WorldBossGameState)
 				return GetState<GameReadyState>();
 			return GetState<WorldBossGameState>();
+		case _ACTION.PLAY_RAID:
+			if (curState is RaidGameState)
+				return GetState<GameReadyState>();
+			return GetState<RaidGameState>();
+		case _ACTION.PLAY_INFINITE:
+			if (curState is InfiniteGameState)
+				return GetState<GameReadyState>();
+			return GetState<InfiniteGameState>();
 		}
 
 		return null;
@@ -148,9 +158,11 @@ public class SceneManager : Immortal<SceneManager>
 				UIMgr.Open("MapSelectPanel");
 			break;
 		case _ACTION.GO_RETRY:
-			// The revive panel's retry: the ready screen of the stage again.
+			// The revive panel's retry: the ready screen of the stage (or tower floor) again.
 			if (state == _STATE.SINGLE_GAME)
 				UIMgr.Open("Ready/ReadyPanel", ReadyPanel.eReadyState.Single, SingleGameState.lastSelectStageId);
+			else if (state == _STATE.INFINITE_GAME)
+				UIMgr.Open("Ready/ReadyPanel", ReadyPanel.eReadyState.InfiniteTop, InfiniteGameState.curStageLowData.id, InfiniteTopPanel.levelType);
 			else
 				ActionEvent(action);
 			break;
@@ -184,10 +196,13 @@ public class SceneManager : Immortal<SceneManager>
 	}
 
 	/// <summary>
-	/// There is no loading tip view, so nothing is shown; callback runs at once.
+	/// There is no loading tip view, so nothing is shown; callback runs at once. Hiding it ends a
+	/// scene change, so the UI camera the start screens turned off takes input again.
 	/// </summary>
 	public void ShowLoadingTipPanel(bool show, System.Action callback = null, eLoadingTipType type = eLoadingTipType.NONE)
 	{
+		if (!show)
+			Immortal<UIMgr>.instance.UICamera.enabled = true;
 		if (callback != null)
 			callback();
 	}

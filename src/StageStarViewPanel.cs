@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// The result of a stage, opened when its end has been sent with the clear rank, the stage id and
 /// the rewards gathered: cleared or failed, the stars of the rank and the gold the account now
-/// holds. The town button (and the back key) go back to town. In repeat mode (AutoStagePanel) the
-/// stage starts again by itself after five seconds, after a loss only when AutoStageFailAndStart
-/// allows it; without the energy for it repeat mode ends.
+/// holds. The town button (and the back key) go back to town; after a raid the next button opens
+/// the raid's result screen with its retry, next-difficulty and town buttons. In repeat mode
+/// (AutoStagePanel) the stage starts again by itself after five seconds, after a loss only when
+/// AutoStageFailAndStart allows it; without the energy for it repeat mode ends.
 /// </summary>
 public class StageStarViewPanel : UIBasePanel
 {
@@ -14,6 +15,7 @@ public class StageStarViewPanel : UIBasePanel
 	public UILabel StarLbl;
 	public UILabel GoldLbl;
 	public GameObject TownBtn;
+	public GameObject NextBtn;
 
 	private uint rank;
 	private uint stageId;
@@ -26,6 +28,12 @@ public class StageStarViewPanel : UIBasePanel
 		UIEventListener.Get(TownBtn).onClick = (sender) =>
 		{
 			Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_NEXT);
+		};
+
+		UIEventListener.Get(NextBtn).onClick = (sender) =>
+		{
+			Close();
+			UIMgr.Open("RaidResultPanel", true);
 		};
 	}
 
@@ -42,6 +50,7 @@ public class StageStarViewPanel : UIBasePanel
 		ResultLbl.text = rank > 0 ? "Clear" : "Failed";
 		StarLbl.text = rank + "/3";
 		GoldLbl.text = Immortal<NetData>.instance.Gold.ToString("N0");
+		NextBtn.SetActive(G_GameInfo.GameMode == GAME_MODE.RAID);
 	}
 
 	void Update()

@@ -53,9 +53,8 @@ public class Unit : GK_BaseUnit
 	protected virtual void Awake()
 	{
 		cachedTransform = transform;
+		GK_ModelCreator.SetupStandardComponent(transform);
 		navAgent = GetComponent<NavMeshAgent>();
-		if (navAgent == null)
-			navAgent = gameObject.AddComponent<NavMeshAgent>();
 		DamageMeter = new DamageMeter(this);
 
 		// The model's art is not loaded here: a blank model object keeps the animation state.
@@ -64,6 +63,9 @@ public class Unit : GK_BaseUnit
 		model.transform.localPosition = Vector3.zero;
 		model.AddComponent<Animation>();
 		Model.Init(model, gameObject, 1f);
+		// The blob shadow under the unit (blank art).
+		shadowGO = new GameObject("Shadow");
+		shadowGO.transform.parent = transform;
 		Animator.Init(model, null, null);
 
 		SkillCtlr = gameObject.AddComponent<SkillController>();
@@ -95,7 +97,7 @@ public class Unit : GK_BaseUnit
 	// A unit without a living target takes the nearest living unit of the other side.
 	protected virtual void Update()
 	{
-		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || !Usable)
+		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || G_GameInfo.GameInfo.isEnd || !Usable)
 			return;
 
 		UpdateBuffs();
@@ -309,14 +311,19 @@ public class Unit : GK_BaseUnit
 
 	public void TakeDamage(Unit attacker, float rate, float damage, eAttackType attackType)
 	{
-		if (NotDamMode || IsDie)
+		if (IsDie)
 			return;
 
+		// The meters count the hits on a unit that takes no damage too: the world boss (kept so
+		// for its whole fight) is scored by the damage done to it.
 		int dam = Mathf.CeilToInt(damage * rate);
-		CharInfo.Hp = Math.Max(0, CharInfo.Hp - dam);
 		DamageMeter.AddDamagedInfo(dam);
 		if (attacker != null)
 			attacker.DamageMeter.AddHitInfo(dam);
+		if (NotDamMode)
+			return;
+
+		CharInfo.Hp = Math.Max(0, CharInfo.Hp - dam);
 
 		if (CharInfo.Hp <= 0)
 			ChangeState(UnitState.Dying);

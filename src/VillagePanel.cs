@@ -35,6 +35,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject FriendBtn;
 	public GameObject MissionBtn;
 	public GameObject ChatBtn;
+	public GameObject RaidBtn;
+	public GameObject WorldBossBtn;
+	public GameObject InfiniteBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -117,6 +120,22 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(ChatBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("Chatting/ChattingPanel");
+		};
+
+		UIEventListener.Get(RaidBtn).onClick = (sender) =>
+		{
+			Immortal<NetData>.instance.curRaidType = eRaidType.Main;
+			UIMgr.Open("Raid/RaidPanel", Immortal<NetData>.instance.curRaidType, false);
+		};
+
+		UIEventListener.Get(WorldBossBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("WorldBoss/WorldBossSelectPanel");
+		};
+
+		UIEventListener.Get(InfiniteBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("InfiniteTop/InfiniteTopPanel");
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>

@@ -32,6 +32,7 @@ public class WorldBossGameState : SceneStateBase
 
     public override void OnExit(System.Action callback)
     {
+        UIMgr.ClearAll();
         base.OnExit(callback);
     }
 
@@ -46,6 +47,7 @@ public class WorldBossGameState : SceneStateBase
                 IsMapLoad = true;
             }, false);
 			
+			UIMgr.ClearAll();
 			SceneSetting();
 
             InitGame();
