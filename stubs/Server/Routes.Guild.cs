@@ -409,11 +409,5 @@ namespace GameServerStandIn
 			Member(guild, Accounts.UserKey(account))["guild_position"] = own;
 			return GuildReply(Ok(route), guild);
 		}
-
-		static double ConfigValue(string name)
-		{
-			JsonNode row = Table("Config_Data").FirstOrDefault(c => (string)c["name_c"] == name);
-			return row == null ? 0 : (double)row["value_f"];
-		}
 	}
 }

@@ -88,18 +88,5 @@ namespace GameServerStandIn
 				if (row[idField] != null && (uint)Num(row[idField]) == id) return row.AsObject();
 			return null;
 		}
-
-		static JsonArray Table(string table)
-		{
-			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, table + ".json"))).AsArray();
-		}
-
-		// Config_Data's value_f of name (0 when the table has no such row).
-		static float ConfigValue(string name)
-		{
-			foreach (JsonNode row in Table("Config_Data"))
-				if ((string)row["name_c"] == name) return (float)row["value_f"];
-			return 0f;
-		}
 	}
 }

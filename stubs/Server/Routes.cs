@@ -166,6 +166,13 @@ namespace GameServerStandIn
 			return node == null ? 0 : (long)double.Parse(node.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		// Config_Data's value_f of name (0 when the table has no such row).
+		static double ConfigValue(string name)
+		{
+			JsonNode row = Row("Config_Data", c => (string)c["name_c"] == name);
+			return row == null ? 0 : (double)row["value_f"];
+		}
+
 		// The first row of a table that matches, or null.
 		static JsonNode Row(string table, Func<JsonNode, bool> match)
 		{
