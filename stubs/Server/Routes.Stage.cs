@@ -88,12 +88,6 @@ namespace GameServerStandIn
 			},
 		});
 
-		// A number of the request, the account or a table, whatever JSON type holds it.
-		static long Num(JsonNode node)
-		{
-			return long.Parse(node.ToJsonString());
-		}
-
 		static JsonObject StageRow(uint stageId)
 		{
 			JsonArray rows = JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Stage_Data.json"))).AsArray();
