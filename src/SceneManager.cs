@@ -34,6 +34,7 @@ public class SceneManager : Immortal<SceneManager>
 		AddState<WorldBossGameState>();
 		AddState<GameReadyState>();
 		AddState<SingleGameState>();
+		AddState<PVPGameState>();
 	}
 
 	void AddState<T>() where T : SceneStateBase
@@ -91,6 +92,8 @@ public class SceneManager : Immortal<SceneManager>
 		case _ACTION.GO_MAP:
 			// Sent from town once the stage has started: the stage's map.
 			return GetState<SingleGameState>();
+		case _ACTION.PLAY_PVP:
+			return GetState<PVPGameState>();
 		case _ACTION.PLAY_WORLDBOSS:
 			// Sent again from inside the world boss, it goes round through GameReadyState.
 			if (curState is WorldBossGameState)

@@ -33,6 +33,9 @@ public class VillagePanel : UIBasePanel
 	public GameObject FriendBtn;
 	public GameObject MissionBtn;
 	public GameObject ChatBtn;
+	public GameObject PvpBtn;
+	public GameObject QuarryBtn;
+	public GameObject MineBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -110,6 +113,21 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(ChatBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("Chatting/ChattingPanel");
+		};
+
+		UIEventListener.Get(PvpBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.PVP);
+		};
+
+		UIEventListener.Get(QuarryBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToQuarry();
+		};
+
+		UIEventListener.Get(MineBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMineStart();
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>

@@ -1,3 +1,7 @@
+/// <summary>
+/// The battle kinds PVPGameInfo plays. Pvp, QuarryPvp and ExpeditionPvp are the other names the
+/// result and quarry screens give to the challenge and the two mine battles.
+/// </summary>
 public enum ePVPTYPE
 {
     TRAINING = 0,
@@ -5,9 +9,9 @@ public enum ePVPTYPE
     SPARRING,
     MINE,
     MINE_MATCH,
-    Pvp,
     TeamPvp,
-    QuarryPvp,
-    ExpeditionPvp,
     HallofFame,
+    Pvp = TRAINING,
+    QuarryPvp = MINE_MATCH,
+    ExpeditionPvp = MINE,
 }

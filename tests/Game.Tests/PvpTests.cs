@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+// PvP and the quarry: a battle started from town runs in the PvP state against an opponent of the server's
+// accounts until one side falls, the result is sent and shown; then the town comes back.
+[Collection("engine")]
+public class PvpTests
+{
+	static bool Shown(string panel)
+	{
+		GameObject go = UIMgr.GetUI(panel);
+		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
+	}
+
+	[Fact]
+	public void AChallengeFromTownIsFoughtSentShownAndLeftForTown()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/PvpBtn");
+		// The first visit registers the defence deck, so the player is ranked.
+		Assert.NotEqual(0u, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_1);
+		Assert.Equal(1000, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		Assert.Equal("Arden", Immortal<NetData>.instance.pvpTargetInfo.target_nickname);
+		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
+
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		PVPGameInfo game = (PVPGameInfo)G_GameInfo.GameInfo;
+		Assert.NotEmpty(game.GetEnemyPlayerController().Units);
+		Assert.NotNull(game.GetComponent<PvpAI>());
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("PvpResultPanel"), 20000));
+		string mine = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
+		Assert.Equal(mine == "WIN" ? 1020 : 980, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
+
+		Town.Click("PvpResultPanel", "TownButton", 1);
+		Town.Enter();
+		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
+	}
+}
