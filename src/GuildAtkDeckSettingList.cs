@@ -128,6 +128,13 @@ public class GuildAtkDeckSettingList : MonoBehaviour
 				if ((string)res2["ecode"] != "0")
 					return;
 
+				// The result screen names the camper: the land's bots, or the camp's defender.
+				NetData.GW_IsBot = _parentPanel.isBot;
+				NetData.GW_CamperName = _parentPanel.isBot ? "NPC" : _parentPanel.CampData.user_nickname;
+				NetData.GW_CamperLevel = _parentPanel.isBot ? _parentPanel.LandInfo.noSetUnitLevel : 0;
+				if (!_parentPanel.isBot)
+					NetData.GW_CamperData = new NetData.GuildWarAttackerCampData { user_nickname = _parentPanel.CampData.user_nickname, user_rep_id = _parentPanel.CampData.user_rep_id };
+				PVPGameState.GuildMatch = true;
 				Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
 			});
 		});

@@ -486,7 +486,8 @@ public class GuildMatchGameInfo : GameInfoBase
             NextRoundReady = false;
             TempCoroutine.instance.FrameDelay(3f, () => {
 
-                if (DeadRound != NowRound)
+                // A match that already ended (its last side wiped out) starts no further round.
+                if (DeadRound != NowRound || isGameEnd)
                 {
                     return;
                 }

@@ -30,6 +30,8 @@ public class GuildWarTests
         // The deck is kept and the attack took a ticket of the day.
         Assert.Single(net.GuildDeckList);
         Assert.Equal(tickets + 1, net.GetDailyTicket(DailyTicketType.Guild).daily_ticket_cnt);
+        // The battle the attack started is played to its result.
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("Guild/GuildWarResultPanel") != null, 20000));
 
         foreach (string panel in new[] { "Guild/GuildAtkDeckSetPanel", "Guild/GuildWarCampsPanel", "Guild/GuildWarPanel", "Guild/MyGuildPanel" })
             UIMgr.Close(panel);

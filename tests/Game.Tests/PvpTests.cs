@@ -37,4 +37,37 @@ public class PvpTests
 		Town.Enter();
 		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
 	}
+
+	[Fact]
+	public void AGuildWarAttackOnABotCampIsFoughtInRoundsAndShownWithTheCamper()
+	{
+		Town.Enter();
+		bool made = false;
+		Singleton<WebSender>.instance.P_GUILD_MAKE("Ironhold", 0, 1, string.Empty, string.Empty, (res) => made = (string)res["ecode"] == "0");
+		Assert.True(PlayerLoop.RunUntil(() => made, 300));
+		Town.Click("VillagePanel", "VillageMenu/GuildBtn");
+		Town.Click("Guild/MyGuildPanel", "InfoMenu/GuildWar");
+		Town.Click("Guild/GuildWarPanel", "Areas/Page1/Area1");
+		Town.Click("Guild/GuildWarCampsPanel", "Camps/Page1/Camp2");
+		Town.Click("Guild/GuildAtkDeckSetPanel", "DeckList/ScrollView/Grid/Slot(Clone)");
+		Town.Click("Guild/GuildAtkDeckSetPanel", "DeckList/SaveBtn", 1);
+
+		// The land's bot units defend the camp nobody holds.
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is GuildMatchGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		GuildMatchGameInfo game = (GuildMatchGameInfo)G_GameInfo.GameInfo;
+		Assert.Equal(620u, game.GetEnemyPlayerController().Units[0].syncData.LowID);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("Guild/GuildWarResultPanel"), 20000));
+		Transform labels = UIMgr.GetUI("Guild/GuildWarResultPanel").transform.Find("Labels");
+		Assert.Equal("NPC", labels.Find("t_nameLbl").GetComponent<UILabel>().text);
+		Assert.Equal(Immortal<NetData>.instance.Nickname, labels.Find("m_nameLbl").GetComponent<UILabel>().text);
+
+		Town.Click("Guild/GuildWarResultPanel", "GoTownBtn");
+		bool deleted = false;
+		Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
+		Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+		// The next guest starts without this attack deck.
+		Immortal<NetData>.instance.GuildDeckList.Clear();
+		Town.Enter();
+	}
 }
