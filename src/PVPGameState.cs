@@ -4,8 +4,8 @@ using static NetData;
 
 /// <summary>
 /// PvP state (PLAY_PVP), entered from town once the battle has started on the server. It loads the
-/// PvP scene and map and creates the battle of PVPGameInfo.PvpType (or the guild war's round battle
-/// when GuildMatch is set): the player's attack deck against the opponent's deck the server sent.
+/// PvP scene and map and creates the battle of PVPGameInfo.PvpType (TeamPvpGameInfo for the arena,
+/// or the guild war's round battle when GuildMatch is set): the player's attack deck against the opponent's deck the server sent.
 /// </summary>
 public class PVPGameState : SceneStateBase
 {
@@ -62,8 +62,17 @@ public class PVPGameState : SceneStateBase
 			GuildMatchGameInfo guildInfo = new GameObject("GuildMatchGameInfo").AddComponent<GuildMatchGameInfo>();
 			guildInfo.SetPlayerData(MySyncData(netData.GuildDeckList));
 			GuildDeckInfo target = netData.guildTargetDeffenseDeckInfo ?? new GuildDeckInfo();
-			guildInfo.AddEnemyData(TargetSyncData(new uint[] { target.guild_pc_gsn_1, target.guild_pc_gsn_2, target.guild_pc_gsn_3, target.guild_pc_gsn_4,
+			guildInfo.AddEnemyData(TargetSyncData(NetData.GW_CamperName, new uint[] { target.guild_pc_gsn_1, target.guild_pc_gsn_2, target.guild_pc_gsn_3, target.guild_pc_gsn_4,
 				target.guild_pc_gsn_5, target.guild_pc_gsn_6, target.guild_pc_gsn_7, target.guild_pc_gsn_8, target.guild_pc_gsn_9 }));
+			return;
+		}
+
+		if (PVPGameInfo.PvpType == ePVPTYPE.TeamPvp)
+		{
+			TeamPvpGameInfo teamInfo = new GameObject("TeamPvpGameInfo").AddComponent<TeamPvpGameInfo>();
+			teamInfo.SetPlayerData(MySyncData(netData.arenaDeckList));
+			ArenaDeckInfo arena = netData.arenaTargetDeffenseDeckInfo;
+			teamInfo.AddEnemyData(TargetSyncData(netData.arenaTargetInfo.target_nickname, new uint[] { arena.arena_pc_gsn_1, arena.arena_pc_gsn_2, arena.arena_pc_gsn_3, arena.arena_pc_gsn_4, arena.arena_pc_gsn_5 }));
 			return;
 		}
 
@@ -73,7 +82,7 @@ public class PVPGameState : SceneStateBase
 		gameInfo.SetPlayerData(MySyncData(mine ? netData.QuarryDeckList : netData.pvpDeckList));
 
 		PVPDeckInfo deck = netData.pvpTargetDeffenseDeckInfo;
-		gameInfo.AddEnemyData(TargetSyncData(new uint[] { deck.pvp_pc_gsn_1, deck.pvp_pc_gsn_2, deck.pvp_pc_gsn_3, deck.pvp_pc_gsn_4, deck.pvp_pc_gsn_5 }));
+		gameInfo.AddEnemyData(TargetSyncData(netData.pvpTargetInfo.target_nickname, new uint[] { deck.pvp_pc_gsn_1, deck.pvp_pc_gsn_2, deck.pvp_pc_gsn_3, deck.pvp_pc_gsn_4, deck.pvp_pc_gsn_5 }));
 
 		// The opponent of a challenge dodges by the PvP AI.
 		if (PVPGameInfo.PvpType == ePVPTYPE.TRAINING)
@@ -88,11 +97,11 @@ public class PVPGameState : SceneStateBase
 	}
 
 	// Team 1: the opponent's units the server sent (NetData's target units), in deck order.
-	static PlayerSyncData TargetSyncData(uint[] gsns)
+	static PlayerSyncData TargetSyncData(string nickname, uint[] gsns)
 	{
 		NetData netData = Immortal<NetData>.instance;
 		PlayerSyncData data = new PlayerSyncData();
-		data.Init(1, netData.pvpTargetInfo.target_nickname);
+		data.Init(1, nickname);
 		byte slot = 0;
 		foreach (uint gsn in gsns)
 		{

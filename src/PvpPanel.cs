@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The PvP lobby, opened in PVP or Arena mode (the first parameter). It shows the player's rank
-/// and score (the first visit registers the player's first units as the defence deck), finds an
-/// opponent and starts the challenge with the defence deck's units; the battle is the PvP state's.
+/// The PvP lobby, opened in PVP (the challenge) or Arena (the team arena) mode, the first
+/// parameter. It shows the player's rank and score (the first visit registers the player's first
+/// units as the defence deck), finds an opponent and starts the battle with the mode's attack
+/// deck, else the defence deck's units; the battle is the PvP state's.
 /// </summary>
 public class PvpPanel : UIBasePanel
 {
@@ -20,7 +21,6 @@ public class PvpPanel : UIBasePanel
 	public UILabel TargetRankLbl;
 	public GameObject MatchBtn;
 	public GameObject StartBtn;
-	public GameObject DeckBtn;
 	public GameObject CloseBtn;
 
 	PvpMode mode;
@@ -31,10 +31,6 @@ public class PvpPanel : UIBasePanel
 
 		UIEventListener.Get(MatchBtn).onClick = OnClickMatch;
 		UIEventListener.Get(StartBtn).onClick = OnClickStart;
-		UIEventListener.Get(DeckBtn).onClick = (go) =>
-		{
-			UIMgr.Open("DeffensePanel", Immortal<NetData>.instance.pvpDeffenseDeckInfo);
-		};
 		UIEventListener.Get(CloseBtn).onClick = (go) =>
 		{
 			Close();
@@ -50,69 +46,108 @@ public class PvpPanel : UIBasePanel
 		TargetRankLbl.text = string.Empty;
 		StartBtn.SetActive(false);
 
-		Singleton<WebSender>.instance.P_PVP_MAIN((res) =>
+		Main((res) =>
 		{
 			if ((string)res["ecode"] != "0")
 				return;
 
-			// The first visit opens PvP with the player's first units as the defence deck, then reads the ranking again.
-			if (Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_1 == 0)
+			// The first visit opens the mode with the player's first units as the defence deck, then reads the ranking again.
+			if (DefenceDeck().Count == 0)
 			{
 				List<uint> units = new List<uint>(Immortal<NetData>.instance.GetUnitDatas().Keys);
-				Singleton<WebSender>.instance.P_PVP_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), (res2) =>
+				NetCallBack opened = (res2) =>
 				{
 					if ((string)res2["ecode"] == "0")
-						Singleton<WebSender>.instance.P_PVP_MAIN((res3) => ShowMyInfo());
-				});
+						Main((res3) => ShowMyInfo());
+				};
+				if (mode == PvpMode.Arena)
+					Singleton<WebSender>.instance.P_ARENA_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+				else
+					Singleton<WebSender>.instance.P_PVP_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
 			}
 			else
 				ShowMyInfo();
 		});
 	}
 
+	void Main(NetCallBack callback)
+	{
+		if (mode == PvpMode.Arena)
+			Singleton<WebSender>.instance.P_ARENA_MAIN(callback);
+		else
+			Singleton<WebSender>.instance.P_PVP_MAIN(callback);
+	}
+
 	void ShowMyInfo()
 	{
 		NetData netData = Immortal<NetData>.instance;
-		MyRankLbl.text = string.Format("{0}/{1}", netData.pvpMainInfo.my_rank, netData.PvpTotalUserCnt);
-		MyScoreLbl.text = netData.pvpDeffenseDeckInfo.pvp_point.ToString();
+		if (mode == PvpMode.Arena)
+		{
+			MyRankLbl.text = netData.arenaMainInfo.my_rank.ToString();
+			MyScoreLbl.text = netData.arenaDeffenseDeckInfo.arena_point.ToString();
+		}
+		else
+		{
+			MyRankLbl.text = string.Format("{0}/{1}", netData.pvpMainInfo.my_rank, netData.PvpTotalUserCnt);
+			MyScoreLbl.text = netData.pvpDeffenseDeckInfo.pvp_point.ToString();
+		}
 	}
 
-	// The challenge attacks with the saved PvP attack deck, else with the defence deck's units.
-	static List<uint> AttackDeck()
+	List<uint> DefenceDeck()
 	{
-		if (Immortal<NetData>.instance.pvpDeckList.Count > 0)
-			return new List<uint>(Immortal<NetData>.instance.pvpDeckList);
+		NetData netData = Immortal<NetData>.instance;
+		NetData.PVPDeckInfo pvp = netData.pvpDeffenseDeckInfo;
+		NetData.ArenaDeckInfo arena = netData.arenaDeffenseDeckInfo;
+		List<uint> deck = mode == PvpMode.Arena
+			? new List<uint> { arena.arena_pc_gsn_1, arena.arena_pc_gsn_2, arena.arena_pc_gsn_3, arena.arena_pc_gsn_4, arena.arena_pc_gsn_5 }
+			: new List<uint> { pvp.pvp_pc_gsn_1, pvp.pvp_pc_gsn_2, pvp.pvp_pc_gsn_3, pvp.pvp_pc_gsn_4, pvp.pvp_pc_gsn_5 };
+		return deck.FindAll(gsn => gsn != 0);
+	}
 
-		NetData.PVPDeckInfo deck = Immortal<NetData>.instance.pvpDeffenseDeckInfo;
-		return new List<uint> { deck.pvp_pc_gsn_1, deck.pvp_pc_gsn_2, deck.pvp_pc_gsn_3, deck.pvp_pc_gsn_4, deck.pvp_pc_gsn_5 }.FindAll(gsn => gsn != 0);
+	// The saved attack deck of the mode, else the defence deck's units.
+	List<uint> AttackDeck()
+	{
+		List<uint> saved = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
+		return saved.Count > 0 ? new List<uint>(saved) : DefenceDeck();
 	}
 
 	void OnClickMatch(GameObject go)
 	{
-		Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, (res) =>
+		NetCallBack matched = (res) =>
 		{
 			if ((string)res["ecode"] != "0")
 				return;
 
 			Immortal<NetData>.instance.IsPvpArenaRevenge = false;
-			NetData.PvpTargetInfo target = Immortal<NetData>.instance.pvpTargetInfo;
+			NetData.PvpTargetInfo target = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaTargetInfo : Immortal<NetData>.instance.pvpTargetInfo;
 			TargetNameLbl.text = target.target_nickname;
 			TargetRankLbl.text = target.target_rank.ToString();
 			StartBtn.SetActive(true);
-		});
+		};
+		if (mode == PvpMode.Arena)
+			Singleton<WebSender>.instance.P_ARENA_MATCH(null, 0, false, matched);
+		else
+			Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, matched);
 	}
 
 	void OnClickStart(GameObject go)
 	{
 		List<uint> deck = AttackDeck();
-		Singleton<WebSender>.instance.P_PVP_START(deck, (res) =>
+		NetCallBack started = (res) =>
 		{
 			if ((string)res["ecode"] != "0")
 				return;
 
-			Immortal<NetData>.instance.pvpDeckList = deck;
-			PVPGameInfo.PvpType = ePVPTYPE.TRAINING;
+			if (mode == PvpMode.Arena)
+				Immortal<NetData>.instance.arenaDeckList = deck;
+			else
+				Immortal<NetData>.instance.pvpDeckList = deck;
+			PVPGameInfo.PvpType = mode == PvpMode.Arena ? ePVPTYPE.TeamPvp : ePVPTYPE.TRAINING;
 			Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
-		});
+		};
+		if (mode == PvpMode.Arena)
+			Singleton<WebSender>.instance.P_ARENA_START(deck, started);
+		else
+			Singleton<WebSender>.instance.P_PVP_START(deck, started);
 	}
 }

@@ -34,6 +34,7 @@ public class VillagePanel : UIBasePanel
 	public GameObject MissionBtn;
 	public GameObject ChatBtn;
 	public GameObject PvpBtn;
+	public GameObject ArenaBtn;
 	public GameObject QuarryBtn;
 	public GameObject MineBtn;
 
@@ -118,6 +119,11 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(PvpBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.PVP);
+		};
+
+		UIEventListener.Get(ArenaBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.Arena);
 		};
 
 		UIEventListener.Get(QuarryBtn).onClick = (sender) =>

@@ -70,4 +70,26 @@ public class PvpTests
 		Immortal<NetData>.instance.GuildDeckList.Clear();
 		Town.Enter();
 	}
+
+	[Fact]
+	public void AnArenaBattleSpawnsTheTeamsInTurnAndEndsInTheResult()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/ArenaBtn");
+		Assert.NotEqual(0u, Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_pc_gsn_1);
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
+
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is TeamPvpGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		TeamPvpGameInfo game = (TeamPvpGameInfo)G_GameInfo.GameInfo;
+		// Only each side's first unit is on the field at the start.
+		Assert.False(game.GetEnemyPlayerController().Units[1].gameObject.activeSelf);
+		Assert.Equal("Arden", UIMgr.GetUI("TeamPvpHudPanel").GetComponent<TeamPvpHudPanel>().targetNameLbl.text);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("PvpResultPanel"), 20000));
+		string mine = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
+		Assert.Equal(mine == "WIN" ? 1020 : 980, Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point);
+		Town.Click("PvpResultPanel", "TownButton", 1);
+		Town.Enter();
+	}
 }
