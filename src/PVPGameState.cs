@@ -76,6 +76,16 @@ public class PVPGameState : SceneStateBase
 			return;
 		}
 
+		// Sparring: two of the player's own units, one a side.
+		if (PVPGameInfo.PvpType == ePVPTYPE.SPARRING)
+		{
+			PVPGameInfo sparring = new GameObject("PVPGameInfo").AddComponent<PVPGameInfo>();
+			sparring.SetPlayerData(MySyncData(new List<uint> { SparringPanel.MyUnitGsn }));
+			netData.SetSyncData(1, new uint[] { SparringPanel.TargetUnitGsn });
+			sparring.AddEnemyData(netData.PlayerSyncData);
+			return;
+		}
+
 		// The mine battles attack with the quarry's deck, the challenge with the PvP deck.
 		bool mine = PVPGameInfo.PvpType == ePVPTYPE.MINE || PVPGameInfo.PvpType == ePVPTYPE.MINE_MATCH;
 		PVPGameInfo gameInfo = new GameObject("PVPGameInfo").AddComponent<PVPGameInfo>();

@@ -35,6 +35,7 @@ public class VillagePanel : UIBasePanel
 	public GameObject ChatBtn;
 	public GameObject PvpBtn;
 	public GameObject ArenaBtn;
+	public GameObject SparringBtn;
 	public GameObject QuarryBtn;
 	public GameObject MineBtn;
 
@@ -124,6 +125,11 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(ArenaBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.Arena);
+		};
+
+		UIEventListener.Get(SparringBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Sparring/SparringPanel");
 		};
 
 		UIEventListener.Get(QuarryBtn).onClick = (sender) =>

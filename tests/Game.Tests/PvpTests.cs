@@ -92,4 +92,27 @@ public class PvpTests
 		Town.Click("PvpResultPanel", "TownButton", 1);
 		Town.Enter();
 	}
+
+	[Fact]
+	public void SparringRefusesAnEmptyCardThenFightsTwoOwnUnitsToTheResult()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/SparringBtn");
+		Town.Click("Sparring/SparringPanel", "StartBtn");
+		Assert.Equal("전투를 시작할 유닛을 선택해주세요.", UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+		UIMgr.Close("Popup/PopupBase");
+
+		Town.Click("Sparring/SparringPanel", "UnitGrid/Unit1");
+		Town.Click("Sparring/SparringPanel", "UnitGrid/Unit2");
+		Town.Click("Sparring/SparringPanel", "StartBtn", 1);
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		PVPGameInfo game = (PVPGameInfo)G_GameInfo.GameInfo;
+		// Both sides are the player's own units.
+		Assert.Equal(2u, game.GetEnemyPlayerController().Units[0].syncData.Gsn);
+		Assert.Equal(1u, game.GetPlayerController().Units[0].syncData.Gsn);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("Sparring/SparringResultPanel"), 20000));
+		Town.Click("Sparring/SparringResultPanel", "TownBtn", 1);
+		Town.Enter();
+	}
 }
