@@ -21,6 +21,7 @@ public class PvpPanel : UIBasePanel
 	public UILabel TargetRankLbl;
 	public GameObject MatchBtn;
 	public GameObject StartBtn;
+	public GameObject DeckBtn;
 	public GameObject CloseBtn;
 
 	PvpMode mode;
@@ -31,6 +32,10 @@ public class PvpPanel : UIBasePanel
 
 		UIEventListener.Get(MatchBtn).onClick = OnClickMatch;
 		UIEventListener.Get(StartBtn).onClick = OnClickStart;
+		UIEventListener.Get(DeckBtn).onClick = (go) =>
+		{
+			UIMgr.Open("DeffensePanel");
+		};
 		UIEventListener.Get(CloseBtn).onClick = (go) =>
 		{
 			Close();

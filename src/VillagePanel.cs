@@ -37,7 +37,6 @@ public class VillagePanel : UIBasePanel
 	public GameObject ArenaBtn;
 	public GameObject SparringBtn;
 	public GameObject QuarryBtn;
-	public GameObject MineBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -135,11 +134,6 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(QuarryBtn).onClick = (sender) =>
 		{
 			UIMgr.GoToQuarry();
-		};
-
-		UIEventListener.Get(MineBtn).onClick = (sender) =>
-		{
-			UIMgr.GoToMineStart();
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>

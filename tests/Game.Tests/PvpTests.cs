@@ -20,6 +20,10 @@ public class PvpTests
 		// The first visit registers the defence deck, so the player is ranked.
 		Assert.NotEqual(0u, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_1);
 		Assert.Equal(1000, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
+		// The defence deck screen shows that deck in its slots.
+		Town.Click("Pvp/PvpPanel", "DeckBtn");
+		Assert.Equal(Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_1, UIMgr.GetUI("DeffensePanel").transform.Find("DeffenseList/Deck/Slot0").GetComponent<DeffenseSlot>().unitGsn);
+		Town.Click("DeffensePanel", "CloseBtn");
 		Town.Click("Pvp/PvpPanel", "MatchBtn");
 		Assert.Equal("Arden", Immortal<NetData>.instance.pvpTargetInfo.target_nickname);
 		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
