@@ -38,6 +38,10 @@ public class VillagePanel : UIBasePanel
 	public GameObject RaidBtn;
 	public GameObject WorldBossBtn;
 	public GameObject InfiniteBtn;
+	public GameObject PvpBtn;
+	public GameObject ArenaBtn;
+	public GameObject SparringBtn;
+	public GameObject QuarryBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -136,6 +140,26 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(InfiniteBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("InfiniteTop/InfiniteTopPanel");
+		};
+
+		UIEventListener.Get(PvpBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.PVP);
+		};
+
+		UIEventListener.Get(ArenaBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.Arena);
+		};
+
+		UIEventListener.Get(SparringBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Sparring/SparringPanel");
+		};
+
+		UIEventListener.Get(QuarryBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToQuarry();
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
