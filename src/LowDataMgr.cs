@@ -452,6 +452,12 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _UnitLowData.TranscendInfoList.Find(info => info.groupId == id && info.transcendLevel == transcendLevel);
 	}
 
+	// The awaken cost of a unit kind: the row of its property and default grade.
+	public static UnitLowData.AwakencostInfo GetUnitAwakenCost(UnitLowData.DataInfo data)
+	{
+		return _UnitLowData.AwakencostInfoList.Find(info => info.property == data.property && info.defaultGrade == data.defaultGrade);
+	}
+
 	public static UnitLowData.AbilityInfo GetUnitAbilityData(uint id)
 	{
 		return _UnitLowData.AbilityInfoDic.GetValueOrDefault(id);

@@ -1,8 +1,10 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// A hero's info: name, level and stats. Opened with the unit's data and, optionally, the panel's
-/// position. The opener sets its one button with SetOneButtonType.
+/// position. The opener sets its one button with SetOneButtonType. It lists the hero's equipped
+/// items; the unequip button takes the first one off.
 /// </summary>
 public class UnitInfoPanel : UIBasePanel
 {
@@ -15,6 +17,8 @@ public class UnitInfoPanel : UIBasePanel
 	public GameObject OneBtn;
 	public UILabel OneBtnLbl;
 	public GameObject CloseBtn;
+	public UILabel EquipLbl;
+	public GameObject UnEquipBtn;
 
 	// Set by openers that show another player's hero: no equipment changes.
 	public bool NotEquipBtn = false;
@@ -28,6 +32,7 @@ public class UnitInfoPanel : UIBasePanel
 	System.Action PrevCall;
 	// When set, the button's callback deals with this panel itself.
 	bool keepOpen;
+	NetData.UnitData unit;
 
 	public override void Init()
 	{
@@ -49,13 +54,33 @@ public class UnitInfoPanel : UIBasePanel
 			if (CloseCall != null)
 				CloseCall();
 		};
+
+		UIEventListener.Get(UnEquipBtn).onClick = (sender) =>
+		{
+			List<NetData.ItemData> items = Immortal<NetData>.instance.GetUnitEquippedItems(unit.pc_gsn);
+			if (items.Count == 0)
+				return;
+			Singleton<WebSender>.instance.P_ITEM_UNEQUIP(items[0].item_gsn, (response) =>
+			{
+				if ((string)response["ecode"] == "0")
+					SetEquip();
+			});
+		};
+	}
+
+	void SetEquip()
+	{
+		List<NetData.ItemData> items = Immortal<NetData>.instance.GetUnitEquippedItems(unit.pc_gsn);
+		List<string> names = items.ConvertAll(item => UIHelper.MakeItemName(item.item_gsn));
+		EquipLbl.text = string.Join(", ", names);
+		UnEquipBtn.SetActive(NotEquipBtn == false && items.Count > 0);
 	}
 
 	public override void LateInit()
 	{
 		base.LateInit();
 
-		NetData.UnitData unit = (NetData.UnitData)parameters[0];
+		unit = (NetData.UnitData)parameters[0];
 		if (parameters.Length > 1)
 		{
 			transform.localPosition = (Vector3)parameters[1];
@@ -69,6 +94,7 @@ public class UnitInfoPanel : UIBasePanel
 		AtkLbl.text = slot.GetUnitStatus("Atk").ToString();
 		DefLbl.text = slot.GetUnitStatus("Def").ToString();
 		HpLbl.text = slot.GetUnitStatus("Hp").ToString();
+		SetEquip();
 	}
 
 	public void SetOneButtonType(string btnName, System.Action callBack, bool _keepOpen = false, System.Action closeCallBack = null, System.Action prevCallBack = null)

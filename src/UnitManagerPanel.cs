@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// Unit management screen: the account's units, sorted with the sort menu, and the chosen unit's
 /// card. Opened with the panel type and, optionally, the gsn of the unit to focus. The setting
 /// button opens LeaderSettingPanel (sell, leader, lock) for the chosen unit; the equip button
-/// opens EquipItemPanel for its weapon.
+/// opens EquipItemPanel for its weapon. The material button turns on the choice of material units
+/// (a locked unit is refused); the growth buttons send the chosen unit with its materials.
 /// </summary>
 public class UnitManagerPanel : UIBasePanel
 {
@@ -24,9 +25,19 @@ public class UnitManagerPanel : UIBasePanel
 	public UnitMiniInfoPanel MiniInfo;
 	public GameObject SettingBtn;
 	public GameObject EquipBtn;
+	public GameObject MaterialBtn;
+	public GameObject EnchantBtn;
+	public GameObject UpgradeBtn;
+	public GameObject CompBtn;
+	public GameObject TranscendBtn;
+	public GameObject AwakenBtn;
+	public GameObject MaxLevelBtn;
+	public GameObject StarUpBtn;
 
 	List<NetData.UnitSlotData> UnitDatas = new List<NetData.UnitSlotData>();
 	List<UnitkeepInvenContent> Cells = new List<UnitkeepInvenContent>();
+	List<uint> Materials = new List<uint>();
+	bool bMaterial;
 
 	public override void Init()
 	{
@@ -63,6 +74,41 @@ public class UnitManagerPanel : UIBasePanel
 			GameObject go = UIMgr.Open("EquipItemPanel", SelectUnitGsn, uint.Parse(weapons[0]));
 			go.GetComponent<EquipItemPanel>().SetDataCall = RefreshList;
 		};
+
+		UIEventListener.Get(MaterialBtn).onClick = (sender) =>
+		{
+			bMaterial = !bMaterial;
+		};
+		WebSender web = Singleton<WebSender>.instance;
+		UIEventListener.Get(EnchantBtn).onClick = (sender) => web.P_NPC_ENCHANT(SelectUnitGsn, new List<uint>(Materials), OnGrowth);
+		UIEventListener.Get(UpgradeBtn).onClick = (sender) => web.P_NPC_UPGRADE(SelectUnitGsn, new List<uint>(Materials), OnGrowth);
+		UIEventListener.Get(CompBtn).onClick = (sender) => web.P_NPC_COMP(SelectUnitGsn, new List<uint>(Materials), OnGrowth);
+		UIEventListener.Get(TranscendBtn).onClick = (sender) => web.P_NPC_TRANSCEND(SelectUnitGsn, new List<uint>(Materials), OnGrowth);
+		UIEventListener.Get(AwakenBtn).onClick = (sender) =>
+		{
+			NetData.UnitData unit = Immortal<NetData>.instance.GetUnitData(SelectUnitGsn);
+			UnitLowData.AwakencostInfo cost = LowDataMgr.GetUnitAwakenCost(LowDataMgr.GetUnitData(unit.pc_id));
+			if (cost != null && cost.costGold > Immortal<NetData>.instance.Gold)
+			{
+				Immortal<UIMgr>.instance.OpenPopup(string.Format(LowDataMgr.GetLocale(50051).desc, cost.costGold - Immortal<NetData>.instance.Gold));
+				return;
+			}
+			web.P_UNIT_AWAKEN(SelectUnitGsn, OnGrowth);
+		};
+		UIEventListener.Get(MaxLevelBtn).onClick = (sender) => web.P_UNIT_MAXLEVEL((int)SelectUnitGsn, OnGrowth);
+		UIEventListener.Get(StarUpBtn).onClick = (sender) => web.P_UNIT_STARUP((int)SelectUnitGsn, OnGrowth);
+	}
+
+	// A growth reply: the grown unit (a composed one comes under a new gsn) stays chosen, the materials are gone.
+	void OnGrowth(TinyJSON.Variant response)
+	{
+		if ((string)response["ecode"] != "0")
+			return;
+
+		SelectUnitGsn = response["user_pc"]["pc_gsn"].Make<uint>();
+		Materials.Clear();
+		bMaterial = false;
+		RefreshList();
 	}
 
 	public override void LateInit()
@@ -127,7 +173,7 @@ public class UnitManagerPanel : UIBasePanel
 			if (i >= UnitDatas.Count)
 				continue;
 			Cells[i].name = "Unit" + i;
-			UnitDatas[i].bSelected = UnitDatas[i].unitData.pc_gsn == SelectUnitGsn;
+			UnitDatas[i].bSelected = UnitDatas[i].unitData.pc_gsn == SelectUnitGsn || Materials.Contains(UnitDatas[i].unitData.pc_gsn);
 			Cells[i].Init(UnitDatas[i]);
 		}
 		UnitGrid.Reposition();
@@ -137,7 +183,18 @@ public class UnitManagerPanel : UIBasePanel
 
 	void OnClickUnit(GameObject sender)
 	{
-		SelectUnitGsn = sender.GetComponent<UnitkeepInvenContent>().SlotData.unitData.pc_gsn;
+		NetData.UnitData unit = sender.GetComponent<UnitkeepInvenContent>().SlotData.unitData;
+		if (bMaterial == false)
+		{
+			SelectUnitGsn = unit.pc_gsn;
+			Materials.Remove(unit.pc_gsn);
+		}
+		else if (Materials.Contains(unit.pc_gsn))
+			Materials.Remove(unit.pc_gsn);
+		else if (DataManager.GetLockType(unit))
+			Immortal<UIMgr>.instance.OpenToastPanel(LowDataMgr.GetLocale(50128).title);
+		else if (unit.pc_gsn != SelectUnitGsn)
+			Materials.Add(unit.pc_gsn);
 		FillList();
 	}
 }

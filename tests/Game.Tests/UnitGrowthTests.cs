@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Hero growth on the unit screen (UnitManagerPanel's material choice and growth buttons); then the level and max-level
+// rules the growth rests on.
+[Collection("engine")]
+public class UnitGrowthTests
+{
+    static NetData Net { get { return Immortal<NetData>.instance; } }
+
+    static void Choose(uint gsn)
+    {
+        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
+            if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
+        PlayerLoop.RunFrames(5);
+    }
+
+    [Fact]
+    public void EnchantingFeedsAMaterialHeroAndAwakeningIsRefusedWithoutItsGold()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        List<NetData.UnitData> units = Net.GetUnitDatas().Values.OrderBy(u => u.pc_gsn).ToList();
+        NetData.UnitData leader = units.Find(u => u.pc_lock_state == NetData.PC_LOCK_TYPE.LEADER);
+        NetData.UnitData material = units.Find(u => u.pc_lock_state == NetData.PC_LOCK_TYPE.OFF);
+        uint gold = Net.Gold, exp = leader.pc_exp;
+
+        // The leader's awakening costs more gold than the account holds: refused before any request.
+        UnitLowData.AwakencostInfo cost = LowDataMgr.GetUnitAwakenCost(LowDataMgr.GetUnitData(leader.pc_id));
+        Assert.True(cost.costGold > gold);
+        Choose(leader.pc_gsn);
+        Town.Click("UnitManagerPanel", "AwakenBtn", 5);
+        Assert.Equal(string.Format(LowDataMgr.GetLocale(50051).desc, cost.costGold - gold), UIMgr.GetUI("Popup/PopupBase").transform.Find("Message").GetComponent<UILabel>().text);
+        Town.Click("Popup/PopupBase", "OkBtn", 5);
+        Assert.Equal(0, Net.GetUnitData(leader.pc_gsn).pc_awaken_type);
+
+        // A locked hero is no material; the unlocked one feeds the leader the exp of its level-up row.
+        Town.Click("UnitManagerPanel", "MaterialBtn", 1);
+        Choose(leader.pc_gsn);
+        Choose(material.pc_gsn);
+        Town.Click("UnitManagerPanel", "EnchantBtn", 1);
+        Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitData(material.pc_gsn) == null, 300));
+        Assert.True(Net.GetUnitData(leader.pc_gsn).pc_exp > exp);
+        Assert.True(Net.Gold < gold);
+        Assert.Equal(units.Count - 1, Net.GetUnitDatas().Count);
+
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
+    public void AHerosLevelCountsTheExpRowsItHoldsAndItsMaxLevelFollowsItsTranscendRow()
+    {
+        Town.Enter();
+        UnitLowData.ExpInfo first = LowDataMgr.GetUnitExpList().Find(e => e.grade == 1 && e.level == 1);
+        Assert.Equal(1, DataManager.GetUnitLevel(1, first.levelUpTotalExp - 1, 0));
+        Assert.Equal(2, DataManager.GetUnitLevel(1, first.levelUpTotalExp, 0));
+
+        NetData.UnitData unit = new NetData.UnitData { pc_id = 620, star_grade = 1 };
+        Assert.Equal(LowDataMgr.GetUnitGradeData(620, 1, 0).maxLevel, LowDataMgr.GetMaxLevel(unit));
+        unit.pc_transcend_grade = 1;
+        Assert.Equal(LowDataMgr.GetTranscendInfo(1, 620).maxLevel, LowDataMgr.GetMaxLevel(unit));
+    }
+}
