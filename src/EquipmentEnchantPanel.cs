@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The equipment enchant screen, opened with the item gsn and the refresh callback of the screen
-/// under it (called with the item gsn after each enchant). TranscendFailCallBack runs when a
-/// transcend fails.
+/// under it (called with the item gsn after each enchant or transcend). The transcend button
+/// raises the item's grade; TranscendFailCallBack runs, with this panel closed, when a transcend
+/// fails.
 /// </summary>
 public class EquipmentEnchantPanel : UIBasePanel
 {
@@ -12,6 +13,8 @@ public class EquipmentEnchantPanel : UIBasePanel
 	public UILabel NameLbl;
 	public UILabel EnchantLbl;
 	public GameObject EnchantBtn;
+	public UILabel GradeLbl;
+	public GameObject TranscendBtn;
 	public GameObject CloseBtn;
 
 	uint itemGsn;
@@ -28,6 +31,26 @@ public class EquipmentEnchantPanel : UIBasePanel
 				if ((string)response["ecode"] != "0")
 					return;
 
+				SetItem();
+				if (callBack != null)
+					callBack(itemGsn);
+			});
+		};
+
+		UIEventListener.Get(TranscendBtn).onClick = (sender) =>
+		{
+			Singleton<WebSender>.instance.P_ITEM_TRANSCEND(itemGsn, new System.Collections.Generic.List<int>(), (response) =>
+			{
+				if ((string)response["ecode"] != "0")
+					return;
+
+				if (EquipmentTranscendencePanel.TranscendSuccess == false)
+				{
+					Close();
+					if (TranscendFailCallBack != null)
+						TranscendFailCallBack();
+					return;
+				}
 				SetItem();
 				if (callBack != null)
 					callBack(itemGsn);
@@ -54,6 +77,7 @@ public class EquipmentEnchantPanel : UIBasePanel
 		NetData.ItemData item = Immortal<NetData>.instance.GetItemData(itemGsn);
 		NameLbl.text = UIHelper.MakeItemName(itemGsn);
 		EnchantLbl.text = "+" + item.enchant_grade;
+		GradeLbl.text = item.star_grade.ToString();
 	}
 
 	public override PrevReturnType Prev()

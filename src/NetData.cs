@@ -175,13 +175,12 @@ public partial class NetData : Immortal<NetData>
 	}
 
 	/// <summary>
-	/// Adds the item, or replaces the one with the same gsn when overwrite is set.
+	/// Adds the item, or replaces the one with the same gsn (a transcended item comes back under its
+	/// gsn with the first flag off, so the flags don't decide it).
 	/// </summary>
 	public void AddItemData(ItemData data, bool overwrite = true, bool newItem = false)
 	{
 		if (data == null)
-			return;
-		if (itemDatas.ContainsKey(data.item_gsn) && !overwrite)
 			return;
 		itemDatas[data.item_gsn] = data;
 	}

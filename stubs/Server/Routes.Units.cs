@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the unit routes (lock, leader switch, sale, the heroes' comment boards) and the item routes
-// (equip, unequip, lock, enchant, sale).
+// (equip, unequip, lock, enchant, transcend, sale).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -149,6 +149,30 @@ namespace GameServerStandIn
 				JsonObject reply = Ok(route);
 				reply["user_item"] = Copy(item);
 				reply["user_main_info"] = Copy(account["user_main_info"]);
+				return reply;
+			},
+			// The item goes up one grade when Equipment_Grade has a row for its next grade; the request's material ids
+			// (item_id_arr) are each taken once from the account's materials.
+			["/item/transcend"] = (route, account, body) =>
+			{
+				JsonNode item = Held(account, "user_items", "item_gsn", body["item_gsn"]);
+				if (item == null) return Fail(route, NoSuchItem, "no such item");
+				if (Row("Equipment_Grade", row => Num(row["id_ui"]) == Num(item["item_id"]) && Num(row["grade_b"]) == Num(item["star_grade"]) + 1) == null)
+					return Fail(route, NoEnchant, "no higher grade for this item");
+				List<JsonNode> used = new List<JsonNode>();
+				foreach (JsonNode id in body["item_id_arr"] as JsonArray ?? new JsonArray())
+				{
+					JsonNode material = Held(account, "user_materials", "material_id", id);
+					if (material == null || Num(material["cnt"]) <= used.FindAll(m => m == material).Count) return Fail(route, NotEnough, "material not held");
+					used.Add(material);
+				}
+				foreach (JsonNode material in used) material["cnt"] = Num(material["cnt"]) - 1;
+				item["star_grade"] = Num(item["star_grade"]) + 1;
+				JsonObject reply = Ok(route);
+				reply["is_force_success"] = true;
+				reply["user_item"] = Copy(item);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				reply["user_materials"] = Copy(account["user_materials"]);
 				return reply;
 			},
 			// Each sold item pays the sellCost of its row in Equipment_Enchantment (its type, grade and enchant).

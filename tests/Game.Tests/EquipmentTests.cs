@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The hero's equipment beyond equip and sale: taking an item off in UnitInfoPanel, transcending it in
+// EquipmentEnchantPanel up to the last grade the table holds.
+[Collection("engine")]
+public class EquipmentTests
+{
+    static NetData Net { get { return Immortal<NetData>.instance; } }
+
+    [Fact]
+    public void TheHerosInfoTakesItsSwordOffAndTheEnchantScreenTranscendsItWhileTheTableHasAGrade()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        uint unitGsn = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>().SelectUnitGsn;
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn");
+        if (UIMgr.GetUI("Popup/PopupBase") != null) Town.Click("Popup/PopupBase", "OkBtn");
+        List<NetData.ItemData> equipped = Net.GetUnitEquippedItems(unitGsn);
+        Assert.Single(equipped);
+        NetData.ItemData sword = equipped[0];
+
+        Town.Click("UnitManagerPanel", "MiniInfo/InfoBtn");
+        UnitInfoPanel info = UIMgr.GetUI("UnitInfoPanel").GetComponent<UnitInfoPanel>();
+        Assert.Equal(UIHelper.MakeItemName(sword.item_gsn), info.EquipLbl.text);
+        Town.Click("UnitInfoPanel", "UnEquipBtn");
+        Assert.Empty(Net.GetUnitEquippedItems(unitGsn));
+        Assert.Equal("", info.EquipLbl.text);
+        Assert.False(info.UnEquipBtn.activeSelf);
+        Town.Click("UnitInfoPanel", "CloseBtn", 5);
+
+        // Each transcend takes the sword one grade up while Equipment_Grade has the next; then the server refuses.
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/UpgradeBtn");
+        EquipmentEnchantPanel enchant = UIMgr.GetUI("Equipment/EquipmentEnchantPanel").GetComponent<EquipmentEnchantPanel>();
+        NetData.ItemData item = Net.GetItemData((uint)enchant.parameters[0]);
+        for (int grade = item.star_grade; ; grade++)
+        {
+            bool next = LowDataMgr.GetEquipmentGradeData(item.item_id, grade + 1) != null;
+            Town.Click("Equipment/EquipmentEnchantPanel", "TranscendBtn");
+            Assert.Equal(next ? grade + 1 : grade, Net.GetItemData(item.item_gsn).star_grade);
+            Assert.Equal(Net.GetItemData(item.item_gsn).star_grade.ToString(), enchant.GradeLbl.text);
+            if (!next) break;
+        }
+
+        Town.Click("Equipment/EquipmentEnchantPanel", "CloseBtn", 5);
+        Town.Click("EquipItemPanel", "CloseBtn", 5);
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+}
