@@ -6,7 +6,8 @@ using System.Collections.Generic;
 /// card. Opened with the panel type and, optionally, the gsn of the unit to focus. The setting
 /// button opens LeaderSettingPanel (sell, leader, lock) for the chosen unit; the equip button
 /// opens EquipItemPanel for its weapon. The material button turns on the choice of material units
-/// (a locked unit is refused); the growth buttons send the chosen unit with its materials.
+/// (a locked unit is refused); the growth buttons send the chosen unit with its materials. The
+/// storage button opens the heroes' storage.
 /// </summary>
 public class UnitManagerPanel : UIBasePanel
 {
@@ -33,6 +34,7 @@ public class UnitManagerPanel : UIBasePanel
 	public GameObject AwakenBtn;
 	public GameObject MaxLevelBtn;
 	public GameObject StarUpBtn;
+	public GameObject StorageBtn;
 
 	List<NetData.UnitSlotData> UnitDatas = new List<NetData.UnitSlotData>();
 	List<UnitkeepInvenContent> Cells = new List<UnitkeepInvenContent>();
@@ -73,6 +75,11 @@ public class UnitManagerPanel : UIBasePanel
 				return;
 			GameObject go = UIMgr.Open("EquipItemPanel", SelectUnitGsn, uint.Parse(weapons[0]));
 			go.GetComponent<EquipItemPanel>().SetDataCall = RefreshList;
+		};
+
+		UIEventListener.Get(StorageBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToStorage();
 		};
 
 		UIEventListener.Get(MaterialBtn).onClick = (sender) =>

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the unit routes (lock, leader switch, sale, the heroes' comment boards) and the item routes
+// Stand-in for the game's server: the unit routes (lock, leader switch, sale, storage, the heroes' comment boards) and the item routes
 // (equip, unequip, lock, enchant, transcend, sale).
 using System;
 using System.Collections.Generic;
@@ -43,6 +43,9 @@ namespace GameServerStandIn
 				reply["user_main_info"] = Copy(account["user_main_info"]);
 				return reply;
 			},
+			// Storage: a kept unit's place is the keep (bit 2) in place of the inventory (bit 1); unkeep turns it back.
+			["/pc/keep"] = (route, account, body) => Place(route, account, body, 2, 1),
+			["/pc/unkeep"] = (route, account, body) => Place(route, account, body, 1, 2),
 			["/board/pc"] = (route, account, body) =>
 			{
 				JsonArray list = new JsonArray();
@@ -78,6 +81,21 @@ namespace GameServerStandIn
 				return Ok(route);
 			},
 		});
+
+		// Sets the place bit and clears the other on each unit of the request's pc_gsn_arr.
+		static JsonObject Place(string route, JsonObject account, JsonObject body, long set, long clear)
+		{
+			JsonArray gsns = body["pc_gsn_arr"] as JsonArray;
+			if (gsns == null) return Fail(route, NotServed, "pc_gsn_arr missing");
+			foreach (JsonNode gsn in gsns)
+				if (Held(account, "user_pcs", "pc_gsn", gsn) == null) return Fail(route, NoSuchUnit, "no such unit");
+			foreach (JsonNode gsn in gsns)
+			{
+				JsonNode unit = Held(account, "user_pcs", "pc_gsn", gsn);
+				unit["pc_position"] = (Num(unit["pc_position"]) & ~clear) | set;
+			}
+			return Ok(route);
+		}
 
 		public const string NoSuchComment = "E_30003"; // a board_pc_gsn the account did not write
 

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Hero growth on the unit screen (UnitManagerPanel's material choice and growth buttons); then the level and max-level
-// rules the growth rests on.
+// Hero growth on the unit screen (UnitManagerPanel's material choice and growth buttons), the heroes' storage; then the
+// level and max-level rules the growth rests on.
 [Collection("engine")]
 public class UnitGrowthTests
 {
@@ -46,6 +46,39 @@ public class UnitGrowthTests
         Assert.True(Net.Gold < gold);
         Assert.Equal(units.Count - 1, Net.GetUnitDatas().Count);
 
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
+    public void TheStorageKeepsAHeroWhichTheUnitScreenThenRefusesToSellAndTakesItBack()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        Town.Click("UnitManagerPanel", "StorageBtn");
+        Transform panel = UIMgr.GetUI("UnitkeepPanel").transform;
+        UnitkeepInvenContent cell = panel.Find("InvenGrid").GetComponentsInChildren<UnitkeepInvenContent>().First(c => c.SlotData.unitData.pc_lock_state == NetData.PC_LOCK_TYPE.OFF);
+        NetData.UnitData unit = cell.SlotData.unitData;
+
+        UICamera.Click(cell.gameObject);
+        Assert.True(PlayerLoop.RunUntil(() => DataManager.GetInvenType(unit.pc_position, InvenType.Keep), 300));
+        Assert.False(DataManager.GetInvenType(unit.pc_position, InvenType.Inven));
+        Assert.Equal("1", panel.Find("KeepCountLbl").GetComponent<UILabel>().text);
+        Town.Click("UnitkeepPanel", "CloseBtn");
+
+        // A kept hero is placed: LeaderSettingPanel refuses its sale.
+        Choose(unit.pc_gsn);
+        Town.Click("UnitManagerPanel", "SettingBtn", 5);
+        Town.Click("LeaderSettingPanel", "SellBtn", 5);
+        Assert.Equal(LowDataMgr.GetLocale(1452).title, Object.FindObjectOfType<ToastMsgPanel>().MsgLbl.text);
+        Town.Click("LeaderSettingPanel", "CloseBtn", 5);
+        Assert.NotNull(Net.GetUnitData(unit.pc_gsn));
+
+        Town.Click("UnitManagerPanel", "StorageBtn");
+        Town.Click("UnitkeepPanel", "KeepGrid/Keep0");
+        Assert.True(PlayerLoop.RunUntil(() => DataManager.GetInvenType(unit.pc_position, InvenType.Inven), 300));
+        Assert.False(DataManager.GetInvenType(unit.pc_position, InvenType.Keep));
+        Town.Click("UnitkeepPanel", "CloseBtn");
         Town.Click("UnitManagerPanel", "CloseBtn");
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
