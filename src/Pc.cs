@@ -14,6 +14,8 @@ public class Pc : Unit
 	{
 		base.Awake();
 		UnitType = UnitType.Unit;
+		ringShadow = new GameObject("RingShadow");
+		ringShadow.transform.parent = transform;
 	}
 
 	/// <summary>

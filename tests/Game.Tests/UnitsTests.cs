@@ -180,6 +180,35 @@ public class UnitsTests
     }
 
     [Fact]
+    public void TheCollectionsDetailShowsTheHerosStatsAtTheChosenLevelWithinItsMaxLevel()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/CollectionBtn");
+        Town.Click("Collection/CollectionPanel", "CharGroup/PropertiTab/Forest");
+        Town.Click("Collection/CollectionPanel", "CharRightGroup/CharModel/DetailBtn");
+        CollectionInfoPanel info = UIMgr.GetUI("CollectionInfoPanel").GetComponent<CollectionInfoPanel>();
+        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeInfo(info.unitid, 0);
+        UnitLowData.PerLevelUpInfo perLevel = LowDataMgr.GetUnitPerLevelUpData(grade.perLevelUpId);
+        Assert.Equal(LowDataMgr.GetLocale(grade.stringId).title, info.NameLabel.text);
+        Assert.Equal(grade.maxLevel.ToString(), info.MaxLevelLabel_Value.text);
+
+        // Level 1 shows the grade's stats; each level adds the per-level growth; the level stays within 1 and the max.
+        Town.Click("CollectionInfoPanel", "leveldownBtn", 5);
+        Assert.Equal("1", info.curLevelLbl.text);
+        Assert.Equal(grade.atk.ToString(), info.DamLbl.text);
+        for (int i = 0; i < grade.maxLevel + 2; i++) Town.Click("CollectionInfoPanel", "levelupBtn", 1);
+        Assert.Equal(grade.maxLevel.ToString(), info.curLevelLbl.text);
+        Assert.Equal((grade.atk + perLevel.atkPerLevel * (grade.maxLevel - 1)).ToString(), info.DamLbl.text);
+        Assert.Equal((grade.hp + perLevel.hpPerLevel * (grade.maxLevel - 1)).ToString(), info.HpLbl.text);
+
+        Town.Click("CollectionInfoPanel", "CloseButton");
+        Assert.False(info.gameObject.activeSelf);
+        Immortal<UIMgr>.instance.Prev();
+        PlayerLoop.RunFrames(30);
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
     public void TheHeroBoardOfTheCollectionAddsAndDeletesTheAccountsComment()
     {
         Town.Enter();
