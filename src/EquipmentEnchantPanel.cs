@@ -4,7 +4,7 @@ using UnityEngine;
 /// The equipment enchant screen, opened with the item gsn and the refresh callback of the screen
 /// under it (called with the item gsn after each enchant or transcend). The transcend button
 /// raises the item's grade; TranscendFailCallBack runs, with this panel closed, when a transcend
-/// fails.
+/// fails. The gem button sets the first gem the account holds into an item with a gem slot.
 /// </summary>
 public class EquipmentEnchantPanel : UIBasePanel
 {
@@ -15,6 +15,8 @@ public class EquipmentEnchantPanel : UIBasePanel
 	public GameObject EnchantBtn;
 	public UILabel GradeLbl;
 	public GameObject TranscendBtn;
+	public UILabel GemLbl;
+	public GameObject GemBtn;
 	public GameObject CloseBtn;
 
 	uint itemGsn;
@@ -57,6 +59,22 @@ public class EquipmentEnchantPanel : UIBasePanel
 			});
 		};
 
+		UIEventListener.Get(GemBtn).onClick = (sender) =>
+		{
+			uint gemId = HeldGem();
+			if (gemId == 0)
+				return;
+			Singleton<WebSender>.instance.P_GEM_EQUIP(itemGsn, gemId, (response) =>
+			{
+				if ((string)response["ecode"] != "0")
+					return;
+
+				SetItem();
+				if (callBack != null)
+					callBack(itemGsn);
+			});
+		};
+
 		UIEventListener.Get(CloseBtn).onClick = (sender) =>
 		{
 			Close();
@@ -78,6 +96,20 @@ public class EquipmentEnchantPanel : UIBasePanel
 		NameLbl.text = UIHelper.MakeItemName(itemGsn);
 		EnchantLbl.text = "+" + item.enchant_grade;
 		GradeLbl.text = item.star_grade.ToString();
+		GemBtn.SetActive(LowDataMgr.GetEquipmentData(item.item_id).gemSlotCnt > 0);
+		GemLbl.text = item.gem_slot_1 != 0 ? LowDataMgr.GetLocale(LowDataMgr.GetItemLowdata(item.gem_slot_1).stringId).title : string.Empty;
+	}
+
+	// The first gem of the gem table the account holds, or 0.
+	uint HeldGem()
+	{
+		foreach (uint gemId in LowDataMgr.GetGemDataDic().Keys)
+		{
+			NetData.MaterialItemData held = Immortal<NetData>.instance.GetMaterialItemData((int)gemId);
+			if (held != null && held.cnt > 0)
+				return gemId;
+		}
+		return 0;
 	}
 
 	public override PrevReturnType Prev()

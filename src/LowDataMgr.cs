@@ -648,6 +648,11 @@ public class LowDataMgr : Immortal<LowDataMgr>
 		return _GemLowData.DataInfoDic.GetValueOrDefault(id);
 	}
 
+	public static Dictionary<uint, GemLowData.DataInfo> GetGemDataDic()
+	{
+		return _GemLowData.DataInfoDic;
+	}
+
 	#endregion
 
 	#region Build

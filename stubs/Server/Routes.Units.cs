@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the unit routes (lock, leader switch, sale, storage, the heroes' comment boards) and the item routes
-// (equip, unequip, lock, enchant, transcend, sale).
+// (equip, unequip, lock, enchant, transcend, gem, sale).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -189,6 +189,20 @@ namespace GameServerStandIn
 				JsonObject reply = Ok(route);
 				reply["is_force_success"] = true;
 				reply["user_item"] = Copy(item);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				reply["user_materials"] = Copy(account["user_materials"]);
+				return reply;
+			},
+			// One of the account's gems (material_id) goes into the item's gem slot.
+			["/item/gem/equip"] = (route, account, body) =>
+			{
+				JsonNode item = Held(account, "user_items", "item_gsn", body["item_gsn"]);
+				if (item == null) return Fail(route, NoSuchItem, "no such item");
+				JsonNode gem = Held(account, "user_materials", "material_id", body["material_id"]);
+				if (gem == null || Num(gem["cnt"]) < 1) return Fail(route, NotEnough, "gem not held");
+				gem["cnt"] = Num(gem["cnt"]) - 1;
+				item["gem_slot_1"] = Copy(body["material_id"]);
+				JsonObject reply = Ok(route);
 				reply["user_main_info"] = Copy(account["user_main_info"]);
 				reply["user_materials"] = Copy(account["user_materials"]);
 				return reply;

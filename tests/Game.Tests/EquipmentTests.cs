@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The hero's equipment beyond equip and sale: taking an item off in UnitInfoPanel, transcending it in
-// EquipmentEnchantPanel up to the last grade the table holds.
+// EquipmentEnchantPanel up to the last grade the table holds, setting a gem into it; then the gem's stat rule.
 [Collection("engine")]
 public class EquipmentTests
 {
@@ -47,6 +47,42 @@ public class EquipmentTests
 
         Town.Click("Equipment/EquipmentEnchantPanel", "CloseBtn", 5);
         Town.Click("EquipItemPanel", "CloseBtn", 5);
+        Town.Click("UnitManagerPanel", "CloseBtn");
+        Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+    }
+
+    [Fact]
+    public void AGemSetInTheHerosSwordAddsItsValueToTheHerosAttack()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        uint unitGsn = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>().SelectUnitGsn;
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/UpgradeBtn");
+        EquipmentEnchantPanel enchant = UIMgr.GetUI("Equipment/EquipmentEnchantPanel").GetComponent<EquipmentEnchantPanel>();
+        NetData.ItemData item = Net.GetItemData((uint)enchant.parameters[0]);
+        uint gemId = 0;
+        foreach (uint id in LowDataMgr.GetGemDataDic().Keys)
+            if (gemId == 0 && Net.GetMaterialItemData((int)id) != null && Net.GetMaterialItemData((int)id).cnt > 0) gemId = id;
+        int held = Net.GetMaterialItemData((int)gemId).cnt;
+
+        Town.Click("Equipment/EquipmentEnchantPanel", "GemBtn");
+        item = Net.GetItemData(item.item_gsn);
+        Assert.Equal(gemId, item.gem_slot_1);
+        Assert.Equal(held - 1, Net.GetMaterialItemData((int)gemId).cnt);
+        Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetItemLowdata(gemId).stringId).title, enchant.GemLbl.text);
+        Town.Click("Equipment/EquipmentEnchantPanel", "CloseBtn", 5);
+
+        // Worn, the gem's value joins the hero's attack (gem ability 101 is Attack).
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn");
+        if (UIMgr.GetUI("Popup/PopupBase") != null) Town.Click("Popup/PopupBase", "OkBtn");
+        Assert.Equal(unitGsn, Net.GetItemData(item.item_gsn).equip_target_gsn);
+        float withGem = GK_StatGenerator.GenerateTotalStatsFromNetData(Net, unitGsn, 0)[AbilityType.Attack].FinalValue;
+        Net.GetItemData(item.item_gsn).gem_slot_1 = 0;
+        float withoutGem = GK_StatGenerator.GenerateTotalStatsFromNetData(Net, unitGsn, 0)[AbilityType.Attack].FinalValue;
+        Net.GetItemData(item.item_gsn).gem_slot_1 = gemId;
+        Assert.Equal(withoutGem + LowDataMgr.GetGemData(gemId).value, withGem);
+
         Town.Click("UnitManagerPanel", "CloseBtn");
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
