@@ -9,13 +9,20 @@ public class EquipmentTests
 {
     static NetData Net { get { return Immortal<NetData>.instance; } }
 
-    [Fact]
-    public void TheHerosInfoTakesItsSwordOffAndTheEnchantScreenTranscendsItWhileTheTableHasAGrade()
+    // From the town to EquipItemPanel's swords of the unit screen's chosen hero, whose gsn it returns.
+    static uint ToTheSwords()
     {
         Town.Enter();
         Town.Click("VillagePanel", "VillageMenu/UnitBtn");
         uint unitGsn = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>().SelectUnitGsn;
         Town.Click("UnitManagerPanel", "EquipBtn");
+        return unitGsn;
+    }
+
+    [Fact]
+    public void TheHerosInfoTakesItsSwordOffAndTheEnchantScreenTranscendsItWhileTheTableHasAGrade()
+    {
+        uint unitGsn = ToTheSwords();
         Town.Click("EquipItemPanel", "LeftPanel/EquipBtn");
         if (UIMgr.GetUI("Popup/PopupBase") != null) Town.Click("Popup/PopupBase", "OkBtn");
         List<NetData.ItemData> equipped = Net.GetUnitEquippedItems(unitGsn);
@@ -54,10 +61,7 @@ public class EquipmentTests
     [Fact]
     public void AGemSetInTheHerosSwordAddsItsValueToTheHerosAttack()
     {
-        Town.Enter();
-        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
-        uint unitGsn = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>().SelectUnitGsn;
-        Town.Click("UnitManagerPanel", "EquipBtn");
+        uint unitGsn = ToTheSwords();
         Town.Click("EquipItemPanel", "LeftPanel/UpgradeBtn");
         EquipmentEnchantPanel enchant = UIMgr.GetUI("Equipment/EquipmentEnchantPanel").GetComponent<EquipmentEnchantPanel>();
         NetData.ItemData item = Net.GetItemData((uint)enchant.parameters[0]);
