@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the unit routes (lock, leader switch, sale, the heroes' comment boards) and the item routes
-// (equip, unequip, lock, enchant, sale).
+// Stand-in for the game's server: the unit routes (lock, leader switch, sale, storage, the heroes' comment boards) and the item routes
+// (equip, unequip, lock, enchant, transcend, gem, sale).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +43,9 @@ namespace GameServerStandIn
 				reply["user_main_info"] = Copy(account["user_main_info"]);
 				return reply;
 			},
+			// Storage: a kept unit's place is the keep (bit 2) in place of the inventory (bit 1); unkeep turns it back.
+			["/pc/keep"] = (route, account, body) => Place(route, account, body, 2, 1),
+			["/pc/unkeep"] = (route, account, body) => Place(route, account, body, 1, 2),
 			["/board/pc"] = (route, account, body) =>
 			{
 				JsonArray list = new JsonArray();
@@ -78,6 +81,21 @@ namespace GameServerStandIn
 				return Ok(route);
 			},
 		});
+
+		// Sets the place bit and clears the other on each unit of the request's pc_gsn_arr.
+		static JsonObject Place(string route, JsonObject account, JsonObject body, long set, long clear)
+		{
+			JsonArray gsns = body["pc_gsn_arr"] as JsonArray;
+			if (gsns == null) return Fail(route, NotServed, "pc_gsn_arr missing");
+			foreach (JsonNode gsn in gsns)
+				if (Held(account, "user_pcs", "pc_gsn", gsn) == null) return Fail(route, NoSuchUnit, "no such unit");
+			foreach (JsonNode gsn in gsns)
+			{
+				JsonNode unit = Held(account, "user_pcs", "pc_gsn", gsn);
+				unit["pc_position"] = (Num(unit["pc_position"]) & ~clear) | set;
+			}
+			return Ok(route);
+		}
 
 		public const string NoSuchComment = "E_30003"; // a board_pc_gsn the account did not write
 
@@ -149,6 +167,44 @@ namespace GameServerStandIn
 				JsonObject reply = Ok(route);
 				reply["user_item"] = Copy(item);
 				reply["user_main_info"] = Copy(account["user_main_info"]);
+				return reply;
+			},
+			// The item goes up one grade when Equipment_Grade has a row for its next grade; the request's material ids
+			// (item_id_arr) are each taken once from the account's materials.
+			["/item/transcend"] = (route, account, body) =>
+			{
+				JsonNode item = Held(account, "user_items", "item_gsn", body["item_gsn"]);
+				if (item == null) return Fail(route, NoSuchItem, "no such item");
+				if (Row("Equipment_Grade", row => Num(row["id_ui"]) == Num(item["item_id"]) && Num(row["grade_b"]) == Num(item["star_grade"]) + 1) == null)
+					return Fail(route, NoEnchant, "no higher grade for this item");
+				List<JsonNode> used = new List<JsonNode>();
+				foreach (JsonNode id in body["item_id_arr"] as JsonArray ?? new JsonArray())
+				{
+					JsonNode material = Held(account, "user_materials", "material_id", id);
+					if (material == null || Num(material["cnt"]) <= used.FindAll(m => m == material).Count) return Fail(route, NotEnough, "material not held");
+					used.Add(material);
+				}
+				foreach (JsonNode material in used) material["cnt"] = Num(material["cnt"]) - 1;
+				item["star_grade"] = Num(item["star_grade"]) + 1;
+				JsonObject reply = Ok(route);
+				reply["is_force_success"] = true;
+				reply["user_item"] = Copy(item);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				reply["user_materials"] = Copy(account["user_materials"]);
+				return reply;
+			},
+			// One of the account's gems (material_id) goes into the item's gem slot.
+			["/item/gem/equip"] = (route, account, body) =>
+			{
+				JsonNode item = Held(account, "user_items", "item_gsn", body["item_gsn"]);
+				if (item == null) return Fail(route, NoSuchItem, "no such item");
+				JsonNode gem = Held(account, "user_materials", "material_id", body["material_id"]);
+				if (gem == null || Num(gem["cnt"]) < 1) return Fail(route, NotEnough, "gem not held");
+				gem["cnt"] = Num(gem["cnt"]) - 1;
+				item["gem_slot_1"] = Copy(body["material_id"]);
+				JsonObject reply = Ok(route);
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				reply["user_materials"] = Copy(account["user_materials"]);
 				return reply;
 			},
 			// Each sold item pays the sellCost of its row in Equipment_Enchantment (its type, grade and enchant).
