@@ -60,7 +60,7 @@ namespace GameServerStandIn
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_daily_ticket"] = UseTicket(account, 2);
 				r["user_main_info"] = Copy(account["user_main_info"]);
-				r["target_battle_info"] = GuildWarDefender(N(body["territory_id"]), N(body["camp_id"]));
+				r["target_battle_info"] = GuildWarDefender(Num(body["territory_id"]), Num(body["camp_id"]));
 				return r;
 			},
 			["/guild/war/attack/result"] = (route, account, body) =>
@@ -121,27 +121,27 @@ namespace GameServerStandIn
 		// (noSetMatchUnit, as units of gsn 1..n) for a camp nobody holds.
 		static JsonObject GuildWarDefender(long territory, long campId)
 		{
-			JsonObject camp = warCamps.FirstOrDefault(c => N(c["territory_id"]) == territory && N(c["camp_id"]) == campId);
+			JsonObject camp = warCamps.FirstOrDefault(c => Num(c["territory_id"]) == territory && Num(c["camp_id"]) == campId);
 			JsonObject holder = camp == null ? null : Accounts.FindByUserKey((string)camp["userkey"]);
 			JsonArray pcs = new JsonArray(), items = new JsonArray(), builds = new JsonArray();
 			if (holder != null)
 			{
-				List<long> deck = (holder["guild_deck"] as JsonArray)?.Select(g => N(g)).ToList()
-					?? holder["user_pcs"].AsArray().Take(9).Select(pc => N(pc["pc_gsn"])).ToList();
-				foreach (JsonNode pc in holder["user_pcs"].AsArray().Where(pc => deck.Contains(N(pc["pc_gsn"])))) pcs.Add(Copy(pc));
+				List<long> deck = (holder["guild_deck"] as JsonArray)?.Select(g => Num(g)).ToList()
+					?? holder["user_pcs"].AsArray().Take(9).Select(pc => Num(pc["pc_gsn"])).ToList();
+				foreach (JsonNode pc in holder["user_pcs"].AsArray().Where(pc => deck.Contains(Num(pc["pc_gsn"])))) pcs.Add(Copy(pc));
 				items = Copy(holder["user_items"]).AsArray();
 				builds = Copy(holder["user_builds"]).AsArray();
 			}
 			else
 			{
-				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => N(l["index_ui"]) == territory);
+				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => Num(l["index_ui"]) == territory);
 				int gsn = 0;
 				foreach (JsonNode id in land?["noSetMatchUnit_j"]?.AsArray() ?? new JsonArray())
-					pcs.Add(new JsonObject { ["pc_gsn"] = ++gsn, ["pc_id"] = N(id), ["pc_exp"] = 0, ["star_grade"] = N(land["noSetUnitGrade_b"]), ["pc_awaken_type"] = 0, ["pc_transcend_grade"] = 0 });
+					pcs.Add(new JsonObject { ["pc_gsn"] = ++gsn, ["pc_id"] = Num(id), ["pc_exp"] = 0, ["star_grade"] = Num(land["noSetUnitGrade_b"]), ["pc_awaken_type"] = 0, ["pc_transcend_grade"] = 0 });
 			}
 			JsonObject deckInfo = new JsonObject();
 			for (int i = 1; i <= 9; i++)
-				deckInfo["guild_pc_gsn_" + i] = i <= pcs.Count ? N(pcs[i - 1]["pc_gsn"]) : 0;
+				deckInfo["guild_pc_gsn_" + i] = i <= pcs.Count ? Num(pcs[i - 1]["pc_gsn"]) : 0;
 			return new JsonObject { ["deck"] = deckInfo, ["target_pcs"] = pcs, ["target_items"] = items, ["target_builds"] = builds, ["target_buffs"] = new JsonArray() };
 		}
 
