@@ -239,6 +239,8 @@ public class StructureMgr : Singleton<StructureMgr, StructureBase>
         }
 
         Immortal<NetData>.instance.SurpriseShopListUpdate();
+        EventProductMgr.ShowEventProductSave();
+        Immortal<NetData>.instance.bEventPopupCheck = true;
         
         Immortal<UIMgr>.instance.CheckingPopupQueue(true);
 

@@ -8,10 +8,13 @@ public class TermsPanel : UIBasePanel
 	public UILabel TitleLbl;
 	public GameObject CloseBtn;
 
+	// The locale row of the title.
+	protected virtual uint TitleId { get { return 8011; } }
+
 	public override void Init()
 	{
 		base.Init();
-		TitleLbl.text = LowDataMgr.GetLocale(8011).title;
+		TitleLbl.text = LowDataMgr.GetLocale(TitleId).title;
 		UIEventListener.Get(CloseBtn).onClick = delegate(GameObject sender)
 		{
 			Close();

@@ -70,4 +70,42 @@ public class AccountTests
         Assert.NotEqual(userkey, Immortal<NetData>.instance.accountinfo.userkey);
         Assert.Equal(Town.Nickname, Immortal<NetData>.instance.Nickname);
     }
+
+    // The account tab's coupon (data/account.json's new account holds WELCOME500, a gold mail): taken once; an unknown
+    // or used code is refused with no message, an empty one asked for. The notice button opens the notice panel.
+    [Fact]
+    public void ACouponIsTakenOnceAndItsGiftGoesToTheMailbox()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/OptionBtn");
+        const string Panel = "GameOption/GameOptionPanel";
+        AccountMenu menu = UIMgr.GetUI(Panel).GetComponent<GameOptionPanel>().accountMenu;
+        Town.Click(Panel, "AccountMenu/NoticeBtn");
+        Assert.Equal(LowDataMgr.GetLocale(8010).title, UIMgr.GetUI("NoticePanel").GetComponent<NoticePanel>().TitleLbl.text);
+        Town.Click("NoticePanel", "CloseBtn");
+
+        Town.Click(Panel, "AccountMenu/CouponBtn");
+        Assert.True(menu.CouponPanel.activeSelf);
+        string shown = null;
+        System.Func<string, string> use = code =>
+        {
+            menu.InputCoupon.value = code;
+            Town.Click(Panel, "AccountMenu/CouponPanel/CouponOkBtn", 1);
+            ToastMsgPanel toast = Object.FindObjectOfType<ToastMsgPanel>();
+            PlayerLoop.RunUntil(() => (toast = Object.FindObjectOfType<ToastMsgPanel>()) != null, 120);
+            shown = toast == null ? null : toast.MsgLbl.text;
+            PlayerLoop.RunFrames(200);
+            return shown;
+        };
+        Assert.Equal("쿠폰 번호를 입력 하세요.", use(""));
+        Assert.Null(use("NOSUCHCODE"));
+        Assert.Equal("Coupon accepted: 500 gold is in your mailbox.", use("WELCOME500"));
+        Assert.Null(use("WELCOME500"));
+
+        Town.Click(Panel, "CloseBtn");
+        Town.Click("VillagePanel", "VillageMenu/MailBtn");
+        Assert.True(PlayerLoop.RunUntil(() => Immortal<NetData>.instance.mails.Count == 6, 600));
+        Assert.Equal(2, Immortal<NetData>.instance.mails.FindAll(m => m.mail_id == 4).Count);
+        Town.Click("MailPanel", "CloseBtn");
+    }
 }

@@ -21,6 +21,8 @@ public class BuildingTests
 				if (GameObject.Find(marker) == null)
 					new GameObject(marker);
 			}
+			// The town's screens make themselves ready first (some switch the world camera off).
+			Assert.True(PlayerLoop.RunUntil(() => TownState.IsUILoad, 600));
 			if (Camera.main == null)
 			{
 				GameObject cam = new GameObject("Main Camera");
@@ -31,7 +33,11 @@ public class BuildingTests
 			}
 			mgr.ReSet();
 			mgr.BuildAll();
-			Assert.True(PlayerLoop.RunUntil(() => mgr.IsLoadSuccess && UIMgr.GetUI("VillagePanel").activeSelf, 600));
+			// The town's start, after the camera's move, may show the day's popups over the town.
+			Assert.True(PlayerLoop.RunUntil(() => mgr.IsLoadSuccess, 600));
+			PlayerLoop.RunFrames(90);
+			CloseDaysPopups(null);
+			Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		}
 		StructureBase building = mgr.CreateBuildDic[buildId]._base;
 		building.InputEvent(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.CLICK });
@@ -40,6 +46,23 @@ public class BuildingTests
 		Assert.True(village.BuildMenu.activeSelf);
 		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetBuildData(buildId).stringId).title, village.BuildNameLbl.text);
 		return building;
+	}
+
+	// Closes the popups the town's start queued, one after another (each close opens the next); seen gets each one first.
+	internal static void CloseDaysPopups(System.Action<GameObject> seen)
+	{
+		for (int i = 0; i < 10; i++)
+		{
+			string name = System.Array.Find(new[] { "AttendancePanel", "EventPopup/EventProductPopup", "EventPopup/SurpriseShopPopup" }, p => UIMgr.GetUI(p) != null && UIMgr.GetUI(p).activeSelf);
+			if (name == null)
+				return;
+			GameObject open = UIMgr.GetUI(name);
+			if (seen != null)
+				seen(open);
+			AttendancePanel attendance = open.GetComponent<AttendancePanel>();
+			UICamera.Click(attendance != null ? attendance.CloseButton : open.transform.Find("CloseBtn").gameObject);
+			PlayerLoop.RunFrames(10);
+		}
 	}
 
 	static void BackToTown()

@@ -171,4 +171,30 @@ public class ShopTests
 		Town.Click("EventPopup/SurpriseShopPopup", "CloseBtn");
 		Assert.Null(UIMgr.GetUI("EventPopup/SurpriseShopPopup"));
 	}
+
+	// The town's start (StructureMgr.StartTown, which runs once the Town scene's buildings stand; the scene is not
+	// written, so the test starts it) queues the day's popups: the attendance, then the event package EventProductMgr
+	// sorted out (account.json's condition package), then the surprise shop.
+	[Fact]
+	public void TownStartQueuesAttendanceThenTheEventPackage()
+	{
+		Town.Enter();
+		PlayerPrefs.DeleteKey("last_check_dt");
+		// NetData keeps the purchases of the accounts before (another test's package bought) over the new login.
+		Net.productInfoList.Clear();
+		typeof(StructureMgr).GetMethod("StartTown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+			.Invoke(Singleton<StructureMgr, StructureBase>.instance, null);
+		PlayerLoop.RunFrames(5);
+		Assert.True(Net.bEventPopupCheck);
+
+		var shown = new System.Collections.Generic.List<string>();
+		BuildingTests.CloseDaysPopups(popup =>
+		{
+			EventProductPopup package = popup.GetComponent<EventProductPopup>();
+			shown.Add(package != null ? package.Labels[0].text : popup.GetComponent<UIBasePanel>().GetType().Name);
+		});
+		Assert.Contains("SurpriseShopPopup", shown);
+		Assert.True(shown.Contains("AttendancePanel") && shown.IndexOf("AttendancePanel") < shown.IndexOf("Starter Pack"), string.Join(", ", shown));
+		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
+	}
 }
