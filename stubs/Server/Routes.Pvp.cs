@@ -28,10 +28,10 @@ namespace GameServerStandIn
 					JsonObject r = Ok(route);
 					r["total"] = ranked.Count;
 					r["my_rank"] = ranked.IndexOf(account) + 1;
-					r["my_score"] = account[user] == null ? 0 : N(account[user][point]);
+					r["my_score"] = account[user] == null ? 0 : Num(account[user][point]);
 					r["ranks"] = new JsonArray(ranked.Select((a, i) => (JsonNode)new JsonObject
 					{
-						["rank"] = i + 1, ["nickname"] = Copy(a["account_info"]["nickname"]), ["score"] = N(a[user][point]), ["rep_pc_id"] = RepUnit(a),
+						["rank"] = i + 1, ["nickname"] = Copy(a["account_info"]["nickname"]), ["score"] = Num(a[user][point]), ["rep_pc_id"] = RepUnit(a),
 					}).ToArray());
 					r["historys"] = Copy(account[kind + "_historys"]) ?? new JsonArray();
 					return r;
@@ -46,12 +46,12 @@ namespace GameServerStandIn
 					account[kind + "_target"] = Accounts.UserKey(target);
 
 					JsonObject deck = PvpDeck(kind, target);
-					List<long> gsns = Enumerable.Range(1, 5).Select(i => N(deck[kind + "_pc_gsn_" + i])).Where(g => g != 0).ToList();
+					List<long> gsns = Enumerable.Range(1, 5).Select(i => Num(deck[kind + "_pc_gsn_" + i])).Where(g => g != 0).ToList();
 					List<JsonObject> ranked = PvpRanked(kind);
 					JsonObject r = Ok(route);
 					r[user] = Copy(account[user]);
 					r["user_main_info"] = Copy(account["user_main_info"]);
-					r["target_pcs"] = new JsonArray(target["user_pcs"].AsArray().Where(pc => gsns.Contains(N(pc["pc_gsn"]))).Select(pc => Copy(pc)).ToArray());
+					r["target_pcs"] = new JsonArray(target["user_pcs"].AsArray().Where(pc => gsns.Contains(Num(pc["pc_gsn"]))).Select(pc => Copy(pc)).ToArray());
 					r["target_items"] = Copy(target["user_items"]);
 					r["target_builds"] = Copy(target["user_builds"]);
 					r["target_" + kind] = deck;
@@ -81,8 +81,8 @@ namespace GameServerStandIn
 					// The score moves by the config's point, the streak counts wins in a row.
 					JsonObject deck = account[user].AsObject();
 					long change = (long)ConfigValue(kind == "pvp" ? "Pvp_LowRank_Point" : "PvpArena_LowRank_Point");
-					deck[point] = Math.Max(0, N(deck[point]) + (win ? change : -change));
-					deck["winning_streak_cnt"] = win ? N(deck["winning_streak_cnt"]) + 1 : 0;
+					deck[point] = Math.Max(0, Num(deck[point]) + (win ? change : -change));
+					deck["winning_streak_cnt"] = win ? Num(deck["winning_streak_cnt"]) + 1 : 0;
 					PvpHistory(kind, account, target, win);
 					PvpHistory(kind, target, account, !win);
 
@@ -101,7 +101,7 @@ namespace GameServerStandIn
 			JsonObject deck = account["user_" + kind] as JsonObject ?? new JsonObject { [kind + "_point"] = 1000, ["winning_streak_cnt"] = 0 };
 			JsonArray gsns = body["pc_gsn_arr"] as JsonArray ?? new JsonArray();
 			for (int i = 1; i <= 5; i++)
-				deck[kind + "_pc_gsn_" + i] = i <= gsns.Count ? N(gsns[i - 1]) : 0;
+				deck[kind + "_pc_gsn_" + i] = i <= gsns.Count ? Num(gsns[i - 1]) : 0;
 			account["user_" + kind] = deck;
 			JsonObject r = Ok(route);
 			r["user_" + kind] = Copy(deck);
@@ -115,14 +115,14 @@ namespace GameServerStandIn
 			JsonObject deck = new JsonObject { [kind + "_point"] = 1000, ["winning_streak_cnt"] = 0 };
 			JsonArray pcs = account["user_pcs"].AsArray();
 			for (int i = 1; i <= 5; i++)
-				deck[kind + "_pc_gsn_" + i] = i <= pcs.Count ? N(pcs[i - 1]["pc_gsn"]) : 0;
+				deck[kind + "_pc_gsn_" + i] = i <= pcs.Count ? Num(pcs[i - 1]["pc_gsn"]) : 0;
 			return deck;
 		}
 
 		// The accounts with a defence deck, highest score first.
 		static List<JsonObject> PvpRanked(string kind)
 		{
-			return Accounts.All().Where(a => a["user_" + kind] != null).OrderByDescending(a => N(a["user_" + kind][kind + "_point"])).ToList();
+			return Accounts.All().Where(a => a["user_" + kind] != null).OrderByDescending(a => Num(a["user_" + kind][kind + "_point"])).ToList();
 		}
 
 		static void PvpHistory(string kind, JsonObject account, JsonObject other, bool win)
