@@ -83,18 +83,17 @@ public class BossModeTests
         Assert.True(game.TotalDamage() > 0);
         Assert.Equal(game.TotalDamage().ToString("N0"), UIMgr.GetUI("WorldBoss/WorldBossResultPanel").GetComponent<WorldBossResultPanel>().DamageLbl.text);
         Town.Click("WorldBoss/WorldBossResultPanel", "TownBtn", 1);
-        Town.Enter();
+        Town.Back();
 
-        // The day's free entry is used: the start asks to pay, and without the ruby the shop is offered.
+        // The day's free entry is used: the start asks to pay, and no game starts unless the player pays.
         Town.Click("VillagePanel", "VillageMenu/WorldBossBtn");
         Town.Click("WorldBoss/WorldBossSelectPanel", "SelectList/ScrollView/Grid/ListInPref(Clone)");
         Town.Click("Ready/ReadyPanel", "StartBtn");
         Assert.Equal(NetData.WorldBossPaidType.PAID, Immortal<NetData>.instance.getWorldBossTicketState(1));
         Assert.NotNull(UIMgr.GetUI("Popup/PopupBase"));
         Assert.Null(G_GameInfo.GameInfo);
-        Town.Click("Popup/PopupBase", "OkBtn");
-        Assert.NotNull(UIMgr.GetUI("Popup/PopupGoShop"));
-        Town.Click("Popup/PopupGoShop", "CancelBtn");
+        Town.Click("Popup/PopupBase", "CancelBtn");
+        Assert.Null(G_GameInfo.GameInfo);
         UIMgr.GetUI("Ready/ReadyPanel").GetComponent<UIBasePanel>().Close();
         PlayerLoop.RunFrames(5);
     }

@@ -100,6 +100,13 @@ public static class Town
         PlayerLoop.RunFrames(60);
     }
 
+    // Back in the town of the same account (after a mode's result): its screen shows again and settles.
+    public static void Back()
+    {
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null && UIMgr.GetUI("VillagePanel").activeInHierarchy, 3000));
+        PlayerLoop.RunFrames(60);
+    }
+
     // A new account picks its nickname before the town; then the town shows.
     static void PickNickname()
     {
