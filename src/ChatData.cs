@@ -57,10 +57,10 @@ public class ChatData
 		Singleton<EventListner>.instance.TriggerEvent("OnChatMessage", data);
 	}
 
-	public static void SendMsg(ChatType type, ChatDataInfo data)
+	public static bool SendMsg(ChatType type, ChatDataInfo data)
 	{
 		data.type = (int)type;
-		Immortal<ChattingWebSocket>.instance.Send(type == ChatType.Guild, TinyJSON.JSON.Dump(data));
+		return Immortal<ChattingWebSocket>.instance.Send(type == ChatType.Guild, TinyJSON.JSON.Dump(data));
 	}
 
 	public static void AddViewGuildChatData(ChatDataInfo data)
@@ -96,6 +96,17 @@ public class ChatData
 		ChatDataInfo data = MakeMyData();
 		data.msg = msg;
 		SendMsg(ChatType.Normal, data);
+	}
+
+	// Sends a line of guild chat from this account; the guild chat server passes it to the other members only,
+	// so it is shown here as GuildWarEndModel shows its own guild message.
+	public static void SendGuildChatMsg(string msg)
+	{
+		ChatDataInfo data = MakeMyData();
+		data.msg = msg;
+		data.guildsubtype = (int)EGuildChatSubType.NORMAL;
+		if (SendMsg(ChatType.Guild, data))
+			AddChatData(true, data);
 	}
 
 	static ChatDataInfo MakeMyData()

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Chat screen: the normal chat rows (ChatContent), a line to send, and the block list.
+/// Chat screen: the normal or, on its tab, the guild chat rows (ChatContent), a line to send on the tab's channel,
+/// and the block list.
 /// parameters[0] may be an Action run when the screen goes away.
 /// </summary>
 public class ChattingPanel : UIBasePanel
@@ -13,8 +14,11 @@ public class ChattingPanel : UIBasePanel
 	public ChatContent ChatRow;
 	public UIInput ChatInput;
 	public GameObject SendBtn;
+	public GameObject NormalTab;
+	public GameObject GuildTab;
 
 	System.Action closeCallback;
+	bool guildTab;
 
 	public override void Init()
 	{
@@ -29,9 +33,15 @@ public class ChattingPanel : UIBasePanel
 
 		UIEventListener.Get(SendBtn).onClick = delegate (GameObject sender)
 		{
-			ChatData.SendChatMsg(ChatInput.value);
+			if (guildTab)
+				ChatData.SendGuildChatMsg(ChatInput.value);
+			else
+				ChatData.SendChatMsg(ChatInput.value);
 			ChatInput.value = string.Empty;
 		};
+
+		UIEventListener.Get(NormalTab).onClick = delegate (GameObject sender) { guildTab = false; SetChatList(); };
+		UIEventListener.Get(GuildTab).onClick = delegate (GameObject sender) { guildTab = true; SetChatList(); };
 
 		Singleton<EventListner>.instance.RegisterListner("OnChatMessage", OnChatMessage);
 	}
@@ -45,13 +55,14 @@ public class ChattingPanel : UIBasePanel
 		SetBlackList();
 	}
 
-	// Rebuilds the chat rows from ChatData.ChatList.
+	// Rebuilds the chat rows from the tab's list: ChatData.ChatList or ViewGuildChatList.
 	void SetChatList()
 	{
 		ChatGrid.transform.DestroyChildren(true);
-		for (int i = 0; i < ChatData.ChatList.Count; i++)
+		System.Collections.Generic.List<ChatData.ChatDataInfo> list = guildTab ? ChatData.ViewGuildChatList : ChatData.ChatList;
+		for (int i = 0; i < list.Count; i++)
 		{
-			AddRow(ChatData.ChatList[i]);
+			AddRow(list[i]);
 		}
 		ChatGrid.Reposition();
 	}
@@ -70,7 +81,7 @@ public class ChattingPanel : UIBasePanel
 		if (!gameObject.activeSelf)
 			return;
 		ChatData.ChatDataInfo info = data as ChatData.ChatDataInfo;
-		if (info.type == (int)ChatType.Guild)
+		if ((info.type == (int)ChatType.Guild) != guildTab)
 			return;
 		AddRow(info);
 		ChatGrid.Reposition();

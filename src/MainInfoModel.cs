@@ -190,6 +190,7 @@ public class MainInfoModel : ProtocolModel
         {
             netData.GuildChatConnectionInfo = new NetData.GuildChatInfo();
             netData.GuildChatConnectionInfo.Set(chat_guild);
+            Immortal<ChattingWebSocket>.instance.Connect(true, netData.GuildChatConnectionInfo);
         }
         else
         {

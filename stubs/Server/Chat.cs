@@ -1,6 +1,9 @@
-// Stand-in for the game's chat server (WebSocket on 127.0.0.1): passes each text message to every connected client.
+// Stand-in for the game's chat servers (WebSocket on 127.0.0.1): the normal chat passes each text message to every
+// connected client; the guild chat, on a port of its own, to the other connected members of the sender's guild.
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,13 +14,18 @@ namespace GameServerStandIn
 	/// <summary>
 	/// The address comes from a setting (--chat HOST:PORT or GAME_CHAT_ADDRESS); /main hands it out as chat_normal.
 	/// Messages are passed on as they came, to every client connected (the sender too), in the order received.
+	/// The guild chat listens on a free port of the same host, handed out as chat_guild to guild members; its room is
+	/// the guild of the account whose chatkey connects, and the sender's own message is not sent back (the client
+	/// shows its own guild messages itself, as GuildWarEndModel does).
 	/// </summary>
 	public static class Chat
 	{
 		public static string Host;
 		public static int Port;
+		public static int GuildPort;
 
-		static readonly List<WebSocket> clients = new List<WebSocket>();
+		// Each connected client with its room: 0 for the normal chat, else the guild's gsn.
+		static readonly List<KeyValuePair<WebSocket, long>> clients = new List<KeyValuePair<WebSocket, long>>();
 		static readonly SemaphoreSlim sending = new SemaphoreSlim(1, 1);
 
 		public static void ReadAddress(string[] args)
@@ -28,18 +36,29 @@ namespace GameServerStandIn
 			int colon = address == null ? -1 : address.LastIndexOf(':');
 			if (colon <= 0 || !int.TryParse(address.Substring(colon + 1), out Port)) return;
 			Host = address.Substring(0, colon);
+			TcpListener free = new TcpListener(IPAddress.Parse(Host), 0);
+			free.Start();
+			GuildPort = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
 		}
 
-		public static async Task<string> Serve(HttpContext ctx)
+		public static async Task<string> Serve(HttpContext ctx, bool guild)
 		{
 			if (!ctx.WebSockets.IsWebSocketRequest)
 			{
 				ctx.Response.StatusCode = 400;
 				return "chat: not a WebSocket request";
 			}
+			long room = guild ? Routes.ChatGuild(ctx.Request.Query["chatkey"]) : 0;
+			if (guild && room == 0)
+			{
+				ctx.Response.StatusCode = 403;
+				return "guild chat: the chatkey's account is in no guild";
+			}
 			WebSocket socket = await ctx.WebSockets.AcceptWebSocketAsync();
-			lock (clients) clients.Add(socket);
-			Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " chat: client connected" + ctx.Request.QueryString);
+			KeyValuePair<WebSocket, long> client = new KeyValuePair<WebSocket, long>(socket, room);
+			lock (clients) clients.Add(client);
+			Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + (guild ? " guild chat " + room : " chat") + ": client connected" + ctx.Request.QueryString);
 			byte[] buffer = new byte[16384];
 			try
 			{
@@ -53,21 +72,21 @@ namespace GameServerStandIn
 						length += part.Count;
 					} while (!part.EndOfMessage && length < buffer.Length);
 					if (part.MessageType == WebSocketMessageType.Close) break;
-					Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " chat: " + System.Text.Encoding.UTF8.GetString(buffer, 0, length));
-					await PassOn(new ArraySegment<byte>(buffer, 0, length));
+					Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + (guild ? " guild chat " + room : " chat") + ": " + System.Text.Encoding.UTF8.GetString(buffer, 0, length));
+					await PassOn(new ArraySegment<byte>(buffer, 0, length), client);
 				}
 			}
 			catch (WebSocketException) { }
-			lock (clients) clients.Remove(socket);
+			lock (clients) clients.Remove(client);
 			if (socket.State == WebSocketState.CloseReceived)
 				await socket.CloseAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
 			return "chat: client left";
 		}
 
-		static async Task PassOn(ArraySegment<byte> message)
+		static async Task PassOn(ArraySegment<byte> message, KeyValuePair<WebSocket, long> sender)
 		{
 			List<WebSocket> open;
-			lock (clients) open = new List<WebSocket>(clients);
+			lock (clients) open = clients.FindAll(c => c.Value == sender.Value && (c.Value == 0 || c.Key != sender.Key)).ConvertAll(c => c.Key);
 			await sending.WaitAsync();
 			try
 			{

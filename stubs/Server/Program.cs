@@ -51,6 +51,7 @@ namespace GameServerStandIn
 			{
 				options.Listen(IPAddress.Loopback, Port);
 				if (Chat.Port != 0) options.Listen(IPAddress.Parse(Chat.Host), Chat.Port);
+				if (Chat.GuildPort != 0) options.Listen(IPAddress.Parse(Chat.Host), Chat.GuildPort);
 			});
 			WebApplication app = builder.Build();
 			app.UseWebSockets();
@@ -94,9 +95,9 @@ namespace GameServerStandIn
 			string path = ctx.Request.Path.Value ?? "/";
 			string note;
 
-			if (Chat.Port != 0 && ctx.Connection.LocalPort == Chat.Port)
+			if (Chat.Port != 0 && (ctx.Connection.LocalPort == Chat.Port || ctx.Connection.LocalPort == Chat.GuildPort))
 			{
-				note = await Chat.Serve(ctx);
+				note = await Chat.Serve(ctx, ctx.Connection.LocalPort == Chat.GuildPort);
 			}
 			else if (HttpMethods.IsConnect(ctx.Request.Method))
 			{

@@ -98,6 +98,7 @@ namespace GameServerStandIn
 						main[field.Key] = Copy(field.Value);
 					}
 					if (Chat.Port != 0) main["chat_normal"] = new JsonObject { ["chatkey"] = Accounts.UserKey(account), ["host"] = Chat.Host, ["port"] = Chat.Port };
+					if (Chat.GuildPort != 0 && MyGuild(account) != null) main["chat_guild"] = new JsonObject { ["chatkey"] = Accounts.UserKey(account), ["host"] = Chat.Host, ["port"] = Chat.GuildPort };
 					return await Reply(ctx, main, account);
 			}
 

@@ -124,6 +124,60 @@ public class SocialTests
     }
 
     [Fact]
+    public void AGuildChatLineReachesTheOtherMemberOnTheGuildTabAndNeedsAGuild()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/ChatBtn");
+        ChattingPanel chat = UIMgr.GetUI("Chatting/ChattingPanel").GetComponent<ChattingPanel>();
+        Action<string> send = (msg) => { UICamera.Type(chat.ChatInput.gameObject, msg); Town.Click("Chatting/ChattingPanel", "SendBtn"); };
+
+        // Refused: in no guild, /main hands out no guild chat, and a line on the guild tab is not sent.
+        Assert.Null(Net.GuildChatConnectionInfo);
+        Town.Click("Chatting/ChattingPanel", "Tabs/GuildTab");
+        int guildLines = ChatData.ViewGuildChatList.Count;
+        send("anyone?");
+        Assert.Equal(guildLines, ChatData.ViewGuildChatList.Count);
+        chat.Close();
+
+        // The player makes a guild and Arden (u1) joins it: the next /main hands out the guild chat.
+        Town.Click("VillagePanel", "VillageMenu/GuildBtn");
+        UICamera.Type(UIMgr.GetUI("Guild/GuildPanel").transform.Find("CreateMenu/GuildName").gameObject, "Chatters");
+        Town.Click("Guild/GuildPanel", "CreateMenu/CreateBtn");
+        UIMgr.Close("Guild/MyGuildPanel");
+        using (HttpClient arden = SignInAsArden())
+        using (var other = new ClientWebSocket())
+        {
+            string join = arden.PostAsync("/guild/join", new StringContent("{\"guild_gsn\":" + Net.MyGuildInfoData.guildData.guild_gsn + "}")).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("\"ecode\":\"0\"", join);
+            Singleton<WebSender>.instance.P_MAIN();
+            Assert.True(PlayerLoop.RunUntil(() => Immortal<ChattingWebSocket>.instance.IsConnected(true), 600));
+
+            var info = Net.GuildChatConnectionInfo;
+            other.ConnectAsync(new Uri("ws://" + info.host + ":" + info.port + "/?chatkey=u1"), CancellationToken.None).Wait();
+            other.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes("{\"type\":1,\"userkey\":\"u1\",\"nickname\":\"Arden\",\"msg\":\"war at nine\",\"LeaderUnitData\":{\"pc_id\":610}}")),
+                WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+            Assert.True(PlayerLoop.RunUntil(() => ChatData.ViewGuildChatList.Count == guildLines + 1, 600));
+
+            // The guild tab shows the guild's lines only; the player's own line goes to the other member.
+            Town.Click("VillagePanel", "VillageMenu/ChatBtn");
+            chat = UIMgr.GetUI("Chatting/ChattingPanel").GetComponent<ChattingPanel>();
+            Town.Click("Chatting/ChattingPanel", "Tabs/GuildTab");
+            ChatContent row = chat.ChatGrid.transform.GetChild(chat.ChatGrid.transform.childCount - 1).GetComponent<ChatContent>();
+            Assert.Equal("war at nine", row.ChatMsgLbl.text);
+            send("on my way");
+            Assert.Equal("on my way", ChatData.ViewGuildChatList[guildLines + 1].msg);
+            var buffer = new byte[16384];
+            WebSocketReceiveResult got = other.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).Result;
+            Assert.Contains("on my way", Encoding.UTF8.GetString(buffer, 0, got.Count));
+            Town.Click("Chatting/ChattingPanel", "Tabs/NormalTab");
+            Assert.DoesNotContain(ChatData.ChatList, c => c.msg == "on my way");
+            arden.PostAsync("/guild/leave", new StringContent("{}")).Wait();
+        }
+        chat.Close();
+        PlayerLoop.RunFrames(5);
+    }
+
+    [Fact]
     public void HeartsToFriendsCompleteTheMissionWhoseRewardIsTakenOnce()
     {
         Town.Enter();
