@@ -1,5 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
-/// The PvP lobby, opened in PVP or Arena mode (the first parameter).
+/// The PvP lobby, opened in PVP (the challenge) or Arena (the team arena) mode, the first
+/// parameter. It shows the player's rank and score (the first visit registers the player's first
+/// units as the defence deck), finds an opponent and starts the battle with the mode's attack
+/// deck, else the defence deck's units; the battle is the PvP state's.
 /// </summary>
 public class PvpPanel : UIBasePanel
 {
@@ -7,5 +13,141 @@ public class PvpPanel : UIBasePanel
 	{
 		PVP,
 		Arena,
+	}
+
+	public UILabel MyRankLbl;
+	public UILabel MyScoreLbl;
+	public UILabel TargetNameLbl;
+	public UILabel TargetRankLbl;
+	public GameObject MatchBtn;
+	public GameObject StartBtn;
+	public GameObject CloseBtn;
+
+	PvpMode mode;
+
+	public override void Init()
+	{
+		base.Init();
+
+		UIEventListener.Get(MatchBtn).onClick = OnClickMatch;
+		UIEventListener.Get(StartBtn).onClick = OnClickStart;
+		UIEventListener.Get(CloseBtn).onClick = (go) =>
+		{
+			Close();
+		};
+	}
+
+	public override void LateInit()
+	{
+		base.LateInit();
+
+		mode = parameters.Length > 0 ? (PvpMode)parameters[0] : PvpMode.PVP;
+		TargetNameLbl.text = string.Empty;
+		TargetRankLbl.text = string.Empty;
+		StartBtn.SetActive(false);
+
+		Main((res) =>
+		{
+			if ((string)res["ecode"] != "0")
+				return;
+
+			// The first visit opens the mode with the player's first units as the defence deck, then reads the ranking again.
+			if (DefenceDeck().Count == 0)
+			{
+				List<uint> units = new List<uint>(Immortal<NetData>.instance.GetUnitDatas().Keys);
+				NetCallBack opened = (res2) =>
+				{
+					if ((string)res2["ecode"] == "0")
+						Main((res3) => ShowMyInfo());
+				};
+				if (mode == PvpMode.Arena)
+					Singleton<WebSender>.instance.P_ARENA_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+				else
+					Singleton<WebSender>.instance.P_PVP_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+			}
+			else
+				ShowMyInfo();
+		});
+	}
+
+	void Main(NetCallBack callback)
+	{
+		if (mode == PvpMode.Arena)
+			Singleton<WebSender>.instance.P_ARENA_MAIN(callback);
+		else
+			Singleton<WebSender>.instance.P_PVP_MAIN(callback);
+	}
+
+	void ShowMyInfo()
+	{
+		NetData netData = Immortal<NetData>.instance;
+		if (mode == PvpMode.Arena)
+		{
+			MyRankLbl.text = netData.arenaMainInfo.my_rank.ToString();
+			MyScoreLbl.text = netData.arenaDeffenseDeckInfo.arena_point.ToString();
+		}
+		else
+		{
+			MyRankLbl.text = string.Format("{0}/{1}", netData.pvpMainInfo.my_rank, netData.PvpTotalUserCnt);
+			MyScoreLbl.text = netData.pvpDeffenseDeckInfo.pvp_point.ToString();
+		}
+	}
+
+	List<uint> DefenceDeck()
+	{
+		NetData netData = Immortal<NetData>.instance;
+		NetData.PVPDeckInfo pvp = netData.pvpDeffenseDeckInfo;
+		NetData.ArenaDeckInfo arena = netData.arenaDeffenseDeckInfo;
+		List<uint> deck = mode == PvpMode.Arena
+			? new List<uint> { arena.arena_pc_gsn_1, arena.arena_pc_gsn_2, arena.arena_pc_gsn_3, arena.arena_pc_gsn_4, arena.arena_pc_gsn_5 }
+			: new List<uint> { pvp.pvp_pc_gsn_1, pvp.pvp_pc_gsn_2, pvp.pvp_pc_gsn_3, pvp.pvp_pc_gsn_4, pvp.pvp_pc_gsn_5 };
+		return deck.FindAll(gsn => gsn != 0);
+	}
+
+	// The saved attack deck of the mode, else the defence deck's units.
+	List<uint> AttackDeck()
+	{
+		List<uint> saved = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
+		return saved.Count > 0 ? new List<uint>(saved) : DefenceDeck();
+	}
+
+	void OnClickMatch(GameObject go)
+	{
+		NetCallBack matched = (res) =>
+		{
+			if ((string)res["ecode"] != "0")
+				return;
+
+			Immortal<NetData>.instance.IsPvpArenaRevenge = false;
+			NetData.PvpTargetInfo target = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaTargetInfo : Immortal<NetData>.instance.pvpTargetInfo;
+			TargetNameLbl.text = target.target_nickname;
+			TargetRankLbl.text = target.target_rank.ToString();
+			StartBtn.SetActive(true);
+		};
+		if (mode == PvpMode.Arena)
+			Singleton<WebSender>.instance.P_ARENA_MATCH(null, 0, false, matched);
+		else
+			Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, matched);
+	}
+
+	void OnClickStart(GameObject go)
+	{
+		List<uint> deck = AttackDeck();
+		NetCallBack started = (res) =>
+		{
+			if ((string)res["ecode"] != "0")
+				return;
+
+			if (mode == PvpMode.Arena)
+				Immortal<NetData>.instance.arenaDeckList = deck;
+			else
+				Immortal<NetData>.instance.pvpDeckList = deck;
+			PVPGameInfo.PvpType = mode == PvpMode.Arena ? ePVPTYPE.TeamPvp : ePVPTYPE.TRAINING;
+			Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
+		};
+		if (mode == PvpMode.Arena)
+			Singleton<WebSender>.instance.P_ARENA_START(deck, started);
+		else
+			Singleton<WebSender>.instance.P_PVP_START(deck, started);
 	}
 }

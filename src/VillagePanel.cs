@@ -35,6 +35,11 @@ public class VillagePanel : UIBasePanel
 	public GameObject FriendBtn;
 	public GameObject MissionBtn;
 	public GameObject ChatBtn;
+	public GameObject PvpBtn;
+	public GameObject ArenaBtn;
+	public GameObject SparringBtn;
+	public GameObject QuarryBtn;
+	public GameObject MineBtn;
 
 	public GameObject BuildMenu;
 	public UILabel BuildNameLbl;
@@ -117,6 +122,31 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(ChatBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("Chatting/ChattingPanel");
+		};
+
+		UIEventListener.Get(PvpBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.PVP);
+		};
+
+		UIEventListener.Get(ArenaBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.Arena);
+		};
+
+		UIEventListener.Get(SparringBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Sparring/SparringPanel");
+		};
+
+		UIEventListener.Get(QuarryBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToQuarry();
+		};
+
+		UIEventListener.Get(MineBtn).onClick = (sender) =>
+		{
+			UIMgr.GoToMineStart();
 		};
 
 		UIEventListener.Get(UpgradeBtn).onClick = (sender) =>
