@@ -15,12 +15,14 @@ public class FriendManagementPanel : UIBasePanel
 		Recommend,
 		Search,
 		Rank,
+		History,
 	}
 
 	public GameObject CloseBtn;
 	public GameObject ListTabBtn;
 	public GameObject RecommendTabBtn;
 	public GameObject RankTabBtn;
+	public GameObject HistoryTabBtn;
 	public GameObject HeartBtn;
 	public UIInput SearchInput;
 	public GameObject SearchBtn;
@@ -42,6 +44,7 @@ public class FriendManagementPanel : UIBasePanel
 		UIEventListener.Get(RecommendTabBtn).onClick = (sender) => { ShowTab(eTab.Recommend); };
 		UIEventListener.Get(SearchBtn).onClick = (sender) => { ShowTab(eTab.Search); };
 		UIEventListener.Get(RankTabBtn).onClick = (sender) => { ShowTab(eTab.Rank); };
+		UIEventListener.Get(HistoryTabBtn).onClick = (sender) => { ShowTab(eTab.History); };
 
 		// Hearts go to every friend at once; the heart mission counts it.
 		UIEventListener.Get(HeartBtn).onClick = (sender) =>
@@ -79,6 +82,9 @@ public class FriendManagementPanel : UIBasePanel
 		case eTab.Rank:
 			Singleton<WebSender>.instance.P_RANK_WEEK(OnList);
 			break;
+		case eTab.History:
+			Singleton<WebSender>.instance.P_FRIEND_PVPHISTORY(OnList);
+			break;
 		}
 	}
 
@@ -115,6 +121,10 @@ public class FriendManagementPanel : UIBasePanel
 		case eTab.Rank:
 			foreach (NetData.PvpRankInfo data in response["ranks"].Make<List<NetData.PvpRankInfo>>())
 				AddCell().SetRank(data.rank, data.nickname, data.score);
+			break;
+		case eTab.History:
+			foreach (NetData.FriendPvpvData data in netData.FriendPvpHistorys)
+				AddCell().SetHistory(data.nickname, data.is_win);
 			break;
 		}
 		Grid.Reposition();

@@ -60,6 +60,13 @@ public class UIFriendManagementListCellController : MonoBehaviour
 		};
 	}
 
+	// A showdown of the history: the friend fought and whether the player won, no buttons.
+	public void SetHistory(string nickname, bool win)
+	{
+		Set(null, null, nickname, 0, NONE, false);
+		StateLbl.text = win ? "WIN" : "LOSE";
+	}
+
 	// A ranking line: place, nickname and exp, no buttons.
 	public void SetRank(int rank, string nickname, int score)
 	{

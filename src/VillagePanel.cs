@@ -50,6 +50,7 @@ public class VillagePanel : UIBasePanel
 
 	public GameObject FriendMenu;
 	public GameObject HomeBtn;
+	public GameObject ShowdownBtn;
 
 	uint buildId;
 
@@ -180,6 +181,27 @@ public class VillagePanel : UIBasePanel
 			Immortal<NetData>.instance.friendVisitInfo.Clear();
 			Show(eVillage.VillageMenu);
 			Singleton<StructureMgr, StructureBase>.instance.BuildAll();
+		};
+
+		// A showdown with the friend whose town is shown: the friend's first five units (FriendPvpInfo) against the
+		// player's PvP deck, else the player's first five units; PVPGameInfo comes back to the friend's town at its end.
+		UIEventListener.Get(ShowdownBtn).onClick = (sender) =>
+		{
+			NetData netData = Immortal<NetData>.instance;
+			if (netData.pvpDeckList.Count == 0)
+				netData.pvpDeckList = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Take(netData.GetUnitDatas().Keys, 5));
+			Singleton<WebSender>.instance.P_FRIEND_PVPINFO(UIHelper.SelectFriendUserKey, (info) =>
+			{
+				if ((string)info["ecode"] != "0")
+					return;
+				Singleton<WebSender>.instance.P_FRIEND_PVPSTART((start) =>
+				{
+					if ((string)start["ecode"] != "0")
+						return;
+					PVPGameInfo.PvpType = ePVPTYPE.FRIEND_PVP;
+					Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
+				});
+			});
 		};
 
 		Singleton<EventListner>.instance.RegisterListner("OnUpdateAssets", OnUpdateAssets);

@@ -86,6 +86,8 @@ namespace GameServerStandIn
 			{
 				JsonObject other = Accounts.FindByUserKey((string)body["userkey"]);
 				if (other == null) return Fail(route, FriendNoSuchUser, "no account with this userkey");
+				JsonNode relation = FriendRelation(account, Accounts.UserKey(other));
+				if (relation == null || Num(relation["relation_state"]) != RelationFriends) return Fail(route, FriendNoRelation, "not a friend");
 				account["showdown_target"] = Accounts.UserKey(other);
 				JsonObject r = Ok(route);
 				r["target_items"] = Copy(other["user_items"]);

@@ -178,6 +178,40 @@ public class SocialTests
     }
 
     [Fact]
+    public void AShowdownFromAFriendsTownIsFoughtAndKeptInTheFriendsHistory()
+    {
+        Town.Enter();
+        // Refused: no showdown with an account that is no friend.
+        string ecode = null;
+        Singleton<WebSender>.instance.P_FRIEND_PVPINFO("u1", (response) => { ecode = (string)response["ecode"]; });
+        Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
+        Assert.Equal("E_20207", ecode);
+
+        ecode = null;
+        Singleton<WebSender>.instance.P_FRIEND_REQUEST("u1", (response) => { ecode = (string)response["ecode"]; });
+        Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
+        using (HttpClient other = SignInAsArden())
+            other.PostAsync("/friend/accept", new StringContent("{\"userkey\":\"" + Net.accountinfo.userkey + "\"}")).Wait();
+        FriendManagementPanel panel = OpenFriends("ListTabBtn");
+        Func<VillagePanel> village = () => UIMgr.GetUI("VillagePanel")?.GetComponent<VillagePanel>();
+        ClickAndWait(Cell(panel, "Arden").Find("VisitBtn").gameObject, () => village().FriendMenu.activeInHierarchy);
+
+        Town.Click("VillagePanel", "FriendMenu/ShowdownBtn", 1);
+        Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+        Assert.Equal(ePVPTYPE.FRIEND_PVP, PVPGameInfo.PvpType);
+        Assert.NotEmpty(((PVPGameInfo)G_GameInfo.GameInfo).GetEnemyPlayerController().Units);
+        // The end is sent and the town comes back (the return to the friend's town waits for the town's buildings,
+        // which after a battle don't load here: StructureMgr finds no building marker).
+        Assert.True(PlayerLoop.RunUntil(() => TownState.TownActive && village() != null, 20000));
+        PlayerLoop.RunFrames(30);
+
+        panel = OpenFriends("HistoryTabBtn");
+        Assert.True(PlayerLoop.RunUntil(() => Cell(panel, "Arden") != null, 600));
+        Assert.Contains(Cell(panel, "Arden").GetComponent<UIFriendManagementListCellController>().StateLbl.text, new[] { "WIN", "LOSE" });
+        Town.Click(Friends, "CloseBtn");
+    }
+
+    [Fact]
     public void HeartsToFriendsCompleteTheMissionWhoseRewardIsTakenOnce()
     {
         Town.Enter();
