@@ -13,6 +13,7 @@ public class PvpPanel : UIBasePanel
 	{
 		PVP,
 		Arena,
+		Honor,
 	}
 
 	public UILabel MyRankLbl;
@@ -65,7 +66,9 @@ public class PvpPanel : UIBasePanel
 					if ((string)res2["ecode"] == "0")
 						Main((res3) => ShowMyInfo());
 				};
-				if (mode == PvpMode.Arena)
+				if (mode == PvpMode.Honor)
+					Singleton<WebSender>.instance.P_HONOR_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+				else if (mode == PvpMode.Arena)
 					Singleton<WebSender>.instance.P_ARENA_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
 				else
 					Singleton<WebSender>.instance.P_PVP_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
@@ -77,7 +80,9 @@ public class PvpPanel : UIBasePanel
 
 	void Main(NetCallBack callback)
 	{
-		if (mode == PvpMode.Arena)
+		if (mode == PvpMode.Honor)
+			Singleton<WebSender>.instance.P_HONOR_MAIN(callback);
+		else if (mode == PvpMode.Arena)
 			Singleton<WebSender>.instance.P_ARENA_MAIN(callback);
 		else
 			Singleton<WebSender>.instance.P_PVP_MAIN(callback);
@@ -86,7 +91,12 @@ public class PvpPanel : UIBasePanel
 	void ShowMyInfo()
 	{
 		NetData netData = Immortal<NetData>.instance;
-		if (mode == PvpMode.Arena)
+		if (mode == PvpMode.Honor)
+		{
+			MyRankLbl.text = netData.honorMainInfo.my_rank.ToString();
+			MyScoreLbl.text = netData.Honor.ToString();
+		}
+		else if (mode == PvpMode.Arena)
 		{
 			MyRankLbl.text = netData.arenaMainInfo.my_rank.ToString();
 			MyScoreLbl.text = netData.arenaDeffenseDeckInfo.arena_point.ToString();
@@ -103,6 +113,9 @@ public class PvpPanel : UIBasePanel
 		NetData netData = Immortal<NetData>.instance;
 		NetData.PVPDeckInfo pvp = netData.pvpDeffenseDeckInfo;
 		NetData.ArenaDeckInfo arena = netData.arenaDeffenseDeckInfo;
+		NetData.HonorDeckInfo honor = netData.honorDeffenseDeckInfo ?? new NetData.HonorDeckInfo();
+		if (mode == PvpMode.Honor)
+			return new List<uint> { honor.honor_pc_gsn_1, honor.honor_pc_gsn_2, honor.honor_pc_gsn_3, honor.honor_pc_gsn_4, honor.honor_pc_gsn_5 }.FindAll(gsn => gsn != 0);
 		List<uint> deck = mode == PvpMode.Arena
 			? new List<uint> { arena.arena_pc_gsn_1, arena.arena_pc_gsn_2, arena.arena_pc_gsn_3, arena.arena_pc_gsn_4, arena.arena_pc_gsn_5 }
 			: new List<uint> { pvp.pvp_pc_gsn_1, pvp.pvp_pc_gsn_2, pvp.pvp_pc_gsn_3, pvp.pvp_pc_gsn_4, pvp.pvp_pc_gsn_5 };
@@ -112,7 +125,7 @@ public class PvpPanel : UIBasePanel
 	// The saved attack deck of the mode, else the defence deck's units.
 	List<uint> AttackDeck()
 	{
-		List<uint> saved = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
+		List<uint> saved = mode == PvpMode.Honor ? Immortal<NetData>.instance.honorDeckList : mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
 		return saved.Count > 0 ? new List<uint>(saved) : DefenceDeck();
 	}
 
@@ -124,12 +137,25 @@ public class PvpPanel : UIBasePanel
 				return;
 
 			Immortal<NetData>.instance.IsPvpArenaRevenge = false;
+			// The honor battle fights the first of the opponents the server offers.
+			if (mode == PvpMode.Honor)
+			{
+				if (Immortal<NetData>.instance.targetHonorInfoList.Count == 0)
+					return;
+				Immortal<NetData>.instance.targetHonorInfo.Set(Immortal<NetData>.instance.targetHonorInfoList[0]);
+				TargetNameLbl.text = Immortal<NetData>.instance.targetHonorInfo.nickname;
+				TargetRankLbl.text = Immortal<NetData>.instance.targetHonorInfo.rank.ToString();
+				StartBtn.SetActive(true);
+				return;
+			}
 			NetData.PvpTargetInfo target = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaTargetInfo : Immortal<NetData>.instance.pvpTargetInfo;
 			TargetNameLbl.text = target.target_nickname;
 			TargetRankLbl.text = target.target_rank.ToString();
 			StartBtn.SetActive(true);
 		};
-		if (mode == PvpMode.Arena)
+		if (mode == PvpMode.Honor)
+			Singleton<WebSender>.instance.P_HONOR_MATCH(matched);
+		else if (mode == PvpMode.Arena)
 			Singleton<WebSender>.instance.P_ARENA_MATCH(null, 0, false, matched);
 		else
 			Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, matched);
@@ -143,14 +169,19 @@ public class PvpPanel : UIBasePanel
 			if ((string)res["ecode"] != "0")
 				return;
 
-			if (mode == PvpMode.Arena)
+			if (mode == PvpMode.Honor)
+				Immortal<NetData>.instance.honorDeckList = deck;
+			else if (mode == PvpMode.Arena)
 				Immortal<NetData>.instance.arenaDeckList = deck;
 			else
 				Immortal<NetData>.instance.pvpDeckList = deck;
-			PVPGameInfo.PvpType = mode == PvpMode.Arena ? ePVPTYPE.TeamPvp : ePVPTYPE.TRAINING;
+			PVPGameInfo.PvpType = mode == PvpMode.Honor ? ePVPTYPE.HallofFame : mode == PvpMode.Arena ? ePVPTYPE.TeamPvp : ePVPTYPE.TRAINING;
 			Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
 		};
-		if (mode == PvpMode.Arena)
+		NetData.HonorTargetInfo honorTarget = Immortal<NetData>.instance.targetHonorInfo;
+		if (mode == PvpMode.Honor)
+			Singleton<WebSender>.instance.P_HONOR_START(honorTarget.userkey, deck, Immortal<NetData>.instance.honorMainInfo.my_rank, honorTarget.rank, started);
+		else if (mode == PvpMode.Arena)
 			Singleton<WebSender>.instance.P_ARENA_START(deck, started);
 		else
 			Singleton<WebSender>.instance.P_PVP_START(deck, started);

@@ -40,6 +40,7 @@ public class VillagePanel : UIBasePanel
 	public GameObject InfiniteBtn;
 	public GameObject PvpBtn;
 	public GameObject ArenaBtn;
+	public GameObject HonorBtn;
 	public GameObject SparringBtn;
 	public GameObject QuarryBtn;
 
@@ -150,6 +151,11 @@ public class VillagePanel : UIBasePanel
 		UIEventListener.Get(ArenaBtn).onClick = (sender) =>
 		{
 			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.Arena);
+		};
+
+		UIEventListener.Get(HonorBtn).onClick = (sender) =>
+		{
+			UIMgr.Open("Pvp/PvpPanel", PvpPanel.PvpMode.Honor);
 		};
 
 		UIEventListener.Get(SparringBtn).onClick = (sender) =>

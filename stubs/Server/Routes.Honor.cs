@@ -1,0 +1,109 @@
+// Stand-in for the game's server: the honor battle routes (defence deck, ranking, match, attack, result), opponents taken from its accounts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		// The account keeps user_honor (honor_pc_gsn_1..5, honor_point) as the pvp routes keep theirs.
+		static readonly int honorRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			["/honor/battle/open"] = (route, account, body) => HonorDeckReply(PvpSetDeck("honor", route, account, body)),
+			["/honor/battle/deck"] = (route, account, body) => HonorDeckReply(PvpSetDeck("honor", route, account, body)),
+			["/honor/battle/info"] = (route, account, body) =>
+			{
+				List<JsonObject> ranked = PvpRanked("honor");
+				JsonObject r = Ok(route);
+				r["my_rank"] = ranked.IndexOf(account) + 1;
+				r["ranks"] = HonorRanks(ranked);
+				r["historys"] = Copy(account["honor_historys"]) ?? new JsonArray();
+				if (account["user_honor"] != null) r["user_honor_battle"] = Copy(account["user_honor"]);
+				return r;
+			},
+			["/honor/battle/match"] = (route, account, body) =>
+			{
+				if (account["user_honor"] == null) return Fail(route, PvpNoDeck, "no defence deck set");
+				List<JsonObject> ranked = PvpRanked("honor");
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["my_rank"] = ranked.IndexOf(account) + 1;
+				// The other accounts with units, each with its defence deck's units.
+				r["target_honor_infos"] = new JsonArray(Accounts.All().Where(a => a != account && a["user_pcs"] is JsonArray pcs && pcs.Count > 0).Select(a =>
+				{
+					JsonObject deck = PvpDeck("honor", a);
+					List<long> gsns = Enumerable.Range(1, 5).Select(i => Num(deck["honor_pc_gsn_" + i])).Where(g => g != 0).ToList();
+					return (JsonNode)new JsonObject
+					{
+						["userkey"] = Accounts.UserKey(a), ["nickname"] = Copy(a["account_info"]["nickname"]), ["rank"] = ranked.IndexOf(a) + 1,
+						["target_pcs"] = new JsonArray(a["user_pcs"].AsArray().Where(pc => gsns.Contains(Num(pc["pc_gsn"]))).Select(pc => Copy(pc)).ToArray()),
+					};
+				}).ToArray());
+				return r;
+			},
+			["/honor/battle/attack"] = (route, account, body) =>
+			{
+				JsonObject target = body["userkey"] == null ? null : Accounts.FindByUserKey((string)body["userkey"]);
+				if (target == null) return Fail(route, PvpNoTarget, "no opponent");
+				account["honor_target"] = Accounts.UserKey(target);
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["target_items"] = Copy(target["user_items"]);
+				r["target_builds"] = Copy(target["user_builds"]);
+				r["user_rank"] = Copy(body["user_rank"]);
+				r["target_rank"] = Copy(body["target_rank"]);
+				return r;
+			},
+			["/honor/battle/result"] = (route, account, body) =>
+			{
+				JsonObject target = account["honor_target"] == null ? null : Accounts.FindByUserKey((string)account["honor_target"]);
+				if (target == null) return Fail(route, PvpNoTarget, "no opponent matched");
+				account.Remove("honor_target");
+				bool win = body["win"] != null && (bool)body["win"];
+				// A win takes the opponent's rank when it is better (the ranks the request names).
+				long myRank = Num(body["user_rank"]), targetRank = Num(body["target_rank"]);
+				if (win && targetRank != 0 && (myRank == 0 || targetRank < myRank)) (myRank, targetRank) = (targetRank, myRank);
+				PvpHistory("honor", account, target, win);
+				PvpHistory("honor", target, account, !win);
+				JsonObject r = Ok(route);
+				r["my_rank"] = myRank;
+				r["target_rank"] = targetRank;
+				return r;
+			},
+			["/honor/battle/info/latest"] = (route, account, body) =>
+			{
+				List<JsonObject> ranked = PvpRanked("honor");
+				JsonObject r = Ok(route);
+				r["my_rank"] = ranked.IndexOf(account) + 1;
+				r["ranks"] = HonorRanks(ranked);
+				return r;
+			},
+			["/rank/honor"] = (route, account, body) =>
+			{
+				List<JsonObject> ranked = PvpRanked("honor");
+				JsonObject r = Ok(route);
+				r["my_rank"] = ranked.IndexOf(account) + 1;
+				r["ranks"] = HonorRanks(ranked);
+				return r;
+			},
+		});
+
+		// The deck reply names the deck user_honor_battle.
+		static JsonObject HonorDeckReply(JsonObject r)
+		{
+			r["user_honor_battle"] = r["user_honor"]?.DeepClone();
+			r.Remove("user_honor");
+			return r;
+		}
+
+		static JsonArray HonorRanks(List<JsonObject> ranked)
+		{
+			return new JsonArray(ranked.Select((a, i) => (JsonNode)new JsonObject
+			{
+				["rank"] = i + 1, ["nickname"] = Copy(a["account_info"]["nickname"]), ["score"] = Num(a["user_honor"]["honor_point"]), ["rep_pc_id"] = RepUnit(a),
+			}).ToArray());
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Xunit;
+
+// The honor battle: the town's honor button opens the PvP lobby in honor mode, which registers the defence deck and
+// matches an opponent of the server's accounts; the honor defence tab stays closed below its level.
+[Collection("engine")]
+public class HonorTests
+{
+	[Fact]
+	public void TheHonorLobbyMatchesAnOpponentAndItsDeckTabIsRefusedBelowItsLevel()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		// The first visit registers the player's units as the honor defence deck.
+		Assert.NotEqual(0u, Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1);
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		Assert.Equal("Arden", Immortal<NetData>.instance.targetHonorInfo.nickname);
+		Assert.NotEmpty(Immortal<NetData>.instance.targetHonorInfo.target_pcs);
+		Assert.True(UIMgr.GetUI("Pvp/PvpPanel").transform.Find("StartBtn").gameObject.activeSelf);
+
+		// A new account is below PvpHonor_Penetrate_AccountLevel: the honor tab keeps the last tab.
+		Assert.True(Immortal<NetData>.instance.UserLevel < LowDataMgr.GetConfigValue("PvpHonor_Penetrate_AccountLevel"));
+		Town.Click("Pvp/PvpPanel", "DeckBtn");
+		Town.Click("DeffensePanel", "Tabs/Honor");
+		Assert.NotEqual(DeffensePanel.TabType.Honor, UIMgr.GetUI("DeffensePanel").GetComponent<DeffensePanel>().curTab);
+		Town.Click("DeffensePanel", "CloseBtn");
+		Town.Click("Pvp/PvpPanel", "CloseBtn");
+	}
+}
