@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,6 +26,64 @@ public class HallofFameGameInfo : GameInfoBase
 
 	// Seconds between two rounds.
 	public float RoundReadyTime = 3f;
+
+	public FameGamePanel FamePanel;
+
+	// Team 0's data first, then the opponent's.
+	List<PlayerSyncData> syncDatas = new List<PlayerSyncData>();
+
+	public void SetPlayerData(PlayerSyncData syncData)
+	{
+		syncDatas.Insert(0, syncData);
+	}
+
+	public void AddEnemyData(PlayerSyncData syncData)
+	{
+		syncDatas.Add(syncData);
+	}
+
+	protected override void InitDatas()
+	{
+		base.InitDatas();
+		AutoMode = true;
+		isGameEnd = false;
+		BattleStartCheck = false;
+	}
+
+	// Each side stands at its team's center; only the round's fighter is out, the others wait.
+	protected override void InitManagers()
+	{
+		base.InitManagers();
+		foreach (PlayerSyncData data in syncDatas)
+			CreatePlayerController(data);
+
+		foreach (PlayerController controller in playerControllers.Values)
+		{
+			Transform center = GameObject.Find(controller.TeamID == 0 ? "Team1Center" : "Team2Center").transform;
+			for (int i = 0; i < controller.Units.Count; i++)
+			{
+				controller.Units[i].transform.position = center.position;
+				controller.Units[i].gameObject.SetActive(i == 0);
+			}
+		}
+	}
+
+	protected override void InitUI()
+	{
+		base.InitUI();
+		FamePanel = UIMgr.Open("Pvp/FameGamePanel").GetComponent<FameGamePanel>();
+	}
+
+	protected override IEnumerator GameStartReady()
+	{
+		// The map and the HUD first (the HUD reads the fighters on its start).
+		while (!PVPGameState.IsMapLoad || !FamePanel.LateInitLode)
+			yield return null;
+
+		Immortal<SceneManager>.instance.ShowLoadingTipPanel(false, null, SceneManager.eLoadingTipType.NONE);
+		GameStart();
+		FamePanel.GameStart();
+	}
 
 	public PlayerController GetPlayerController()
 	{
@@ -66,6 +125,8 @@ public class HallofFameGameInfo : GameInfoBase
 			{
 				NextRoundReady = false;
 				LimitTime = RoundTime();
+				BattleUnitDic[0][NowRound].gameObject.SetActive(true);
+				BattleUnitDic[1][NowRound].gameObject.SetActive(true);
 				StartLookAndControl(BattleUnitDic[0][NowRound]);
 			}
 			return;
@@ -87,6 +148,10 @@ public class HallofFameGameInfo : GameInfoBase
 
 	void EndRound(bool win)
 	{
+		// The round's fighters leave the ring; the HUD moves on to the next pair.
+		BattleUnitDic[0][NowRound].gameObject.SetActive(false);
+		BattleUnitDic[1][NowRound].gameObject.SetActive(false);
+		FamePanel.DeleteUnit(BattleUnitDic[0][NowRound]);
 		if (win)
 			WinCnt++;
 		else
@@ -104,6 +169,19 @@ public class HallofFameGameInfo : GameInfoBase
 
 		NextRoundReady = true;
 		LimitTimeValue = RoundReadyTime;
+	}
+
+	// The result goes to the server with both ranks, then the result screen shows it.
+	public override void EndGame(bool isSuccess)
+	{
+		base.EndGame(isSuccess);
+		FamePanel.GameEnd();
+		NetData netData = Immortal<NetData>.instance;
+		Singleton<WebSender>.instance.P_FAME_RESULT(isSuccess, (int)playingTime, netData.honorMainInfo.my_rank, netData.targetHonorInfo.rank, (res) =>
+		{
+			if ((string)res["ecode"] == "0")
+				UIMgr.Open("PvpResultPanel", isSuccess);
+		});
 	}
 
 	float RoundTime()

@@ -76,6 +76,15 @@ public class PVPGameState : SceneStateBase
 			return;
 		}
 
+		// The honor battle: the honor deck against the opponent's units the match sent.
+		if (PVPGameInfo.PvpType == ePVPTYPE.HallofFame)
+		{
+			HallofFameGameInfo fame = new GameObject("HallofFameGameInfo").AddComponent<HallofFameGameInfo>();
+			fame.SetPlayerData(MySyncData(netData.honorDeckList));
+			fame.AddEnemyData(TargetSyncData(netData.targetHonorInfo.nickname, netData.targetHonorInfo.target_pcs.ConvertAll(pc => pc.pc_gsn).ToArray()));
+			return;
+		}
+
 		// Sparring: two of the player's own units, one a side.
 		if (PVPGameInfo.PvpType == ePVPTYPE.SPARRING)
 		{

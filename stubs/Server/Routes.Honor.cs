@@ -15,12 +15,10 @@ namespace GameServerStandIn
 			["/honor/battle/deck"] = (route, account, body) => HonorDeckReply(PvpSetDeck("honor", route, account, body)),
 			["/honor/battle/info"] = (route, account, body) =>
 			{
-				List<JsonObject> ranked = PvpRanked("honor");
-				JsonObject r = Ok(route);
-				r["my_rank"] = ranked.IndexOf(account) + 1;
-				r["ranks"] = HonorRanks(ranked);
+				JsonObject r = HonorRanking(route, account, body);
 				r["historys"] = Copy(account["honor_historys"]) ?? new JsonArray();
-				if (account["user_honor"] != null) r["user_honor_battle"] = Copy(account["user_honor"]);
+				// An account with no deck yet gets an empty one.
+				r["user_honor_battle"] = Copy(account["user_honor"]) ?? new JsonObject();
 				return r;
 			},
 			["/honor/battle/match"] = (route, account, body) =>
@@ -72,23 +70,19 @@ namespace GameServerStandIn
 				r["target_rank"] = targetRank;
 				return r;
 			},
-			["/honor/battle/info/latest"] = (route, account, body) =>
-			{
-				List<JsonObject> ranked = PvpRanked("honor");
-				JsonObject r = Ok(route);
-				r["my_rank"] = ranked.IndexOf(account) + 1;
-				r["ranks"] = HonorRanks(ranked);
-				return r;
-			},
-			["/rank/honor"] = (route, account, body) =>
-			{
-				List<JsonObject> ranked = PvpRanked("honor");
-				JsonObject r = Ok(route);
-				r["my_rank"] = ranked.IndexOf(account) + 1;
-				r["ranks"] = HonorRanks(ranked);
-				return r;
-			},
+			["/honor/battle/info/latest"] = HonorRanking,
+			["/rank/honor"] = HonorRanking,
 		});
+
+		// The latest ranking and the honor ranking: the accounts with an honor deck, highest honor point first.
+		static JsonObject HonorRanking(string route, JsonObject account, JsonObject body)
+		{
+			List<JsonObject> ranked = PvpRanked("honor");
+			JsonObject r = Ok(route);
+			r["my_rank"] = ranked.IndexOf(account) + 1;
+			r["ranks"] = HonorRanks(ranked);
+			return r;
+		}
 
 		// The deck reply names the deck user_honor_battle.
 		static JsonObject HonorDeckReply(JsonObject r)

@@ -26,4 +26,25 @@ public class HonorTests
 		Town.Click("DeffensePanel", "CloseBtn");
 		Town.Click("Pvp/PvpPanel", "CloseBtn");
 	}
+
+	[Fact]
+	public void AnHonorBattleIsFoughtRoundByRoundSentShownAndLeftForTown()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
+
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is HallofFameGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		HallofFameGameInfo game = (HallofFameGameInfo)G_GameInfo.GameInfo;
+		Assert.NotEmpty(game.GetEnemyPlayerController().Units);
+		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("PvpResultPanel") != null && UIMgr.GetUI("PvpResultPanel").GetComponent<UIBasePanel>().LateInitLode, 30000));
+		// Each round is one fighter a side; the side with more round wins takes the game.
+		Assert.True(game.WinCnt + game.LoseCnt >= 1);
+		Assert.Equal(game.WinCnt > game.LoseCnt ? "WIN" : "LOSE", UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text);
+
+		Town.Click("PvpResultPanel", "TownButton", 1);
+		Town.Enter();
+		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
+	}
 }
