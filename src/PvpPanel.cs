@@ -24,6 +24,10 @@ public class PvpPanel : UIBasePanel
 	public GameObject StartBtn;
 	public GameObject DeckBtn;
 	public GameObject CloseBtn;
+	// The honor mode's store: its slots as PvpHonorShopContent rows made from ShopRow.
+	public GameObject ShopBtn;
+	public UIGrid ShopGrid;
+	public GameObject ShopRow;
 
 	PvpMode mode;
 
@@ -41,6 +45,14 @@ public class PvpPanel : UIBasePanel
 		{
 			Close();
 		};
+		UIEventListener.Get(ShopBtn).onClick = (go) =>
+		{
+			Singleton<WebSender>.instance.P_HONOR_SHOP(false, (res) =>
+			{
+				if ((string)res["ecode"] == "0")
+					ShowShop();
+			});
+		};
 	}
 
 	public override void LateInit()
@@ -51,6 +63,8 @@ public class PvpPanel : UIBasePanel
 		TargetNameLbl.text = string.Empty;
 		TargetRankLbl.text = string.Empty;
 		StartBtn.SetActive(false);
+		ShopBtn.SetActive(mode == PvpMode.Honor);
+		ShopRow.SetActive(false);
 
 		Main((res) =>
 		{
@@ -76,6 +90,29 @@ public class PvpPanel : UIBasePanel
 			else
 				ShowMyInfo();
 		});
+	}
+
+	// One row a store slot; an open slot not yet bought opens its purchase screen, which fills the row again once bought.
+	void ShowShop()
+	{
+		for (int i = ShopGrid.transform.childCount - 1; i >= 0; i--)
+			Destroy(ShopGrid.transform.GetChild(i).gameObject);
+
+		foreach (NetData.HonorStoreInfo store in Immortal<NetData>.instance.HonorStoreList)
+		{
+			GameObject row = Instantiate(ShopRow) as GameObject;
+			row.transform.parent = ShopGrid.transform;
+			row.name = "Slot" + store.slot_number;
+			row.SetActive(true);
+			PvpHonorShopContent content = row.GetComponent<PvpHonorShopContent>();
+			content.Init(store);
+			UIEventListener.Get(row).onClick = (go) =>
+			{
+				if (!content.Lock && content.StoreInfo.product_buy_type != 1)
+					UIMgr.Open("HonorShopInfoPanel", content.StoreInfo, content.GachaData, (System.Action)content.FillSlot);
+			};
+		}
+		ShopGrid.Reposition();
 	}
 
 	void Main(NetCallBack callback)

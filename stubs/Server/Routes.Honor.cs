@@ -70,6 +70,30 @@ namespace GameServerStandIn
 				r["target_rank"] = targetRank;
 				return r;
 			},
+			// The account's honor store slots; a bought one has product_buy_type 1.
+			["/honor/battle/store"] = (route, account, body) =>
+			{
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_honor_stores"] = Copy(account["user_honor_stores"]) ?? new JsonArray();
+				return r;
+			},
+			// The slot's product_cost in pearls; the product is the Gacha_HonorStore row of gacha_honor_id (a unit).
+			["/honor/battle/store/buy"] = (route, account, body) =>
+			{
+				JsonNode slot = (account["user_honor_stores"] as JsonArray ?? new JsonArray()).FirstOrDefault(s =>
+					Num(s["slot_number"]) == Num(body["slot_number"]) && Num(s["gacha_honor_id"]) == Num(body["gacha_honor_id"]));
+				JsonNode product = slot == null ? null : Row("Gacha_HonorStore", r => Num(r["id_ui"]) == Num(slot["gacha_honor_id"]));
+				if (product == null || Num(slot["product_buy_type"]) == 1 || Num(product["rewardType_b"]) != 1)
+					return Fail(route, NoProduct, "no such product for sale");
+				if (!Pay(account, "pearl", Num(slot["product_cost"])))
+					return Fail(route, NotEnough, "too few pearls for the product");
+				slot["product_buy_type"] = 1;
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_pc"] = AddUnit(account, (uint)Num(product["itemLink_ui"]));
+				return r;
+			},
 			["/honor/battle/info/latest"] = HonorRanking,
 			["/rank/honor"] = HonorRanking,
 		});

@@ -47,4 +47,40 @@ public class HonorTests
 		Town.Enter();
 		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
 	}
+
+	static bool Shown(string panel)
+	{
+		GameObject go = UIMgr.GetUI(panel);
+		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
+	}
+
+	[Fact]
+	public void TheHonorStoreSellsAnOpenSlotForPearlsAndRefusesAShortfallAndALockedTier()
+	{
+		Town.Enter();
+		NetData netData = Immortal<NetData>.instance;
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		Town.Click("Pvp/PvpPanel", "ShopBtn");
+		uint pearl = netData.userInfo.pearl;
+		int units = netData.GetUnitDatas().Count;
+
+		// Slot 2 costs more pearls than the account holds: the shortfall popup, no purchase.
+		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot2");
+		Town.Click("HonorShopInfoPanel", "BuyBtn");
+		Assert.True(Shown("Popup/PopupBase"));
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Town.Click("HonorShopInfoPanel", "CancelBtn");
+		// Slot 3 is locked below the first rank (the data account ranks first): it opens nothing.
+		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot3");
+		Assert.False(Shown("HonorShopInfoPanel"));
+		Assert.Equal(pearl, netData.userInfo.pearl);
+
+		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot1");
+		Town.Click("HonorShopInfoPanel", "BuyBtn");
+		Town.Click("Popup/PopupPanel", "OkBtn");
+		Assert.Equal(pearl - (uint)netData.HonorStoreList[0].product_cost, netData.userInfo.pearl);
+		Assert.Equal(units + 1, netData.GetUnitDatas().Count);
+		Assert.True(UIMgr.GetUI("Pvp/PvpPanel").transform.Find("Shop/Grid/Slot1/Center/SuccessPanel").gameObject.activeSelf);
+		Town.Click("Pvp/PvpPanel", "CloseBtn");
+	}
 }
