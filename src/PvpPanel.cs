@@ -28,6 +28,10 @@ public class PvpPanel : UIBasePanel
 	public GameObject ShopBtn;
 	public UIGrid ShopGrid;
 	public GameObject ShopRow;
+	// The honor ranking: one RankRow label a ranked player.
+	public GameObject RankBtn;
+	public UIGrid RankGrid;
+	public UILabel RankRow;
 
 	PvpMode mode;
 
@@ -45,6 +49,14 @@ public class PvpPanel : UIBasePanel
 		{
 			Close();
 		};
+		UIEventListener.Get(RankBtn).onClick = (go) =>
+		{
+			Singleton<WebSender>.instance.P_RANK_HONOR((res) =>
+			{
+				if ((string)res["ecode"] == "0")
+					ShowRanking();
+			});
+		};
 		UIEventListener.Get(ShopBtn).onClick = (go) =>
 		{
 			Singleton<WebSender>.instance.P_HONOR_SHOP(false, (res) =>
@@ -59,12 +71,16 @@ public class PvpPanel : UIBasePanel
 	{
 		base.LateInit();
 
-		mode = parameters.Length > 0 ? (PvpMode)parameters[0] : PvpMode.PVP;
+		// Shown again without parameters (on the way back from the defence deck screen) it keeps its mode.
+		if (parameters.Length > 0)
+			mode = (PvpMode)parameters[0];
 		TargetNameLbl.text = string.Empty;
 		TargetRankLbl.text = string.Empty;
 		StartBtn.SetActive(false);
 		ShopBtn.SetActive(mode == PvpMode.Honor);
 		ShopRow.SetActive(false);
+		RankBtn.SetActive(mode == PvpMode.Honor);
+		RankRow.gameObject.SetActive(false);
 
 		Main((res) =>
 		{
@@ -113,6 +129,24 @@ public class PvpPanel : UIBasePanel
 			};
 		}
 		ShopGrid.Reposition();
+	}
+
+	void ShowRanking()
+	{
+		for (int i = RankGrid.transform.childCount - 1; i >= 0; i--)
+			Destroy(RankGrid.transform.GetChild(i).gameObject);
+
+		NetData.HonorMain info = Immortal<NetData>.instance.honorMainInfo;
+		foreach (NetData.PvpRankInfo rank in info.rankInfoList)
+		{
+			UILabel row = Instantiate(RankRow) as UILabel;
+			row.transform.parent = RankGrid.transform;
+			row.name = "Rank" + rank.rank;
+			row.gameObject.SetActive(true);
+			row.text = string.Format("{0}. {1} {2}", rank.rank, rank.nickname, rank.score);
+		}
+		RankGrid.Reposition();
+		MyRankLbl.text = info.my_rank.ToString();
 	}
 
 	void Main(NetCallBack callback)

@@ -60,9 +60,14 @@ namespace GameServerStandIn
 				if (target == null) return Fail(route, PvpNoTarget, "no opponent matched");
 				account.Remove("honor_target");
 				bool win = body["win"] != null && (bool)body["win"];
-				// A win takes the opponent's rank when it is better (the ranks the request names).
+				// A win takes the opponent's rank when it is better (the ranks the request names): the two decks swap honor points.
 				long myRank = Num(body["user_rank"]), targetRank = Num(body["target_rank"]);
-				if (win && targetRank != 0 && (myRank == 0 || targetRank < myRank)) (myRank, targetRank) = (targetRank, myRank);
+				if (win && targetRank != 0 && (myRank == 0 || targetRank < myRank))
+				{
+					(myRank, targetRank) = (targetRank, myRank);
+					target["user_honor"] ??= PvpDeck("honor", target);
+					(account["user_honor"]["honor_point"], target["user_honor"]["honor_point"]) = (Num(target["user_honor"]["honor_point"]), Num(account["user_honor"]["honor_point"]));
+				}
 				PvpHistory("honor", account, target, win);
 				PvpHistory("honor", target, account, !win);
 				JsonObject r = Ok(route);

@@ -1,8 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// The honor battle: the town's honor button opens the PvP lobby in honor mode, which registers the defence deck and
-// matches an opponent of the server's accounts; the honor defence tab stays closed below its level.
+// The honor battle: the town's honor button opens the PvP lobby in honor mode, which registers the defence deck,
+// matches an opponent of the server's accounts, fights it round by round, and holds the honor store and ranking;
+// the honor defence tab stays closed below its level.
 [Collection("engine")]
 public class HonorTests
 {
@@ -24,6 +25,14 @@ public class HonorTests
 		Town.Click("DeffensePanel", "Tabs/Honor");
 		Assert.NotEqual(DeffensePanel.TabType.Honor, UIMgr.GetUI("DeffensePanel").GetComponent<DeffensePanel>().curTab);
 		Town.Click("DeffensePanel", "CloseBtn");
+
+		// The honor ranking lists the ranked players, the highest honor point first, and the player among them.
+		Town.Click("Pvp/PvpPanel", "RankBtn");
+		NetData.HonorMain ranking = Immortal<NetData>.instance.honorMainInfo;
+		Assert.True(ranking.rankInfoList.Count >= 2);
+		Assert.True(ranking.rankInfoList[0].score >= ranking.rankInfoList[1].score);
+		Assert.Equal(Immortal<NetData>.instance.Nickname, ranking.rankInfoList[ranking.my_rank - 1].nickname);
+		Assert.Equal(ranking.rankInfoList.Count, UIMgr.GetUI("Pvp/PvpPanel").transform.Find("Ranking/Grid").childCount);
 		Town.Click("Pvp/PvpPanel", "CloseBtn");
 	}
 
@@ -38,7 +47,7 @@ public class HonorTests
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is HallofFameGameInfo && G_GameInfo.GameInfo.GameLive, 600));
 		HallofFameGameInfo game = (HallofFameGameInfo)G_GameInfo.GameInfo;
 		Assert.NotEmpty(game.GetEnemyPlayerController().Units);
-		Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("PvpResultPanel") != null && UIMgr.GetUI("PvpResultPanel").GetComponent<UIBasePanel>().LateInitLode, 30000));
+		Assert.True(PlayerLoop.RunUntil(() => PvpTests.Shown("PvpResultPanel"), 30000));
 		// Each round is one fighter a side; the side with more round wins takes the game.
 		Assert.True(game.WinCnt + game.LoseCnt >= 1);
 		Assert.Equal(game.WinCnt > game.LoseCnt ? "WIN" : "LOSE", UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text);
@@ -46,12 +55,6 @@ public class HonorTests
 		Town.Click("PvpResultPanel", "TownButton", 1);
 		Town.Enter();
 		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
-	}
-
-	static bool Shown(string panel)
-	{
-		GameObject go = UIMgr.GetUI(panel);
-		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
 	}
 
 	[Fact]
@@ -67,12 +70,12 @@ public class HonorTests
 		// Slot 2 costs more pearls than the account holds: the shortfall popup, no purchase.
 		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot2");
 		Town.Click("HonorShopInfoPanel", "BuyBtn");
-		Assert.True(Shown("Popup/PopupBase"));
+		Assert.True(PvpTests.Shown("Popup/PopupBase"));
 		Town.Click("Popup/PopupBase", "OkBtn");
 		Town.Click("HonorShopInfoPanel", "CancelBtn");
 		// Slot 3 is locked below the first rank (the data account ranks first): it opens nothing.
 		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot3");
-		Assert.False(Shown("HonorShopInfoPanel"));
+		Assert.False(PvpTests.Shown("HonorShopInfoPanel"));
 		Assert.Equal(pearl, netData.userInfo.pearl);
 
 		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot1");

@@ -6,7 +6,7 @@ using Xunit;
 [Collection("engine")]
 public class PvpTests
 {
-	static bool Shown(string panel)
+	internal static bool Shown(string panel)
 	{
 		GameObject go = UIMgr.GetUI(panel);
 		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
