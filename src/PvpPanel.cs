@@ -13,6 +13,7 @@ public class PvpPanel : UIBasePanel
 	{
 		PVP,
 		Arena,
+		Honor,
 	}
 
 	public UILabel MyRankLbl;
@@ -23,6 +24,14 @@ public class PvpPanel : UIBasePanel
 	public GameObject StartBtn;
 	public GameObject DeckBtn;
 	public GameObject CloseBtn;
+	// The honor mode's store: its slots as PvpHonorShopContent rows made from ShopRow.
+	public GameObject ShopBtn;
+	public UIGrid ShopGrid;
+	public GameObject ShopRow;
+	// The honor ranking: one RankRow label a ranked player.
+	public GameObject RankBtn;
+	public UIGrid RankGrid;
+	public UILabel RankRow;
 
 	PvpMode mode;
 
@@ -40,16 +49,38 @@ public class PvpPanel : UIBasePanel
 		{
 			Close();
 		};
+		UIEventListener.Get(RankBtn).onClick = (go) =>
+		{
+			Singleton<WebSender>.instance.P_RANK_HONOR((res) =>
+			{
+				if ((string)res["ecode"] == "0")
+					ShowRanking();
+			});
+		};
+		UIEventListener.Get(ShopBtn).onClick = (go) =>
+		{
+			Singleton<WebSender>.instance.P_HONOR_SHOP(false, (res) =>
+			{
+				if ((string)res["ecode"] == "0")
+					ShowShop();
+			});
+		};
 	}
 
 	public override void LateInit()
 	{
 		base.LateInit();
 
-		mode = parameters.Length > 0 ? (PvpMode)parameters[0] : PvpMode.PVP;
+		// Shown again without parameters (on the way back from the defence deck screen) it keeps its mode.
+		if (parameters.Length > 0)
+			mode = (PvpMode)parameters[0];
 		TargetNameLbl.text = string.Empty;
 		TargetRankLbl.text = string.Empty;
 		StartBtn.SetActive(false);
+		ShopBtn.SetActive(mode == PvpMode.Honor);
+		ShopRow.SetActive(false);
+		RankBtn.SetActive(mode == PvpMode.Honor);
+		RankRow.gameObject.SetActive(false);
 
 		Main((res) =>
 		{
@@ -65,7 +96,9 @@ public class PvpPanel : UIBasePanel
 					if ((string)res2["ecode"] == "0")
 						Main((res3) => ShowMyInfo());
 				};
-				if (mode == PvpMode.Arena)
+				if (mode == PvpMode.Honor)
+					Singleton<WebSender>.instance.P_HONOR_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+				else if (mode == PvpMode.Arena)
 					Singleton<WebSender>.instance.P_ARENA_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
 				else
 					Singleton<WebSender>.instance.P_PVP_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
@@ -75,9 +108,52 @@ public class PvpPanel : UIBasePanel
 		});
 	}
 
+	// One row a store slot; an open slot not yet bought opens its purchase screen, which fills the row again once bought.
+	void ShowShop()
+	{
+		for (int i = ShopGrid.transform.childCount - 1; i >= 0; i--)
+			Destroy(ShopGrid.transform.GetChild(i).gameObject);
+
+		foreach (NetData.HonorStoreInfo store in Immortal<NetData>.instance.HonorStoreList)
+		{
+			GameObject row = Instantiate(ShopRow) as GameObject;
+			row.transform.parent = ShopGrid.transform;
+			row.name = "Slot" + store.slot_number;
+			row.SetActive(true);
+			PvpHonorShopContent content = row.GetComponent<PvpHonorShopContent>();
+			content.Init(store);
+			UIEventListener.Get(row).onClick = (go) =>
+			{
+				if (!content.Lock && content.StoreInfo.product_buy_type != 1)
+					UIMgr.Open("HonorShopInfoPanel", content.StoreInfo, content.GachaData, (System.Action)content.FillSlot);
+			};
+		}
+		ShopGrid.Reposition();
+	}
+
+	void ShowRanking()
+	{
+		for (int i = RankGrid.transform.childCount - 1; i >= 0; i--)
+			Destroy(RankGrid.transform.GetChild(i).gameObject);
+
+		NetData.HonorMain info = Immortal<NetData>.instance.honorMainInfo;
+		foreach (NetData.PvpRankInfo rank in info.rankInfoList)
+		{
+			UILabel row = Instantiate(RankRow) as UILabel;
+			row.transform.parent = RankGrid.transform;
+			row.name = "Rank" + rank.rank;
+			row.gameObject.SetActive(true);
+			row.text = string.Format("{0}. {1} {2}", rank.rank, rank.nickname, rank.score);
+		}
+		RankGrid.Reposition();
+		MyRankLbl.text = info.my_rank.ToString();
+	}
+
 	void Main(NetCallBack callback)
 	{
-		if (mode == PvpMode.Arena)
+		if (mode == PvpMode.Honor)
+			Singleton<WebSender>.instance.P_HONOR_MAIN(callback);
+		else if (mode == PvpMode.Arena)
 			Singleton<WebSender>.instance.P_ARENA_MAIN(callback);
 		else
 			Singleton<WebSender>.instance.P_PVP_MAIN(callback);
@@ -86,7 +162,12 @@ public class PvpPanel : UIBasePanel
 	void ShowMyInfo()
 	{
 		NetData netData = Immortal<NetData>.instance;
-		if (mode == PvpMode.Arena)
+		if (mode == PvpMode.Honor)
+		{
+			MyRankLbl.text = netData.honorMainInfo.my_rank.ToString();
+			MyScoreLbl.text = netData.Honor.ToString();
+		}
+		else if (mode == PvpMode.Arena)
 		{
 			MyRankLbl.text = netData.arenaMainInfo.my_rank.ToString();
 			MyScoreLbl.text = netData.arenaDeffenseDeckInfo.arena_point.ToString();
@@ -103,6 +184,9 @@ public class PvpPanel : UIBasePanel
 		NetData netData = Immortal<NetData>.instance;
 		NetData.PVPDeckInfo pvp = netData.pvpDeffenseDeckInfo;
 		NetData.ArenaDeckInfo arena = netData.arenaDeffenseDeckInfo;
+		NetData.HonorDeckInfo honor = netData.honorDeffenseDeckInfo ?? new NetData.HonorDeckInfo();
+		if (mode == PvpMode.Honor)
+			return new List<uint> { honor.honor_pc_gsn_1, honor.honor_pc_gsn_2, honor.honor_pc_gsn_3, honor.honor_pc_gsn_4, honor.honor_pc_gsn_5 }.FindAll(gsn => gsn != 0);
 		List<uint> deck = mode == PvpMode.Arena
 			? new List<uint> { arena.arena_pc_gsn_1, arena.arena_pc_gsn_2, arena.arena_pc_gsn_3, arena.arena_pc_gsn_4, arena.arena_pc_gsn_5 }
 			: new List<uint> { pvp.pvp_pc_gsn_1, pvp.pvp_pc_gsn_2, pvp.pvp_pc_gsn_3, pvp.pvp_pc_gsn_4, pvp.pvp_pc_gsn_5 };
@@ -112,7 +196,7 @@ public class PvpPanel : UIBasePanel
 	// The saved attack deck of the mode, else the defence deck's units.
 	List<uint> AttackDeck()
 	{
-		List<uint> saved = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
+		List<uint> saved = mode == PvpMode.Honor ? Immortal<NetData>.instance.honorDeckList : mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
 		return saved.Count > 0 ? new List<uint>(saved) : DefenceDeck();
 	}
 
@@ -124,12 +208,25 @@ public class PvpPanel : UIBasePanel
 				return;
 
 			Immortal<NetData>.instance.IsPvpArenaRevenge = false;
+			// The honor battle fights the first of the opponents the server offers.
+			if (mode == PvpMode.Honor)
+			{
+				if (Immortal<NetData>.instance.targetHonorInfoList.Count == 0)
+					return;
+				Immortal<NetData>.instance.targetHonorInfo.Set(Immortal<NetData>.instance.targetHonorInfoList[0]);
+				TargetNameLbl.text = Immortal<NetData>.instance.targetHonorInfo.nickname;
+				TargetRankLbl.text = Immortal<NetData>.instance.targetHonorInfo.rank.ToString();
+				StartBtn.SetActive(true);
+				return;
+			}
 			NetData.PvpTargetInfo target = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaTargetInfo : Immortal<NetData>.instance.pvpTargetInfo;
 			TargetNameLbl.text = target.target_nickname;
 			TargetRankLbl.text = target.target_rank.ToString();
 			StartBtn.SetActive(true);
 		};
-		if (mode == PvpMode.Arena)
+		if (mode == PvpMode.Honor)
+			Singleton<WebSender>.instance.P_HONOR_MATCH(matched);
+		else if (mode == PvpMode.Arena)
 			Singleton<WebSender>.instance.P_ARENA_MATCH(null, 0, false, matched);
 		else
 			Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, matched);
@@ -143,14 +240,19 @@ public class PvpPanel : UIBasePanel
 			if ((string)res["ecode"] != "0")
 				return;
 
-			if (mode == PvpMode.Arena)
+			if (mode == PvpMode.Honor)
+				Immortal<NetData>.instance.honorDeckList = deck;
+			else if (mode == PvpMode.Arena)
 				Immortal<NetData>.instance.arenaDeckList = deck;
 			else
 				Immortal<NetData>.instance.pvpDeckList = deck;
-			PVPGameInfo.PvpType = mode == PvpMode.Arena ? ePVPTYPE.TeamPvp : ePVPTYPE.TRAINING;
+			PVPGameInfo.PvpType = mode == PvpMode.Honor ? ePVPTYPE.HallofFame : mode == PvpMode.Arena ? ePVPTYPE.TeamPvp : ePVPTYPE.TRAINING;
 			Immortal<SceneManager>.instance.ActionEvent(_ACTION.PLAY_PVP);
 		};
-		if (mode == PvpMode.Arena)
+		NetData.HonorTargetInfo honorTarget = Immortal<NetData>.instance.targetHonorInfo;
+		if (mode == PvpMode.Honor)
+			Singleton<WebSender>.instance.P_HONOR_START(honorTarget.userkey, deck, Immortal<NetData>.instance.honorMainInfo.my_rank, honorTarget.rank, started);
+		else if (mode == PvpMode.Arena)
 			Singleton<WebSender>.instance.P_ARENA_START(deck, started);
 		else
 			Singleton<WebSender>.instance.P_PVP_START(deck, started);

@@ -1,0 +1,89 @@
+using UnityEngine;
+using Xunit;
+
+// The honor battle: the town's honor button opens the PvP lobby in honor mode, which registers the defence deck,
+// matches an opponent of the server's accounts, fights it round by round, and holds the honor store and ranking;
+// the honor defence tab stays closed below its level.
+[Collection("engine")]
+public class HonorTests
+{
+	[Fact]
+	public void TheHonorLobbyMatchesAnOpponentAndItsDeckTabIsRefusedBelowItsLevel()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		// The first visit registers the player's units as the honor defence deck.
+		Assert.NotEqual(0u, Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1);
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		Assert.Equal("Arden", Immortal<NetData>.instance.targetHonorInfo.nickname);
+		Assert.NotEmpty(Immortal<NetData>.instance.targetHonorInfo.target_pcs);
+		Assert.True(UIMgr.GetUI("Pvp/PvpPanel").transform.Find("StartBtn").gameObject.activeSelf);
+
+		// A new account is below PvpHonor_Penetrate_AccountLevel: the honor tab keeps the last tab.
+		Assert.True(Immortal<NetData>.instance.UserLevel < LowDataMgr.GetConfigValue("PvpHonor_Penetrate_AccountLevel"));
+		Town.Click("Pvp/PvpPanel", "DeckBtn");
+		Town.Click("DeffensePanel", "Tabs/Honor");
+		Assert.NotEqual(DeffensePanel.TabType.Honor, UIMgr.GetUI("DeffensePanel").GetComponent<DeffensePanel>().curTab);
+		Town.Click("DeffensePanel", "CloseBtn");
+
+		// The honor ranking lists the ranked players, the highest honor point first, and the player among them.
+		Town.Click("Pvp/PvpPanel", "RankBtn");
+		NetData.HonorMain ranking = Immortal<NetData>.instance.honorMainInfo;
+		Assert.True(ranking.rankInfoList.Count >= 2);
+		Assert.True(ranking.rankInfoList[0].score >= ranking.rankInfoList[1].score);
+		Assert.Equal(Immortal<NetData>.instance.Nickname, ranking.rankInfoList[ranking.my_rank - 1].nickname);
+		Assert.Equal(ranking.rankInfoList.Count, UIMgr.GetUI("Pvp/PvpPanel").transform.Find("Ranking/Grid").childCount);
+		Town.Click("Pvp/PvpPanel", "CloseBtn");
+	}
+
+	[Fact]
+	public void AnHonorBattleIsFoughtRoundByRoundSentShownAndLeftForTown()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
+
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is HallofFameGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		HallofFameGameInfo game = (HallofFameGameInfo)G_GameInfo.GameInfo;
+		Assert.NotEmpty(game.GetEnemyPlayerController().Units);
+		Assert.True(PlayerLoop.RunUntil(() => PvpTests.Shown("PvpResultPanel"), 30000));
+		// Each round is one fighter a side; the side with more round wins takes the game.
+		Assert.True(game.WinCnt + game.LoseCnt >= 1);
+		Assert.Equal(game.WinCnt > game.LoseCnt ? "WIN" : "LOSE", UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text);
+
+		Town.Click("PvpResultPanel", "TownButton", 1);
+		Town.Enter();
+		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
+	}
+
+	[Fact]
+	public void TheHonorStoreSellsAnOpenSlotForPearlsAndRefusesAShortfallAndALockedTier()
+	{
+		Town.Enter();
+		NetData netData = Immortal<NetData>.instance;
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		Town.Click("Pvp/PvpPanel", "ShopBtn");
+		uint pearl = netData.userInfo.pearl;
+		int units = netData.GetUnitDatas().Count;
+
+		// Slot 2 costs more pearls than the account holds: the shortfall popup, no purchase.
+		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot2");
+		Town.Click("HonorShopInfoPanel", "BuyBtn");
+		Assert.True(PvpTests.Shown("Popup/PopupBase"));
+		Town.Click("Popup/PopupBase", "OkBtn");
+		Town.Click("HonorShopInfoPanel", "CancelBtn");
+		// Slot 3 is locked below the first rank (the data account ranks first): it opens nothing.
+		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot3");
+		Assert.False(PvpTests.Shown("HonorShopInfoPanel"));
+		Assert.Equal(pearl, netData.userInfo.pearl);
+
+		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot1");
+		Town.Click("HonorShopInfoPanel", "BuyBtn");
+		Town.Click("Popup/PopupPanel", "OkBtn");
+		Assert.Equal(pearl - (uint)netData.HonorStoreList[0].product_cost, netData.userInfo.pearl);
+		Assert.Equal(units + 1, netData.GetUnitDatas().Count);
+		Assert.True(UIMgr.GetUI("Pvp/PvpPanel").transform.Find("Shop/Grid/Slot1/Center/SuccessPanel").gameObject.activeSelf);
+		Town.Click("Pvp/PvpPanel", "CloseBtn");
+	}
+}
