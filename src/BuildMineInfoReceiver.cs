@@ -8,6 +8,8 @@ using static NetData;
 public class BuildMineInfoReceiver : ProtocolModel
 {
 	private List<MineInfo> user_mines;
+	// The guards of the free floors, met by an expedition.
+	private List<UnitData> target_pcs;
 
 	public override void ReceiveProcess(string request)
 	{
@@ -17,6 +19,12 @@ public class BuildMineInfoReceiver : ProtocolModel
 		{
 			for (int i = 0; i < user_mines.Count; i++)
 				Immortal<NetData>.instance.MineInfoDic[user_mines[i].floor_number] = user_mines[i];
+		}
+		Immortal<NetData>.instance.MatchMineUnitInfoDic.Clear();
+		if (target_pcs != null)
+		{
+			for (int i = 0; i < target_pcs.Count; i++)
+				Immortal<NetData>.instance.MatchMineUnitInfoDic[target_pcs[i].pc_gsn] = target_pcs[i];
 		}
 	}
 }

@@ -7,7 +7,18 @@ using UnityEngine;
 /// </summary>
 public class BuildingBoardPanel : UIBasePanel
 {
-	public static BuildingBoardPanel Instance;
+	static BuildingBoardPanel instance;
+
+	// The board is opened on demand by the first caller that needs it.
+	public static BuildingBoardPanel Instance
+	{
+		get
+		{
+			if (instance == null)
+				UIMgr.Open("BuildingBoardPanel");
+			return instance;
+		}
+	}
 
 	// Template of one mark, copied for each structure.
 	public GameObject NameMarkPrefab;
@@ -17,15 +28,11 @@ public class BuildingBoardPanel : UIBasePanel
 
 	void Awake()
 	{
-		Instance = this;
+		instance = this;
 	}
 
 	public static Transform CreateStructureNameMark(StructureBase structure)
 	{
-		if (Instance == null)
-		{
-			UIMgr.Open("BuildingBoardPanel");
-		}
 		return Instance.CreateNameMark(structure);
 	}
 
@@ -74,7 +81,7 @@ public class BuildingBoardPanel : UIBasePanel
 
 	public static void AllUpdateTag()
 	{
-		if (Instance == null)
+		if (instance == null)
 			return;
 
 		foreach (KeyValuePair<StructureBase, Transform> pair in Instance.NameMarkDic)
@@ -85,7 +92,7 @@ public class BuildingBoardPanel : UIBasePanel
 
 	public static void RemoveUI(StructureBase structure)
 	{
-		if (Instance == null)
+		if (instance == null)
 			return;
 
 		Instance.RemoveNameMark(structure);
@@ -136,9 +143,9 @@ public class BuildingBoardPanel : UIBasePanel
 
 	public override void OnDestroy()
 	{
-		if (Instance == this)
+		if (instance == this)
 		{
-			Instance = null;
+			instance = null;
 		}
 		base.OnDestroy();
 	}

@@ -1,0 +1,138 @@
+// Stand-in for the game's server: the mine routes (held floors, expedition, harvest, raid of another account's mine, history).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+	public static partial class Routes
+	{
+		public const string MineBusy = "E_20120";       // a start while a mine battle of the account still runs
+		public const string MineNoFloor = "E_20121";    // a floor that is held already, not held, or not in Build_Mine
+		public const string MineNoTarget = "E_20122";   // a raid with no opponent matched
+
+		static readonly int mineRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
+		{
+			["/mine/make"] = (route, account, body) => Ok(route),
+			["/mine/info"] = (route, account, body) =>
+			{
+				JsonObject r = Ok(route);
+				r["user_mines"] = Copy(account["user_mines"]) ?? new JsonArray();
+				// The free floors are guarded by the last unit of another account.
+				JsonObject guard = Accounts.All().FirstOrDefault(a => a != account && a["user_pcs"] is JsonArray pcs && pcs.Count > 0);
+				r["target_pcs"] = guard == null ? new JsonArray() : new JsonArray(guard["user_pcs"].AsArray().TakeLast(1).Select(pc => Copy(pc)).ToArray());
+				return r;
+			},
+			// The expedition takes a floor of the own mine: paid with the config's energy.
+			["/mine/take/start"] = (route, account, body) =>
+			{
+				if (account["mine_battle"] != null) return Fail(route, MineBusy, "a mine battle already runs");
+				long floor = Num(body["floor_number"]);
+				if (MineFloor(account, floor) != null || Row("Build_Mine", m => Num(m["id_ui"]) == floor) == null) return Fail(route, MineNoFloor, "no free floor " + floor);
+				if (!Pay(account, "energy", (long)ConfigValue("Build_Mine_Energy_Cost"))) return Fail(route, NotEnough, "not enough energy");
+				account["mine_battle"] = floor;
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				return r;
+			},
+			["/mine/take/end"] = (route, account, body) =>
+			{
+				if (account["mine_battle"] == null) return Fail(route, MineBusy, "no expedition runs");
+				long floor = Num(account["mine_battle"]);
+				account.Remove("mine_battle");
+				JsonObject r = Ok(route);
+				if (body["win"] != null && (bool)body["win"])
+				{
+					// The floor's production comes from its Build_Mine row (floor n: row n).
+					JsonNode row = Row("Build_Mine", m => Num(m["id_ui"]) == floor);
+					JsonObject mine = new JsonObject
+					{
+						["mine_id"] = floor, ["floor_number"] = floor, ["essence_id"] = Copy(row["essence_id_ui"]),
+						["gold_prod_value"] = Copy(row["gold_prod_value_f"]), ["ruby_prod_value"] = Copy(row["ruby_prod_value_f"]),
+						["diamond_prod_value"] = Copy(row["diamond_prod_value_f"]), ["essence_prod_value"] = Copy(row["essence_prod_value_f"]),
+						["last_harvest_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+					};
+					if (account["user_mines"] == null) account["user_mines"] = new JsonArray();
+					account["user_mines"].AsArray().Add(mine);
+					r["user_mine"] = Copy(mine);
+				}
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				return r;
+			},
+			["/mine/harvest"] = (route, account, body) =>
+			{
+				JsonObject mine = MineFloor(account, Num(body["floor_number"]));
+				if (mine == null) return Fail(route, MineNoFloor, "floor not held");
+				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) + MineGold(mine);
+				mine["last_harvest_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_materials"] = new JsonArray();
+				r["user_mine"] = Copy(mine);
+				return r;
+			},
+			// A raid: the named user (a revenge), else the first other account that holds a floor.
+			["/mine/pvp/match"] = (route, account, body) =>
+			{
+				JsonObject target = body["userkey"] != null ? Accounts.FindByUserKey((string)body["userkey"])
+					: Accounts.All().FirstOrDefault(a => a != account && a["user_mines"] is JsonArray mines && mines.Count > 0);
+				if (target == null || !(target["user_mines"] is JsonArray)) return Fail(route, MineNoTarget, "no opponent");
+				account["mine_target"] = Accounts.UserKey(target);
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["target_pcs"] = new JsonArray(target["user_pcs"].AsArray().Take(3).Select(pc => Copy(pc)).ToArray());
+				r["target_mines"] = Copy(target["user_mines"]);
+				r["target_nickname"] = Copy(target["account_info"]["nickname"]);
+				r["target_builds"] = Copy(target["user_builds"]);
+				r["target_items"] = Copy(target["user_items"]);
+				return r;
+			},
+			// Paid with the config's count of mine tickets (daily ticket 1).
+			["/mine/pvp/start"] = (route, account, body) =>
+			{
+				if (account["mine_target"] == null) return Fail(route, MineNoTarget, "no opponent matched");
+				if (account["mine_battle"] != null) return Fail(route, MineBusy, "a mine battle already runs");
+				JsonNode ticket = (account["daily_ticket"] as JsonArray)?.FirstOrDefault(t => Num(t["daily_ticket_id"]) == 1);
+				long cost = (long)ConfigValue("Build_Mine_Cost_Count");
+				if (ticket == null || Num(ticket["daily_ticket_cnt"]) < cost) return Fail(route, NotEnough, "no mine ticket left");
+				ticket["daily_ticket_cnt"] = Num(ticket["daily_ticket_cnt"]) - cost;
+				account["mine_battle"] = Num(body["floor_number"]);
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				return r;
+			},
+			// A won raid loots the floor's gold made since its last harvest; both sides keep a history line.
+			["/mine/pvp/end"] = (route, account, body) =>
+			{
+				JsonObject target = account["mine_target"] == null ? null : Accounts.FindByUserKey((string)account["mine_target"]);
+				if (target == null || account["mine_battle"] == null) return Fail(route, MineNoTarget, "no raid runs");
+				JsonObject mine = MineFloor(target, Num(account["mine_battle"]));
+				account.Remove("mine_target");
+				account.Remove("mine_battle");
+				bool win = body["win"] != null && (bool)body["win"];
+				long gold = win && mine != null ? MineGold(mine) : 0;
+				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) + gold;
+				if (gold > 0) mine["last_harvest_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				JsonObject r = Ok(route);
+				r["user_main_info"] = Copy(account["user_main_info"]);
+				r["user_materials"] = new JsonArray();
+				r["loot_asset"] = new JsonObject { ["loot_gold_value"] = gold, ["loot_ruby_value"] = 0, ["loot_diamond_value"] = 0, ["loot_essence_id"] = 0, ["loot_essence_value"] = 0 };
+				return r;
+			},
+		});
+
+		static JsonObject MineFloor(JsonObject account, long floor)
+		{
+			return (account["user_mines"] as JsonArray)?.FirstOrDefault(m => Num(m["floor_number"]) == floor) as JsonObject;
+		}
+
+		// The gold a floor made since its last harvest: a hundred each gold_prod_value seconds, up to the row's goldMakeMax.
+		static long MineGold(JsonObject mine)
+		{
+			JsonNode row = Row("Build_Mine", m => Num(m["id_ui"]) == Num(mine["mine_id"]));
+			double seconds = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - Num(mine["last_harvest_dt"])) / 1000.0;
+			return Math.Min((long)(seconds / double.Parse(mine["gold_prod_value"].ToString(), System.Globalization.CultureInfo.InvariantCulture)) * 100, Num(row["goldMakeMax_ui"]));
+		}
+	}
+}

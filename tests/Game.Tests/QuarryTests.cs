@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+// The quarry: from the town's mine the player takes a free floor by an expedition (paid with energy) against
+// the guards the server names, the battle runs in the PvP state, its result is sent and shown; a held floor
+// is harvested; the town comes back.
+[Collection("engine")]
+public class QuarryTests
+{
+	static NetData Net { get { return Immortal<NetData>.instance; } }
+
+	static bool Shown(string panel)
+	{
+		GameObject go = UIMgr.GetUI(panel);
+		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
+	}
+
+	// Opens the own mine, picks the floor's expedition and the team (every unit the grid lists, up to three).
+	static void SetExpedition(int floor)
+	{
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "Floor" + floor + "/StartBtn");
+		Transform grid = UIMgr.GetUI("QuarrySettingPanel").transform.Find("ScrollView/Grid");
+		for (int i = 0; i < grid.childCount && i < 3; i++)
+		{
+			if (grid.GetChild(i).gameObject.activeSelf)
+				UICamera.Click(grid.GetChild(i).gameObject);
+		}
+		PlayerLoop.RunFrames(5);
+	}
+
+	[Fact]
+	public void AnExpeditionIsPaidFoughtShownAndAWonFloorIsHarvested()
+	{
+		Town.Enter();
+		double energy = Net.Energy;
+		SetExpedition(1);
+		Town.Click("QuarrySettingPanel", "StartButton", 1);
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		Assert.Equal(ePVPTYPE.MINE, PVPGameInfo.PvpType);
+		Assert.Equal(energy - LowDataMgr.GetConfigValue("Build_Mine_Energy_Cost"), Net.Energy);
+		Assert.NotEmpty(((PVPGameInfo)G_GameInfo.GameInfo).GetEnemyPlayerController().Units);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("MineRewardPanel"), 20000));
+		// Three units against the one guard take the floor.
+		Assert.True(Net.MineInfoDic.ContainsKey(1));
+		Assert.Equal(string.Format(LowDataMgr.GetLocale(5112).desc, 1), UIMgr.GetUI("MineRewardPanel").transform.Find("InfoLabel").GetComponent<UILabel>().text);
+		Town.Click("MineRewardPanel", "ExitBtn", 1);
+		Town.Back();
+
+		// A held floor offers the harvest instead of the expedition.
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Transform floor1 = UIMgr.GetUI("QuarryPanel").transform.Find("Floor1");
+		Assert.True(floor1.Find("HarvestBtn").gameObject.activeSelf);
+		Assert.False(floor1.Find("StartBtn").gameObject.activeSelf);
+		ulong before = Net.MineInfoDic[1].last_harvest_dt;
+		Town.Click("QuarryPanel", "Floor1/HarvestBtn");
+		Assert.True(Net.MineInfoDic[1].last_harvest_dt >= before);
+		Town.Click("QuarryPanel", "CloseBtn");
+	}
+}
