@@ -58,4 +58,45 @@ public class QuarryTests
 		Assert.True(Net.MineInfoDic[1].last_harvest_dt >= before);
 		Town.Click("QuarryPanel", "CloseBtn");
 	}
+
+	// The raid screen flies the town's camera to the mine building; the Town scene is not written, so the test
+	// makes the camera and stands an object in for the selected building.
+	[Fact]
+	public void ARaidMatchesAnotherAccountsMinePaysATicketAndShowsTheLoot()
+	{
+		Town.Enter();
+		if (Camera.main == null)
+		{
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+		}
+		GameObject selected = StructureBase.SelectBuild;
+		StructureBase.SelectBuild = new GameObject("Build_Mine");
+
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "RaidBtn");
+		Town.Click("MineStartPanel", "SeachButton");
+		Assert.Equal("Arden", Net.MatchTargetName);
+		Assert.True(Net.MatchMineInfoDic.ContainsKey(1));
+		Assert.True(UIMgr.GetUI("QuarryPanel").transform.Find("Floor1/StartBtn").gameObject.activeSelf);
+		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("Floor2/StartBtn").gameObject.activeSelf);
+
+		int tickets = Net.GetDailyTicket(DailyTicketType.Mine).daily_ticket_cnt;
+		uint gold = Net.Gold;
+		Town.Click("QuarryPanel", "Floor1/StartBtn");
+		Transform grid = UIMgr.GetUI("QuarrySettingPanel").transform.Find("ScrollView/Grid");
+		for (int i = 0; i < 3; i++)
+			UICamera.Click(grid.GetChild(i).gameObject);
+		Town.Click("QuarrySettingPanel", "StartButton", 1);
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		Assert.Equal(ePVPTYPE.MINE_MATCH, PVPGameInfo.PvpType);
+		Assert.Equal(tickets - 1, Net.GetDailyTicket(DailyTicketType.Mine).daily_ticket_cnt);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("MineMatchRewardPanel"), 20000));
+		Assert.Equal(gold + Net.MatchMingLootAssetInfo.loot_gold_value, Net.Gold);
+		Town.Click("MineMatchRewardPanel", "ExitBtn", 1);
+		Town.Back();
+		StructureBase.SelectBuild = selected;
+	}
 }
