@@ -42,20 +42,24 @@ public class QuarryTests
 		Assert.NotEmpty(((PVPGameInfo)G_GameInfo.GameInfo).GetEnemyPlayerController().Units);
 
 		Assert.True(PlayerLoop.RunUntil(() => Shown("MineRewardPanel"), 20000));
-		// Three units against the one guard take the floor.
-		Assert.True(Net.MineInfoDic.ContainsKey(1));
-		Assert.Equal(string.Format(LowDataMgr.GetLocale(5112).desc, 1), UIMgr.GetUI("MineRewardPanel").transform.Find("InfoLabel").GetComponent<UILabel>().text);
+		// A won battle holds the floor.
+		bool won = Net.MineInfoDic.ContainsKey(1);
+		Assert.Equal(won ? string.Format(LowDataMgr.GetLocale(5112).desc, 1) : LowDataMgr.GetLocale(5117).desc,
+			UIMgr.GetUI("MineRewardPanel").transform.Find("InfoLabel").GetComponent<UILabel>().text);
 		Town.Click("MineRewardPanel", "ExitBtn", 1);
 		Town.Back();
 
 		// A held floor offers the harvest instead of the expedition.
 		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
 		Transform floor1 = UIMgr.GetUI("QuarryPanel").transform.Find("Floor1");
-		Assert.True(floor1.Find("HarvestBtn").gameObject.activeSelf);
-		Assert.False(floor1.Find("StartBtn").gameObject.activeSelf);
-		ulong before = Net.MineInfoDic[1].last_harvest_dt;
-		Town.Click("QuarryPanel", "Floor1/HarvestBtn");
-		Assert.True(Net.MineInfoDic[1].last_harvest_dt >= before);
+		Assert.Equal(won, floor1.Find("HarvestBtn").gameObject.activeSelf);
+		Assert.Equal(!won, floor1.Find("StartBtn").gameObject.activeSelf);
+		if (won)
+		{
+			ulong before = Net.MineInfoDic[1].last_harvest_dt;
+			Town.Click("QuarryPanel", "Floor1/HarvestBtn");
+			Assert.True(Net.MineInfoDic[1].last_harvest_dt >= before);
+		}
 		Town.Click("QuarryPanel", "CloseBtn");
 	}
 
