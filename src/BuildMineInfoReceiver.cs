@@ -10,6 +10,8 @@ public class BuildMineInfoReceiver : ProtocolModel
 	private List<MineInfo> user_mines;
 	// The guards of the free floors, met by an expedition.
 	private List<UnitData> target_pcs;
+	// The raid history of the own mine, kept as group 0.
+	private List<MineHistoryData> mine_historys;
 
 	public override void ReceiveProcess(string request)
 	{
@@ -25,6 +27,13 @@ public class BuildMineInfoReceiver : ProtocolModel
 		{
 			for (int i = 0; i < target_pcs.Count; i++)
 				Immortal<NetData>.instance.MatchMineUnitInfoDic[target_pcs[i].pc_gsn] = target_pcs[i];
+		}
+		if (mine_historys != null)
+		{
+			MineHistoryGroup group = new MineHistoryGroup();
+			group.list.Add(new MineHistoryInfo());
+			group.list[0].history_list.AddRange(mine_historys);
+			Immortal<NetData>.instance.MineHistoryDic[0] = group;
 		}
 	}
 }

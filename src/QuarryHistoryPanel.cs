@@ -56,9 +56,9 @@ public class QuarryHistoryPanel : UIBasePanel
 	{
 		historyData.Clear ();
 		for(int i = 0;i < lists.history_list.Count;i++) {
-		    // Skip attacks that were lost. Type 0 entries always stay, whatever their is_win
-		    // value.
-		    if (lists.history_list [i].attack_type != 0 && !lists.history_list [i].is_win)
+		    // Skip the own raids that were lost; every raid on the own mine stays (a lost defence
+		    // offers the revenge).
+		    if (lists.history_list [i].attack_type == 0 && !lists.history_list [i].is_win)
 			    continue;
 			 historyData.Add (lists.history_list [i]);
 		}

@@ -32,7 +32,7 @@ public class QuarryPanel : UIBasePanel
 				});
 			};
 		}
-		UIEventListener.Get(HistoryBtn).onClick = (go) => UIMgr.Open("QuarryHistoryPanel");
+		UIEventListener.Get(HistoryBtn).onClick = (go) => UIMgr.Open("QuarryHistoryPanel", 0);
 		UIEventListener.Get(RaidBtn).onClick = (go) => UIMgr.Open("MineStartPanel", false);
 		UIEventListener.Get(CloseBtn).onClick = (go) => Immortal<UIMgr>.instance.Prev(1);
 	}

@@ -19,6 +19,7 @@ namespace GameServerStandIn
 			{
 				JsonObject r = Ok(route);
 				r["user_mines"] = Copy(account["user_mines"]) ?? new JsonArray();
+				r["mine_historys"] = Copy(account["mine_historys"]) ?? new JsonArray();
 				// The free floors are guarded by the last unit of another account.
 				JsonObject guard = Accounts.All().FirstOrDefault(a => a != account && a["user_pcs"] is JsonArray pcs && pcs.Count > 0);
 				r["target_pcs"] = guard == null ? new JsonArray() : new JsonArray(guard["user_pcs"].AsArray().TakeLast(1).Select(pc => Copy(pc)).ToArray());
@@ -78,6 +79,9 @@ namespace GameServerStandIn
 				JsonObject target = body["userkey"] != null ? Accounts.FindByUserKey((string)body["userkey"])
 					: Accounts.All().FirstOrDefault(a => a != account && a["user_mines"] is JsonArray mines && mines.Count > 0);
 				if (target == null || !(target["user_mines"] is JsonArray)) return Fail(route, MineNoTarget, "no opponent");
+				// A revenge is taken once: its history line can't be revenged again.
+				JsonNode line = (account["mine_historys"] as JsonArray)?.FirstOrDefault(h => body["list_mine_loot_gsn"] != null && Num(h["list_mine_loot_gsn"]) == Num(body["list_mine_loot_gsn"]));
+				if (line != null) line["can_revenge"] = false;
 				account["mine_target"] = Accounts.UserKey(target);
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
@@ -117,10 +121,25 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["user_materials"] = new JsonArray();
+				MineHistory(account, target, 0, win, gold);
+				MineHistory(target, account, 1, !win, gold);
 				r["loot_asset"] = new JsonObject { ["loot_gold_value"] = gold, ["loot_ruby_value"] = 0, ["loot_diamond_value"] = 0, ["loot_essence_id"] = 0, ["loot_essence_value"] = 0 };
 				return r;
 			},
 		});
+
+		// A line of the account's raid history: attackType 0 its own raid, 1 a raid on its mine (which it may revenge).
+		static void MineHistory(JsonObject account, JsonObject other, int attackType, bool win, long gold)
+		{
+			if (account["mine_historys"] == null) account["mine_historys"] = new JsonArray();
+			JsonArray lines = account["mine_historys"].AsArray();
+			lines.Add(new JsonObject
+			{
+				["list_mine_loot_gsn"] = lines.Count + 1, ["userkey"] = Accounts.UserKey(other), ["target_nickname"] = Copy(other["account_info"]["nickname"]),
+				["rep_pc_id"] = Copy(other["user_pcs"][0]["pc_id"]), ["attack_type"] = attackType, ["is_win"] = win, ["can_revenge"] = attackType == 1,
+				["loot_gold_value"] = gold, ["loot_ruby_value"] = 0, ["loot_dia_value"] = 0, ["loot_essence_id"] = 0, ["loot_essence_value"] = 0,
+			});
+		}
 
 		static JsonObject MineFloor(JsonObject account, long floor)
 		{

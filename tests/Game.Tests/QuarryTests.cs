@@ -103,4 +103,32 @@ public class QuarryTests
 		Town.Back();
 		StructureBase.SelectBuild = selected;
 	}
+
+	// The history lists the raid on the own mine; its revenge matches that raider's mine once, and a second
+	// start of a mine battle while one runs is refused by the server.
+	[Fact]
+	public void ALostDefenceIsRevengedOnceAndASecondStartIsRefused()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "HistoryBtn");
+		Transform row = UIMgr.GetUI("QuarryHistoryPanel").transform.Find("ScrollView/Grid").GetChild(0);
+		Assert.Equal("Arden", row.Find("Center/NameLabel").GetComponent<UILabel>().text);
+		Assert.True(row.Find("Center/RevengeButton").gameObject.activeSelf);
+		UICamera.Click(row.Find("Center/RevengeButton").gameObject);
+		PlayerLoop.RunFrames(60);
+		Assert.Null(UIMgr.GetUI("QuarryHistoryPanel"));
+		Assert.Equal("Arden", Net.MatchTargetName);
+		Assert.True(Shown("QuarryPanel"));
+		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("HistoryBtn").gameObject.activeSelf);
+
+		string second = null;
+		Singleton<WebSender>.instance.BUILD_MINE_MATCHSTART(1, new long[] { 1 }, json =>
+			Singleton<WebSender>.instance.BUILD_MINE_START(2, new long[] { 1 }, again => second = (string)again["ecode"]));
+		Assert.True(PlayerLoop.RunUntil(() => second != null, 600));
+		Assert.Equal("E_20120", second);
+		Singleton<WebSender>.instance.BUILD_MINE_MATCHRESULT(false, 1f);
+		PlayerLoop.RunFrames(30);
+		Town.Click("QuarryPanel", "CloseBtn");
+	}
 }
