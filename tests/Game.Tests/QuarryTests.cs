@@ -1,0 +1,134 @@
+using UnityEngine;
+using Xunit;
+
+// The quarry: from the town's mine the player takes a free floor by an expedition (paid with energy) against
+// the guards the server names, the battle runs in the PvP state, its result is sent and shown; a held floor
+// is harvested; the town comes back.
+[Collection("engine")]
+public class QuarryTests
+{
+	static NetData Net { get { return Immortal<NetData>.instance; } }
+
+	static bool Shown(string panel)
+	{
+		GameObject go = UIMgr.GetUI(panel);
+		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
+	}
+
+	// Opens the own mine, picks the floor's expedition and the team (every unit the grid lists, up to three).
+	static void SetExpedition(int floor)
+	{
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "Floor" + floor + "/StartBtn");
+		Transform grid = UIMgr.GetUI("QuarrySettingPanel").transform.Find("ScrollView/Grid");
+		for (int i = 0; i < grid.childCount && i < 3; i++)
+		{
+			if (grid.GetChild(i).gameObject.activeSelf)
+				UICamera.Click(grid.GetChild(i).gameObject);
+		}
+		PlayerLoop.RunFrames(5);
+	}
+
+	[Fact]
+	public void AnExpeditionIsPaidFoughtShownAndAWonFloorIsHarvested()
+	{
+		Town.Enter();
+		double energy = Net.Energy;
+		SetExpedition(1);
+		Town.Click("QuarrySettingPanel", "StartButton", 1);
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		Assert.Equal(ePVPTYPE.MINE, PVPGameInfo.PvpType);
+		Assert.Equal(energy - LowDataMgr.GetConfigValue("Build_Mine_Energy_Cost"), Net.Energy);
+		Assert.NotEmpty(((PVPGameInfo)G_GameInfo.GameInfo).GetEnemyPlayerController().Units);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("MineRewardPanel"), 20000));
+		// A won battle holds the floor.
+		bool won = Net.MineInfoDic.ContainsKey(1);
+		Assert.Equal(won ? string.Format(LowDataMgr.GetLocale(5112).desc, 1) : LowDataMgr.GetLocale(5117).desc,
+			UIMgr.GetUI("MineRewardPanel").transform.Find("InfoLabel").GetComponent<UILabel>().text);
+		Town.Click("MineRewardPanel", "ExitBtn", 1);
+		Town.Back();
+
+		// A held floor offers the harvest instead of the expedition.
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Transform floor1 = UIMgr.GetUI("QuarryPanel").transform.Find("Floor1");
+		Assert.Equal(won, floor1.Find("HarvestBtn").gameObject.activeSelf);
+		Assert.Equal(!won, floor1.Find("StartBtn").gameObject.activeSelf);
+		if (won)
+		{
+			ulong before = Net.MineInfoDic[1].last_harvest_dt;
+			Town.Click("QuarryPanel", "Floor1/HarvestBtn");
+			Assert.True(Net.MineInfoDic[1].last_harvest_dt >= before);
+		}
+		Town.Click("QuarryPanel", "CloseBtn");
+	}
+
+	// The raid screen flies the town's camera to the mine building; the Town scene is not written, so the test
+	// makes the camera and stands an object in for the selected building.
+	[Fact]
+	public void ARaidMatchesAnotherAccountsMinePaysATicketAndShowsTheLoot()
+	{
+		Town.Enter();
+		if (Camera.main == null)
+		{
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+		}
+		GameObject selected = StructureBase.SelectBuild;
+		StructureBase.SelectBuild = new GameObject("Build_Mine");
+
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "RaidBtn");
+		Town.Click("MineStartPanel", "SeachButton");
+		Assert.Equal("Arden", Net.MatchTargetName);
+		Assert.True(Net.MatchMineInfoDic.ContainsKey(1));
+		Assert.True(UIMgr.GetUI("QuarryPanel").transform.Find("Floor1/StartBtn").gameObject.activeSelf);
+		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("Floor2/StartBtn").gameObject.activeSelf);
+
+		int tickets = Net.GetDailyTicket(DailyTicketType.Mine).daily_ticket_cnt;
+		uint gold = Net.Gold;
+		Town.Click("QuarryPanel", "Floor1/StartBtn");
+		Transform grid = UIMgr.GetUI("QuarrySettingPanel").transform.Find("ScrollView/Grid");
+		for (int i = 0; i < 3; i++)
+			UICamera.Click(grid.GetChild(i).gameObject);
+		Town.Click("QuarrySettingPanel", "StartButton", 1);
+		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
+		Assert.Equal(ePVPTYPE.MINE_MATCH, PVPGameInfo.PvpType);
+		Assert.Equal(tickets - 1, Net.GetDailyTicket(DailyTicketType.Mine).daily_ticket_cnt);
+
+		Assert.True(PlayerLoop.RunUntil(() => Shown("MineMatchRewardPanel"), 20000));
+		Assert.Equal(gold + Net.MatchMingLootAssetInfo.loot_gold_value, Net.Gold);
+		Town.Click("MineMatchRewardPanel", "ExitBtn", 1);
+		Town.Back();
+		StructureBase.SelectBuild = selected;
+	}
+
+	// The history lists the raid on the own mine; its revenge matches that raider's mine once, and a second
+	// start of a mine battle while one runs is refused by the server.
+	[Fact]
+	public void ALostDefenceIsRevengedOnceAndASecondStartIsRefused()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "HistoryBtn");
+		Transform row = UIMgr.GetUI("QuarryHistoryPanel").transform.Find("ScrollView/Grid").GetChild(0);
+		Assert.Equal("Arden", row.Find("Center/NameLabel").GetComponent<UILabel>().text);
+		Assert.True(row.Find("Center/RevengeButton").gameObject.activeSelf);
+		UICamera.Click(row.Find("Center/RevengeButton").gameObject);
+		PlayerLoop.RunFrames(60);
+		Assert.Null(UIMgr.GetUI("QuarryHistoryPanel"));
+		Assert.Equal("Arden", Net.MatchTargetName);
+		Assert.True(Shown("QuarryPanel"));
+		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("HistoryBtn").gameObject.activeSelf);
+
+		string second = null;
+		Singleton<WebSender>.instance.BUILD_MINE_MATCHSTART(1, new long[] { 1 }, json =>
+			Singleton<WebSender>.instance.BUILD_MINE_START(2, new long[] { 1 }, again => second = (string)again["ecode"]));
+		Assert.True(PlayerLoop.RunUntil(() => second != null, 600));
+		Assert.Equal("E_20120", second);
+		Singleton<WebSender>.instance.BUILD_MINE_MATCHRESULT(false, 1f);
+		PlayerLoop.RunFrames(30);
+		Town.Click("QuarryPanel", "CloseBtn");
+	}
+}
