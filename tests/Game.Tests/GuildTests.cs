@@ -31,6 +31,11 @@ public class GuildTests
         Assert.Equal((int)GuildMemberPosition.Master, net.MyGuildInfoData.myGuildData.guild_position);
         Assert.Equal(gold - (long)LowDataMgr.GetConfigValue("Guild_Make_Gold"), (long)net.Gold);
 
+        // The info tab's defence button shows the guild's defence deck: the deck screen on its guild tab.
+        Town.Click("Guild/MyGuildPanel", "InfoMenu/DefenseBtn");
+        Assert.Equal(DeffensePanel.TabType.Guild, UIMgr.GetUI("Guild/GuildDefenseDeckPanel").GetComponent<DeffensePanel>().curTab);
+        UIMgr.Close("Guild/GuildDefenseDeckPanel");
+
         Town.Click("Guild/MyGuildPanel", "Tabs/BoardTab");
         Town.Click("Guild/MyGuildPanel", "BoardMenu/WriteBtn");
         UICamera.Type(UIMgr.GetUI("Guild/GuildBoardRwPanel").transform.Find("TitleInput").gameObject, "Welcome");
