@@ -170,10 +170,7 @@ namespace GameServerStandIn
 		// The account's daily ticket of the id, one more used today.
 		static JsonNode UseTicket(JsonObject account, int id)
 		{
-			JsonArray tickets = account["daily_ticket"] as JsonArray;
-			if (tickets == null) account["daily_ticket"] = tickets = new JsonArray();
-			JsonNode ticket = tickets.FirstOrDefault(t => Num(t["daily_ticket_id"]) == id);
-			if (ticket == null) tickets.Add(ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 });
+			JsonObject ticket = DailyTicket(account, (uint)id);
 			ticket["daily_ticket_cnt"] = Num(ticket["daily_ticket_cnt"]) + 1;
 			ticket["last_ticket_use_dt"] = Now();
 			return ticket.DeepClone();

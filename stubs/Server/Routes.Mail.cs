@@ -32,7 +32,7 @@ namespace GameServerStandIn
 					int type = (int)row["rewardType_b"];
 					uint link = (uint)row["itemLink_ui"];
 					if (type == 2) reply["user_item"] = NewItem(account, link);
-					else if (type == 1) reply["user_pcs"] = new JsonArray(NewUnit(account, link));
+					else if (type == 1) reply["user_pcs"] = new JsonArray(AddUnit(account, link));
 					else AddAsset(account, type, (uint)row["value_ui"]);
 				}
 				reply["user_main_info"] = Copy(account["user_main_info"]);
@@ -56,7 +56,7 @@ namespace GameServerStandIn
 			},
 
 			["/mail/receive/item/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_item", () => NewItem(account, (uint)body["item_id"])),
-			["/mail/receive/pc/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_pc", () => NewUnit(account, (uint)body["pc_id"])),
+			["/mail/receive/pc/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_pc", () => AddUnit(account, (uint)body["pc_id"])),
 
 			// Friends are not kept here: the hearts go nowhere.
 			["/mail/heart/send/all"] = (route, account, body) => Ok(route),
@@ -120,18 +120,6 @@ namespace GameServerStandIn
 			};
 			items.Add(item);
 			return (JsonObject)item.DeepClone();
-		}
-
-		static JsonObject NewUnit(JsonObject account, uint pcId)
-		{
-			JsonArray units = account["user_pcs"].AsArray();
-			JsonObject unit = new JsonObject
-			{
-				["pc_gsn"] = NextGsn(units, "pc_gsn"), ["pc_id"] = pcId, ["pc_exp"] = 0, ["star_grade"] = 1, ["pc_awaken_type"] = 0,
-				["pc_transcend_grade"] = 0, ["pc_position"] = 0, ["pc_lock_state"] = 0, ["pc_state"] = 0,
-			};
-			units.Add(unit);
-			return (JsonObject)unit.DeepClone();
 		}
 
 		static long NextGsn(JsonArray rows, string field)

@@ -95,17 +95,5 @@ namespace GameServerStandIn
 				list.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["damage"] = Num(account["world_boss"][field]) });
 			return list;
 		}
-
-		// The account's daily ticket of the id (daily_ticket of the /main reply), added with no use.
-		static JsonObject DailyTicket(JsonObject account, uint id)
-		{
-			JsonArray tickets = account["daily_ticket"] as JsonArray;
-			if (tickets == null) account["daily_ticket"] = tickets = new JsonArray();
-			foreach (JsonNode t in tickets)
-				if ((uint)Num(t["daily_ticket_id"]) == id) return t.AsObject();
-			JsonObject ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 };
-			tickets.Add(ticket);
-			return ticket;
-		}
 	}
 }

@@ -167,6 +167,18 @@ namespace GameServerStandIn
 			return node == null ? 0 : (long)double.Parse(node.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		// The account's daily ticket of the id (daily_ticket of the /main reply), added with no use.
+		static JsonObject DailyTicket(JsonObject account, uint id)
+		{
+			JsonArray tickets = account["daily_ticket"] as JsonArray;
+			if (tickets == null) account["daily_ticket"] = tickets = new JsonArray();
+			foreach (JsonNode t in tickets)
+				if ((uint)Num(t["daily_ticket_id"]) == id) return t.AsObject();
+			JsonObject ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 };
+			tickets.Add(ticket);
+			return ticket;
+		}
+
 		// Config_Data's value_f of name (0 when the table has no such row).
 		static double ConfigValue(string name)
 		{
