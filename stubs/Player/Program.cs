@@ -185,15 +185,21 @@ static class Program
         return null;
     }
 
-    // The first active object at the path; of rows with one name (a list's copies) the first whose rest of the path is active.
+    // The first active object at the path; of rows with one name (a list's copies) the first whose rest of the path is
+    // active, or with NAME#N (as `show` prints them) the N-th active row of that name.
     static Transform FindActive(Transform parent, string[] names, int index)
     {
         if (index == names.Length) return parent;
+        string name = names[index];
+        int nth = 0, hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+        int seen = 0;
         foreach (Transform child in parent)
         {
-            if (child.name != names[index] || !child.gameObject.activeInHierarchy) continue;
+            if (child.name != name || !child.gameObject.activeInHierarchy) continue;
+            if (nth > 0 && ++seen != nth) continue;
             Transform found = FindActive(child, names, index + 1);
-            if (found != null) return found;
+            if (found != null || nth > 0) return found;
         }
         return null;
     }
@@ -216,11 +222,17 @@ static class Program
 
     static void ShowChildren(Transform parent, string prefix)
     {
+        Dictionary<string, int> rows = new Dictionary<string, int>();
+        foreach (Transform child in parent)
+            if (child.gameObject.activeInHierarchy) rows[child.name] = rows.GetValueOrDefault(child.name) + 1;
+        Dictionary<string, int> seen = new Dictionary<string, int>();
         foreach (Transform child in parent)
         {
             GameObject go = child.gameObject;
             if (!go.activeInHierarchy) continue;
-            string path = prefix + go.name;
+            // Rows of one name are numbered (NAME#N), so `click` can reach each.
+            seen[go.name] = seen.GetValueOrDefault(go.name) + 1;
+            string path = prefix + go.name + (rows[go.name] > 1 ? "#" + seen[go.name] : "");
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled) Console.WriteLine("  label  " + path + ": \"" + Flat(label.text) + "\"");
             UIInput field = go.GetComponent<UIInput>();
