@@ -57,10 +57,6 @@ public class Unit : GK_BaseUnit
 		navAgent = GetComponent<NavMeshAgent>();
 		DamageMeter = new DamageMeter(this);
 
-		// The shadow under the unit (its art is not loaded either).
-		shadowGO = new GameObject("Shadow");
-		shadowGO.transform.parent = transform;
-
 		// The model's art is not loaded here: a blank model object keeps the animation state.
 		GameObject model = new GameObject("Model");
 		model.transform.parent = transform;
