@@ -114,9 +114,6 @@ public class SceneManager : Immortal<SceneManager>
 		return null;
 	}
 
-	/// <summary>
-	/// Goes to town, then runs the follow-up there (from the screen of the given mode).
-	/// </summary>
 	// A friend's town is this town with the friend's buildings: the visit's reply (FriendVisitModel)
 	// fills friendVisitInfo, the town's screen shows the friend and the buildings are built from it.
 	void GoFriendTown()
@@ -131,6 +128,9 @@ public class SceneManager : Immortal<SceneManager>
 		});
 	}
 
+	/// <summary>
+	/// Goes to town, then runs the follow-up there (from the screen of the given mode).
+	/// </summary>
 	public void LobbyActionEvent(_STATE state, _ACTION action, uint value = 0)
 	{
 		LobbyActionEventCheck = true;
