@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The PvP lobby, opened in PVP (the challenge) or Arena (the team arena) mode, the first
-/// parameter. It shows the player's rank and score (the first visit registers the player's first
+/// The PvP lobby, opened in PVP (the challenge), Arena (the team arena) or Honor (the honor battle,
+/// with its store and ranking) mode, the first parameter. It shows the player's rank and score (the first visit registers the player's first
 /// units as the defence deck), finds an opponent and starts the battle with the mode's attack
 /// deck, else the defence deck's units; the battle is the PvP state's.
 /// </summary>
