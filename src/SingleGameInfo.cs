@@ -76,7 +76,6 @@ public class SingleGameInfo : GameInfoBase
 			yield return null;
 
 		Immortal<SceneManager>.instance.ShowLoadingTipPanel(false);
-		Immortal<UIMgr>.instance.UICamera.enabled = true;
 		yield return null;
 
 		GameStart();
