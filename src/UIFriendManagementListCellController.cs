@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A row of the friend management list: a friend, a request, a recommended or found user, or a
-/// ranking line. Only the buttons that fit the row's relation are shown; each sends its friend call
+/// A row of the friend management list: a friend, a request, a recommended or found user, a
+/// ranking line or a showdown of the history. Only the buttons that fit the row's relation are shown; each sends its friend call
 /// and has the panel show its list again.
 /// </summary>
 public class UIFriendManagementListCellController : MonoBehaviour
