@@ -6,7 +6,7 @@ using UnityEngine;
 /// waves: the first spawns at the start and each one's last death (NextWave) spawns the next.
 /// Clearing the last wave wins the floor; the floor's time running out loses it, and so does
 /// giving up in the revive panel that opens when the player's side has fallen. The end is sent with P_INFINITE_END and the result shown in the ranking
-/// screen. The revive panel brings the player's units back through RevivePlayer.
+/// screen.
 /// </summary>
 public class InfiniteGameInfo : GameInfoBase
 {
