@@ -94,7 +94,8 @@ public class Unit : GK_BaseUnit
 		FSM.AddState(state, stateObj);
 	}
 
-	// A unit without a living target takes the nearest living unit of the other side.
+	// In a live game the unit's buffs run; then a unit without a living target takes the nearest
+	// living unit of the other side.
 	protected virtual void Update()
 	{
 		if (G_GameInfo.GameInfo == null || !G_GameInfo.GameInfo.GameLive || G_GameInfo.GameInfo.isEnd || !Usable)
