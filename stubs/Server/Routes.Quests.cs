@@ -24,7 +24,7 @@ namespace GameServerStandIn
 					JsonNode quest = HeldQuest(account, (uint)ids[i]);
 					if (quest == null)
 					{
-						JsonNode row = QuestRow((uint)ids[i]);
+						JsonNode row = TableRow("Quest_Data", "questId_ui", (uint)ids[i]);
 						account["user_quests"].AsArray().Add(new JsonObject
 						{
 							["quest_id"] = (uint)ids[i],
@@ -71,14 +71,6 @@ namespace GameServerStandIn
 			JsonObject info = account["user_main_info"].AsObject();
 			foreach (KeyValuePair<string, JsonNode> amount in reward)
 				info[amount.Key] = (long)(info[amount.Key] ?? 0) + (long)amount.Value;
-		}
-
-		// The quest table row (data/Quest_Data.json) with this questId, or null.
-		static JsonNode QuestRow(uint questId)
-		{
-			foreach (JsonNode row in JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Quest_Data.json"))).AsArray())
-				if ((uint)row["questId_ui"] == questId) return row;
-			return null;
 		}
 	}
 }

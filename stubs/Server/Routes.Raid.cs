@@ -80,13 +80,5 @@ namespace GameServerStandIn
 			}
 			JsonObject r = Ok(route); r["user_main_info"] = Copy(account["user_main_info"]); return r;
 		}
-
-		// The row of data/TABLE.json whose idField is id, or null.
-		static JsonObject TableRow(string table, string idField, uint id)
-		{
-			foreach (JsonNode row in Table(table))
-				if (row[idField] != null && (uint)Num(row[idField]) == id) return row.AsObject();
-			return null;
-		}
 	}
 }

@@ -32,7 +32,7 @@ namespace GameServerStandIn
 			// The energy the stage row names (useValue) is spent.
 			["/stage/start"] = (route, account, body) =>
 			{
-				JsonObject stage = StageRow((uint)Num(body["stageid"]));
+				JsonObject stage = TableRow("Stage_Data", "stageId_ui", (uint)Num(body["stageid"]));
 				if (stage == null) return Fail(route, NoStage, "no stage " + body["stageid"]);
 				JsonObject info = account["user_main_info"].AsObject();
 				int cost = (int)Num(stage["useValue_b"]);
@@ -105,13 +105,5 @@ namespace GameServerStandIn
 				return r;
 			},
 		});
-
-		static JsonObject StageRow(uint stageId)
-		{
-			JsonArray rows = JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Stage_Data.json"))).AsArray();
-			foreach (JsonNode row in rows)
-				if ((uint)Num(row["stageId_ui"]) == stageId) return row.AsObject();
-			return null;
-		}
 	}
 }

@@ -161,6 +161,14 @@ namespace GameServerStandIn
 			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, name + ".json"))).AsArray();
 		}
 
+		// The row of data/TABLE.json whose idField is id, or null.
+		static JsonObject TableRow(string table, string idField, uint id)
+		{
+			foreach (JsonNode row in Table(table))
+				if (row[idField] != null && (uint)Num(row[idField]) == id) return row.AsObject();
+			return null;
+		}
+
 		// A number of a request, a row or the kept state, whichever numeric type (or string) it was stored with; 0 when absent.
 		static long Num(JsonNode node)
 		{
