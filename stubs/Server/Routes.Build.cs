@@ -191,11 +191,9 @@ namespace GameServerStandIn
 		static JsonObject AddUnit(JsonObject account, uint pcId)
 		{
 			JsonArray units = account["user_pcs"].AsArray();
-			long gsn = 0;
-			foreach (JsonNode unit in units) gsn = Math.Max(gsn, (long)unit["pc_gsn"]);
 			JsonObject pc = new JsonObject
 			{
-				["pc_gsn"] = gsn + 1, ["pc_id"] = pcId, ["pc_exp"] = 0, ["star_grade"] = 1, ["pc_awaken_type"] = 0,
+				["pc_gsn"] = NextGsn(units, "pc_gsn"), ["pc_id"] = pcId, ["pc_exp"] = 0, ["star_grade"] = 1, ["pc_awaken_type"] = 0,
 				["pc_transcend_grade"] = 0, ["pc_position"] = 0, ["pc_lock_state"] = 0, ["pc_state"] = 0,
 			};
 			units.Add(pc);

@@ -121,12 +121,5 @@ namespace GameServerStandIn
 			items.Add(item);
 			return (JsonObject)item.DeepClone();
 		}
-
-		static long NextGsn(JsonArray rows, string field)
-		{
-			long next = 1;
-			foreach (JsonNode row in rows) next = Math.Max(next, (long)row[field] + 1);
-			return next;
-		}
 	}
 }

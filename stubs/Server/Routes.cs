@@ -169,6 +169,14 @@ namespace GameServerStandIn
 			return null;
 		}
 
+		// One more than the highest field (a gsn) of the rows, 1 for none.
+		static long NextGsn(JsonArray rows, string field)
+		{
+			long next = 1;
+			foreach (JsonNode row in rows) next = Math.Max(next, (long)row[field] + 1);
+			return next;
+		}
+
 		// A number of a request, a row or the kept state, whichever numeric type (or string) it was stored with; 0 when absent.
 		static long Num(JsonNode node)
 		{
