@@ -15,12 +15,6 @@ public class BossModeTests
         Town.Click("Ready/ReadyPanel", "StartBtn", 1);
     }
 
-    static bool Shown(string panel)
-    {
-        GameObject go = UIMgr.GetUI(panel);
-        return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
-    }
-
     [Fact]
     public void ARaidIsWonFromTheTownsRaidMenuAndItsResultLeadsBackToTown()
     {
@@ -31,12 +25,12 @@ public class BossModeTests
         Town.Click("Raid/RaidPanel", "DiffList/Grid/Diff1");
         StartFromReady(GAME_MODE.RAID);
 
-        Assert.True(PlayerLoop.RunUntil(() => Shown("StageStarViewPanel"), 6000));
+        Assert.True(PlayerLoop.RunUntil(() => Town.Shown("StageStarViewPanel"), 6000));
         Assert.Equal(tickets - 1, netData.RaidTicket);
         Assert.Contains(netData.RaidClearList, s => s.stage_id == 3101);
 
         Town.Click("StageStarViewPanel", "NextBtn");
-        Assert.True(Shown("RaidResultPanel"));
+        Assert.True(Town.Shown("RaidResultPanel"));
         Assert.True(UIMgr.GetUI("RaidResultPanel").transform.Find("successLbl").gameObject.activeSelf);
         Town.Click("RaidResultPanel", "TownButton", 1);
         Town.Enter();
@@ -79,7 +73,7 @@ public class BossModeTests
         WorldBossGameInfo game = (WorldBossGameInfo)G_GameInfo.GameInfo;
 
         // The boss takes no damage for the whole fight; the time limit ends it.
-        Assert.True(PlayerLoop.RunUntil(() => Shown("WorldBoss/WorldBossResultPanel"), 3000));
+        Assert.True(PlayerLoop.RunUntil(() => Town.Shown("WorldBoss/WorldBossResultPanel"), 3000));
         Assert.True(game.TotalDamage() > 0);
         Assert.Equal(game.TotalDamage().ToString("N0"), UIMgr.GetUI("WorldBoss/WorldBossResultPanel").GetComponent<WorldBossResultPanel>().DamageLbl.text);
         Town.Click("WorldBoss/WorldBossResultPanel", "TownBtn", 1);
@@ -107,7 +101,7 @@ public class BossModeTests
         Town.Click("VillagePanel", "VillageMenu/InfiniteBtn");
         Town.Click("InfiniteTop/InfiniteTopPanel", "Right/StartBtn");
         StartFromReady(GAME_MODE.INFINITE);
-        Assert.True(PlayerLoop.RunUntil(() => Shown("InfiniteTop/InfiniteRankingPanel"), 6000));
+        Assert.True(PlayerLoop.RunUntil(() => Town.Shown("InfiniteTop/InfiniteRankingPanel"), 6000));
         PlayerLoop.RunFrames(10);
         Assert.Equal(lastFloor + 1, netData.LastFloor(1));
         Assert.True(netData.CheckInfiniteClearStage((ushort)(lastFloor + 2), 1));

@@ -47,7 +47,7 @@ public class HonorTests
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is HallofFameGameInfo && G_GameInfo.GameInfo.GameLive, 600));
 		HallofFameGameInfo game = (HallofFameGameInfo)G_GameInfo.GameInfo;
 		Assert.NotEmpty(game.GetEnemyPlayerController().Units);
-		Assert.True(PlayerLoop.RunUntil(() => PvpTests.Shown("PvpResultPanel"), 30000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 30000));
 		// Each round is one fighter a side; the side with more round wins takes the game.
 		Assert.True(game.WinCnt + game.LoseCnt >= 1);
 		Assert.Equal(game.WinCnt > game.LoseCnt ? "WIN" : "LOSE", UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text);
@@ -70,12 +70,12 @@ public class HonorTests
 		// Slot 2 costs more pearls than the account holds: the shortfall popup, no purchase.
 		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot2");
 		Town.Click("HonorShopInfoPanel", "BuyBtn");
-		Assert.True(PvpTests.Shown("Popup/PopupBase"));
+		Assert.True(Town.Shown("Popup/PopupBase"));
 		Town.Click("Popup/PopupBase", "OkBtn");
 		Town.Click("HonorShopInfoPanel", "CancelBtn");
 		// Slot 3 is locked below the first rank (the data account ranks first): it opens nothing.
 		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot3");
-		Assert.False(PvpTests.Shown("HonorShopInfoPanel"));
+		Assert.False(Town.Shown("HonorShopInfoPanel"));
 		Assert.Equal(pearl, netData.userInfo.pearl);
 
 		Town.Click("Pvp/PvpPanel", "Shop/Grid/Slot1");

@@ -6,12 +6,6 @@ using Xunit;
 [Collection("engine")]
 public class PvpTests
 {
-	internal static bool Shown(string panel)
-	{
-		GameObject go = UIMgr.GetUI(panel);
-		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
-	}
-
 	[Fact]
 	public void AChallengeFromTownIsFoughtSentShownAndLeftForTown()
 	{
@@ -33,7 +27,7 @@ public class PvpTests
 		Assert.NotEmpty(game.GetEnemyPlayerController().Units);
 		Assert.NotNull(game.GetComponent<PvpAI>());
 
-		Assert.True(PlayerLoop.RunUntil(() => Shown("PvpResultPanel"), 20000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 20000));
 		string mine = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
 		Assert.Equal(mine == "WIN" ? 1020 : 980, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
 
@@ -61,7 +55,7 @@ public class PvpTests
 		GuildMatchGameInfo game = (GuildMatchGameInfo)G_GameInfo.GameInfo;
 		Assert.Equal(620u, game.GetEnemyPlayerController().Units[0].syncData.LowID);
 
-		Assert.True(PlayerLoop.RunUntil(() => Shown("Guild/GuildWarResultPanel"), 20000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("Guild/GuildWarResultPanel"), 20000));
 		Transform labels = UIMgr.GetUI("Guild/GuildWarResultPanel").transform.Find("Labels");
 		Assert.Equal("NPC", labels.Find("t_nameLbl").GetComponent<UILabel>().text);
 		Assert.Equal(Immortal<NetData>.instance.Nickname, labels.Find("m_nameLbl").GetComponent<UILabel>().text);
@@ -90,7 +84,7 @@ public class PvpTests
 		Assert.False(game.GetEnemyPlayerController().Units[1].gameObject.activeSelf);
 		Assert.Equal("Arden", UIMgr.GetUI("TeamPvpHudPanel").GetComponent<TeamPvpHudPanel>().targetNameLbl.text);
 
-		Assert.True(PlayerLoop.RunUntil(() => Shown("PvpResultPanel"), 20000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 20000));
 		string mine = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
 		Assert.Equal(mine == "WIN" ? 1020 : 980, Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point);
 		Town.Click("PvpResultPanel", "TownButton", 1);
@@ -115,7 +109,7 @@ public class PvpTests
 		Assert.Equal(2u, game.GetEnemyPlayerController().Units[0].syncData.Gsn);
 		Assert.Equal(1u, game.GetPlayerController().Units[0].syncData.Gsn);
 
-		Assert.True(PlayerLoop.RunUntil(() => Shown("Sparring/SparringResultPanel"), 20000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("Sparring/SparringResultPanel"), 20000));
 		Town.Click("Sparring/SparringResultPanel", "TownBtn", 1);
 		Town.Enter();
 	}

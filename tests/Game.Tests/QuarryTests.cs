@@ -9,12 +9,6 @@ public class QuarryTests
 {
 	static NetData Net { get { return Immortal<NetData>.instance; } }
 
-	static bool Shown(string panel)
-	{
-		GameObject go = UIMgr.GetUI(panel);
-		return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
-	}
-
 	// Opens the own mine, picks the floor's expedition and the team (every unit the grid lists, up to three).
 	static void SetExpedition(int floor)
 	{
@@ -41,7 +35,7 @@ public class QuarryTests
 		Assert.Equal(energy - LowDataMgr.GetConfigValue("Build_Mine_Energy_Cost"), Net.Energy);
 		Assert.NotEmpty(((PVPGameInfo)G_GameInfo.GameInfo).GetEnemyPlayerController().Units);
 
-		Assert.True(PlayerLoop.RunUntil(() => Shown("MineRewardPanel"), 20000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("MineRewardPanel"), 20000));
 		// A won battle holds the floor.
 		bool won = Net.MineInfoDic.ContainsKey(1);
 		Assert.Equal(won ? string.Format(LowDataMgr.GetLocale(5112).desc, 1) : LowDataMgr.GetLocale(5117).desc,
@@ -97,7 +91,7 @@ public class QuarryTests
 		Assert.Equal(ePVPTYPE.MINE_MATCH, PVPGameInfo.PvpType);
 		Assert.Equal(tickets - 1, Net.GetDailyTicket(DailyTicketType.Mine).daily_ticket_cnt);
 
-		Assert.True(PlayerLoop.RunUntil(() => Shown("MineMatchRewardPanel"), 20000));
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("MineMatchRewardPanel"), 20000));
 		Assert.Equal(gold + Net.MatchMingLootAssetInfo.loot_gold_value, Net.Gold);
 		Town.Click("MineMatchRewardPanel", "ExitBtn", 1);
 		Town.Back();
@@ -119,7 +113,7 @@ public class QuarryTests
 		PlayerLoop.RunFrames(60);
 		Assert.Null(UIMgr.GetUI("QuarryHistoryPanel"));
 		Assert.Equal("Arden", Net.MatchTargetName);
-		Assert.True(Shown("QuarryPanel"));
+		Assert.True(Town.Shown("QuarryPanel"));
 		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("HistoryBtn").gameObject.activeSelf);
 
 		string second = null;

@@ -7,12 +7,6 @@ using Xunit;
 [Collection("engine")]
 public class SkillTests
 {
-    static bool ResultShown()
-    {
-        GameObject panel = UIMgr.GetUI("StageStarViewPanel");
-        return panel != null && panel.GetComponent<UIBasePanel>().LateInitLode;
-    }
-
     static Transform LeaderBuff(string icon)
     {
         GameObject hud = UIMgr.GetUI("InGame/InGameHUDPanel");
@@ -40,7 +34,7 @@ public class SkillTests
         Assert.Equal(0.3f, G_GameInfo.PlayerController.Leader.CharInfo.GetBuffValue(BuffType.Attack));
         Assert.Equal("8", LeaderBuff("Buff_AttackUp").Find("Time").GetComponent<UILabel>().text);
 
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 6000));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 6000));
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
     }
@@ -105,7 +99,7 @@ public class SkillTests
         Assert.Empty(pc.CharInfo.Buffs);
 
         game.ForcedGameEnd();
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 600));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 600));
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
     }

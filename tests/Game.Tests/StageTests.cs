@@ -34,7 +34,7 @@ public class StageTests
         PlayerLoop.RunFrames(2);
         Assert.EndsWith("/" + game.FindOwnerPlayerController().Leader.CharInfo.MaxHp, UIMgr.GetUI("InGame/InGameHUDPanel").transform.Find("PartyInfo/Leader/HpSlider/hpValue").GetComponent<UILabel>().text);
 
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 6000));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 6000));
         Assert.Empty(game.characterMgr.AliveList(eTeamType.Team2));
         Assert.Contains(Immortal<NetData>.instance.StageClearList, s => s.stage_id == 101 && s.clear_rank > 0);
         Assert.Equal(exp + LowDataMgr.GetStage(101).clearRewardExp, Immortal<NetData>.instance.GetUnitData(1).pc_exp);
@@ -54,12 +54,6 @@ public class StageTests
         FriendTakePanel.StartGame(ReadyPanel.eReadyState.Single, stageId, string.Empty, new List<uint>());
         Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo != null && G_GameInfo.GameInfo.GameLive, 600));
         return (SingleGameInfo)G_GameInfo.GameInfo;
-    }
-
-    static bool ResultShown()
-    {
-        GameObject panel = UIMgr.GetUI("StageStarViewPanel");
-        return panel != null && panel.GetComponent<UIBasePanel>().LateInitLode;
     }
 
     static bool ReviveOffered()
@@ -86,7 +80,7 @@ public class StageTests
 
         Assert.True(PlayerLoop.RunUntil(ReviveOffered, 6000));
         Town.Click("InGame/InGameRevivePanel", "Center/GiveupBtn", 1);
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 600));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 600));
         Assert.Equal("Failed", UIMgr.GetUI("StageStarViewPanel").GetComponent<StageStarViewPanel>().ResultLbl.text);
         Assert.DoesNotContain(Immortal<NetData>.instance.StageClearList, s => s.stage_id == 102 && s.clear_rank > 0);
         Town.Click("StageStarViewPanel", "TownBtn", 1);
@@ -160,7 +154,7 @@ public class StageTests
         Assert.Equal(UnitState.Idle, weak.CurrentState);
 
         game.ForcedGameEnd();
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 600));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 600));
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
     }
@@ -177,14 +171,14 @@ public class StageTests
         Assert.True(game.playingTime > paused);
 
         SingleGameInfo.AutoStartActive = true;
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 6000));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 6000));
         double energy = Immortal<NetData>.instance.Energy;
         Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo != null && G_GameInfo.GameInfo != game && G_GameInfo.GameInfo.GameLive, 1000));
         Assert.Equal(energy - LowDataMgr.GetStage(101).useValue, Immortal<NetData>.instance.Energy);
 
         SingleGameInfo.AutoStartActive = false;
         G_GameInfo.GameInfo.ForcedGameEnd();
-        Assert.True(PlayerLoop.RunUntil(ResultShown, 600));
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 600));
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
     }

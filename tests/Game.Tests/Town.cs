@@ -132,4 +132,26 @@ public static class Town
         UICamera.Click(target.gameObject);
         PlayerLoop.RunFrames(frames);
     }
+
+    // The panel is open, active and done with its late setup.
+    public static bool Shown(string panel)
+    {
+        GameObject go = UIMgr.GetUI(panel);
+        return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
+    }
+
+    // A stage's result screen (StageStarViewPanel) is open and done with its late setup.
+    public static bool ResultShown()
+    {
+        GameObject panel = UIMgr.GetUI("StageStarViewPanel");
+        return panel != null && panel.GetComponent<UIBasePanel>().LateInitLode;
+    }
+
+    // Clicks the unit's cell in UnitManagerPanel's list.
+    public static void ChooseUnit(uint gsn)
+    {
+        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
+            if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
+        PlayerLoop.RunFrames(5);
+    }
 }

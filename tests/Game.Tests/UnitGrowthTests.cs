@@ -10,13 +10,6 @@ public class UnitGrowthTests
 {
     static NetData Net { get { return Immortal<NetData>.instance; } }
 
-    static void Choose(uint gsn)
-    {
-        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
-            if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
-        PlayerLoop.RunFrames(5);
-    }
-
     [Fact]
     public void EnchantingFeedsAMaterialHeroAndAwakeningIsRefusedWithoutItsGold()
     {
@@ -30,7 +23,7 @@ public class UnitGrowthTests
         // The leader's awakening costs more gold than the account holds: refused before any request.
         UnitLowData.AwakencostInfo cost = LowDataMgr.GetUnitAwakenCost(LowDataMgr.GetUnitData(leader.pc_id));
         Assert.True(cost.costGold > gold);
-        Choose(leader.pc_gsn);
+        Town.ChooseUnit(leader.pc_gsn);
         Town.Click("UnitManagerPanel", "AwakenBtn", 5);
         Assert.Equal(string.Format(LowDataMgr.GetLocale(50051).desc, cost.costGold - gold), UIMgr.GetUI("Popup/PopupBase").transform.Find("Message").GetComponent<UILabel>().text);
         Town.Click("Popup/PopupBase", "OkBtn", 5);
@@ -38,8 +31,8 @@ public class UnitGrowthTests
 
         // A locked hero is no material; the unlocked one feeds the leader the exp of its level-up row.
         Town.Click("UnitManagerPanel", "MaterialBtn", 1);
-        Choose(leader.pc_gsn);
-        Choose(material.pc_gsn);
+        Town.ChooseUnit(leader.pc_gsn);
+        Town.ChooseUnit(material.pc_gsn);
         Town.Click("UnitManagerPanel", "EnchantBtn", 1);
         Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitData(material.pc_gsn) == null, 300));
         Assert.True(Net.GetUnitData(leader.pc_gsn).pc_exp > exp);
@@ -67,7 +60,7 @@ public class UnitGrowthTests
         Town.Click("UnitkeepPanel", "CloseBtn");
 
         // A kept hero is placed: LeaderSettingPanel refuses its sale.
-        Choose(unit.pc_gsn);
+        Town.ChooseUnit(unit.pc_gsn);
         Town.Click("UnitManagerPanel", "SettingBtn", 5);
         Town.Click("LeaderSettingPanel", "SellBtn", 5);
         Assert.Equal(LowDataMgr.GetLocale(1452).title, Object.FindObjectOfType<ToastMsgPanel>().MsgLbl.text);

@@ -16,13 +16,6 @@ public class UnitsTests
         return toast == null ? null : toast.MsgLbl.text;
     }
 
-    static void ChooseUnit(uint gsn)
-    {
-        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
-            if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
-        PlayerLoop.RunFrames(5);
-    }
-
     static void LockByLeaderSetting(NetData.UnitData unit, uint expected)
     {
         Town.Click("UnitManagerPanel", "SettingBtn", 5);
@@ -43,7 +36,7 @@ public class UnitsTests
         Assert.Equal(count + "/" + Net.userInfo.pc_slot_cnt, panel.UnitCountLbl.text);
 
         NetData.UnitData leader = new List<NetData.UnitData>(Net.GetUnitDatas().Values).Find(u => u.pc_lock_state == NetData.PC_LOCK_TYPE.LEADER);
-        ChooseUnit(leader.pc_gsn);
+        Town.ChooseUnit(leader.pc_gsn);
         Assert.Equal(NetData.UnitSlotData.CreateSlotData(leader, true).GetUnitName(), panel.MiniInfo.nameLbl.text);
         Town.Click("UnitManagerPanel", "SettingBtn", 5);
         Town.Click("LeaderSettingPanel", "SellBtn", 5);
@@ -53,7 +46,7 @@ public class UnitsTests
         Town.Click("LeaderSettingPanel", "CloseBtn", 5);
 
         NetData.UnitData other = new List<NetData.UnitData>(Net.GetUnitDatas().Values).Find(u => u.pc_lock_state == NetData.PC_LOCK_TYPE.OFF);
-        ChooseUnit(other.pc_gsn);
+        Town.ChooseUnit(other.pc_gsn);
         LockByLeaderSetting(other, NetData.PC_LOCK_TYPE.SIMPLE);
         LockByLeaderSetting(other, NetData.PC_LOCK_TYPE.OFF);
         Assert.Equal(count, Net.GetUnitDatas().Count);
