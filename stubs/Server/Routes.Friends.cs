@@ -166,13 +166,12 @@ namespace GameServerStandIn
 		// The fields a friend, recommended or found user carries (RecommandFriendData, FriendTakeData).
 		static JsonObject FriendPerson(JsonObject account)
 		{
-			JsonArray units = account["user_pcs"] as JsonArray;
 			return new JsonObject
 			{
 				["userkey"] = Accounts.UserKey(account),
 				["nickname"] = Copy(account["account_info"]["nickname"]),
 				["account_exp"] = Copy(account["user_main_info"]["account_exp"]),
-				["rep_pc_id"] = units != null && units.Count > 0 ? Copy(units[0]["pc_id"]) : 0,
+				["rep_pc_id"] = RepUnit(account),
 				["guild_gsn"] = Copy(account["user_main_info"]["join_guild_gsn"]),
 			};
 		}

@@ -319,12 +319,6 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		static long RepUnit(JsonObject account)
-		{
-			JsonArray units = account["user_pcs"] as JsonArray;
-			return units != null && units.Count > 0 ? Num(units[0]["pc_id"]) : 0;
-		}
-
 		// GuildInfoModel's fields: the account, its guild (or join request, at position 0) and the guild's master.
 		static JsonObject GuildInfo(JsonObject reply, JsonObject account)
 		{

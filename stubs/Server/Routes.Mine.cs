@@ -136,7 +136,7 @@ namespace GameServerStandIn
 			lines.Add(new JsonObject
 			{
 				["list_mine_loot_gsn"] = lines.Count + 1, ["userkey"] = Accounts.UserKey(other), ["target_nickname"] = Copy(other["account_info"]["nickname"]),
-				["rep_pc_id"] = Copy(other["user_pcs"][0]["pc_id"]), ["attack_type"] = attackType, ["is_win"] = win, ["can_revenge"] = attackType == 1,
+				["rep_pc_id"] = RepUnit(other), ["attack_type"] = attackType, ["is_win"] = win, ["can_revenge"] = attackType == 1,
 				["loot_gold_value"] = gold, ["loot_ruby_value"] = 0, ["loot_dia_value"] = 0, ["loot_essence_id"] = 0, ["loot_essence_value"] = 0,
 			});
 		}

@@ -17,13 +17,12 @@ namespace GameServerStandIn
 				JsonArray ranks = new JsonArray();
 				for (int i = 0; i < order.Count; i++)
 				{
-					JsonArray units = order[i]["user_pcs"] as JsonArray;
 					ranks.Add(new JsonObject
 					{
 						["rank"] = i + 1,
 						["nickname"] = Copy(order[i]["account_info"]["nickname"]),
 						["score"] = Copy(order[i]["user_main_info"]["account_exp"]),
-						["rep_pc_id"] = units != null && units.Count > 0 ? Copy(units[0]["pc_id"]) : 0,
+						["rep_pc_id"] = RepUnit(order[i]),
 					});
 				}
 				JsonObject r = Ok(route);

@@ -177,6 +177,13 @@ namespace GameServerStandIn
 			return next;
 		}
 
+		// The pc_id the account shows as its own (rep_pc_id of the rows of other players): its first unit's, 0 for none.
+		static long RepUnit(JsonObject account)
+		{
+			JsonArray units = account["user_pcs"] as JsonArray;
+			return units != null && units.Count > 0 ? Num(units[0]["pc_id"]) : 0;
+		}
+
 		// A number of a request, a row or the kept state, whichever numeric type (or string) it was stored with; 0 when absent.
 		static long Num(JsonNode node)
 		{
