@@ -11,15 +11,17 @@ namespace GameServerStandIn
 
 		static readonly int infiniteRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
-			// The account's cleared floors per difficulty; the ranking holds the account itself.
+			// The account's cleared floors per difficulty; the ranking holds the account itself (first of one once it
+			// has cleared a floor of the difficulty, else 0: not ranked).
 			["/infinitytower"] = (route, account, body) =>
 			{
 				JsonArray floors = InfiniteFloors(account);
 				JsonObject r = Ok(route);
 				r["user_infinitytower"] = Copy(floors);
-				r["normal_ranks"] = InfiniteRanks(account, floors, 1);
-				r["hard_ranks"] = InfiniteRanks(account, floors, 2);
-				r["normal_rank"] = 1; r["hard_rank"] = 1;
+				JsonArray normal = InfiniteRanks(account, floors, 1), hard = InfiniteRanks(account, floors, 2);
+				r["normal_ranks"] = normal;
+				r["hard_ranks"] = hard;
+				r["normal_rank"] = normal.Count; r["hard_rank"] = hard.Count;
 				return r;
 			},
 			// The energy cost is the Infinite_Data row's useEnerge.
@@ -68,7 +70,7 @@ namespace GameServerStandIn
 			JsonArray ranks = new JsonArray();
 			foreach (JsonNode f in floors)
 				if ((int)Num(f["map_level"]) == mapLevel && (int)Num(f["last_clear_floor"]) > 0)
-					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)Num(f["last_clear_floor"]), ["rep_pc_id"] = 0 });
+					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)Num(f["last_clear_floor"]), ["rep_pc_id"] = RepUnit(account) });
 			return ranks;
 		}
 	}
