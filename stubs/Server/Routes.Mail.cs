@@ -57,9 +57,6 @@ namespace GameServerStandIn
 
 			["/mail/receive/item/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_item", () => NewItem(account, (uint)body["item_id"])),
 			["/mail/receive/pc/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_pc", () => AddUnit(account, (uint)body["pc_id"])),
-
-			// Friends are not kept here: the hearts go nowhere.
-			["/mail/heart/send/all"] = (route, account, body) => Ok(route),
 		});
 
 		// The chosen item or hero is the request's; nothing is given for a mail the account does not hold.
