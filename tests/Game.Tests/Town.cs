@@ -30,17 +30,14 @@ public static class Town
     [ModuleInitializer]
     internal static void PointTheGameAtThisMachine()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        serverPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        serverPort = FreePort();
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + serverPort);
         Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
         string persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
     }
 
-    // A free loopback port, for the chat server stand-in.
+    // A free loopback port, for the server stand-in and its chat server.
     static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
