@@ -91,7 +91,7 @@ namespace GameServerStandIn
 		// The row of data/Mail_Data.json the mail names.
 		static JsonObject MailRow(int mailId)
 		{
-			foreach (JsonNode row in JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Mail_Data.json"))).AsArray())
+			foreach (JsonNode row in Table("Mail_Data"))
 			{
 				if ((int)row["index_us"] == mailId) return row.AsObject();
 			}

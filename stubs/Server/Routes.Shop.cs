@@ -108,7 +108,7 @@ namespace GameServerStandIn
 		static JsonObject StoreRow(string column, JsonNode value)
 		{
 			if (value == null) return null;
-			foreach (JsonNode row in JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Store_Data.json"))).AsArray())
+			foreach (JsonNode row in Table("Store_Data"))
 			{
 				if (row[column].ToJsonString() == value.ToJsonString()) return row.AsObject();
 			}
