@@ -166,14 +166,5 @@ namespace GameServerStandIn
 			JsonObject guild = MyGuild(account);
 			return guild == null ? null : warLands.Find(l => Num(l["territory_id"]) == territory && Num(l["guild_gsn"]) == Num(guild["guild_gsn"]));
 		}
-
-		// The account's daily ticket of the id, one more used today.
-		static JsonNode UseTicket(JsonObject account, int id)
-		{
-			JsonObject ticket = DailyTicket(account, (uint)id);
-			ticket["daily_ticket_cnt"] = Num(ticket["daily_ticket_cnt"]) + 1;
-			ticket["last_ticket_use_dt"] = Now();
-			return ticket.DeepClone();
-		}
 	}
 }

@@ -50,11 +50,9 @@ namespace GameServerStandIn
 					if ((uint)Num(info["cash"]) < price) return Fail(route, NotEnoughCash, "cash below the entry price");
 					info["cash"] = (uint)Num(info["cash"]) - price;
 				}
-				ticket["daily_ticket_cnt"] = joins + 1;
-				ticket["last_ticket_use_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(info);
-				r["user_daily_ticket"] = Copy(ticket);
+				r["user_daily_ticket"] = UseTicket(account, (int)WorldBossTicketId);
 				return r;
 			},
 			// The fight's damage is added to the account's total and kept when it is its best.

@@ -202,6 +202,15 @@ namespace GameServerStandIn
 			return ticket;
 		}
 
+		// The account's daily ticket of the id, one more used today.
+		static JsonNode UseTicket(JsonObject account, int id)
+		{
+			JsonObject ticket = DailyTicket(account, (uint)id);
+			ticket["daily_ticket_cnt"] = Num(ticket["daily_ticket_cnt"]) + 1;
+			ticket["last_ticket_use_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return ticket.DeepClone();
+		}
+
 		// Config_Data's value_f of name (0 when the table has no such row).
 		static double ConfigValue(string name)
 		{
