@@ -57,9 +57,6 @@ namespace GameServerStandIn
 
 			["/mail/receive/item/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_item", () => NewItem(account, (uint)body["item_id"])),
 			["/mail/receive/pc/choice"] = (route, account, body) => TakeChoice(route, account, body, "user_pc", () => AddUnit(account, (uint)body["pc_id"])),
-
-			// Friends are not kept here: the hearts go nowhere.
-			["/mail/heart/send/all"] = (route, account, body) => Ok(route),
 		});
 
 		// The chosen item or hero is the request's; nothing is given for a mail the account does not hold.
@@ -94,7 +91,7 @@ namespace GameServerStandIn
 		// The row of data/Mail_Data.json the mail names.
 		static JsonObject MailRow(int mailId)
 		{
-			foreach (JsonNode row in JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, "Mail_Data.json"))).AsArray())
+			foreach (JsonNode row in Table("Mail_Data"))
 			{
 				if ((int)row["index_us"] == mailId) return row.AsObject();
 			}
@@ -120,13 +117,6 @@ namespace GameServerStandIn
 			};
 			items.Add(item);
 			return (JsonObject)item.DeepClone();
-		}
-
-		static long NextGsn(JsonArray rows, string field)
-		{
-			long next = 1;
-			foreach (JsonNode row in rows) next = Math.Max(next, (long)row[field] + 1);
-			return next;
 		}
 	}
 }

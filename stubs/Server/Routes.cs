@@ -161,6 +161,29 @@ namespace GameServerStandIn
 			return JsonNode.Parse(File.ReadAllText(Path.Combine(Program.DataPath, name + ".json"))).AsArray();
 		}
 
+		// The row of data/TABLE.json whose idField is id, or null.
+		static JsonObject TableRow(string table, string idField, uint id)
+		{
+			foreach (JsonNode row in Table(table))
+				if (row[idField] != null && (uint)Num(row[idField]) == id) return row.AsObject();
+			return null;
+		}
+
+		// One more than the highest field (a gsn) of the rows, 1 for none.
+		static long NextGsn(JsonArray rows, string field)
+		{
+			long next = 1;
+			foreach (JsonNode row in rows) next = Math.Max(next, (long)row[field] + 1);
+			return next;
+		}
+
+		// The pc_id the account shows as its own (rep_pc_id of the rows of other players): its first unit's, 0 for none.
+		static long RepUnit(JsonObject account)
+		{
+			JsonArray units = account["user_pcs"] as JsonArray;
+			return units != null && units.Count > 0 ? Num(units[0]["pc_id"]) : 0;
+		}
+
 		// A number of a request, a row or the kept state, whichever numeric type (or string) it was stored with; 0 when absent.
 		static long Num(JsonNode node)
 		{
@@ -177,6 +200,15 @@ namespace GameServerStandIn
 			JsonObject ticket = new JsonObject { ["daily_ticket_id"] = id, ["daily_ticket_cnt"] = 0, ["last_ticket_use_dt"] = 0 };
 			tickets.Add(ticket);
 			return ticket;
+		}
+
+		// The account's daily ticket of the id, one more used today.
+		static JsonNode UseTicket(JsonObject account, int id)
+		{
+			JsonObject ticket = DailyTicket(account, (uint)id);
+			ticket["daily_ticket_cnt"] = Num(ticket["daily_ticket_cnt"]) + 1;
+			ticket["last_ticket_use_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return ticket.DeepClone();
 		}
 
 		// Config_Data's value_f of name (0 when the table has no such row).

@@ -30,17 +30,14 @@ public static class Town
     [ModuleInitializer]
     internal static void PointTheGameAtThisMachine()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        serverPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        serverPort = FreePort();
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + serverPort);
         Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
         string persistent = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", persistent);
     }
 
-    // A free loopback port, for the chat server stand-in.
+    // A free loopback port, for the server stand-in and its chat server.
     static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -131,5 +128,27 @@ public static class Town
         Assert.NotNull(target);
         UICamera.Click(target.gameObject);
         PlayerLoop.RunFrames(frames);
+    }
+
+    // The panel is open, active and done with its late setup.
+    public static bool Shown(string panel)
+    {
+        GameObject go = UIMgr.GetUI(panel);
+        return go != null && go.activeInHierarchy && go.GetComponent<UIBasePanel>().LateInitLode;
+    }
+
+    // A stage's result screen (StageStarViewPanel) is open and done with its late setup.
+    public static bool ResultShown()
+    {
+        GameObject panel = UIMgr.GetUI("StageStarViewPanel");
+        return panel != null && panel.GetComponent<UIBasePanel>().LateInitLode;
+    }
+
+    // Clicks the unit's cell in UnitManagerPanel's list.
+    public static void ChooseUnit(uint gsn)
+    {
+        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
+            if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
+        PlayerLoop.RunFrames(5);
     }
 }
