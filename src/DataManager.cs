@@ -181,18 +181,24 @@ public class DataManager
 
 	#region Options
 
-	// Every option is on until the player turns it off.
+	// Every option is on until the player turns it off. Kept as "True"/"False" under the option's name, where SoundHelper reads the sound options.
 	public static bool GetGameOption(eGameOption option)
 	{
-		return PlayerPrefs.GetInt("GameOption_" + option, 1) == 1;
+		return PlayerPrefs.GetString(option.ToString()) != "False";
 	}
 
 	public static void SetGameOption(eGameOption option, bool on)
 	{
-		PlayerPrefs.SetInt("GameOption_" + option, on ? 1 : 0);
+		bool changed = on != GetGameOption(option);
+		PlayerPrefs.SetString(option.ToString(), on.ToString());
 		if (option == eGameOption.GamePerformance)
 		{
 			GameDefine.GamePerformance = on;
+		}
+		// Music stops or starts again as it is turned off or on.
+		if (option == eGameOption.BackGroundSound && changed)
+		{
+			SoundHelper.ActiveBgmSound(on);
 		}
 	}
 

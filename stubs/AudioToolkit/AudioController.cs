@@ -1,4 +1,4 @@
-// Stand-in for AudioToolkit's AudioController: registers clips by audio id in categories; nothing is heard, plays are tracked as AudioObjects.
+// Stand-in for AudioToolkit's AudioController: registers clips by audio id in categories; nothing is heard, plays are tracked as AudioObjects; the music's start and stop are printed.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,6 +50,7 @@ public static class AudioController
 	{
 		if (music != null) music.Stop();
 		music = Play(audioID, 1f);
+		if (music != null) System.Console.WriteLine("audio: music " + audioID + " plays");
 	}
 
 	public static void Stop(string audioID)
@@ -68,6 +69,6 @@ public static class AudioController
 	internal static void Stopped(AudioObject audioObject)
 	{
 		playing.Remove(audioObject);
-		if (music == audioObject) music = null;
+		if (music == audioObject) { music = null; System.Console.WriteLine("audio: music " + audioObject.audioID + " stops"); }
 	}
 }
