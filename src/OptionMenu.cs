@@ -49,6 +49,7 @@ public class OptionMenu : ListBase<GameOptionPanel>
     Content[1].Init(eGameOption.FxSound);
     Content[2].Init(eGameOption.ChattingMsgView);
     Content[3].Init(eGameOption.GamePerformance);
+    CurLangLbl.text = GetLangauge(GameDefine.LanaugeType);
     // The language panel starts hidden every time the list is shown.
     LangTr.gameObject.SetActive(false);
   }
