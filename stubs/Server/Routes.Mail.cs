@@ -75,6 +75,13 @@ namespace GameServerStandIn
 			return account["mails"].AsArray();
 		}
 
+		// A new mail of the Mail_Data row mailId in the account's mailbox.
+		static void SendMail(JsonObject account, JsonNode mailId)
+		{
+			JsonArray mails = Mails(account);
+			mails.Add(new JsonObject { ["mail_gsn"] = NextGsn(mails, "mail_gsn"), ["mail_id"] = Copy(mailId), ["mail_type"] = 0, ["reg_dt"] = 0, ["expire_dt"] = 0 });
+		}
+
 		static JsonObject TakeMail(JsonObject account, long gsn)
 		{
 			JsonArray mails = Mails(account);
