@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -130,15 +131,16 @@ public class MailPanel : UIBasePanel
 
 	void OnClickGet(NetData.MailData mail, MailLowData.DataInfo info)
 	{
+		// A choice mail offers the equipment or heroes of its grade.
 		if (info.rewardType == (byte)RewardType.SelectItem)
 		{
-			ShowChoices(mail, LowDataMgr.EquipmentDataDic.Keys, id => LowDataMgr.GetEquipmentData(id).stringId,
-				id => Singleton<WebSender>.instance.P_GET_MAIL_CHOICEITEM((int)mail.mail_gsn, (int)id, (res) => OnGet(res, mail)));
+			ShowChoices(mail, LowDataMgr.EquipmentDataDic.Keys.Where(id => LowDataMgr.GetEquipmentGradeData(id, info.grade) != null), id => LowDataMgr.GetEquipmentData(id).stringId,
+				(id, name) => Singleton<WebSender>.instance.P_GET_MAIL_CHOICEITEM((int)mail.mail_gsn, (int)id, (res) => OnGet(res, mail, name)));
 		}
 		else if (info.rewardType == (byte)RewardType.Character && info.itemLink == 0)
 		{
-			ShowChoices(mail, LowDataMgr.UnitDataDic.Keys, id => LowDataMgr.GetUnitGradeInfo(id, 0).stringId,
-				id => Singleton<WebSender>.instance.P_GET_MAIL_CHOICEPC((int)mail.mail_gsn, id, (res) => OnGet(res, mail)));
+			ShowChoices(mail, LowDataMgr.UnitDataDic.Keys.Where(id => LowDataMgr.UnitDataDic[id].defaultGrade == info.grade), id => LowDataMgr.GetUnitGradeInfo(id, 0).stringId,
+				(id, name) => Singleton<WebSender>.instance.P_GET_MAIL_CHOICEPC((int)mail.mail_gsn, id, (res) => OnGet(res, mail, name)));
 		}
 		else
 		{
@@ -146,7 +148,7 @@ public class MailPanel : UIBasePanel
 		}
 	}
 
-	void ShowChoices(NetData.MailData mail, IEnumerable<uint> ids, System.Func<uint, uint> stringId, System.Action<uint> choose)
+	void ShowChoices(NetData.MailData mail, IEnumerable<uint> ids, System.Func<uint, uint> stringId, System.Action<uint, string> choose)
 	{
 		Clear(choiceObjs);
 		ChoicePanel.SetActive(true);
@@ -154,18 +156,19 @@ public class MailPanel : UIBasePanel
 		{
 			GameObject go = Add(ChoicePrefab, ChoiceGrid, choiceObjs);
 			go.name = "Choice" + id;
-			Find<UILabel>(go.transform, "NameLbl").text = LowDataMgr.GetLocale(stringId(id)).title;
+			string name = LowDataMgr.GetLocale(stringId(id)).title;
+			Find<UILabel>(go.transform, "NameLbl").text = name;
 			UIEventListener.Get(go).onClick = (sender) =>
 			{
 				ChoicePanel.SetActive(false);
-				choose(id);
+				choose(id, name);
 			};
 		}
 		ChoiceGrid.Reposition();
 	}
 
-	// The taken mail is listed as received; the list is asked again.
-	void OnGet(TinyJSON.Variant res, NetData.MailData mail)
+	// The taken mail is listed as received (a choice mail by the name of what was chosen); the list is asked again.
+	void OnGet(TinyJSON.Variant res, NetData.MailData mail, string chosen = null)
 	{
 		if ((string)res["ecode"] != "0")
 			return;
@@ -174,6 +177,8 @@ public class MailPanel : UIBasePanel
 		item._MailData = mail;
 		item.Count = LowDataMgr.GetMailData((ushort)mail.mail_id).value;
 		ShowAllGet(new List<MailData>() { item });
+		if (chosen != null)
+			allGetObjs[0].GetComponent<AllGetMailObject>().InfoLabel.text = chosen + " " + item.Count.ToString("N0") + "개 획득하였습니다";
 
 		Singleton<WebSender>.instance.P_MAIL_LIST((res2) =>
 		{

@@ -76,6 +76,9 @@ public class MailTests
         Town.Click("MailPanel", "ChoicePanel/Grid/Choice620");
         Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitDatas().Count == units + 1, 600));
         Assert.Equal(620u, Net.GetUnitDatas().Values.OrderBy(u => u.pc_gsn).Last().pc_id);
+        // The received row names the hero chosen, not the mail's own row.
+        Assert.StartsWith(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(620, 0).stringId).title + " ",
+            UIMgr.GetUI("MailPanel").transform.Find("AllGet/Grid").GetComponentInChildren<AllGetMailObject>().InfoLabel.text);
         Assert.DoesNotContain(Net.mails, m => m.mail_gsn == hero.mail_gsn);
         Town.Click("MailPanel", "CloseBtn");
     }
