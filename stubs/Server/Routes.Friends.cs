@@ -119,10 +119,15 @@ namespace GameServerStandIn
 			{
 				JsonObject r = Ok(route); r["showdown_arr"] = Copy(account["showdowns"]) ?? new JsonArray(); return r;
 			},
+			// Each friend gets a heart mail (the Mail_Data row of the heart, reward type 6), which adds to its hearts when taken.
 			["/mail/heart/send/all"] = (route, account, body) =>
 			{
 				foreach (JsonNode relation in FriendRelations(account))
-					if ((int)relation["relation_state"] == RelationFriends) relation["last_heart_send_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				{
+					if ((int)relation["relation_state"] != RelationFriends) continue;
+					relation["last_heart_send_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+					SendMail(Accounts.FindByUserKey((string)relation["userkey"]), TableRow("Mail_Data", "rewardType_b", 6)["index_us"]);
+				}
 				return Ok(route);
 			},
 		});
