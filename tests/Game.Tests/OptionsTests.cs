@@ -29,9 +29,12 @@ public class OptionsTests
         Assert.Equal(day ? 2 : 0, Immortal<NetData>.instance.accountDevice.push_type);
 
         Town.Click(Panel, "Tabs/Option");
+        Assert.Equal(LowDataMgr.GetLocale(8043u).title, UIMgr.GetUI(Panel).GetComponent<GameOptionPanel>().optionMenu.CurLangLbl.text);
         bool bgm = DataManager.GetGameOption(eGameOption.BackGroundSound);
         Town.Click(Panel, "OptionMenu/BgmContent/" + (bgm ? "OffToggle" : "OnToggle"));
         Assert.Equal(!bgm, DataManager.GetGameOption(eGameOption.BackGroundSound));
+        // Kept where SoundHelper reads it.
+        Assert.Equal((!bgm).ToString(), PlayerPrefs.GetString(eGameOption.BackGroundSound.ToString()));
 
         Town.Click(Panel, "CloseBtn");
         Assert.Null(UIMgr.GetUI(Panel));
