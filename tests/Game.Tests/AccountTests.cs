@@ -104,8 +104,9 @@ public class AccountTests
 
         Town.Click(Panel, "CloseBtn");
         Town.Click("VillagePanel", "VillageMenu/MailBtn");
-        Assert.True(PlayerLoop.RunUntil(() => Immortal<NetData>.instance.mails.Count == 6, 600));
-        Assert.Equal(2, Immortal<NetData>.instance.mails.FindAll(m => m.mail_id == 4).Count);
+        // The new account's gold mail, the day's attendance reward (gold too) and the coupon's.
+        Assert.True(PlayerLoop.RunUntil(() => Immortal<NetData>.instance.mails.Count == 7, 600));
+        Assert.Equal(3, Immortal<NetData>.instance.mails.FindAll(m => m.mail_id == 4).Count);
         Town.Click("MailPanel", "CloseBtn");
     }
 }
