@@ -1009,12 +1009,17 @@ public partial class NetData
 		}
 
 		/// <summary>
-		/// The unit's total stat by AbilityType name ("Atk", "Def", "Hp").
+		/// The unit's total stat by AbilityType name ("Atk", "Def", "Hp") at its level: the account's own unit with its
+		/// transcend and items, another player's (a chat line's) as a friend's.
 		/// </summary>
 		public float GetUnitStatus(string name)
 		{
 			AbilityType type = (AbilityType)Enum.Parse(typeof(AbilityType), name);
-			return GK_StatGenerator.GenerateTotalStatsFromNetData(unitData)[type].Value;
+			NetData net = Immortal<NetData>.instance;
+			Dictionary<AbilityType, Kpro.Attribute> stats = net.GetUnitData(unitData.pc_gsn) == unitData
+				? GK_StatGenerator.GenerateTotalStatsFromNetData(net, unitData.pc_gsn, 0) : GK_StatGenerator.GenerateTotalStatsFromNetData(unitData);
+			GK_StatGenerator.ComputeLevelForStats(ref stats, LowDataMgr.GetUnitGradeData(unitData.pc_id, unitData.star_grade, unitData.pc_awaken_type), Level);
+			return stats[type].FinalValue;
 		}
 	}
 }

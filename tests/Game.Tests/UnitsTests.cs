@@ -266,15 +266,22 @@ public class UnitsTests
     }
 
     [Fact]
-    public void AHerosStatsAreItsGradesBaseStats()
+    public void AHerosAttackRisesWithItsLevelAndItsSword()
     {
         Town.Enter();
-        NetData.UnitData unit = new NetData.UnitData { pc_gsn = 9999, pc_id = 620, star_grade = 1 };
-        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeData(620, 1, 0);
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        UnitManagerPanel panel = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>();
+        Town.Click("UnitManagerPanel", "MaxLevelBtn");
+        NetData.UnitData unit = Net.GetUnitData(panel.SelectUnitGsn);
+        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeData(unit.pc_id, unit.star_grade, unit.pc_awaken_type);
+        float atk = grade.atk + LowDataMgr.GetUnitPerLevelUpData(grade.perLevelUpId).atkPerLevel * (grade.maxLevel - 1);
+        Assert.Equal(atk.ToString(), panel.MiniInfo.atkLbl.text);
 
-        NetData.UnitSlotData slot = NetData.UnitSlotData.CreateSlotData(unit, true);
-        Assert.Equal((float)grade.atk, slot.GetUnitStatus("Atk"));
-        Assert.Equal((float)grade.def, slot.GetUnitStatus("Def"));
-        Assert.Equal((float)grade.hp, slot.GetUnitStatus("Hp"));
+        // The sword adds its grade's attack and its attack option.
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn");
+        NetData.ItemData sword = Net.GetUnitEquippedItems(unit.pc_gsn)[0];
+        atk += LowDataMgr.GetEquipmentGradeData(sword.item_id, sword.star_grade).value + sword.main_opt_value_arr[0];
+        Assert.Equal(atk.ToString(), panel.MiniInfo.atkLbl.text);
     }
 }
