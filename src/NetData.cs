@@ -250,13 +250,26 @@ public partial class NetData : Immortal<NetData>
 	}
 
 	/// <summary>
-	/// The item's main options (start 0) or its sub option (start 1 and on) as name and value.
+	/// The item's stats as name and value, in the order the item screens show them: its main stat (the grade's
+	/// ability with the enchant, as JoinItemStats adds it), its sub option (no name when it has none), then its
+	/// main options from start.
 	/// </summary>
 	public List<EquipItemStatusInfo> GetItemStatusInfo(ItemData item, int start)
 	{
 		List<EquipItemStatusInfo> list = new List<EquipItemStatusInfo>();
 		if (item == null)
 			return list;
+		EquipmentLowData.GradeInfo grade = LowDataMgr.GetEquipmentGradeData(item.item_id, item.star_grade);
+		Dictionary<AbilityType, Kpro.Attribute> stats = GK_StatGenerator.GeneratorEmptyStats();
+		GK_StatGenerator.JoinItemStats(ref stats, item);
+		EquipItemStatusInfo mainStat = new EquipItemStatusInfo();
+		mainStat.StatName = LowDataMgr.GetLocale(LowDataMgr.GetEquipmentAbilityInfo((ushort)grade.abilityType).stringId).title;
+		mainStat.StatValue = stats[(AbilityType)grade.abilityType].Find("Equipment").Value.ToString();
+		list.Add(mainStat);
+		EquipItemStatusInfo subOption = new EquipItemStatusInfo();
+		subOption.StatName = item.sub_opt_id != 0 ? LowDataMgr.GetLocale(item.sub_opt_id).title : string.Empty;
+		subOption.StatValue = item.sub_opt_value.ToString();
+		list.Add(subOption);
 		if (item.main_opt_id_arr != null)
 		{
 			for (int i = start; i < item.main_opt_id_arr.Length; i++)
@@ -268,13 +281,6 @@ public partial class NetData : Immortal<NetData>
 				info.StatValue = (item.main_opt_value_arr != null && i < item.main_opt_value_arr.Length) ? item.main_opt_value_arr[i].ToString() : "0";
 				list.Add(info);
 			}
-		}
-		if (item.sub_opt_id != 0)
-		{
-			EquipItemStatusInfo info = new EquipItemStatusInfo();
-			info.StatName = LowDataMgr.GetLocale(item.sub_opt_id).title;
-			info.StatValue = item.sub_opt_value.ToString();
-			list.Add(info);
 		}
 		return list;
 	}

@@ -120,6 +120,8 @@ public class UnitsTests
             Town.Click("Equipment/EquipmentEnchantPanel", "EnchantBtn");
             Assert.Equal(next ? grade + 1 : grade, Net.GetItemData(item.item_gsn).enchant_grade);
             Assert.Equal("+" + Net.GetItemData(item.item_gsn).enchant_grade, enchant.EnchantLbl.text);
+            uint stat = LowDataMgr.GetEquipmentGradeData(item.item_id, item.star_grade).value + LowDataMgr.GetEquipmentEnchantData(data.equipmentType, item.star_grade, Net.GetItemData(item.item_gsn).enchant_grade).value;
+            Assert.Equal(stat.ToString(), UIMgr.GetUI("EquipItemPanel").transform.Find("LeftPanel/Stat/value1/Lbl").GetComponent<UILabel>().text);
             if (!next) break;
         }
 
