@@ -31,14 +31,21 @@ namespace GameServerStandIn
 				unit["pc_lock_state"] = 2;
 				return Ok(route);
 			},
+			// Each sold unit pays the sellCost of its Unit_Exp row (its grade and level).
 			["/pc/sell"] = (route, account, body) =>
 			{
 				JsonArray gsns = body["pc_gsn_arr"] as JsonArray;
 				if (gsns == null) return Fail(route, NotServed, "pc_gsn_arr missing");
+				long gold = 0;
 				foreach (JsonNode gsn in gsns)
-					if (Held(account, "user_pcs", "pc_gsn", gsn) == null) return Fail(route, NoSuchUnit, "no such unit");
+				{
+					JsonNode unit = Held(account, "user_pcs", "pc_gsn", gsn);
+					if (unit == null) return Fail(route, NoSuchUnit, "no such unit");
+					gold += Num(Row("Unit_Exp", r => Num(r["grade_b"]) == Num(unit["star_grade"]) && Num(r["level_b"]) == GrowthLevel(unit))?["sellCost_ui"]);
+				}
 				foreach (JsonNode gsn in gsns)
 					account["user_pcs"].AsArray().Remove(Held(account, "user_pcs", "pc_gsn", gsn));
+				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) + gold;
 				JsonObject reply = Ok(route);
 				reply["user_main_info"] = Copy(account["user_main_info"]);
 				return reply;

@@ -51,6 +51,14 @@ public class UnitsTests
         LockByLeaderSetting(other, NetData.PC_LOCK_TYPE.OFF);
         Assert.Equal(count, Net.GetUnitDatas().Count);
 
+        // Unlocked, it sells for the price of its grade and level.
+        uint gold = Net.Gold;
+        Town.Click("UnitManagerPanel", "SettingBtn", 5);
+        Town.Click("LeaderSettingPanel", "SellBtn", 5);
+        Town.Click("Popup/SellPopupbase", "OkBtn");
+        Assert.Equal(count - 1, Net.GetUnitDatas().Count);
+        Assert.Equal(gold + DataManager.GetUnitSellCost(other.star_grade, other.pc_exp), Net.Gold);
+
         Town.Click("UnitManagerPanel", "CloseBtn");
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
