@@ -69,7 +69,7 @@ namespace GameServerStandIn
 				return 0;
 			}),
 			// One grade up without materials, for the Unit_GradeUpgrade row's costGold.
-			["/pc/upstar"] = (route, account, body) => Grow(route, account, body, false, (unit, materials) => GradeUp(unit, 0)),
+			["/pc/upstar"] = (route, account, body) => Grow(route, account, body, false, (unit, materials) => GradeUp(unit, null)),
 		});
 
 		// Applies a growth to a copy of the request's unit (pc_gsn) with its materials (mpc_gsn_arr); grow returns the gold
@@ -106,11 +106,12 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		// One grade up (exp back to 0) when the Unit_GradeUpgrade row of the unit's grade asks for this many materials.
-		static long? GradeUp(JsonNode unit, int materials)
+		// One grade up (exp back to 0) when the Unit_GradeUpgrade row of the unit's grade asks for this many materials
+		// (null for the star-up, which takes none).
+		static long? GradeUp(JsonNode unit, int? materials)
 		{
 			JsonNode row = Row("Unit_GradeUpgrade", r => Num(r["grade_b"]) == Num(unit["star_grade"]));
-			if (row == null || (materials > 0 && Num(row["characterCount_b"]) != materials)) return null;
+			if (row == null || (materials != null && Num(row["characterCount_b"]) != materials)) return null;
 			unit["star_grade"] = Num(unit["star_grade"]) + 1;
 			unit["pc_exp"] = 0;
 			return Num(row["costGold_ui"]);

@@ -29,6 +29,11 @@ public class UnitGrowthTests
         Town.Click("Popup/PopupBase", "OkBtn", 5);
         Assert.Equal(0, Net.GetUnitData(leader.pc_gsn).pc_awaken_type);
 
+        // Its upgrade without the materials its row asks for is refused.
+        int grade = leader.star_grade;
+        Town.Click("UnitManagerPanel", "UpgradeBtn");
+        Assert.Equal(grade, Net.GetUnitData(leader.pc_gsn).star_grade);
+
         // A locked hero is no material; the unlocked one feeds the leader the exp of its level-up row.
         Town.Click("UnitManagerPanel", "MaterialBtn", 1);
         Town.ChooseUnit(leader.pc_gsn);
