@@ -194,7 +194,7 @@ namespace GameServerStandIn
 			JsonObject pc = new JsonObject
 			{
 				["pc_gsn"] = NextGsn(units, "pc_gsn"), ["pc_id"] = pcId, ["pc_exp"] = 0, ["star_grade"] = 1, ["pc_awaken_type"] = 0,
-				["pc_transcend_grade"] = 0, ["pc_position"] = 0, ["pc_lock_state"] = 0, ["pc_state"] = 0,
+				["pc_transcend_grade"] = 0, ["pc_position"] = 0, ["pc_lock_state"] = 0, ["pc_state"] = 0, ["pc_reg_dt"] = Now(),
 			};
 			units.Add(pc);
 			account["user_collections"].AsArray().Add(new JsonObject { ["pc_id"] = pcId });
