@@ -7,6 +7,16 @@ public class UITabGroup : MonoBehaviour
 {
 	public int FocusIndex = 0;
 
+	bool focused;
+
+	// A group that nothing has focused by its start focuses the tab at FocusIndex, as a click on it would.
+	void Start()
+	{
+		UITabbase[] tabs = GetComponentsInChildren<UITabbase>(true);
+		if (!focused && FocusIndex < tabs.Length)
+			SetFocus(tabs[FocusIndex], false);
+	}
+
 	/// <summary>
 	/// Focuses tab and unfocuses the others. FocusIndex is set before the delegates run, so they
 	/// can read it. With bSilent true no delegate runs.
@@ -14,6 +24,7 @@ public class UITabGroup : MonoBehaviour
 	public void SetFocus(UITabbase tab, bool bSilent)
 	{
 		UITabbase[] tabs = GetComponentsInChildren<UITabbase>(true);
+		focused = true;
 
 		for (int i = 0; i < tabs.Length; i++)
 		{

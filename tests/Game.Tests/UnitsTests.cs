@@ -159,10 +159,10 @@ public class UnitsTests
     {
         Town.Enter();
         Town.Click("VillagePanel", "VillageMenu/CollectionBtn");
-        Town.Click("Collection/CollectionPanel", "CharGroup/PropertiTab/Forest");
-        CollectionCharModel model = UIMgr.GetUI("Collection/CollectionPanel").GetComponent<CollectionPanel>().Charmodelcs;
+        GameObject panel = UIMgr.GetUI("Collection/CollectionPanel");
+        CollectionCharModel model = panel.GetComponent<CollectionPanel>().Charmodelcs;
 
-        // The first hero of the element is chosen; its stats are those of its top level.
+        // The first element's first hero is chosen as the screen opens; its stats are those of its top level.
         UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeInfo(610, 0);
         UnitLowData.PerLevelUpInfo perLevel = LowDataMgr.GetUnitPerLevelUpData(grade.perLevelUpId);
         Assert.Equal(LowDataMgr.GetLocale(grade.stringId).title, model.charnamelabel.text);
