@@ -124,6 +124,10 @@ public class GameInfoBase : MonoBehaviour
 
 		if (effectPool != null)
 			PoolManager.Pools.Destroy("Effect");
+
+		// The boards' panel goes with the game that made it (a throw-away one, as the collection's hero detail makes).
+		if (BoardPanel != null)
+			Destroy(BoardPanel.gameObject);
 	}
 
 	protected virtual void InitDatas()

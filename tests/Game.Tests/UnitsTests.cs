@@ -206,6 +206,7 @@ public class UnitsTests
 
         Town.Click("CollectionInfoPanel", "CloseButton");
         Assert.False(info.gameObject.activeSelf);
+        Assert.Null(GameObject.Find("BoardPanel"));
         Immortal<UIMgr>.instance.Prev();
         PlayerLoop.RunFrames(30);
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
