@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -47,7 +48,7 @@ namespace GameServerStandIn
 				return r;
 			},
 			// summonType 1 calls one hero for Summon_Ruby_Cost, 2 calls ten for Summon_Ruby_Ten_Cost (Config_Data); the
-			// heroes are the Unit_Data rows in table order.
+			// heroes are the Unit_Data rows of type 1 (not the companions) in table order.
 			["/build/summon"] = (route, account, body) =>
 			{
 				int type = (int)body["summonType"];
@@ -56,7 +57,7 @@ namespace GameServerStandIn
 					return Fail(route, NoBuilding, "no summon type " + type);
 				if (!Pay(account, "cash", (long)(double)cost["value_f"]))
 					return Fail(route, TooFew, "too few resources for the summon");
-				JsonArray units = Table("Unit_Data");
+				List<JsonNode> units = Table("Unit_Data").Where(u => Num(u["type_b"]) == 1).ToList();
 				JsonArray list = new JsonArray();
 				for (int i = 0; i < (type == 2 ? 10 : 1); i++)
 				{

@@ -177,6 +177,12 @@ public class UnitsTests
             Town.Click("Popup/PopupBase", "OkBtn", 5);
         }
 
+        // The items tab has a row of each hero's equipment, the companions tab shows its first companion.
+        Town.Click("Collection/CollectionPanel", "MainTab/Item");
+        Assert.Equal(model.charnamelabel.text, panel.transform.Find("ItemGroup/ScrollView/Grid/Cell0/NameLbl").GetComponent<UILabel>().text);
+        Town.Click("Collection/CollectionPanel", "MainTab/Rabbit");
+        Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(61).stringId).title, panel.transform.Find("RabbitGroup/Info/NameLbl").GetComponent<UILabel>().text);
+
         Immortal<UIMgr>.instance.Prev();
         PlayerLoop.RunFrames(30);
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
