@@ -51,6 +51,14 @@ public class UnitsTests
         LockByLeaderSetting(other, NetData.PC_LOCK_TYPE.OFF);
         Assert.Equal(count, Net.GetUnitDatas().Count);
 
+        // Unlocked, it sells for the price of its grade and level.
+        uint gold = Net.Gold;
+        Town.Click("UnitManagerPanel", "SettingBtn", 5);
+        Town.Click("LeaderSettingPanel", "SellBtn", 5);
+        Town.Click("Popup/SellPopupbase", "OkBtn");
+        Assert.Equal(count - 1, Net.GetUnitDatas().Count);
+        Assert.Equal(gold + DataManager.GetUnitSellCost(other.star_grade, other.pc_exp), Net.Gold);
+
         Town.Click("UnitManagerPanel", "CloseBtn");
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
@@ -120,6 +128,8 @@ public class UnitsTests
             Town.Click("Equipment/EquipmentEnchantPanel", "EnchantBtn");
             Assert.Equal(next ? grade + 1 : grade, Net.GetItemData(item.item_gsn).enchant_grade);
             Assert.Equal("+" + Net.GetItemData(item.item_gsn).enchant_grade, enchant.EnchantLbl.text);
+            uint stat = LowDataMgr.GetEquipmentGradeData(item.item_id, item.star_grade).value + LowDataMgr.GetEquipmentEnchantData(data.equipmentType, item.star_grade, Net.GetItemData(item.item_gsn).enchant_grade).value;
+            Assert.Equal(stat.ToString(), UIMgr.GetUI("EquipItemPanel").transform.Find("LeftPanel/Stat/value1/Lbl").GetComponent<UILabel>().text);
             if (!next) break;
         }
 
@@ -149,10 +159,10 @@ public class UnitsTests
     {
         Town.Enter();
         Town.Click("VillagePanel", "VillageMenu/CollectionBtn");
-        Town.Click("Collection/CollectionPanel", "CharGroup/PropertiTab/Forest");
-        CollectionCharModel model = UIMgr.GetUI("Collection/CollectionPanel").GetComponent<CollectionPanel>().Charmodelcs;
+        GameObject panel = UIMgr.GetUI("Collection/CollectionPanel");
+        CollectionCharModel model = panel.GetComponent<CollectionPanel>().Charmodelcs;
 
-        // The first hero of the element is chosen; its stats are those of its top level.
+        // The first element's first hero is chosen as the screen opens; its stats are those of its top level.
         UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeInfo(610, 0);
         UnitLowData.PerLevelUpInfo perLevel = LowDataMgr.GetUnitPerLevelUpData(grade.perLevelUpId);
         Assert.Equal(LowDataMgr.GetLocale(grade.stringId).title, model.charnamelabel.text);
@@ -166,6 +176,12 @@ public class UnitsTests
             Assert.Equal("아직 입장할 수 없습니다.", UIMgr.GetUI("Popup/PopupBase").transform.Find("Message").GetComponent<UILabel>().text);
             Town.Click("Popup/PopupBase", "OkBtn", 5);
         }
+
+        // The items tab has a row of each hero's equipment, the companions tab shows its first companion.
+        Town.Click("Collection/CollectionPanel", "MainTab/Item");
+        Assert.Equal(model.charnamelabel.text, panel.transform.Find("ItemGroup/ScrollView/Grid/Cell0/NameLbl").GetComponent<UILabel>().text);
+        Town.Click("Collection/CollectionPanel", "MainTab/Rabbit");
+        Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(61).stringId).title, panel.transform.Find("RabbitGroup/Info/NameLbl").GetComponent<UILabel>().text);
 
         Immortal<UIMgr>.instance.Prev();
         PlayerLoop.RunFrames(30);
@@ -196,6 +212,7 @@ public class UnitsTests
 
         Town.Click("CollectionInfoPanel", "CloseButton");
         Assert.False(info.gameObject.activeSelf);
+        Assert.Null(GameObject.Find("BoardPanel"));
         Immortal<UIMgr>.instance.Prev();
         PlayerLoop.RunFrames(30);
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
@@ -266,15 +283,22 @@ public class UnitsTests
     }
 
     [Fact]
-    public void AHerosStatsAreItsGradesBaseStats()
+    public void AHerosAttackRisesWithItsLevelAndItsSword()
     {
         Town.Enter();
-        NetData.UnitData unit = new NetData.UnitData { pc_gsn = 9999, pc_id = 620, star_grade = 1 };
-        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeData(620, 1, 0);
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        UnitManagerPanel panel = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>();
+        Town.Click("UnitManagerPanel", "MaxLevelBtn");
+        NetData.UnitData unit = Net.GetUnitData(panel.SelectUnitGsn);
+        UnitLowData.GradeInfo grade = LowDataMgr.GetUnitGradeData(unit.pc_id, unit.star_grade, unit.pc_awaken_type);
+        float atk = grade.atk + LowDataMgr.GetUnitPerLevelUpData(grade.perLevelUpId).atkPerLevel * (grade.maxLevel - 1);
+        Assert.Equal(atk.ToString(), panel.MiniInfo.atkLbl.text);
 
-        NetData.UnitSlotData slot = NetData.UnitSlotData.CreateSlotData(unit, true);
-        Assert.Equal((float)grade.atk, slot.GetUnitStatus("Atk"));
-        Assert.Equal((float)grade.def, slot.GetUnitStatus("Def"));
-        Assert.Equal((float)grade.hp, slot.GetUnitStatus("Hp"));
+        // The sword adds its grade's attack and its attack option.
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn");
+        NetData.ItemData sword = Net.GetUnitEquippedItems(unit.pc_gsn)[0];
+        atk += LowDataMgr.GetEquipmentGradeData(sword.item_id, sword.star_grade).value + sword.main_opt_value_arr[0];
+        Assert.Equal(atk.ToString(), panel.MiniInfo.atkLbl.text);
     }
 }
