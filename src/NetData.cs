@@ -524,7 +524,7 @@ public partial class NetData : Immortal<NetData>
 	}
 
 	/// <summary>
-	/// Fills PlayerSyncData with this account's units in the given deck order.
+	/// Fills PlayerSyncData with this account's units in the given deck order, and the helper a stage start lent.
 	/// </summary>
 	public void SetSyncData(byte teamId, uint[] gsns)
 	{
@@ -539,6 +539,8 @@ public partial class NetData : Immortal<NetData>
 			PlayerSyncData.SetUnit(teamId, Nickname, slot, gsn, unit.pc_id, unit.star_grade, unit.pc_exp, unit.pc_awaken_type, (byte)unit.pc_transcend_grade, GK_StatGenerator.GenerateTotalStats(gsn, teamId));
 			slot++;
 		}
+		if (helperUnitData != null)
+			PlayerSyncData.AddFriendUnit(Nickname, helperUnitData.pc_id, helperUnitData.star_grade, helperUnitData.pc_exp, helperUnitData.pc_awaken_type, (byte)helperUnitData.pc_transcend_grade, GK_StatGenerator.GenerateTotalStatsFromNetData(this, helperUnitData.pc_gsn, teamId, true));
 	}
 
 	/// <summary>

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -29,7 +30,8 @@ namespace GameServerStandIn
 				deck["pc_gsn_arr"] = Copy(body["pc_gsn_arr"]);
 				return Ok(route);
 			},
-			// The energy the stage row names (useValue) is spent.
+			// The energy the stage row names (useValue) is spent. The friend the request names (userkey) lends its
+			// first unit, with the items that unit wears and the friend's buildings.
 			["/stage/start"] = (route, account, body) =>
 			{
 				JsonObject stage = TableRow("Stage_Data", "stageId_ui", (uint)Num(body["stageid"]));
@@ -42,6 +44,14 @@ namespace GameServerStandIn
 
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(info);
+				JsonObject friend = Accounts.FindByUserKey((string)body["userkey"]);
+				if (friend != null && RepUnit(friend) != 0)
+				{
+					JsonNode pc = friend["user_pcs"][0];
+					r["helper_pc"] = Copy(pc);
+					r["helper_builds"] = Copy(friend["user_builds"]);
+					r["helper_items"] = new JsonArray(friend["user_items"].AsArray().Where(i => Num(i["equip_target_gsn"]) == Num(pc["pc_gsn"])).Select(Copy).ToArray());
+				}
 				return r;
 			},
 			["/stage/revive"] = (route, account, body) =>
