@@ -237,15 +237,15 @@ public class GameInfoBase : MonoBehaviour
 		return newLeader;
 	}
 
-	// When the leader's HP runs out, the first living unit of its side takes over.
+	// When the leader's HP runs out, the first living unit of its side takes over, and the HUD's leader slot shows it.
 	public virtual void ChangeLeader_HPLimit(Unit unit)
 	{
 		if (unit.Owner == null || !unit.IsLeader || !unit.IsDie)
 			return;
 
 		Pc next = unit.Owner.Units.Find(pc => pc != null && pc != unit && !pc.IsDie);
-		if (next != null)
-			ChangeLeader(next, true);
+		if (next != null && ChangeLeader(next, true) != null && HudPanel != null && unit.Owner == FindOwnerPlayerController())
+			HudPanel.PartyInfo.ChangeUnitUI(unit, next);
 	}
 
 	protected virtual void OnDieUnit(Unit deadUnit)
