@@ -481,9 +481,10 @@ public partial class NetData : Immortal<NetData>
 		RaidClearList.Add(data);
 	}
 
+	// Open within SecretDungeon_Time seconds of the account's last opening (last_ancient_open_dt, in milliseconds).
 	public bool GetActiveSecretDungeon()
 	{
-		return bSecretDungeon;
+		return userInfo.last_ancient_open_dt / 1000d + LowDataMgr.GetConfigValue("SecretDungeon_Time") > GameTimeSec;
 	}
 
 	public void AutoStartStageReset()

@@ -40,23 +40,23 @@ public class BossModeTests
     public void TheRaidMenusSecretTabIsRefusedUntilAStageClearHasOpenedTheSecretDungeon()
     {
         NetData netData = Immortal<NetData>.instance;
-        bool open = netData.bSecretDungeon;
+        double open = netData.userInfo.last_ancient_open_dt;
         Town.Enter();
-        netData.bSecretDungeon = false;
+        netData.userInfo.last_ancient_open_dt = 0;
         Town.Click("VillagePanel", "VillageMenu/RaidBtn");
         Town.Click("Raid/RaidPanel", "SecretTabBtn");
         Assert.Equal(eRaidType.Main, netData.curRaidType);
         Assert.NotNull(UIMgr.GetUI("Raid/RaidPanel").transform.Find("DiffList/Grid/Diff3"));
 
-        // As the stage end reply sets it when the server opened the dungeon.
-        netData.bSecretDungeon = true;
+        // Opened by a stage clear (or kept by the account, as /main sends it) within its time.
+        netData.userInfo.last_ancient_open_dt = NetData.GameTimeSec * 1000d;
         Town.Click("Raid/RaidPanel", "SecretTabBtn");
         Assert.Equal(eRaidType.Secret, netData.curRaidType);
         Transform diffs = UIMgr.GetUI("Raid/RaidPanel").transform.Find("DiffList/Grid");
         Assert.Equal(1, diffs.childCount);
         Assert.Equal("Water Secret Dungeon", diffs.Find("Diff1/NameLbl").GetComponent<UILabel>().text);
 
-        netData.bSecretDungeon = open;
+        netData.userInfo.last_ancient_open_dt = open;
         netData.curRaidType = eRaidType.Main;
         UIMgr.GetUI("Raid/RaidPanel").GetComponent<UIBasePanel>().Close();
         PlayerLoop.RunFrames(5);
