@@ -335,10 +335,10 @@ public class RaidGameInfo : GameInfoBase
         Immortal<UIMgr>.instance.UICamera.enabled = true;
         yield return null;
 
-        // The success panel gets 3u, StageID and a new TotalGachaData. The failure panel gets only
-        // the flag.
+        // The success panel gets the rank (3, one off past the raid's rank time), StageID and a new
+        // TotalGachaData. The failure panel gets only the flag.
         if (issuccess == true)
-            UIMgr.Open(resultUIPath, 3u, StageID, new TotalGachaData());
+            UIMgr.Open(resultUIPath, playingTime > rankTime ? 2u : 3u, StageID, new TotalGachaData());
         else
             UIMgr.Open(resultUIPath, issuccess);
         

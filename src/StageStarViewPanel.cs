@@ -45,8 +45,9 @@ public class StageStarViewPanel : UIBasePanel
 		stageId = (uint)parameters[1];
 		autoStartDelay = 5f;
 		StageLowData.DataInfo stage = LowDataMgr.GetStage(stageId);
+		RaidGameInfo raid = G_GameInfo.GameInfo as RaidGameInfo;
 
-		TitleLbl.text = stage != null ? LowDataMgr.GetLocale(stage.stringId).title : string.Empty;
+		TitleLbl.text = raid != null ? LowDataMgr.GetLocale(raid.stageString).title : stage != null ? LowDataMgr.GetLocale(stage.stringId).title : string.Empty;
 		ResultLbl.text = rank > 0 ? "Clear" : "Failed";
 		StarLbl.text = rank + "/3";
 		GoldLbl.text = Immortal<NetData>.instance.Gold.ToString("N0");
