@@ -36,25 +36,42 @@ namespace GameServerStandIn
 				account["playing_floor"] = (uint)Num(body["id_ui"]);
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
-			// A cleared floor becomes the difficulty's last cleared floor when it is higher.
+			// A cleared floor pays gold drawn between the row's mingold and maxgold and its account exp, and becomes the
+			// difficulty's last cleared floor when it is higher; its first clear pays the row's first reward mail.
 			["/infinitytower/end"] = (route, account, body) =>
 			{
 				if (account["playing_floor"] == null) return Fail(route, NoInfiniteStage, "no floor started");
 				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)Num(account["playing_floor"]));
 				account.Remove("playing_floor");
 				JsonObject r = Ok(route);
-				r["user_main_info"] = Copy(account["user_main_info"]);
+				JsonObject info = account["user_main_info"].AsObject();
 				if ((bool)body["clear"])
 				{
+					long gold = Random.Shared.NextInt64(Num(row["mingold_ui"]), Num(row["maxgold_ui"]) + 1);
+					info["gold"] = Num(info["gold"]) + gold;
+					info["account_exp"] = Num(info["account_exp"]) + Num(row["accountExp_ui"]);
+					JsonArray gacha = new JsonArray(new JsonObject { ["gold"] = gold });
 					JsonObject floor = null;
 					foreach (JsonNode f in InfiniteFloors(account))
 						if ((int)Num(f["map_level"]) == (int)Num(row["mapLevel_b"])) floor = f.AsObject();
 					if (floor == null)
 						InfiniteFloors(account).Add(floor = new JsonObject { ["map_level"] = (int)Num(row["mapLevel_b"]), ["last_clear_floor"] = 0, ["last_clear_dt"] = 0 });
-					if ((int)Num(row["level_ui"]) > (int)Num(floor["last_clear_floor"])) floor["last_clear_floor"] = (int)Num(row["level_ui"]);
+					if ((int)Num(row["level_ui"]) > (int)Num(floor["last_clear_floor"]))
+					{
+						floor["last_clear_floor"] = (int)Num(row["level_ui"]);
+						JsonObject mail = MailRow((int)Num(row["firstRewardMailIdx_us"]));
+						if ((int)mail["rewardType_b"] != 7) AddAsset(account, (int)mail["rewardType_b"], (uint)mail["value_ui"]);
+						else
+						{
+							r["user_materials"] = AddMaterial(account, (uint)mail["itemLink_ui"], (long)mail["value_ui"]);
+							gacha.Add(new JsonObject { ["userMaterial"] = new JsonObject { ["material_id"] = Copy(mail["itemLink_ui"]), ["cnt"] = Copy(mail["value_ui"]) } });
+						}
+					}
 					floor["last_clear_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 					r["user_infinitytower"] = Copy(floor);
+					r["gacha"] = new JsonObject { ["listGacha"] = gacha };
 				}
+				r["user_main_info"] = Copy(info);
 				return r;
 			},
 		});

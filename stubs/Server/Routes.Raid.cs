@@ -64,21 +64,37 @@ namespace GameServerStandIn
 			["/raid/secret/end"] = RaidEnd,
 		});
 
-		// A won raid is kept in user_raids (the /main reply's cleared raids).
+		// A won raid is kept in user_raids (the /main reply's cleared raids); a Raid_Data row's win pays its clear item.
 		static JsonObject RaidEnd(string route, JsonObject account, JsonObject body)
 		{
 			if (account["playing_raid"] == null) return Fail(route, NoRaidStage, "no raid started");
 			uint raidId = (uint)Num(account["playing_raid"]);
 			account.Remove("playing_raid");
+			JsonObject r = Ok(route);
 			if ((bool)body["success"])
 			{
+				JsonObject row = TableRow("Raid_Data", "id_ui", raidId);
+				if (row != null) r["user_materials"] = AddMaterial(account, (uint)Num(row["clearItem_ui"]), Num(row["clearItemValue_ui"]));
 				JsonArray raids = account["user_raids"] as JsonArray;
 				if (raids == null) account["user_raids"] = raids = new JsonArray();
 				bool known = false;
 				foreach (JsonNode raid in raids) known |= (uint)Num(raid["stage_id"]) == raidId;
 				if (!known) raids.Add(new JsonObject { ["stage_id"] = raidId });
 			}
-			JsonObject r = Ok(route); r["user_main_info"] = Copy(account["user_main_info"]); return r;
+			r["user_main_info"] = Copy(account["user_main_info"]); return r;
+		}
+
+		// The account holds cnt more of the material; the reply's user_materials row with its new count.
+		static JsonArray AddMaterial(JsonObject account, uint id, long cnt)
+		{
+			JsonArray materials = account["user_materials"] as JsonArray;
+			if (materials == null) account["user_materials"] = materials = new JsonArray();
+			JsonNode row = null;
+			foreach (JsonNode m in materials)
+				if (Num(m["material_id"]) == id) row = m;
+			if (row == null) materials.Add(row = new JsonObject { ["material_id"] = id, ["cnt"] = 0 });
+			row["cnt"] = Num(row["cnt"]) + cnt;
+			return new JsonArray(row.DeepClone());
 		}
 	}
 }

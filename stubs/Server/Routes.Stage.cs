@@ -61,7 +61,7 @@ namespace GameServerStandIn
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				return r;
 			},
-			// A clear (clear_rank above 0) keeps the best rank, adds its stars to the stage's total, pays the stage row's clear gold and account exp and gives its clear exp to the units the request names.
+			// A clear (clear_rank above 0) keeps the best rank, adds its stars to the stage's total, pays the stage row's clear gold, account exp and drops and gives its clear exp to the units the request names.
 			["/stage/end"] = (route, account, body) =>
 			{
 				JsonObject stage;
@@ -106,6 +106,11 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				r["user_stage"] = row != null ? Copy(row) : new JsonObject { ["stage_id"] = stageId, ["clear_rank"] = 0 };
 				r["user_pcs"] = pcs;
+				// A clear pays the stage row's drops (the ready screen's drop list), each a new item.
+				JsonArray drops = new JsonArray();
+				foreach (JsonNode id in stage["rewardEquipmentId_j"].AsArray())
+					if (rank > 0 && Num(id) != 0) drops.Add(new JsonObject { ["userItem"] = NewItem(account, (uint)Num(id)) });
+				r["card_gacha"] = new JsonArray(new JsonObject { ["listGacha"] = drops });
 				// A clear opens the secret dungeon for an account the server keeps it open for (secret_dungeon_open).
 				bool secretOpen = rank > 0 && account["secret_dungeon_open"] != null && (bool)account["secret_dungeon_open"];
 				if (secretOpen)
