@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the world boss routes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -13,24 +14,24 @@ namespace GameServerStandIn
 
 		const uint WorldBossTicketId = 3; // DailyTicketType.WorldBoss
 
-		// The rankings hold the accounts that fought; the account's best and total damage are kept in world_boss.
+		// The rankings hold the accounts of the server that fought, by their best and total damage (kept in world_boss).
 		static readonly int worldBossRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
 			["/worldboss/info"] = (route, account, body) =>
 			{
 				JsonObject r = Ok(route);
-				uint ranked = WorldBossRanked(account);
-				r["user_world_boss"] = WorldBossRanks(ranked);
-				r["best_list"] = RankList(account, "best");
-				r["total_list"] = RankList(account, "sum");
-				r["best_rank"] = ranked; r["sum_rank"] = ranked; r["best_total"] = ranked; r["sum_total"] = ranked;
+				r["user_world_boss"] = WorldBossRanks(account);
+				r["best_list"] = RankList("best");
+				r["total_list"] = RankList("sum");
+				r["best_rank"] = WorldBossRank(account, "best"); r["sum_rank"] = WorldBossRank(account, "sum");
+				r["best_total"] = WorldBossRanked("best").Count; r["sum_total"] = WorldBossRanked("sum").Count;
 				return r;
 			},
 			["/worldboss/best"] = (route, account, body) =>
 			{
 				JsonObject r = Ok(route);
-				r["best_list"] = RankList(account, "best");
-				r["total_list"] = RankList(account, "sum");
+				r["best_list"] = RankList("best");
+				r["total_list"] = RankList("sum");
 				return r;
 			},
 			// Each start counts one on the day's world boss ticket. Past the free entries (Config
@@ -62,36 +63,42 @@ namespace GameServerStandIn
 				JsonObject record = account["world_boss"].AsObject();
 				long damage = Num(body["damage"]);
 				long before = Num(record["best"]);
-				uint beforeRank = WorldBossRanked(account);
+				uint beforeRank = WorldBossRank(account, "best");
 				record["sum"] = Num(record["sum"]) + damage;
 				record["best"] = Math.Max(before, damage);
-				uint ranked = WorldBossRanked(account);
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
-				r["user_world_boss"] = WorldBossRanks(ranked);
-				r["before_rank"] = beforeRank; r["before_best_damage"] = before; r["total"] = ranked; r["rank"] = ranked;
+				r["user_world_boss"] = WorldBossRanks(account);
+				r["before_rank"] = beforeRank; r["before_best_damage"] = before; r["total"] = WorldBossRanked("best").Count; r["rank"] = WorldBossRank(account, "best");
 				return r;
 			},
 		});
 
-		// 1 (first of one) once the account has done damage, else 0 (not ranked).
-		static uint WorldBossRanked(JsonObject account)
+		// The accounts that have done damage, the most of the record's field (best or sum) first.
+		static List<JsonObject> WorldBossRanked(string field)
 		{
-			return account["world_boss"] != null && Num(account["world_boss"]["sum"]) > 0 ? 1u : 0u;
+			return Accounts.All().Where(a => a["world_boss"] != null && Num(a["world_boss"]["sum"]) > 0).OrderByDescending(a => Num(a["world_boss"][field])).ToList();
+		}
+
+		// The account's place among them (1 for the first), 0 when it has done no damage.
+		static uint WorldBossRank(JsonObject account, string field)
+		{
+			return (uint)(WorldBossRanked(field).IndexOf(account) + 1);
 		}
 
 		// WorldBossUserInfo: the account's ranks by best and by total damage, of the ranked players.
-		static JsonObject WorldBossRanks(uint ranked)
+		static JsonObject WorldBossRanks(JsonObject account)
 		{
-			return new JsonObject { ["BestMyRank"] = ranked, ["BestTotal"] = ranked, ["SumMyRank"] = ranked, ["SumTotal"] = ranked };
+			int total = WorldBossRanked("sum").Count;
+			return new JsonObject { ["BestMyRank"] = WorldBossRank(account, "best"), ["BestTotal"] = total, ["SumMyRank"] = WorldBossRank(account, "sum"), ["SumTotal"] = total };
 		}
 
-		static JsonArray RankList(JsonObject account, string field)
+		static JsonArray RankList(string field)
 		{
-			JsonArray list = new JsonArray();
-			if (WorldBossRanked(account) > 0)
-				list.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["damage"] = Num(account["world_boss"][field]) });
-			return list;
+			return new JsonArray(WorldBossRanked(field).Select((a, i) => (JsonNode)new JsonObject
+			{
+				["rank"] = i + 1, ["nickname"] = Copy(a["account_info"]["nickname"]), ["damage"] = Num(a["world_boss"][field]),
+			}).ToArray());
 		}
 	}
 }
