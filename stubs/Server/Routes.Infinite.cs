@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the infinite tower routes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -11,17 +12,17 @@ namespace GameServerStandIn
 
 		static readonly int infiniteRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
-			// The account's cleared floors per difficulty; the ranking holds the account itself (first of one once it
-			// has cleared a floor of the difficulty, else 0: not ranked).
+			// The account's cleared floors per difficulty; the ranking holds the accounts that cleared a floor of the
+			// difficulty, highest floor first, and the account's place in it (0: not ranked).
 			["/infinitytower"] = (route, account, body) =>
 			{
 				JsonArray floors = InfiniteFloors(account);
 				JsonObject r = Ok(route);
 				r["user_infinitytower"] = Copy(floors);
-				JsonArray normal = InfiniteRanks(account, floors, 1), hard = InfiniteRanks(account, floors, 2);
-				r["normal_ranks"] = normal;
-				r["hard_ranks"] = hard;
-				r["normal_rank"] = normal.Count; r["hard_rank"] = hard.Count;
+				List<JsonObject> normal = InfiniteRanked(1), hard = InfiniteRanked(2);
+				r["normal_ranks"] = InfiniteRanks(normal, 1);
+				r["hard_ranks"] = InfiniteRanks(hard, 2);
+				r["normal_rank"] = normal.IndexOf(account) + 1; r["hard_rank"] = hard.IndexOf(account) + 1;
 				return r;
 			},
 			// The energy cost is the Infinite_Data row's useEnerge.
@@ -82,13 +83,24 @@ namespace GameServerStandIn
 			return account["user_infinitytower"].AsArray();
 		}
 
-		static JsonArray InfiniteRanks(JsonObject account, JsonArray floors, int mapLevel)
+		// The difficulty's last cleared floor of the account, 0 for none.
+		static long InfiniteFloor(JsonObject account, int mapLevel)
 		{
-			JsonArray ranks = new JsonArray();
-			foreach (JsonNode f in floors)
-				if ((int)Num(f["map_level"]) == mapLevel && (int)Num(f["last_clear_floor"]) > 0)
-					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)Num(f["last_clear_floor"]), ["rep_pc_id"] = RepUnit(account) });
-			return ranks;
+			return InfiniteFloors(account).Where(f => Num(f["map_level"]) == mapLevel).Select(f => Num(f["last_clear_floor"])).FirstOrDefault();
+		}
+
+		// The accounts that cleared a floor of the difficulty, the highest first.
+		static List<JsonObject> InfiniteRanked(int mapLevel)
+		{
+			return Accounts.All().Where(a => InfiniteFloor(a, mapLevel) > 0).OrderByDescending(a => InfiniteFloor(a, mapLevel)).ToList();
+		}
+
+		static JsonArray InfiniteRanks(List<JsonObject> ranked, int mapLevel)
+		{
+			return new JsonArray(ranked.Select((a, i) => (JsonNode)new JsonObject
+			{
+				["rank"] = i + 1, ["nickname"] = Copy(a["account_info"]["nickname"]), ["floor"] = InfiniteFloor(a, mapLevel), ["rep_pc_id"] = RepUnit(a),
+			}).ToArray());
 		}
 	}
 }
