@@ -26,6 +26,7 @@ public class BossModeTests
         StartFromReady(GAME_MODE.RAID);
 
         Assert.True(PlayerLoop.RunUntil(() => Town.Shown("StageStarViewPanel"), 6000));
+        Assert.Equal("Water Boss Lv.1", UIMgr.GetUI("StageStarViewPanel").GetComponent<StageStarViewPanel>().TitleLbl.text);
         Assert.Equal(tickets - 1, netData.RaidTicket);
         Assert.Contains(netData.RaidClearList, s => s.stage_id == 3101);
 

@@ -44,14 +44,14 @@ public class StageTests
         Assert.Null(UIMgr.GetUI("StageStarViewPanel"));
     }
 
-    // The ready screen's start with the deck set, past the stage list's lock.
-    static SingleGameInfo StartStage(uint stageId)
+    // The ready screen's start with the deck set, past the stage list's lock, with the friend of the user key (none: "").
+    static SingleGameInfo StartStage(uint stageId, string friend = "")
     {
         Town.Enter();
         if (DataManager.LoadEquipedUnit(GAME_MODE.SINGLE)[0] == 0)
             DataManager.SetEquipedUnit(GAME_MODE.SINGLE, 0, 1);
         DataManager.LoadEquipedUnit(GAME_MODE.SINGLE);
-        FriendTakePanel.StartGame(ReadyPanel.eReadyState.Single, stageId, string.Empty, new List<uint>());
+        FriendTakePanel.StartGame(ReadyPanel.eReadyState.Single, stageId, friend, new List<uint>());
         Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo != null && G_GameInfo.GameInfo.GameLive, 600));
         return (SingleGameInfo)G_GameInfo.GameInfo;
     }
@@ -83,6 +83,30 @@ public class StageTests
         Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 600));
         Assert.Equal("Failed", UIMgr.GetUI("StageStarViewPanel").GetComponent<StageStarViewPanel>().ResultLbl.text);
         Assert.DoesNotContain(Immortal<NetData>.instance.StageClearList, s => s.stage_id == 102 && s.clear_rank > 0);
+        Town.Click("StageStarViewPanel", "TownBtn", 1);
+        Town.Enter();
+    }
+
+    // A friend's unit (Arden's first) waits in the HUD's friend slot; when the leader falls the next unit leads,
+    // and the HUD's leader slot shows it.
+    [Fact]
+    public void TheFriendsUnitWaitsInTheHudAndTheLeaderSlotFollowsTheNextLeader()
+    {
+        Town.Enter();
+        DataManager.SetEquipedUnit(GAME_MODE.SINGLE, 1, 2);
+        SingleGameInfo game = StartStage(102, "u1");
+        DataManager.SetEquipedUnit(GAME_MODE.SINGLE, 1, 0);
+        PlayerController owner = game.FindOwnerPlayerController();
+        PCInfoComponent hud = UIMgr.GetUI("InGame/InGameHUDPanel").GetComponent<InGameHUDPanel>().PartyInfo;
+        Assert.Single(owner.FriendUnits);
+        Assert.Same(owner.FriendUnits[0], hud.friendUIList[0].Unit);
+
+        Assert.True(PlayerLoop.RunUntil(() => owner.Units[0].IsDie, 6000));
+        Assert.Same(owner.Units[1], owner.Leader);
+        Assert.Same(owner.Units[1], hud.allUnitUIList[0].Unit);
+        Assert.True(PlayerLoop.RunUntil(ReviveOffered, 6000));
+        Town.Click("InGame/InGameRevivePanel", "Center/GiveupBtn", 1);
+        Assert.True(PlayerLoop.RunUntil(Town.ResultShown, 600));
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
     }
