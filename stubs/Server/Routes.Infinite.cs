@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the infinite tower routes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -11,17 +12,17 @@ namespace GameServerStandIn
 
 		static readonly int infiniteRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
-			// The account's cleared floors per difficulty; the ranking holds the account itself (first of one once it
-			// has cleared a floor of the difficulty, else 0: not ranked).
+			// The account's cleared floors per difficulty; the ranking holds the accounts that cleared a floor of the
+			// difficulty, highest floor first, and the account's place in it (0: not ranked).
 			["/infinitytower"] = (route, account, body) =>
 			{
 				JsonArray floors = InfiniteFloors(account);
 				JsonObject r = Ok(route);
 				r["user_infinitytower"] = Copy(floors);
-				JsonArray normal = InfiniteRanks(account, floors, 1), hard = InfiniteRanks(account, floors, 2);
-				r["normal_ranks"] = normal;
-				r["hard_ranks"] = hard;
-				r["normal_rank"] = normal.Count; r["hard_rank"] = hard.Count;
+				List<JsonObject> normal = InfiniteRanked(1), hard = InfiniteRanked(2);
+				r["normal_ranks"] = InfiniteRanks(normal, 1);
+				r["hard_ranks"] = InfiniteRanks(hard, 2);
+				r["normal_rank"] = normal.IndexOf(account) + 1; r["hard_rank"] = hard.IndexOf(account) + 1;
 				return r;
 			},
 			// The energy cost is the Infinite_Data row's useEnerge.
@@ -36,25 +37,42 @@ namespace GameServerStandIn
 				account["playing_floor"] = (uint)Num(body["id_ui"]);
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
-			// A cleared floor becomes the difficulty's last cleared floor when it is higher.
+			// A cleared floor pays gold drawn between the row's mingold and maxgold and its account exp, and becomes the
+			// difficulty's last cleared floor when it is higher; its first clear pays the row's first reward mail.
 			["/infinitytower/end"] = (route, account, body) =>
 			{
 				if (account["playing_floor"] == null) return Fail(route, NoInfiniteStage, "no floor started");
 				JsonObject row = TableRow("Infinite_Data", "id_ui", (uint)Num(account["playing_floor"]));
 				account.Remove("playing_floor");
 				JsonObject r = Ok(route);
-				r["user_main_info"] = Copy(account["user_main_info"]);
+				JsonObject info = account["user_main_info"].AsObject();
 				if ((bool)body["clear"])
 				{
+					long gold = Random.Shared.NextInt64(Num(row["mingold_ui"]), Num(row["maxgold_ui"]) + 1);
+					info["gold"] = Num(info["gold"]) + gold;
+					info["account_exp"] = Num(info["account_exp"]) + Num(row["accountExp_ui"]);
+					JsonArray gacha = new JsonArray(new JsonObject { ["gold"] = gold });
 					JsonObject floor = null;
 					foreach (JsonNode f in InfiniteFloors(account))
 						if ((int)Num(f["map_level"]) == (int)Num(row["mapLevel_b"])) floor = f.AsObject();
 					if (floor == null)
 						InfiniteFloors(account).Add(floor = new JsonObject { ["map_level"] = (int)Num(row["mapLevel_b"]), ["last_clear_floor"] = 0, ["last_clear_dt"] = 0 });
-					if ((int)Num(row["level_ui"]) > (int)Num(floor["last_clear_floor"])) floor["last_clear_floor"] = (int)Num(row["level_ui"]);
+					if ((int)Num(row["level_ui"]) > (int)Num(floor["last_clear_floor"]))
+					{
+						floor["last_clear_floor"] = (int)Num(row["level_ui"]);
+						JsonObject mail = MailRow((int)Num(row["firstRewardMailIdx_us"]));
+						if ((int)mail["rewardType_b"] != 7) AddAsset(account, (int)mail["rewardType_b"], (uint)mail["value_ui"]);
+						else
+						{
+							r["user_materials"] = AddMaterial(account, (uint)mail["itemLink_ui"], (long)mail["value_ui"]);
+							gacha.Add(new JsonObject { ["userMaterial"] = new JsonObject { ["material_id"] = Copy(mail["itemLink_ui"]), ["cnt"] = Copy(mail["value_ui"]) } });
+						}
+					}
 					floor["last_clear_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 					r["user_infinitytower"] = Copy(floor);
+					r["gacha"] = new JsonObject { ["listGacha"] = gacha };
 				}
+				r["user_main_info"] = Copy(info);
 				return r;
 			},
 		});
@@ -65,13 +83,24 @@ namespace GameServerStandIn
 			return account["user_infinitytower"].AsArray();
 		}
 
-		static JsonArray InfiniteRanks(JsonObject account, JsonArray floors, int mapLevel)
+		// The difficulty's last cleared floor of the account, 0 for none.
+		static long InfiniteFloor(JsonObject account, int mapLevel)
 		{
-			JsonArray ranks = new JsonArray();
-			foreach (JsonNode f in floors)
-				if ((int)Num(f["map_level"]) == mapLevel && (int)Num(f["last_clear_floor"]) > 0)
-					ranks.Add(new JsonObject { ["rank"] = 1, ["nickname"] = Copy(account["account_info"]["nickname"]), ["floor"] = (int)Num(f["last_clear_floor"]), ["rep_pc_id"] = RepUnit(account) });
-			return ranks;
+			return InfiniteFloors(account).Where(f => Num(f["map_level"]) == mapLevel).Select(f => Num(f["last_clear_floor"])).FirstOrDefault();
+		}
+
+		// The accounts that cleared a floor of the difficulty, the highest first.
+		static List<JsonObject> InfiniteRanked(int mapLevel)
+		{
+			return Accounts.All().Where(a => InfiniteFloor(a, mapLevel) > 0).OrderByDescending(a => InfiniteFloor(a, mapLevel)).ToList();
+		}
+
+		static JsonArray InfiniteRanks(List<JsonObject> ranked, int mapLevel)
+		{
+			return new JsonArray(ranked.Select((a, i) => (JsonNode)new JsonObject
+			{
+				["rank"] = i + 1, ["nickname"] = Copy(a["account_info"]["nickname"]), ["floor"] = InfiniteFloor(a, mapLevel), ["rep_pc_id"] = RepUnit(a),
+			}).ToArray());
 		}
 	}
 }
