@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The deck slots and the owned-unit list of the defence deck screen. ShowList fills the slots with
-/// the deck of the panel's current tab, for the player's team or the viewed opponent (the type).
+/// the deck of the panel's current tab, for the player's team or the viewed opponent (the type); a tap on
+/// an owned unit puts it in or out of the tab's deck (Deck), which the panel's save sends.
 /// </summary>
 public class DeffenseList : ListBase<DeffensePanel>
 {
@@ -13,20 +14,25 @@ public class DeffenseList : ListBase<DeffensePanel>
 
 	private DeffenseSlot.TeamType teamType;
 	private List<NetData.UnitSlotData> UnitDatas = new List<NetData.UnitSlotData>();
+	public List<uint> Deck = new List<uint>();
 
 	public override void ShowList(int type, params object[] args)
 	{
 		teamType = (DeffenseSlot.TeamType)type;
 
-		uint[] deck = DeckGsns();
-		for (int i = 0; i < DeckSlots.Length; i++)
-			DeckSlots[i].Init(i < deck.Length ? deck[i] : 0u, teamType);
+		Deck = new List<uint>(DeckGsns());
+		Deck.RemoveAll(gsn => gsn == 0);
+		ShowDeck();
 
 		UnitDatas.Clear();
 		if (teamType == DeffenseSlot.TeamType.MyTeam)
 		{
 			foreach (NetData.UnitData data in Immortal<NetData>.instance.GetUnitDatas().Values)
-				UnitDatas.Add(NetData.UnitSlotData.CreateSlotData(data, false));
+			{
+				NetData.UnitSlotData slot = NetData.UnitSlotData.CreateSlotData(data, false);
+				slot.bSelected = Deck.Contains(data.pc_gsn);
+				UnitDatas.Add(slot);
+			}
 		}
 		SortUnit(Singleton<SorttingUnit>.instance.SortTabState);
 	}
@@ -42,8 +48,31 @@ public class DeffenseList : ListBase<DeffensePanel>
 		{
 			GameObject go = AddContents(prefab, Grid.transform);
 			go.GetComponent<UnitkeepInvenContent>().Init(UnitDatas[i]);
+			go.GetComponent<UnitkeepInvenContent>().CallBack = OnClickUnit;
 		}
 		Grid.Reposition();
+	}
+
+	// The slots show the deck in order; those past the tab's size stay empty.
+	void ShowDeck()
+	{
+		int size = DeckGsns().Length;
+		for (int i = 0; i < DeckSlots.Length; i++)
+			DeckSlots[i].Init(i < size && i < Deck.Count ? Deck[i] : 0u, teamType);
+	}
+
+	void OnClickUnit(GameObject go)
+	{
+		UnitkeepInvenContent cnt = go.GetComponent<UnitkeepInvenContent>();
+		uint gsn = cnt.SlotData.unitData.pc_gsn;
+		if (cnt.SlotData.bSelected)
+			Deck.Remove(gsn);
+		else if (Deck.Count < DeckGsns().Length)
+			Deck.Add(gsn);
+		else
+			return;
+		cnt.Choice(!cnt.SlotData.bSelected);
+		ShowDeck();
 	}
 
 	uint[] DeckGsns()

@@ -18,6 +18,7 @@ public class DeffensePanel : UIBasePanel
     public DeffenseList deffenselist;
     public GameObject CloseBtn;
     public GameObject QuestionBtn;    
+    public GameObject SaveBtn;
     /// <summary>
     /// These are baselines filled by Set in LateInit and again after each save. Saving only touches
     /// units that differ between a baseline and the matching Deffense* deck.
@@ -64,6 +65,8 @@ public class DeffensePanel : UIBasePanel
             UIEventListener.Get(TabGroup[i]).onClick = OnClickTab;
         }
 
+        UIEventListener.Get(SaveBtn).onClick = OnClickSave;
+
         UIEventListener.Get(QuestionBtn).onClick = (GameObject sender) => {
 
             UIMgr.GoToGameOption( 3, 0 );
@@ -90,8 +93,9 @@ public class DeffensePanel : UIBasePanel
 
         DeffenseData = Immortal<NetData>.instance.pvpDeffenseDeckInfo;
         DeffenseArenaData = Immortal<NetData>.instance.arenaDeffenseDeckInfo;
-        DeffenseGuildData = Immortal<NetData>.instance.GuildDeckData;
-        DeffenseHonorData = Immortal<NetData>.instance.honorDeffenseDeckInfo;
+        // A player who never saved a guild or honor deck has none yet: an empty one.
+        DeffenseGuildData = Immortal<NetData>.instance.GuildDeckData ?? new NetData.GuildDeckInfo();
+        DeffenseHonorData = Immortal<NetData>.instance.honorDeffenseDeckInfo ?? new NetData.HonorDeckInfo();
 
         
         // The highlight uses whatever curTab already holds. Nothing in LateInit resets it.
@@ -400,6 +404,44 @@ public class DeffensePanel : UIBasePanel
 
         Immortal<UIMgr>.instance.OpenToastPanel(LowDataMgr.GetLocale(90502).desc);
         Immortal<UIMgr>.instance.Prev(1);
+    }
+
+    /// <summary>
+    /// Sends the current tab's deck from the list; once the server keeps it, the tab's deck is the
+    /// saved one and its Set*UnitPosition moves the units' bits.
+    /// </summary>
+    void OnClickSave(GameObject sender)
+    {
+        List<uint> deck = new List<uint>(deffenselist.Deck);
+        NetData netData = Immortal<NetData>.instance;
+        switch (curTab)
+        {
+            case TabType.Arena:
+                Singleton<WebSender>.instance.P_ARENA_DECK_SETTING(deck, (res) => { if ((string)res["ecode"] == "0") SetArenaUnitPosition(); });
+                break;
+            case TabType.Guild:
+                Singleton<WebSender>.instance.P_GUILD_DECK(deck, (res) =>
+                {
+                    if ((string)res["ecode"] != "0")
+                        return;
+                    deck.AddRange(new uint[9 - deck.Count]);
+                    DeffenseGuildData = netData.GuildDeckData = new NetData.GuildDeckInfo { guild_pc_gsn_1 = deck[0], guild_pc_gsn_2 = deck[1], guild_pc_gsn_3 = deck[2], guild_pc_gsn_4 = deck[3], guild_pc_gsn_5 = deck[4], guild_pc_gsn_6 = deck[5], guild_pc_gsn_7 = deck[6], guild_pc_gsn_8 = deck[7], guild_pc_gsn_9 = deck[8] };
+                    SetGuildUnitPosition();
+                });
+                break;
+            case TabType.Honor:
+                Singleton<WebSender>.instance.P_HONOR_DECK_SETTING(deck, (res) =>
+                {
+                    if ((string)res["ecode"] != "0")
+                        return;
+                    DeffenseHonorData = netData.honorDeffenseDeckInfo;
+                    SetHonorUnitPosition();
+                });
+                break;
+            default:
+                Singleton<WebSender>.instance.P_PVP_DECK_SETTING(deck, (res) => { if ((string)res["ecode"] == "0") SetUnitPosition(); });
+                break;
+        }
     }
 
     /// <summary>

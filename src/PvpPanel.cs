@@ -93,8 +93,13 @@ public class PvpPanel : UIBasePanel
 				List<uint> units = new List<uint>(Immortal<NetData>.instance.GetUnitDatas().Keys);
 				NetCallBack opened = (res2) =>
 				{
-					if ((string)res2["ecode"] == "0")
-						Main((res3) => ShowMyInfo());
+					if ((string)res2["ecode"] != "0")
+						return;
+					// The deck's units now stand in the mode's defence, as the server placed them.
+					uint bit = (uint)(mode == PvpMode.Honor ? InvenType.HonorDeffense : mode == PvpMode.Arena ? InvenType.ArenaDefense : InvenType.Defense);
+					foreach (uint gsn in units.GetRange(0, System.Math.Min(5, units.Count)))
+						Immortal<NetData>.instance.GetUnitData(gsn).pc_position |= bit;
+					Main((res3) => ShowMyInfo());
 				};
 				if (mode == PvpMode.Honor)
 					Singleton<WebSender>.instance.P_HONOR_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);

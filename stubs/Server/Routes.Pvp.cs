@@ -103,6 +103,10 @@ namespace GameServerStandIn
 			for (int i = 1; i <= 5; i++)
 				deck[kind + "_pc_gsn_" + i] = i <= gsns.Count ? Num(gsns[i - 1]) : 0;
 			account["user_" + kind] = deck;
+			// The deck's units carry the kind's place bit of pc_position (8 pvp, 64 arena, 128 honor), the others lose it.
+			long bit = kind == "pvp" ? 8 : kind == "arena" ? 64 : 128;
+			foreach (JsonNode pc in account["user_pcs"].AsArray())
+				pc["pc_position"] = gsns.Any(g => Num(g) == Num(pc["pc_gsn"])) ? Num(pc["pc_position"]) | bit : Num(pc["pc_position"]) & ~bit;
 			JsonObject r = Ok(route);
 			r["user_" + kind] = Copy(deck);
 			return r;
