@@ -461,6 +461,7 @@ public partial class NetData
 		public uint honor_pc_gsn_3;
 		public uint honor_pc_gsn_4;
 		public uint honor_pc_gsn_5;
+		public int honor_point;
 
 		public void Set(HonorDeckInfo data)
 		{
@@ -471,6 +472,7 @@ public partial class NetData
 			honor_pc_gsn_3 = data.honor_pc_gsn_3;
 			honor_pc_gsn_4 = data.honor_pc_gsn_4;
 			honor_pc_gsn_5 = data.honor_pc_gsn_5;
+			honor_point = data.honor_point;
 		}
 	}
 

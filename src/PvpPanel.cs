@@ -170,7 +170,7 @@ public class PvpPanel : UIBasePanel
 		if (mode == PvpMode.Honor)
 		{
 			MyRankLbl.text = netData.honorMainInfo.my_rank.ToString();
-			MyScoreLbl.text = netData.Honor.ToString();
+			MyScoreLbl.text = netData.honorDeffenseDeckInfo.honor_point.ToString();
 		}
 		else if (mode == PvpMode.Arena)
 		{
