@@ -93,8 +93,8 @@ public class DeffensePanel : UIBasePanel
 
         DeffenseData = Immortal<NetData>.instance.pvpDeffenseDeckInfo;
         DeffenseArenaData = Immortal<NetData>.instance.arenaDeffenseDeckInfo;
-        // A player who never saved a guild or honor deck has none yet: an empty one.
-        DeffenseGuildData = Immortal<NetData>.instance.GuildDeckData ?? new NetData.GuildDeckInfo();
+        DeffenseGuildData = Immortal<NetData>.instance.GuildDeckData;
+        // A player who never opened the honor battle has no honor deck yet: an empty one.
         DeffenseHonorData = Immortal<NetData>.instance.honorDeffenseDeckInfo ?? new NetData.HonorDeckInfo();
 
         

@@ -29,7 +29,7 @@ namespace GameServerStandIn
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["my_rank"] = ranked.IndexOf(account) + 1;
 				// The other accounts with units, each with its defence deck's units.
-				r["target_honor_infos"] = new JsonArray(Accounts.All().Where(a => a != account && a["user_pcs"] is JsonArray pcs && pcs.Count > 0).Select(a =>
+				r["target_honor_infos"] = new JsonArray(Opponents(account, "honor", a => a["user_pcs"] is JsonArray pcs && pcs.Count > 0).Select(a =>
 				{
 					JsonObject deck = PvpDeck("honor", a);
 					List<long> gsns = Enumerable.Range(1, 5).Select(i => Num(deck["honor_pc_gsn_" + i])).Where(g => g != 0).ToList();

@@ -73,11 +73,11 @@ namespace GameServerStandIn
 				r["user_mine"] = Copy(mine);
 				return r;
 			},
-			// A raid: the named user (a revenge), else the first other account that holds a floor.
+			// A raid: the named user (a revenge), else one of the other accounts that hold a floor.
 			["/mine/pvp/match"] = (route, account, body) =>
 			{
 				JsonObject target = body["userkey"] != null ? Accounts.FindByUserKey((string)body["userkey"])
-					: Accounts.All().FirstOrDefault(a => a != account && a["user_mines"] is JsonArray mines && mines.Count > 0);
+					: Opponents(account, "mine", a => a["user_mines"] is JsonArray mines && mines.Count > 0).FirstOrDefault();
 				if (target == null || !(target["user_mines"] is JsonArray)) return Fail(route, MineNoTarget, "no opponent");
 				// A revenge is taken once: its history line can't be revenged again.
 				JsonNode line = (account["mine_historys"] as JsonArray)?.FirstOrDefault(h => body["list_mine_loot_gsn"] != null && Num(h["list_mine_loot_gsn"]) == Num(body["list_mine_loot_gsn"]));

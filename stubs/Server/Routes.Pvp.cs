@@ -39,9 +39,9 @@ namespace GameServerStandIn
 				["/" + kind + "/match"] = (route, account, body) =>
 				{
 					if (account[user] == null) return Fail(route, PvpNoDeck, "no defence deck set");
-					// The named user (a revenge), else the first other account with units.
+					// The named user (a revenge), else one of the other accounts with units.
 					JsonObject target = body["userkey"] != null ? Accounts.FindByUserKey((string)body["userkey"])
-						: Accounts.All().FirstOrDefault(a => a != account && a["user_pcs"] is JsonArray pcs && pcs.Count > 0);
+						: Opponents(account, kind, a => a["user_pcs"] is JsonArray pcs && pcs.Count > 0).FirstOrDefault();
 					if (target == null) return Fail(route, PvpNoTarget, "no opponent");
 					account[kind + "_target"] = Accounts.UserKey(target);
 
@@ -78,11 +78,20 @@ namespace GameServerStandIn
 					account.Remove(kind + "_target");
 					bool win = body["win"] != null && (bool)body["win"];
 
-					// The score moves by the config's point, the streak counts wins in a row.
-					JsonObject deck = account[user].AsObject();
-					long change = (long)ConfigValue(kind == "pvp" ? "Pvp_LowRank_Point" : "PvpArena_LowRank_Point");
+					// The score moves by the config's point as the result screen counts it (the LowRank point for the better
+					// ranked side's win or the other's loss, else the HighRank one), the defender's the other way; the streak
+					// counts wins in a row.
+					List<JsonObject> ranked = PvpRanked(kind);
+					string config = kind == "pvp" ? "Pvp_" : "PvpArena_";
+					long change = (long)ConfigValue(config + ((ranked.IndexOf(account) < ranked.IndexOf(target)) == win ? "LowRank_Point" : "HighRank_Point"));
+					JsonObject deck = account[user].AsObject(), targetDeck = (target[user] ??= PvpDeck(kind, target)).AsObject();
 					deck[point] = Math.Max(0, Num(deck[point]) + (win ? change : -change));
+					targetDeck[point] = Math.Max(0, Num(targetDeck[point]) + (win ? -change : change));
 					deck["winning_streak_cnt"] = win ? Num(deck["winning_streak_cnt"]) + 1 : 0;
+					// The honor the result screen shows: the PvPHonor_Point row of the streak for a win, the defeat point for a loss.
+					account["user_main_info"]["honor_point"] = Num(account["user_main_info"]["honor_point"]) + (win
+						? Num(Table("PvPHonor_Point").Where(h => Num(h["winningStreak_ui"]) <= Num(deck["winning_streak_cnt"])).OrderBy(h => Num(h["winningStreak_ui"])).Last()["point_ui"])
+						: (long)ConfigValue(config + "Defeat_Point"));
 					PvpHistory(kind, account, target, win);
 					PvpHistory(kind, target, account, !win);
 
@@ -121,6 +130,14 @@ namespace GameServerStandIn
 			for (int i = 1; i <= 5; i++)
 				deck[kind + "_pc_gsn_" + i] = i <= pcs.Count ? Num(pcs[i - 1]["pc_gsn"]) : 0;
 			return deck;
+		}
+
+		static readonly Random matchDraw = new Random();
+
+		// The other accounts a match may meet (can): those that set the kind's defence deck first, each part drawn in a random order.
+		static List<JsonObject> Opponents(JsonObject account, string kind, Func<JsonObject, bool> can)
+		{
+			return Accounts.All().Where(a => a != account && can(a)).OrderBy(a => a["user_" + kind] == null).ThenBy(a => matchDraw.Next()).ToList();
 		}
 
 		// The accounts with a defence deck, highest score first.
