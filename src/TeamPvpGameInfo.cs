@@ -60,9 +60,11 @@ public class TeamPvpGameInfo : GameInfoBase
 		return FindPlayerController((int)TEAM_TYPE.NPC);
 	}
 
+	// Both sides fight by themselves, as in PVPGameInfo.
 	public override void GameStart()
 	{
 		base.GameStart();
+		AutoMode = true;
 
 		foreach (PlayerController ctlr in playerControllers.Values)
 		{
@@ -130,6 +132,7 @@ public class TeamPvpGameInfo : GameInfoBase
 	public override void EndGame(bool isSuccess)
 	{
 		base.EndGame(isSuccess);
+		UIMgr.Close("TeamPvpHudPanel");
 
 		Singleton<WebSender>.instance.P_ARENA_END(isSuccess, playingTime, (response) =>
 		{
