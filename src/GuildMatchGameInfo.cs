@@ -546,6 +546,9 @@ public class GuildMatchGameInfo : GameInfoBase
                     controller = GetEnemyPlayerController();
                 }
                 PlayerAllDeadCheck(removedUnit.TeamID,() => {
+                    // The wiped side's last round is counted here: NextRoundCheck counts it 3 s after the fall,
+                    // when this end has come first.
+                    if (removedUnit.TeamID == myTID) LoseCnt++; else WinCnt++;
                     isGameEnd = true;
                     PrepareEndGame(WinCnt > LoseCnt);
                     EndGame(WinCnt > LoseCnt);
