@@ -28,6 +28,8 @@ public class BuildMineInfoReceiver : ProtocolModel
 			for (int i = 0; i < target_pcs.Count; i++)
 				Immortal<NetData>.instance.MatchMineUnitInfoDic[target_pcs[i].pc_gsn] = target_pcs[i];
 		}
+		// The guards are the expedition's opponent, whose slots read the target's unit data.
+		Immortal<NetData>.instance.SetTargetUnitData(target_pcs, null, null);
 		if (mine_historys != null)
 		{
 			MineHistoryGroup group = new MineHistoryGroup();

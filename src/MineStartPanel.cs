@@ -89,7 +89,7 @@ public class MineStartPanel : UIBasePanel
 					Immortal<NetData>.instance.MineMatchCount++;
 					UIMgr.Open("QuarryPanel", eQuarryType.TARGET);	
 					_UICameraEvent.SetEnd(); 
-					NGUITools.SetLayer(StructureBase.SelectBuild, 0);
+					if(StructureBase.SelectBuild != null) NGUITools.SetLayer(StructureBase.SelectBuild, 0);
 					Immortal<NetData>.instance.MineStartTime = LowDataMgr.GetConfigValue("Build_Mine_Start_time");
 					Hide();
 				}
