@@ -15,7 +15,7 @@ public class HonorTests
 		// The first visit registers the player's units as the honor defence deck.
 		Assert.NotEqual(0u, Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1);
 		Town.Click("Pvp/PvpPanel", "MatchBtn");
-		Assert.Equal("Arden", Immortal<NetData>.instance.targetHonorInfo.nickname);
+		Assert.NotEqual(Immortal<NetData>.instance.Nickname, Immortal<NetData>.instance.targetHonorInfo.nickname);
 		Assert.NotEmpty(Immortal<NetData>.instance.targetHonorInfo.target_pcs);
 		Assert.True(UIMgr.GetUI("Pvp/PvpPanel").transform.Find("StartBtn").gameObject.activeSelf);
 
@@ -32,6 +32,7 @@ public class HonorTests
 		Assert.True(ranking.rankInfoList.Count >= 2);
 		Assert.True(ranking.rankInfoList[0].score >= ranking.rankInfoList[1].score);
 		Assert.Equal(Immortal<NetData>.instance.Nickname, ranking.rankInfoList[ranking.my_rank - 1].nickname);
+		Assert.Equal(ranking.rankInfoList[ranking.my_rank - 1].score.ToString(), UIMgr.GetUI("Pvp/PvpPanel").transform.Find("MyScoreLbl").GetComponent<UILabel>().text);
 		Assert.Equal(ranking.rankInfoList.Count, UIMgr.GetUI("Pvp/PvpPanel").transform.Find("Ranking/Grid").childCount);
 		Town.Click("Pvp/PvpPanel", "CloseBtn");
 	}

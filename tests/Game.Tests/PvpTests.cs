@@ -14,12 +14,19 @@ public class PvpTests
 		// The first visit registers the defence deck, so the player is ranked.
 		Assert.NotEqual(0u, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_1);
 		Assert.Equal(1000, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
-		// The defence deck screen shows that deck in its slots.
+		// The defence deck screen shows that deck in its slots; a tap on a deck unit takes it out, the save keeps the rest.
 		Town.Click("Pvp/PvpPanel", "DeckBtn");
 		Assert.Equal(Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_1, UIMgr.GetUI("DeffensePanel").transform.Find("DeffenseList/Deck/Slot0").GetComponent<DeffenseSlot>().unitGsn);
-		Town.Click("DeffensePanel", "CloseBtn");
+		Town.Click("DeffensePanel", "DeffenseList/ScrollView/Grid/UnitkeepInvenContent(Clone)");
+		Town.Click("DeffensePanel", "SaveBtn");
+		Assert.Equal(0u, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_3);
+		Assert.NotEqual(0u, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_pc_gsn_2);
+		Assert.False(Town.Shown("DeffensePanel"));
 		Town.Click("Pvp/PvpPanel", "MatchBtn");
-		Assert.Equal("Arden", Immortal<NetData>.instance.pvpTargetInfo.target_nickname);
+		// The opponent is another account of the server: an earlier player with a defence deck first.
+		string target = Immortal<NetData>.instance.pvpTargetInfo.target_nickname;
+		Assert.NotEqual(Immortal<NetData>.instance.Nickname, target);
+		uint honor = Immortal<NetData>.instance.Honor;
 		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
 
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
@@ -28,12 +35,18 @@ public class PvpTests
 		Assert.NotNull(game.GetComponent<PvpAI>());
 
 		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 20000));
-		string mine = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
-		Assert.Equal(mine == "WIN" ? 1020 : 980, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
-
+		// The points and honor the result shows are those the server added, the opponent's too.
+		Transform result = UIMgr.GetUI("PvpResultPanel").transform;
+		Assert.Equal(Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point.ToString(), result.Find("WinPointValueLabel_Win").GetComponent<UILabel>().text.Split('(')[0]);
+		Assert.Equal(honor + uint.Parse(result.Find("HonorValueLabel").GetComponent<UILabel>().text.TrimStart('+')), Immortal<NetData>.instance.Honor);
+		string theirs = result.Find("WinPointValueLabel_Lose").GetComponent<UILabel>().text.Split('(')[0];
 		Town.Click("PvpResultPanel", "TownButton", 1);
 		Town.Enter();
 		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
+		bool ranked = false;
+		Singleton<WebSender>.instance.P_PVP_MAIN((res) => ranked = true);
+		Assert.True(PlayerLoop.RunUntil(() => ranked, 300));
+		Assert.Equal(theirs, Immortal<NetData>.instance.pvpMainInfo.rankInfoList.Find(r => r.nickname == target).score.ToString());
 	}
 
 	[Fact]
@@ -47,7 +60,10 @@ public class PvpTests
 		Town.Click("Guild/MyGuildPanel", "InfoMenu/GuildWar");
 		Town.Click("Guild/GuildWarPanel", "Areas/Page1/Area1");
 		Town.Click("Guild/GuildWarCampsPanel", "Camps/Page1/Camp2");
-		Town.Click("Guild/GuildAtkDeckSetPanel", "DeckList/ScrollView/Grid/Slot(Clone)");
+		// Three units attack the camp's one bot.
+		Transform grid = UIMgr.GetUI("Guild/GuildAtkDeckSetPanel").transform.Find("DeckList/ScrollView/Grid");
+		for (int i = 0; i < 3; i++)
+			UICamera.Click(grid.GetChild(i).gameObject);
 		Town.Click("Guild/GuildAtkDeckSetPanel", "DeckList/SaveBtn", 1);
 
 		// The land's bot units defend the camp nobody holds.
@@ -58,6 +74,9 @@ public class PvpTests
 		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("Guild/GuildWarResultPanel"), 20000));
 		Transform labels = UIMgr.GetUI("Guild/GuildWarResultPanel").transform.Find("Labels");
 		Assert.Equal("NPC", labels.Find("t_nameLbl").GetComponent<UILabel>().text);
+		// Wiping the camp's defender wins its last round, and with it the match.
+		Assert.Equal(0, game.GetEnemyPlayerController().AliveCount());
+		Assert.Equal("WIN", labels.Find("m_resultLbl").GetComponent<UILabel>().text);
 		Assert.Equal(Immortal<NetData>.instance.Nickname, labels.Find("m_nameLbl").GetComponent<UILabel>().text);
 
 		Town.Click("Guild/GuildWarResultPanel", "GoTownBtn");
@@ -82,11 +101,13 @@ public class PvpTests
 		TeamPvpGameInfo game = (TeamPvpGameInfo)G_GameInfo.GameInfo;
 		// Only each side's first unit is on the field at the start.
 		Assert.False(game.GetEnemyPlayerController().Units[1].gameObject.activeSelf);
-		Assert.Equal("Arden", UIMgr.GetUI("TeamPvpHudPanel").GetComponent<TeamPvpHudPanel>().targetNameLbl.text);
+		Assert.Equal(Immortal<NetData>.instance.arenaTargetInfo.target_nickname, UIMgr.GetUI("TeamPvpHudPanel").GetComponent<TeamPvpHudPanel>().targetNameLbl.text);
 
 		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 20000));
-		string mine = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
-		Assert.Equal(mine == "WIN" ? 1020 : 980, Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point);
+		// The player's units fight too: the opponent's took damage; the HUD is gone under the result.
+		Assert.Contains(game.GetEnemyPlayerController().Units, u => u.CharInfo.Hp < u.CharInfo.MaxHp);
+		Assert.False(Town.Shown("TeamPvpHudPanel"));
+		Assert.Equal(Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point.ToString(), UIMgr.GetUI("PvpResultPanel").transform.Find("WinPointValueLabel_Win").GetComponent<UILabel>().text.Split('(')[0]);
 		Town.Click("PvpResultPanel", "TownButton", 1);
 		Town.Enter();
 	}

@@ -28,7 +28,10 @@ public class QuarryTests
 	{
 		Town.Enter();
 		double energy = Net.Energy;
+		Net.ClearTargetUnitDatas();
 		SetExpedition(1);
+		// The floor's guard the server names stands in the enemy slot.
+		Assert.NotEqual(0u, UIMgr.GetUI("QuarrySettingPanel").transform.Find("EnermyRoot1").GetComponent<DeffenseSlot>().unitGsn);
 		Town.Click("QuarrySettingPanel", "StartButton", 1);
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
 		Assert.Equal(ePVPTYPE.MINE, PVPGameInfo.PvpType);
@@ -75,7 +78,7 @@ public class QuarryTests
 		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
 		Town.Click("QuarryPanel", "RaidBtn");
 		Town.Click("MineStartPanel", "SeachButton");
-		Assert.Equal("Arden", Net.MatchTargetName);
+		Assert.NotEqual(Net.Nickname, Net.MatchTargetName);
 		Assert.True(Net.MatchMineInfoDic.ContainsKey(1));
 		Assert.True(UIMgr.GetUI("QuarryPanel").transform.Find("Floor1/StartBtn").gameObject.activeSelf);
 		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("Floor2/StartBtn").gameObject.activeSelf);
