@@ -49,6 +49,10 @@ namespace GameServerStandIn
 			["/guild/deck"] = (route, account, body) =>
 			{
 				account["guild_deck"] = Copy(body["pc_gsn_arr"]);
+				// The guild defence deck /main hands out (guild_pc_gsn_1..9).
+				JsonArray gsns = body["pc_gsn_arr"] as JsonArray ?? new JsonArray();
+				account["user_guild_deck"] = new JsonObject(Enumerable.Range(1, 9).Select(i => KeyValuePair.Create("guild_pc_gsn_" + i, (JsonNode)(i <= gsns.Count ? Num(gsns[i - 1]) : 0))));
+				PlaceDeck(account, gsns, 32);
 				return Ok(route);
 			},
 			["/guild/war/attack"] = (route, account, body) =>

@@ -112,13 +112,17 @@ namespace GameServerStandIn
 			for (int i = 1; i <= 5; i++)
 				deck[kind + "_pc_gsn_" + i] = i <= gsns.Count ? Num(gsns[i - 1]) : 0;
 			account["user_" + kind] = deck;
-			// The deck's units carry the kind's place bit of pc_position (8 pvp, 64 arena, 128 honor), the others lose it.
-			long bit = kind == "pvp" ? 8 : kind == "arena" ? 64 : 128;
-			foreach (JsonNode pc in account["user_pcs"].AsArray())
-				pc["pc_position"] = gsns.Any(g => Num(g) == Num(pc["pc_gsn"])) ? Num(pc["pc_position"]) | bit : Num(pc["pc_position"]) & ~bit;
+			PlaceDeck(account, gsns, kind == "pvp" ? 8 : kind == "arena" ? 64 : 128);
 			JsonObject r = Ok(route);
 			r["user_" + kind] = Copy(deck);
 			return r;
+		}
+
+		// A defence deck's units carry its place bit of pc_position (8 pvp, 32 guild, 64 arena, 128 honor), the others lose it.
+		static void PlaceDeck(JsonObject account, JsonArray gsns, long bit)
+		{
+			foreach (JsonNode pc in account["user_pcs"].AsArray())
+				pc["pc_position"] = gsns.Any(g => Num(g) == Num(pc["pc_gsn"])) ? Num(pc["pc_position"]) | bit : Num(pc["pc_position"]) & ~bit;
 		}
 
 		// An account's defence deck: the one it set, else its first five units.
