@@ -46,8 +46,8 @@ namespace GameServerStandIn
 				r["user_build"] = Copy(build);
 				return r;
 			},
-			// summonType 1 calls one hero for Summon_Ruby_Cost, 2 calls ten for Summon_Ruby_Ten_Cost (Config_Data); the
-			// heroes are the Unit_Data rows in table order.
+			// summonType 1 calls one hero for Summon_Ruby_Cost, 2 calls ten for Summon_Ruby_Ten_Cost (Config_Data); each
+			// hero is a Unit_Data row drawn at random (the table gives no rates, so each row is as likely).
 			["/build/summon"] = (route, account, body) =>
 			{
 				int type = (int)body["summonType"];
@@ -60,7 +60,7 @@ namespace GameServerStandIn
 				JsonArray list = new JsonArray();
 				for (int i = 0; i < (type == 2 ? 10 : 1); i++)
 				{
-					list.Add(new JsonObject { ["reward_type"] = 1, ["userPc"] = AddUnit(account, (uint)units[i % units.Count]["id_ui"]) });
+					list.Add(new JsonObject { ["reward_type"] = 1, ["userPc"] = AddUnit(account, (uint)units[Random.Shared.Next(units.Count)]["id_ui"]) });
 				}
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
@@ -117,7 +117,11 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				foreach (JsonNode unit in account["user_pcs"].AsArray())
 				{
-					if ((long)unit["pc_gsn"] == (long)ground[slot]["pc_gsn"]) r["user_pc"] = Copy(unit);
+					if ((long)unit["pc_gsn"] != (long)ground[slot]["pc_gsn"]) continue;
+					// The hero gains its Unit_Exp row's levelUpExp: the row of its grade and level (the first not yet reached).
+					JsonNode exp = Row("Unit_Exp", e => (int)e["grade_b"] == (int)unit["star_grade"] && (long)e["levelUpTotalExp_ui"] > (long)unit["pc_exp"]);
+					if (exp != null) unit["pc_exp"] = (long)unit["pc_exp"] + (long)exp["levelUpExp_ui"];
+					r["user_pc"] = Copy(unit);
 				}
 				return r;
 			},
@@ -152,11 +156,14 @@ namespace GameServerStandIn
 				r["user_pc"] = AddUnit(account, (uint)product["itemLink_ui"]);
 				return r;
 			},
-			// The free daily prayer wins the first Gacha_Pray row; a gold or ruby prize is added to the account.
+			// The free daily prayer wins a Gacha_Pray row drawn at random (won is its place, from 1); a gold or ruby prize
+			// is added to the account.
 			["/build/pray"] = (route, account, body) =>
 			{
 				JsonObject build = Building(account, 1071);
-				JsonNode prize = Row("Gacha_Pray", r => true);
+				JsonArray prizes = Table("Gacha_Pray");
+				int won = Random.Shared.Next(prizes.Count);
+				JsonNode prize = prizes.Count == 0 ? null : prizes[won];
 				if (build == null || prize == null)
 					return Fail(route, NoBuilding, "no prayer altar");
 				build["building_value_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -164,7 +171,7 @@ namespace GameServerStandIn
 				if (field != null)
 					account["user_main_info"][field] = (long)account["user_main_info"][field] + (long)prize["count_ui"];
 				JsonObject r = Ok(route);
-				r["won"] = 1;
+				r["won"] = won + 1;
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				return r;
 			},

@@ -143,21 +143,20 @@ public class BuildingTests
 		PlaceTown(1071);
 		Town.Click("VillagePanel", "BuildMenu/EnterBtn", 0);
 		Screen<HopePanel>("HopePanel");
-		uint gold = Net.Gold;
-		GachaLowData.PrayInfo prize = LowDataMgr.GetPrayInfos()[0];
+		uint gold = Net.Gold, cash = Net.Cash;
 
 		Town.Click("HopePanel", "GatchButton", 0);
 		HopeResultPanel result = Screen<HopeResultPanel>("HopeResultPanel");
-		Assert.Equal(0, BuildPray.SelectIdx);
+		GachaLowData.PrayInfo prize = LowDataMgr.GetPrayInfos()[BuildPray.SelectIdx];
 		Assert.Equal(prize.icon, result.ItemSprite.spriteName);
-		Assert.Equal(gold + prize.count, Net.Gold);
+		Assert.Equal(gold + cash + prize.count, Net.Gold + Net.Cash);
 		Assert.NotEqual(0ul, Net.GetBuildData(1071).building_value_dt);
 
 		// The day's free prayer is used: another spin only shows a popup.
 		Town.Click("HopeResultPanel", "SuccessButton", 10);
 		Town.Click("HopePanel", "GatchButton", 10);
 		Assert.NotNull(UIMgr.GetUI("Popup/PopupBase"));
-		Assert.Equal(gold + prize.count, Net.Gold);
+		Assert.Equal(gold + cash + prize.count, Net.Gold + Net.Cash);
 		Town.Click("Popup/PopupBase", "OkBtn", 10);
 
 		Town.Click("HopePanel", "CloseButton", 10);
@@ -217,6 +216,7 @@ public class BuildingTests
 			if (!Net.BuildTrains.Exists(t => t.pc_gsn == unit)) gsn = unit;
 		}
 		int trainings = Net.BuildTrains.Count;
+		uint exp = Net.GetUnitData(gsn).pc_exp;
 
 		Town.Click("UnitTrainningPanel", "List/Grid/Unit_" + gsn + "/TrainBtn", 0);
 		Assert.True(PlayerLoop.RunUntil(() => Net.BuildTrains.Count == trainings + 1, 3000));
@@ -226,7 +226,7 @@ public class BuildingTests
 
 		Town.Click("UnitTrainningPanel", "List/Grid/Unit_" + gsn + "/CompleteBtn", 0);
 		Assert.True(PlayerLoop.RunUntil(() => Net.BuildTrains.Count == trainings, 3000));
-		Assert.NotNull(Net.GetUnitData(gsn));
+		Assert.True(Net.GetUnitData(gsn).pc_exp > exp, "the training gives the hero its exp row's levelUpExp");
 
 		Town.Click("UnitTrainningPanel", "CloseBtn", 10);
 		Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
