@@ -108,6 +108,16 @@ public class SocialTests
             Assert.Equal("[Other]", row.ChatNickLbl.text);
             Assert.Equal("hello", row.ChatMsgLbl.text);
 
+            // A line that links an item (an enchant's announcement) opens the item's view from its name.
+            other.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes("{\"type\":5,\"userkey\":\"other\",\"nickname\":\"Other\",\"itemData\":{\"item_id\":10001,\"star_grade\":5,\"enchant_grade\":3}}")),
+                WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+            Assert.True(PlayerLoop.RunUntil(() => chat.ChatGrid.transform.childCount == rows + 2, 600));
+            UICamera.Click(chat.ChatGrid.transform.GetChild(rows + 1).GetComponent<ChatContent>().ItemNameLbl.gameObject);
+            PlayerLoop.RunFrames(5);
+            ForgeResultPanel forge = UIMgr.GetUI("Forge/ForgeResultPanel").GetComponent<ForgeResultPanel>();
+            Assert.Equal("+3 " + LowDataMgr.GetLocale(LowDataMgr.GetEquipmentData(10001).stringId).title, forge.ItemNameLabel.text);
+            forge.Close();
+
             // The sender's name opens the user's panel; blocking there hides the sender's next lines.
             UICamera.Click(row.ChatNickLbl.gameObject);
             PlayerLoop.RunFrames(5);
@@ -115,7 +125,7 @@ public class SocialTests
             Assert.True(ChatData.ChatBlackList.Exists(u => u.userkey == "other"));
             say("again");
             PlayerLoop.RunFrames(60);
-            Assert.Equal(rows + 1, chat.ChatGrid.transform.childCount);
+            Assert.Equal(rows + 2, chat.ChatGrid.transform.childCount);
         }
         ChatData.ChatBlackList.RemoveAll(u => u.userkey == "other");
         UIMgr.GetUI("Chatting/ChattingInfoPanel").GetComponent<UIBasePanel>().Close();
