@@ -7,6 +7,14 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
+        // The ray from the camera through a point of the Screen, for a perspective view of fieldOfView (vertical).
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float tan = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            Vector3 view = new Vector3((position.x / Screen.width * 2f - 1f) * tan * Screen.width / Screen.height, (position.y / Screen.height * 2f - 1f) * tan, 1f);
+            return new Ray(transform.position, transform.rotation * view);
+        }
+
         // The first enabled camera tagged "MainCamera" on an active object.
         public static Camera main
         {

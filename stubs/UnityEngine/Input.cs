@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's Input, Touch and KeyCode: this host has no touch screen or key input, so nothing is ever pressed.
+// Stand-in for UnityEngine's Input, Touch and KeyCode: this host has no touch screen or key input; the mouse's first button and
+// position are what a test sets (mouseHeld, mousePosition), its press and release the frames that state changed.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -29,5 +30,15 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => false;
         public static float GetAxis(string axisName) => 0f;
+
+        public static Vector3 mousePosition { get; set; }
+        public static bool mouseHeld { get; set; }
+        static bool heldLastFrame;
+        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
+        public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !heldLastFrame;
+        public static bool GetMouseButtonUp(int button) => button == 0 && !mouseHeld && heldLastFrame;
+
+        // Run by the frame loop at a frame's end.
+        internal static void EndFrame() { heldLastFrame = mouseHeld; }
     }
 }

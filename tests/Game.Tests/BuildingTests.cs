@@ -39,8 +39,13 @@ public class BuildingTests
 			CloseDaysPopups(null);
 			Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		}
+		// A tap at the screen's middle on the building's collider, set in front of the main camera: InputManager hands it on.
 		StructureBase building = mgr.CreateBuildDic[buildId]._base;
-		building.InputEvent(new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.CLICK });
+		building.transform.position = Camera.main.transform.position + Camera.main.transform.forward * 20f;
+		Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0f);
+		Input.mouseHeld = true;
+		PlayerLoop.RunFrames(1);
+		Input.mouseHeld = false;
 		PlayerLoop.RunFrames(10);
 		VillagePanel village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
 		Assert.True(village.BuildMenu.activeSelf);

@@ -30,6 +30,7 @@ namespace UnityEngine
             RunDestroys();
             SceneManagement.SceneManager.ProcessPending();
             objects.RemoveAll(g => !g.live);
+            Input.EndFrame();
         }
 
         public static void RunFrames(int frames)
