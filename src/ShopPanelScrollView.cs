@@ -96,7 +96,7 @@ public class ShopPanelScrollView : MonoBehaviour
 			OpenPopup(select);
 	}
 
-	// The store category each tab lists (the Honor tab's goods are not store rows).
+	// The store category each tab lists.
 	static readonly Dictionary<ShopType, eShopCategory> TabCategory = new Dictionary<ShopType, eShopCategory>
 	{
 		{ ShopType.Cash, eShopCategory.CASH_SHOP },
@@ -104,6 +104,7 @@ public class ShopPanelScrollView : MonoBehaviour
 		{ ShopType.InGame, eShopCategory.INGAME_SHOP },
 		{ ShopType.Package, eShopCategory.PACKAGE_SHOP },
 		{ ShopType.Sapphire, eShopCategory.GUILD_SHOP },
+		{ ShopType.Honor, eShopCategory.HONOR_SHOP },
 	};
 
 	// The section of the cash shop a product belongs to, by what it sells (ShopPopupPanel's icons).

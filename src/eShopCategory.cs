@@ -9,4 +9,5 @@ public enum eShopCategory : uint
 	SPECIAL_SHOP = 3,
 	INGAME_SHOP = 4,
 	PACKAGE_SHOP = 5,
+	HONOR_SHOP = 6,
 }

@@ -51,6 +51,27 @@ public class ShopTests
 		Assert.Equal((gold - 500).ToString("N0"), UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>().GoldLbl.text);
 	}
 
+	// Every tab lists its goods (the Build tab the buildings with a stat option); the Honor tab's Energy x30 is paid in honor.
+	[Fact]
+	public void EachTabListsItsGoodsAndTheHonorTabSellsForHonor()
+	{
+		Town.Enter();
+		uint honor = Net.Honor, energy = Net.userInfo.energy;
+		Town.Click("VillagePanel", "VillageMenu/ShopBtn");
+		foreach (string tab in new[] { "Build", "Special", "Package", "Sapphire", "Honor" })
+		{
+			Town.Click("Shop/ShopPanel", "TabGroup/" + tab);
+			Assert.NotNull(UIMgr.GetUI("Shop/ShopPanel").transform.Find("ScrollView/Grid/Slot0"));
+		}
+
+		Town.Click("Shop/ShopPanel", "ScrollView/Grid/Slot0");
+		Town.Click("Shop/ShopPopupPanel", "BuyButton");
+		Assert.Equal("The purchase is complete.", Message());
+		Assert.Equal(honor - 50, Net.Honor);
+		Assert.Equal(energy + 30, Net.userInfo.energy);
+		CloseMessageAndLeave();
+	}
+
 	[Fact]
 	public void BuyingWithTooLittleGoldShowsTheShortfallAndSendsNothing()
 	{
