@@ -58,7 +58,11 @@ public class ShopTests
 		Town.Enter();
 		uint honor = Net.Honor, energy = Net.userInfo.energy;
 		Town.Click("VillagePanel", "VillageMenu/ShopBtn");
-		foreach (string tab in new[] { "Build", "Special", "Package", "Sapphire", "Honor" })
+		Town.Click("Shop/ShopPanel", "TabGroup/Build");
+		Town.Click("Shop/ShopPanel", "ScrollView/Grid/Slot0");
+		Assert.Equal("Ready to buy", UIMgr.GetUI("Shop/ShopPopupPanel").GetComponent<ShopPopupPanel>().ItemBuyTypeLbl.text);
+		Town.Click("Shop/ShopPopupPanel", "CloseButton");
+		foreach (string tab in new[] { "Special", "Package", "Sapphire", "Honor" })
 		{
 			Town.Click("Shop/ShopPanel", "TabGroup/" + tab);
 			Assert.NotNull(UIMgr.GetUI("Shop/ShopPanel").transform.Find("ScrollView/Grid/Slot0"));
