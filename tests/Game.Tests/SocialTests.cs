@@ -112,7 +112,9 @@ public class SocialTests
             other.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes("{\"type\":5,\"userkey\":\"other\",\"nickname\":\"Other\",\"itemData\":{\"item_id\":10001,\"star_grade\":5,\"enchant_grade\":3}}")),
                 WebSocketMessageType.Text, true, CancellationToken.None).Wait();
             Assert.True(PlayerLoop.RunUntil(() => chat.ChatGrid.transform.childCount == rows + 2, 600));
-            UICamera.Click(chat.ChatGrid.transform.GetChild(rows + 1).GetComponent<ChatContent>().ItemNameLbl.gameObject);
+            ChatContent itemRow = chat.ChatGrid.transform.GetChild(rows + 1).GetComponent<ChatContent>();
+            Assert.Equal("[Other]'s", itemRow.Msg1Lbl.text);
+            UICamera.Click(itemRow.ItemNameLbl.gameObject);
             PlayerLoop.RunFrames(5);
             ForgeResultPanel forge = UIMgr.GetUI("Forge/ForgeResultPanel").GetComponent<ForgeResultPanel>();
             Assert.Equal("+3 " + LowDataMgr.GetLocale(LowDataMgr.GetEquipmentData(10001).stringId).title, forge.ItemNameLabel.text);
