@@ -37,16 +37,21 @@ public class BuildingTests
 			Assert.True(PlayerLoop.RunUntil(() => mgr.IsLoadSuccess, 600));
 			PlayerLoop.RunFrames(90);
 			CloseDaysPopups(null);
+			// An earlier test's friend showdown comes back to the friend's town (whose buildings hide these): home first.
+			if (VillagePanel.curVillage == VillagePanel.eVillage.FriendMenu)
+				Town.Click("VillagePanel", "FriendMenu/HomeBtn", 30);
 			Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
 		}
 		// A tap at the screen's middle on the building's collider, set in front of the main camera: InputManager hands it on.
 		StructureBase building = mgr.CreateBuildDic[buildId]._base;
+		Vector3 at = building.transform.position;
 		building.transform.position = Camera.main.transform.position + Camera.main.transform.forward * 20f;
 		Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0f);
 		Input.mouseHeld = true;
 		PlayerLoop.RunFrames(1);
 		Input.mouseHeld = false;
 		PlayerLoop.RunFrames(10);
+		building.transform.position = at;
 		VillagePanel village = UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>();
 		Assert.True(village.BuildMenu.activeSelf);
 		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetBuildData(buildId).stringId).title, village.BuildNameLbl.text);
