@@ -155,6 +155,7 @@ namespace GameServerStandIn
 				guild["guild_gold"] = Num(guild["guild_gold"]) + gold;
 				JsonObject me = Member(guild, Accounts.UserKey(account));
 				me["donation_amount"] = Num(me["donation_amount"]) + gold;
+				me["contribution_point"] = Num(me["contribution_point"]) + (long)(gold * ConfigValue("Guild_DonationPoint_GuildGold") / 1000000);
 				me["last_donation_dt"] = Now();
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_main_info"] = Copy(account["user_main_info"]);

@@ -31,6 +31,12 @@ public class GuildTests
         Assert.Equal((int)GuildMemberPosition.Master, net.MyGuildInfoData.myGuildData.guild_position);
         Assert.Equal(gold - (long)LowDataMgr.GetConfigValue("Guild_Make_Gold"), (long)net.Gold);
 
+        // Two donations raise the donor's contribution on the server: the guild's info hands it back.
+        bool given = false;
+        Singleton<WebSender>.instance.P_GUILD_CONTRIBUTION(100, (r) => Singleton<WebSender>.instance.P_GUILD_CONTRIBUTION(100, (r2) => Singleton<WebSender>.instance.P_GUILD_INFO((r3) => given = true)));
+        Assert.True(PlayerLoop.RunUntil(() => given, 600));
+        Assert.Equal((uint)(200 * LowDataMgr.GetConfigValue("Guild_DonationPoint_GuildGold") / 1000000), net.MyGuildInfoData.myGuildData.contribution_point);
+
         // The info tab's defence button shows the guild's defence deck: the deck screen on its guild tab.
         Town.Click("Guild/MyGuildPanel", "InfoMenu/DefenseBtn");
         Assert.Equal(DeffensePanel.TabType.Guild, UIMgr.GetUI("Guild/GuildDefenseDeckPanel").GetComponent<DeffensePanel>().curTab);
