@@ -41,15 +41,16 @@ namespace GameServerStandIn
 				long territory = Num(body["territory_id"]);
 				JsonObject r = Ok(route);
 				r["battle_camps"] = Camps(territory);
-				r["defence_camps"] = new JsonArray();
+				r["defence_camps"] = Camps(territory);
 				r["ranks"] = new JsonArray(warCamps.Where(c => Num(c["territory_id"]) == territory).GroupBy(c => Num(c["guild_gsn"]))
 					.Select(g => (JsonNode)new JsonObject { ["guild_gsn"] = g.Key, ["guild_name"] = Copy(FindGuild(g.Key)?["guild_name"]), ["score"] = g.Count() }).ToArray());
 				return r;
 			},
+			// Kept as the guild's attack deck (contents_type 3) of /main's attack_decks.
 			["/guild/deck"] = (route, account, body) =>
 			{
-				account["guild_deck"] = Copy(body["pc_gsn_arr"]);
-				return Ok(route);
+				body["contents_type"] = 3;
+				return served["/user/attack/deck"](route, account, body);
 			},
 			["/guild/war/attack"] = (route, account, body) =>
 			{
@@ -70,9 +71,13 @@ namespace GameServerStandIn
 				if (guild == null || attack == null) return Fail(route, NoAttack, "no attack started");
 				account.Remove("guild_war_attack");
 				long territory = Num(attack["territory_id"]), campId = Num(attack["camp_id"]);
+				// The result's guild exp and sapphire (its reward mail row's value), as GuildWarResultPanel shows them.
+				bool win = body["win"] != null && (bool)body["win"];
+				guild["guild_exp"] = Num(guild["guild_exp"]) + (long)ConfigValue(win ? "Guild_WarReward_WinCamp_GuildExp" : "Guild_WarReward_LoseCamp_GuildExp");
+				AddAsset(account, 12, (uint)MailRow((int)ConfigValue(win ? "Guild_WarReward_WinCamp_Reward_MailIndex" : "Guild_WarReward_LoserCamp_Reward_MailIndex"))["value_ui"]);
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_main_info"] = Copy(account["user_main_info"]);
-				if (body["win"] == null || !(bool)body["win"]) return r;
+				if (!win) return r;
 
 				// A camp won is the attacker's; every camp of the land held by one guild makes the land that guild's.
 				warCamps.RemoveAll(c => Num(c["territory_id"]) == territory && Num(c["camp_id"]) == campId);
@@ -103,6 +108,9 @@ namespace GameServerStandIn
 			{
 				JsonObject land = HeldLand(account, Num(body["territory_id"]));
 				if (land == null) return Fail(route, NoGuild, "the guild holds no such territory");
+				// The land's gSapphire for each whole Guild_WarArea_RewardTime (minutes) since the last harvest.
+				long stacks = (Now() - Num(land["last_reward_dt"])) / (long)(ConfigValue("Guild_WarArea_RewardTime") * 60000);
+				AddAsset(account, 12, (uint)(stacks * Num(Row("Guild_LandData", l => Num(l["index_ui"]) == Num(land["territory_id"]))["gSapphire_ui"])));
 				land["last_reward_dt"] = Now();
 				return GuildReply(Ok(route), MyGuild(account));
 			},
@@ -126,7 +134,7 @@ namespace GameServerStandIn
 			JsonArray pcs = new JsonArray(), items = new JsonArray(), builds = new JsonArray();
 			if (holder != null)
 			{
-				List<long> deck = (holder["guild_deck"] as JsonArray)?.Select(g => Num(g)).ToList()
+				List<long> deck = (holder["attack_decks"] as JsonArray)?.FirstOrDefault(d => Num(d["contents_type"]) == 3)?["pc_gsn_arr"]?.AsArray().Select(g => Num(g)).ToList()
 					?? holder["user_pcs"].AsArray().Take(9).Select(pc => Num(pc["pc_gsn"])).ToList();
 				foreach (JsonNode pc in holder["user_pcs"].AsArray().Where(pc => deck.Contains(Num(pc["pc_gsn"])))) pcs.Add(Copy(pc));
 				items = Copy(holder["user_items"]).AsArray();

@@ -23,6 +23,8 @@ public class GuildWarTests
 
         Town.Click("Guild/GuildWarCampsPanel", "Camps/Page1/Camp1");
         int tickets = net.GetDailyTicket(DailyTicketType.Guild).daily_ticket_cnt;
+        ulong exp = net.MyGuildInfoData.guildData.guild_exp;
+        uint sapphire = net.userInfo.sapphire;
         Town.Click("Guild/GuildAtkDeckSetPanel", "DeckList/ScrollView/Grid/Slot(Clone)");
         Assert.Equal("1/9", UIMgr.GetUI("Guild/GuildAtkDeckSetPanel").transform.Find("DeckList/DeckCountLbl").GetComponent<UILabel>().text);
         Town.Click("Guild/GuildAtkDeckSetPanel", "DeckList/SaveBtn");
@@ -32,6 +34,20 @@ public class GuildWarTests
         Assert.Equal(tickets + 1, net.GetDailyTicket(DailyTicketType.Guild).daily_ticket_cnt);
         // The battle the attack started is played to its result.
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("Guild/GuildWarResultPanel") != null, 20000));
+        // The guild exp and sapphire the result shows are added.
+        PlayerLoop.RunFrames(5);
+        Transform labels = UIMgr.GetUI("Guild/GuildWarResultPanel").transform.Find("Labels");
+        Assert.Equal("+" + (net.MyGuildInfoData.guildData.guild_exp - exp), labels.Find("gexpVLbl").GetComponent<UILabel>().text);
+        Assert.Equal((net.userInfo.sapphire - sapphire).ToString(), labels.Find("sapaVLbl").GetComponent<UILabel>().text);
+
+        // The deck is kept: /main hands it back. A camp won shows its holder as its defender.
+        net.GuildDeckList.Clear();
+        bool won = false;
+        Singleton<WebSender>.instance.P_MAIN((res) => Singleton<WebSender>.instance.P_GUILD_WAR_START(101, 2, 0, net.GuildDeckList, (res2) =>
+            Singleton<WebSender>.instance.P_GUILD_WAR_END(true, (res3) => Singleton<WebSender>.instance.P_GUILD_WAR_CAMPS(101, (res4) => won = true))));
+        Assert.True(PlayerLoop.RunUntil(() => won, 600));
+        Assert.Single(net.GuildDeckList);
+        Assert.Equal(net.Nickname, net.GuildWarDefCampList.Find(c => c.camp_id == 2).user_nickname);
 
         foreach (string panel in new[] { "Guild/GuildAtkDeckSetPanel", "Guild/GuildWarCampsPanel", "Guild/GuildWarPanel", "Guild/MyGuildPanel" })
             UIMgr.Close(panel);
