@@ -117,6 +117,8 @@ public class ChatData
 		data.nickname = netData.Nickname;
 		data.LeaderUnitData = netData.GetLeaderUnitData();
 		data.AccountExp = netData.userInfo.account_exp;
+		data.guildName = netData.MyGuildInfoData.guildData.guild_name;
+		data.DeffenseData = netData.pvpDeffenseDeckInfo;
 		return data;
 	}
 }

@@ -168,7 +168,11 @@ public class SocialTests
             Assert.Equal("on my way", ChatData.ViewGuildChatList[guildLines + 1].msg);
             var buffer = new byte[16384];
             WebSocketReceiveResult got = other.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).Result;
-            Assert.Contains("on my way", Encoding.UTF8.GetString(buffer, 0, got.Count));
+            string line = Encoding.UTF8.GetString(buffer, 0, got.Count);
+            Assert.Contains("on my way", line);
+            // It names the sender's guild and carries its PvP deck with its points, for the user's panel.
+            Assert.Contains("\"guildName\":\"Chatters\"", line);
+            Assert.Contains("\"pvp_point\":", line);
             Town.Click("Chatting/ChattingPanel", "Tabs/NormalTab");
             Assert.DoesNotContain(ChatData.ChatList, c => c.msg == "on my way");
             arden.PostAsync("/guild/leave", new StringContent("{}")).Wait();
