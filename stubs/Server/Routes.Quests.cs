@@ -8,7 +8,7 @@ namespace GameServerStandIn
 {
 	public static partial class Routes
 	{
-		public const string QuestNotClaimable = "E_20301";  // the quest is not held, or its reward was taken
+		public const string QuestNotClaimable = "E_20301";  // the quest is not held or not done, or its reward was taken
 
 		// A held quest's quest_complete_dt until its reward is taken (the client reads 1000 as "not cleared").
 		const double QuestOpen = 1000d;
@@ -45,6 +45,7 @@ namespace GameServerStandIn
 			{
 				JsonNode quest = HeldQuest(account, (uint)body["quest_id"]);
 				if (quest == null || (double)quest["quest_complete_dt"] != QuestOpen) return Fail(route, QuestNotClaimable, "quest not held or already rewarded");
+				if (Num(quest["quest_progress"]) < Num(TableRow("Quest_Data", "questId_ui", (uint)body["quest_id"])?["flagValue02_ui"])) return Fail(route, QuestNotClaimable, "quest not done");
 				ClaimQuest(account, quest);
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);

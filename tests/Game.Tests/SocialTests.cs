@@ -224,10 +224,15 @@ public class SocialTests
         // Refused: no reward button before the hearts are sent.
         Assert.False(row.GetBtm.activeSelf);
         Assert.Equal("0/1", row.GaugeLbl.text);
+        // Refused: a quest held with no progress pays nothing.
+        string early = null;
+        Singleton<WebSender>.instance.P_QUEST_ADD(new List<uint> { 1001 }, new List<uint> { 0 }, (r) => Singleton<WebSender>.instance.P_QUEST_CLEAR(1001, (r2) => early = r2["ecode"]));
+        Assert.True(PlayerLoop.RunUntil(() => early != null, 600));
+        Assert.Equal("E_20301", early);
         Town.Click("Mission/MissionPanel", "CloseBtn");
 
         OpenFriends("HeartBtn");
-        Assert.True(PlayerLoop.RunUntil(() => Net.QuestDic.ContainsKey(1001), 600));
+        Assert.True(PlayerLoop.RunUntil(() => Net.QuestDic.ContainsKey(1001) && Net.QuestDic[1001].quest_progress > 0, 600));
         Town.Click(Friends, "CloseBtn");
 
         uint gold = Net.userInfo.gold;

@@ -38,6 +38,8 @@ public class StageTests
         Assert.Empty(game.characterMgr.AliveList(eTeamType.Team2));
         Assert.Contains(Immortal<NetData>.instance.StageClearList, s => s.stage_id == 101 && s.clear_rank > 0);
         Assert.Equal(exp + LowDataMgr.GetStage(101).clearRewardExp, Immortal<NetData>.instance.GetUnitData(1).pc_exp);
+        // The stage's quest moves.
+        Assert.True(PlayerLoop.RunUntil(() => Immortal<NetData>.instance.QuestDic.ContainsKey(1101) && Immortal<NetData>.instance.QuestDic[1101].quest_progress == 1, 600));
 
         Town.Click("StageStarViewPanel", "TownBtn", 1);
         Town.Enter();
