@@ -34,6 +34,9 @@ public class SkillState : UnitStateBase
 			parent.LookAt(target.cachedTransform.position);
 
 		List<SkillTablesLowData.AbilityInfo> abilities = LowDataMgr.GetSkillAbilities(parent.SkillCtlr.UnitId, parent.UseSkillSlot + 1);
+		// The unit simulation tool lists the skills used since the last basic attack.
+		if (SimulationGameInfo.SimulationGameCheck && parent.SkillCtlr.SkillList[parent.UseSkillSlot] != null)
+			UnitSimulation.UseSkillNames.Add(LowDataMgr.GetLocale(parent.SkillCtlr.SkillList[parent.UseSkillSlot].Action.name).title);
 		if (abilities.Count == 0)
 		{
 			if (target != null && !target.IsDie)
@@ -54,20 +57,26 @@ public class SkillState : UnitStateBase
 	/// <summary>
 	/// Applies one ability of user's skill: damage (factorRate times the user's attack, through
 	/// GK_DamageCalculator with the ability's ignoreDef) or a heal (factorRate of the user's attack)
-	/// on each of its targets, then the ability's buff.
+	/// on each of its targets, then the ability's buff. The unit simulation tool is told of the ability
+	/// ("UseSkillAbility") and of each target's result ("SetSkillStatus": the user's team, the text).
 	/// </summary>
 	public static void ApplyAbility(Unit user, SkillTablesLowData.AbilityInfo ability, Unit target)
 	{
+		if (SimulationGameInfo.SimulationGameCheck)
+			Singleton<EventListner>.instance.TriggerEvent("UseSkillAbility", ability);
 		SkillTablesLowData.BuffInfo buff = ability.callBuffIdx != 0 ? LowDataMgr.GetSkillBuff(ability.callBuffIdx) : null;
 		foreach (Unit unit in FindTargets(user, ability, target))
 		{
+			int amount = 0;
 			if (ability.skillType == AbilityDamage)
-				unit.TakeDamage(user, 1f, GK_DamageCalculator.CalcDamage(user, unit, user.CharInfo.Atk * ability.factorRate, false, eAttackType.Range, ability.ignoreDef), eAttackType.Range);
+				unit.TakeDamage(user, 1f, amount = GK_DamageCalculator.CalcDamage(user, unit, user.CharInfo.Atk * ability.factorRate, false, eAttackType.Range, ability.ignoreDef), eAttackType.Range);
 			else if (ability.skillType == AbilityHeal)
-				unit.Heal(Mathf.CeilToInt(user.CharInfo.Atk * ability.factorRate));
+				unit.Heal(amount = Mathf.CeilToInt(user.CharInfo.Atk * ability.factorRate));
 
 			if (buff != null)
 				unit.AddBuff(buff, user);
+			if (SimulationGameInfo.SimulationGameCheck)
+				Singleton<EventListner>.instance.TriggerEvent("SetSkillStatus", (byte)user.TeamID, string.Format("{0} skill {1} -> {2}: {3}{4}", user.name, ability.skillIdx, unit.name, amount, buff != null ? ", buff " + buff.Indx : string.Empty));
 		}
 	}
 

@@ -214,10 +214,11 @@ public class UnitSimulation : MonoBehaviour
         // menu is 1900 wide.
         float x = Screen.width - 1280;
         float y = Screen.height - 720;
-        // Window ids 10, 20 and 30 must stay distinct for IMGUI to keep the windows apart.
+        // Window ids 10, 20, 30 and 40 must stay distinct for IMGUI to keep the windows apart.
         GUI.Window(10, new Rect(5, Screen.height - Screen.height + 5, 1260 + x, 70f), _TopMenu, "MENU");
         GUI.Window(20, new Rect(Screen.width - 217, Screen.height - Screen.height + 80, 200f, 630f + y), _SkillMenu, "SKILL");
         GUI.Window(30, new Rect(235, Screen.height - 130, 820f + x, 120f), _InfoMenu, "Info");
+        GUI.Window(40, new Rect(235, Screen.height - 255, 820f + x, 120f), _SkillStstusMenu, "Status");
 
         GUI.TextArea(new Rect(10, (Screen.height - 130), 220, 30), "키보드 단축키(수동모드만 적용)");
         GUI.TextArea(new Rect(10, (Screen.height - 100), 220, 30), "이동(W,A,S,D)");

@@ -11,7 +11,7 @@ static class Program
 {
     const int QuietFrames = 150;  // a command's effects are settled after this many frames (5 s of game time) with no request in flight
     const int MaxSettleFrames = 9000;
-    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT (\\n: Enter) | type gui:N TEXT | wait SECONDS | quit";
+    const string Usage = "commands: show | click PATH | click gui:TEXT | type PATH TEXT (\\n: Enter) | type gui:N TEXT | wait SECONDS | key K | quit";
 
     static Type basePanelType;
 
@@ -108,6 +108,15 @@ static class Program
                 int frames = (int)Math.Round(seconds / PlayerLoop.FrameTime);
                 for (int i = 0; i < frames && !PlayerLoop.QuitRequested; i++) Frame();
                 Console.WriteLine("waited " + rest + " s");
+                return true;
+            case "key":
+                // The key is held down for one frame (GetKey and GetKeyDown answer it), then let go.
+                KeyCode key;
+                if (!Enum.TryParse(rest, out key)) break;
+                Input.pressed = key;
+                Frame();
+                Input.pressed = null;
+                Console.WriteLine("pressed " + rest);
                 return true;
             case "click":
                 if (rest.Length == 0) break;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Input, Touch and KeyCode: this host has no touch screen or key input, so nothing is ever pressed.
+// Stand-in for UnityEngine's Input, Touch and KeyCode: this host has no touch screen; a key is pressed only by the host's `key` command.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -25,8 +25,10 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => touches[index];
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
+        // The key the host's `key K` command holds down for one frame (null: none).
+        public static KeyCode? pressed;
+        public static bool GetKey(KeyCode key) => pressed == key;
+        public static bool GetKeyDown(KeyCode key) => pressed == key;
         public static bool GetKeyUp(KeyCode key) => false;
         public static float GetAxis(string axisName) => 0f;
     }

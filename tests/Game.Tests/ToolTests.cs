@@ -44,8 +44,8 @@ public class ToolTests
         Assert.Equal(4, Immortal<NetData>.instance.dailyTicketDic[DailyTicketType.WorldBoss].daily_ticket_cnt);
     }
 
-    // The simulation scene, in this process: a unit loaded by id from the LOAD field attacks the target npc,
-    // by its basic attack button and then by its own AI once UNIT AUTOMODE is on.
+    // The simulation scene, in this process: a unit loaded by id from the LOAD field moves and uses its skill by keys,
+    // attacks the target npc by its basic attack button and then by its own AI once UNIT AUTOMODE is on.
     [Fact]
     public void TheSimulationSpawnsAUnitByIdAndItAttacksTheTarget()
     {
@@ -60,6 +60,20 @@ public class ToolTests
         Unit unit = G_GameInfo.GameInfo.FindOwnerPlayerController().Leader;
         Unit target = G_GameInfo.CharacterMgr.allTeamDic[1][0];
         Assert.Equal(610u, ((Pc)unit).syncData.LowID);
+
+        // Its keys move it and use its skill: the tool lists the skill and its hit, and the skill's button its level rows.
+        Vector3 at = unit.transform.position;
+        Input.pressed = KeyCode.W;
+        PlayerLoop.RunFrames(1);
+        Input.pressed = KeyCode.U;
+        PlayerLoop.RunFrames(1);
+        Input.pressed = null;
+        Assert.NotEqual(at, unit.transform.position);
+        Assert.Contains("Cleave", UnitSimulation.UseSkillNames);
+        Assert.Contains(GUI.drawn, d => d.Contains("skill 1 -> "));
+        GUI.Click("Cleave(Cam 0)");
+        PlayerLoop.RunFrames(1);
+        Assert.Contains(GUI.drawn, d => d.Contains("스킬레벨 : 2"));
 
         GUI.Click("1번평타");
         PlayerLoop.RunFrames(1);
