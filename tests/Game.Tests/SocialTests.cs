@@ -180,7 +180,11 @@ public class SocialTests
             Assert.Equal("on my way", ChatData.ViewGuildChatList[guildLines + 1].msg);
             var buffer = new byte[16384];
             WebSocketReceiveResult got = other.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).Result;
-            Assert.Contains("on my way", Encoding.UTF8.GetString(buffer, 0, got.Count));
+            string line = Encoding.UTF8.GetString(buffer, 0, got.Count);
+            Assert.Contains("on my way", line);
+            // It names the sender's guild and carries its PvP deck with its points, for the user's panel.
+            Assert.Contains("\"guildName\":\"Chatters\"", line);
+            Assert.Contains("\"pvp_point\":", line);
             Town.Click("Chatting/ChattingPanel", "Tabs/NormalTab");
             Assert.DoesNotContain(ChatData.ChatList, c => c.msg == "on my way");
             arden.PostAsync("/guild/leave", new StringContent("{}")).Wait();
@@ -232,10 +236,15 @@ public class SocialTests
         // Refused: no reward button before the hearts are sent.
         Assert.False(row.GetBtm.activeSelf);
         Assert.Equal("0/1", row.GaugeLbl.text);
+        // Refused: a quest held with no progress pays nothing.
+        string early = null;
+        Singleton<WebSender>.instance.P_QUEST_ADD(new List<uint> { 1001 }, new List<uint> { 0 }, (r) => Singleton<WebSender>.instance.P_QUEST_CLEAR(1001, (r2) => early = r2["ecode"]));
+        Assert.True(PlayerLoop.RunUntil(() => early != null, 600));
+        Assert.Equal("E_20301", early);
         Town.Click("Mission/MissionPanel", "CloseBtn");
 
         OpenFriends("HeartBtn");
-        Assert.True(PlayerLoop.RunUntil(() => Net.QuestDic.ContainsKey(1001), 600));
+        Assert.True(PlayerLoop.RunUntil(() => Net.QuestDic.ContainsKey(1001) && Net.QuestDic[1001].quest_progress > 0, 600));
         Town.Click(Friends, "CloseBtn");
 
         uint gold = Net.userInfo.gold;
