@@ -90,23 +90,24 @@ public class PvpPanel : UIBasePanel
 			// The first visit opens the mode with the player's first units as the defence deck, then reads the ranking again.
 			if (DefenceDeck().Count == 0)
 			{
-				List<uint> units = new List<uint>(Immortal<NetData>.instance.GetUnitDatas().Keys);
+				List<uint> owned = new List<uint>(Immortal<NetData>.instance.GetUnitDatas().Keys);
+				List<uint> units = owned.GetRange(0, System.Math.Min(5, owned.Count));
 				NetCallBack opened = (res2) =>
 				{
 					if ((string)res2["ecode"] != "0")
 						return;
 					// The deck's units now stand in the mode's defence, as the server placed them.
 					uint bit = (uint)(mode == PvpMode.Honor ? InvenType.HonorDeffense : mode == PvpMode.Arena ? InvenType.ArenaDefense : InvenType.Defense);
-					foreach (uint gsn in units.GetRange(0, System.Math.Min(5, units.Count)))
+					foreach (uint gsn in units)
 						Immortal<NetData>.instance.GetUnitData(gsn).pc_position |= bit;
 					Main((res3) => ShowMyInfo());
 				};
 				if (mode == PvpMode.Honor)
-					Singleton<WebSender>.instance.P_HONOR_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+					Singleton<WebSender>.instance.P_HONOR_OPEN(units, opened);
 				else if (mode == PvpMode.Arena)
-					Singleton<WebSender>.instance.P_ARENA_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+					Singleton<WebSender>.instance.P_ARENA_OPEN(units, opened);
 				else
-					Singleton<WebSender>.instance.P_PVP_OPEN(units.GetRange(0, System.Math.Min(5, units.Count)), opened);
+					Singleton<WebSender>.instance.P_PVP_OPEN(units, opened);
 			}
 			else
 				ShowMyInfo();

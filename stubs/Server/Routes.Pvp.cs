@@ -136,12 +136,10 @@ namespace GameServerStandIn
 			return deck;
 		}
 
-		static readonly Random matchDraw = new Random();
-
 		// The other accounts a match may meet (can): those that set the kind's defence deck first, each part drawn in a random order.
 		static List<JsonObject> Opponents(JsonObject account, string kind, Func<JsonObject, bool> can)
 		{
-			return Accounts.All().Where(a => a != account && can(a)).OrderBy(a => a["user_" + kind] == null).ThenBy(a => matchDraw.Next()).ToList();
+			return Accounts.All().Where(a => a != account && can(a)).OrderBy(a => a["user_" + kind] == null).ThenBy(a => Random.Shared.Next()).ToList();
 		}
 
 		// The accounts with a defence deck, highest score first.

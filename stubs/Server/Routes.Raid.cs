@@ -89,9 +89,7 @@ namespace GameServerStandIn
 		{
 			JsonArray materials = account["user_materials"] as JsonArray;
 			if (materials == null) account["user_materials"] = materials = new JsonArray();
-			JsonNode row = null;
-			foreach (JsonNode m in materials)
-				if (Num(m["material_id"]) == id) row = m;
+			JsonNode row = Held(account, "user_materials", "material_id", id);
 			if (row == null) materials.Add(row = new JsonObject { ["material_id"] = id, ["cnt"] = 0 });
 			row["cnt"] = Num(row["cnt"]) + cnt;
 			return new JsonArray(row.DeepClone());
