@@ -326,6 +326,7 @@ public class RaidResultPanel : UIBasePanel
         {
             RaidLowData.DataInfo raidData = LowDataMgr.GetRaidData(RaidDiffList.SelectRaidID);
             NetData.GachaData rewardData = new NetData.GachaData();
+            rewardData.reward_type = (int)RewardType.Items;
             rewardData.userMaterial = new NetData.MaterialItemData();
             rewardData.userMaterial.material_id = (int)raidData.clearItem;
             rewardData.userMaterial.cnt = (int)raidData.clearItemValue;
