@@ -38,7 +38,7 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route); r["user_main_info"] = Copy(info); return r;
 			},
 			// A cleared floor pays gold drawn between the row's mingold and maxgold and its account exp, and becomes the
-			// difficulty's last cleared floor when it is higher; its first clear pays the row's first reward mail.
+			// difficulty's last cleared floor when it is higher; its first clear sends the row's first reward mail.
 			["/infinitytower/end"] = (route, account, body) =>
 			{
 				if (account["playing_floor"] == null) return Fail(route, NoInfiniteStage, "no floor started");
@@ -60,13 +60,7 @@ namespace GameServerStandIn
 					if ((int)Num(row["level_ui"]) > (int)Num(floor["last_clear_floor"]))
 					{
 						floor["last_clear_floor"] = (int)Num(row["level_ui"]);
-						JsonObject mail = MailRow((int)Num(row["firstRewardMailIdx_us"]));
-						if ((int)mail["rewardType_b"] != 7) AddAsset(account, (int)mail["rewardType_b"], (uint)mail["value_ui"]);
-						else
-						{
-							r["user_materials"] = AddMaterial(account, (uint)mail["itemLink_ui"], (long)mail["value_ui"]);
-							gacha.Add(new JsonObject { ["userMaterial"] = new JsonObject { ["material_id"] = Copy(mail["itemLink_ui"]), ["cnt"] = Copy(mail["value_ui"]) } });
-						}
+						SendMail(account, row["firstRewardMailIdx_us"]);
 					}
 					floor["last_clear_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 					r["user_infinitytower"] = Copy(floor);

@@ -20,7 +20,7 @@ namespace GameServerStandIn
 		{
 			["/mail/list"] = (route, account, body) => { JsonObject r = Ok(route); r["user_mails"] = Copy(Mails(account)); return r; },
 
-			// Mails whose reward is an asset, an item or a hero of the table; a choice mail needs its own route.
+			// Mails whose reward is an asset, an item, a material or a hero of the table; a choice mail needs its own route.
 			["/mail/receive"] = (route, account, body) =>
 			{
 				JsonObject reply = Ok(route);
@@ -33,6 +33,7 @@ namespace GameServerStandIn
 					uint link = (uint)row["itemLink_ui"];
 					if (type == 2) reply["user_item"] = NewItem(account, link);
 					else if (type == 1) reply["user_pcs"] = new JsonArray(AddUnit(account, link));
+					else if (type == 7) reply["user_materials"] = AddMaterial(account, link, (uint)row["value_ui"]);
 					else AddAsset(account, type, (uint)row["value_ui"]);
 				}
 				reply["user_main_info"] = Copy(account["user_main_info"]);
