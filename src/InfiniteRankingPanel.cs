@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The infinite tower's ranking screen, shown when a floor ends (parameters: cleared, floor id):
-/// the floor's result, the account's last cleared floor and rank of the difficulty, read again
-/// from the server, and the town button.
+/// the floor's result, the account's last cleared floor and rank of the difficulty and the
+/// difficulty's ranking, read again from the server, and the town button.
 /// </summary>
 public class InfiniteRankingPanel : UIBasePanel
 {
@@ -11,6 +11,7 @@ public class InfiniteRankingPanel : UIBasePanel
 	public GameObject FailObj;
 	public UILabel FloorLbl;
 	public UILabel RankLbl;
+	public InfiniteRankingList RankList;
 	public GameObject TownBtn;
 
 	public override void Init()
@@ -42,6 +43,7 @@ public class InfiniteRankingPanel : UIBasePanel
 			NetData.InfiniteMainInfo info = Immortal<NetData>.instance.infiniteMainInfo;
 			FloorLbl.text = string.Format(LowDataMgr.GetLocale(3315).title, Immortal<NetData>.instance.LastFloor(data.mapLevel));
 			RankLbl.text = (data.mapLevel == 1 ? info.normal_rank : info.hard_rank).ToString();
+			RankList.ShowList(data.mapLevel);
 		});
 	}
 }
