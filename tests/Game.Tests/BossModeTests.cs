@@ -33,6 +33,11 @@ public class BossModeTests
         Town.Click("StageStarViewPanel", "NextBtn");
         Assert.True(Town.Shown("RaidResultPanel"));
         Assert.True(UIMgr.GetUI("RaidResultPanel").transform.Find("successLbl").gameObject.activeSelf);
+        // The clear item's slot, the grid's first, shows the raid row's clear item and count.
+        RaidLowData.DataInfo raid = LowDataMgr.GetRaidData(3101);
+        Transform slot = UIMgr.GetUI("RaidResultPanel").transform.Find("ListGrid").GetChild(0);
+        Assert.Equal(LowDataMgr.GetItemLowdata(raid.clearItem).icon, slot.Find("ItemSprite").GetComponent<UISprite>().spriteName);
+        Assert.Equal(UnitSummonPanel.SetValueComma(raid.clearItemValue), slot.Find("ItemCountLabel").GetComponent<UILabel>().text);
         Town.Click("RaidResultPanel", "TownButton", 1);
         Town.Enter();
     }
@@ -106,6 +111,15 @@ public class BossModeTests
         PlayerLoop.RunFrames(10);
         Assert.Equal(lastFloor + 1, netData.LastFloor(1));
         Assert.True(netData.CheckInfiniteClearStage((ushort)(lastFloor + 2), 1));
+        // The first clear's reward comes as the floor's first reward mail, and the ranking lists the accounts by floor.
+        Singleton<WebSender>.instance.P_MAIL_LIST();
+        MailLowData.DataInfo reward = LowDataMgr.GetMailData(InfiniteGameState.curStageLowData.firstRewardMailIdx);
+        Assert.True(PlayerLoop.RunUntil(() => netData.mails.Exists(m => m.mail_id == reward.index), 600));
+        int held = netData.GetMaterialItemData((int)reward.itemLink)?.cnt ?? 0;
+        Singleton<WebSender>.instance.P_GET_MAIL(new int[] { (int)netData.mails.Find(m => m.mail_id == reward.index).mail_gsn });
+        Assert.True(PlayerLoop.RunUntil(() => netData.GetMaterialItemData((int)reward.itemLink)?.cnt == held + reward.value, 600));
+        Transform ranks = UIMgr.GetUI("InfiniteTop/InfiniteRankingPanel").transform.Find("RankList/Grid");
+        Assert.Equal(string.Format("1. {0} ", netData.Nickname) + string.Format(LowDataMgr.GetLocale(3315).title, lastFloor + 1), ranks.Find("Cell0/InfoLbl").GetComponent<UILabel>().text);
         Town.Click("InfiniteTop/InfiniteRankingPanel", "TownBtn", 1);
         Town.Enter();
     }
