@@ -139,7 +139,7 @@ public class MailPanel : UIBasePanel
 		}
 		else if (info.rewardType == (byte)RewardType.Character && info.itemLink == 0)
 		{
-			ShowChoices(mail, LowDataMgr.UnitDataDic.Keys.Where(id => LowDataMgr.UnitDataDic[id].defaultGrade == info.grade), id => LowDataMgr.GetUnitGradeInfo(id, 0).stringId,
+			ShowChoices(mail, LowDataMgr.UnitDataDic.Keys.Where(id => LowDataMgr.UnitDataDic[id].type == 1 && LowDataMgr.UnitDataDic[id].defaultGrade == info.grade), id => LowDataMgr.GetUnitGradeInfo(id, 0).stringId,
 				(id, name) => Singleton<WebSender>.instance.P_GET_MAIL_CHOICEPC((int)mail.mail_gsn, id, (res) => OnGet(res, mail, name)));
 		}
 		else

@@ -195,18 +195,26 @@ namespace GameServerStandIn
 			return true;
 		}
 
-		// A new unit of the account with the next gsn, also entered in its collection.
+		// A new unit of the account with the next gsn, in the inventory (pc_position's bit 1), also entered in its collection.
 		static JsonObject AddUnit(JsonObject account, uint pcId)
 		{
 			JsonArray units = account["user_pcs"].AsArray();
 			JsonObject pc = new JsonObject
 			{
-				["pc_gsn"] = NextGsn(units, "pc_gsn"), ["pc_id"] = pcId, ["pc_exp"] = 0, ["star_grade"] = 1, ["pc_awaken_type"] = 0,
-				["pc_transcend_grade"] = 0, ["pc_position"] = 0, ["pc_lock_state"] = 0, ["pc_state"] = 0, ["pc_reg_dt"] = Now(),
+				["pc_gsn"] = NextPcGsn(account), ["pc_id"] = pcId, ["pc_exp"] = 0, ["star_grade"] = 1, ["pc_awaken_type"] = 0,
+				["pc_transcend_grade"] = 0, ["pc_position"] = 1, ["pc_lock_state"] = 0, ["pc_state"] = 0, ["pc_reg_dt"] = Now(),
 			};
 			units.Add(pc);
 			account["user_collections"].AsArray().Add(new JsonObject { ["pc_id"] = pcId });
 			return Copy(pc).AsObject();
+		}
+
+		// The account's next pc_gsn, above every one it was handed (pc_gsn_last), so a used-up or sold unit's gsn is not handed out again.
+		static long NextPcGsn(JsonObject account)
+		{
+			long gsn = Math.Max(NextGsn(account["user_pcs"].AsArray(), "pc_gsn"), Num(account["pc_gsn_last"]) + 1);
+			account["pc_gsn_last"] = gsn;
+			return gsn;
 		}
 	}
 }

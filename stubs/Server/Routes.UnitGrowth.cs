@@ -32,7 +32,7 @@ namespace GameServerStandIn
 			// The base and its materials make a new unit of the base's kind, one grade up (Unit_GradeUpgrade row).
 			["/pc/comp"] = (route, account, body) => Grow(route, account, body, true, (unit, materials) =>
 			{
-				unit["pc_gsn"] = NextGsn(account["user_pcs"].AsArray(), "pc_gsn");
+				unit["pc_gsn"] = NextPcGsn(account);
 				unit["pc_lock_state"] = 0;
 				return GradeUp(unit, materials.Count);
 			}),

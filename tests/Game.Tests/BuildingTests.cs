@@ -159,14 +159,17 @@ public class BuildingTests
 		HopeResultPanel result = Screen<HopeResultPanel>("HopeResultPanel");
 		GachaLowData.PrayInfo prize = LowDataMgr.GetPrayInfos()[BuildPray.SelectIdx];
 		Assert.Equal(prize.icon, result.ItemSprite.spriteName);
-		Assert.Equal(gold + cash + prize.count, Net.Gold + Net.Cash);
+		uint goldWon = prize.rewardType == (byte)RewardType.Gold ? prize.count : 0, cashWon = prize.rewardType == (byte)RewardType.Ruby ? prize.count : 0;
+		Assert.Equal(gold + goldWon, Net.Gold);
+		Assert.Equal(cash + cashWon, Net.Cash);
 		Assert.NotEqual(0ul, Net.GetBuildData(1071).building_value_dt);
 
 		// The day's free prayer is used: another spin only shows a popup.
 		Town.Click("HopeResultPanel", "SuccessButton", 10);
 		Town.Click("HopePanel", "GatchButton", 10);
 		Assert.NotNull(UIMgr.GetUI("Popup/PopupBase"));
-		Assert.Equal(gold + cash + prize.count, Net.Gold + Net.Cash);
+		Assert.Equal(gold + goldWon, Net.Gold);
+		Assert.Equal(cash + cashWon, Net.Cash);
 		Town.Click("Popup/PopupBase", "OkBtn", 10);
 
 		Town.Click("HopePanel", "CloseButton", 10);

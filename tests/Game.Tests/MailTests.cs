@@ -70,9 +70,9 @@ public class MailTests
         Assert.NotNull(hero);
         int units = Net.GetUnitDatas().Count;
 
-        // A hero mail without a hero lists the heroes; the one clicked is the one the account gets.
+        // A hero mail without a hero lists the heroes (not the companions); the one clicked is the one the account gets.
         Town.Click("MailPanel", "MailList/Grid/Mail" + hero.mail_gsn + "/GetBtn");
-        Assert.Equal(LowDataMgr.UnitDataDic.Count, UIMgr.GetUI("MailPanel").transform.Find("ChoicePanel/Grid").childCount);
+        Assert.Equal(LowDataMgr.UnitDataDic.Values.Count(u => u.type == 1), UIMgr.GetUI("MailPanel").transform.Find("ChoicePanel/Grid").childCount);
         Town.Click("MailPanel", "ChoicePanel/Grid/Choice620");
         Assert.True(PlayerLoop.RunUntil(() => Net.GetUnitDatas().Count == units + 1, 600));
         Assert.Equal(620u, Net.GetUnitDatas().Values.OrderBy(u => u.pc_gsn).Last().pc_id);

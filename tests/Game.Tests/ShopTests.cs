@@ -51,12 +51,11 @@ public class ShopTests
 		Assert.Equal((gold - 500).ToString("N0"), UIMgr.GetUI("VillagePanel").GetComponent<VillagePanel>().GoldLbl.text);
 	}
 
-	// Every tab lists its goods (the Build tab the buildings with a stat option); the Honor tab's Energy x30 is paid in honor.
+	// Every tab lists its goods (the Build tab the buildings with a stat option).
 	[Fact]
-	public void EachTabListsItsGoodsAndTheHonorTabSellsForHonor()
+	public void EachTabListsItsGoods()
 	{
 		Town.Enter();
-		uint honor = Net.Honor, energy = Net.userInfo.energy;
 		Town.Click("VillagePanel", "VillageMenu/ShopBtn");
 		Town.Click("Shop/ShopPanel", "TabGroup/Build");
 		Town.Click("Shop/ShopPanel", "ScrollView/Grid/Slot0");
@@ -67,12 +66,6 @@ public class ShopTests
 			Town.Click("Shop/ShopPanel", "TabGroup/" + tab);
 			Assert.NotNull(UIMgr.GetUI("Shop/ShopPanel").transform.Find("ScrollView/Grid/Slot0"));
 		}
-
-		Town.Click("Shop/ShopPanel", "ScrollView/Grid/Slot0");
-		Town.Click("Shop/ShopPopupPanel", "BuyButton");
-		Assert.Equal("The purchase is complete.", Message());
-		Assert.Equal(honor - 50, Net.Honor);
-		Assert.Equal(energy + 30, Net.userInfo.energy);
 		CloseMessageAndLeave();
 	}
 

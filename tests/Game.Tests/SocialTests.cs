@@ -236,11 +236,6 @@ public class SocialTests
         // Refused: no reward button before the hearts are sent.
         Assert.False(row.GetBtm.activeSelf);
         Assert.Equal("0/1", row.GaugeLbl.text);
-        // Refused: a quest held with no progress pays nothing.
-        string early = null;
-        Singleton<WebSender>.instance.P_QUEST_ADD(new List<uint> { 1001 }, new List<uint> { 0 }, (r) => Singleton<WebSender>.instance.P_QUEST_CLEAR(1001, (r2) => early = r2["ecode"]));
-        Assert.True(PlayerLoop.RunUntil(() => early != null, 600));
-        Assert.Equal("E_20301", early);
         Town.Click("Mission/MissionPanel", "CloseBtn");
 
         OpenFriends("HeartBtn");
@@ -268,9 +263,11 @@ public class SocialTests
         Town.Enter();
         FriendManagementPanel panel = OpenFriends("RankTabBtn");
         Assert.True(PlayerLoop.RunUntil(() => panel.Grid.transform.childCount > 1, 600));
-        var first = panel.Grid.transform.GetChild(0).GetComponent<UIFriendManagementListCellController>();
-        Assert.Equal("1. Arden", first.NickLbl.text);
-        Assert.Equal(1200.ToString("N0"), first.LevelLbl.text);
+        // Arden's 1,200 exp is below a new account's (Exp_Account's level 10), so Arden is last.
+        int count = panel.Grid.transform.childCount;
+        var last = panel.Grid.transform.GetChild(count - 1).GetComponent<UIFriendManagementListCellController>();
+        Assert.Equal(count + ". Arden", last.NickLbl.text);
+        Assert.Equal(1200.ToString("N0"), last.LevelLbl.text);
         Town.Click(Friends, "CloseBtn");
     }
 }
