@@ -209,7 +209,8 @@ namespace GameServerStandIn
 			return Copy(pc).AsObject();
 		}
 
-		// The account's next pc_gsn, above every one it was handed (pc_gsn_last), so a used-up or sold unit's gsn is not handed out again.
+		// The account's next pc_gsn: one above the last it was handed (pc_gsn_last, its starting units' in data/account.json), so a
+		// used-up or sold unit's gsn is not handed out again.
 		static long NextPcGsn(JsonObject account)
 		{
 			long gsn = Math.Max(NextGsn(account["user_pcs"].AsArray(), "pc_gsn"), Num(account["pc_gsn_last"]) + 1);

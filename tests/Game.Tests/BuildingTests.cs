@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,7 @@ public class BuildingTests
 		Town.Click("Summon/UnitSummonPanel", "OneBtn", 0);
 		Assert.True(PlayerLoop.RunUntil(() => Net.Cash == cash - cost, 3000));
 		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.True(DataManager.GetInvenType(Net.NewGachaData.listGacha[0].userPc.pc_position, InvenType.Inven), "a summoned hero is in the inventory");
 		Assert.False(Net.UnitSummonRuby);
 		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(Net.NewGachaData.listGacha[0].userPc.pc_id, 0).stringId).title, summon.ResultLbl.text);
 
@@ -185,7 +187,7 @@ public class BuildingTests
 		UnitMixPanel mix = Screen<UnitMixPanel>("UnitMixPanel");
 		BuildLowData.MixRecipeInfo recipe = LowDataMgr.GetBuildMixRecipeInfos()[0];
 		uint ingredient = uint.Parse(recipe.recipe[0]);
-		NetData.UnitData used = mix.unitList.Find(u => u.unitData.pc_id == ingredient).unitData;
+		NetData.UnitData used = mix.unitList.Where(u => u.unitData.pc_id == ingredient).OrderBy(u => u.unitData.pc_gsn).Last().unitData;
 		uint gold = Net.Gold;
 		Assert.True(gold >= recipe.costGold, "the guest's gold covers the recipe");
 
@@ -207,6 +209,7 @@ public class BuildingTests
 		Assert.Equal(gold - recipe.costGold, Net.Gold);
 		Assert.Null(Net.GetUnitData(used.pc_gsn));
 		Assert.Equal(recipe.id, Net.NewGachaData.listGacha[0].userPc.pc_id);
+		Assert.NotNull(Net.GetUnitData(Net.NewGachaData.listGacha[0].userPc.pc_gsn));
 		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(recipe.id, 0).stringId).title, made.NameLbl.text);
 
 		Town.Click("AwakenDirectionPanel", "OkBtn", 10);

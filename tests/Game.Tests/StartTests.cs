@@ -14,5 +14,8 @@ public class StartTests
         // The new guest account is data/account.json's new_account, with the nickname picked at the login.
         Assert.Equal("Tester1", Town.FirstNickname);
         Assert.Equal(1000.ToString("N0"), Town.FirstGold);
+        // Its exp is the one of its level, which the battle's account buff reads.
+        NetData.UserInfo info = Immortal<NetData>.instance.userInfo;
+        Assert.Equal(info.account_level, DataManager.GetAccountLevel(info.account_exp));
     }
 }

@@ -94,4 +94,16 @@ public class UnitGrowthTests
         unit.pc_transcend_grade = 1;
         Assert.Equal(LowDataMgr.GetTranscendInfo(1, 620).maxLevel, LowDataMgr.GetMaxLevel(unit));
     }
+
+    // A transcended hero outdoes its grade; each grade of a hero that can awaken has its awakened row.
+    [Fact]
+    public void TranscendingRaisesAHerosStatsAndEachGradeHasItsAwakenedRow()
+    {
+        Town.Enter();
+        float atk = GK_StatGenerator.GenerateDefaultStats(LowDataMgr.GetCompositionDataOfUnit(620, 2, 0, 0))[AbilityType.Attack].Value;
+        Assert.True(GK_StatGenerator.GenerateDefaultStats(LowDataMgr.GetCompositionDataOfUnit(620, 2, 0, 1))[AbilityType.Attack].Value > atk);
+        foreach (UnitLowData.DataInfo hero in LowDataMgr.UnitDataDic.Values.Where(u => u.isAwaken == 1))
+            for (int grade = hero.defaultGrade; LowDataMgr.GetUnitGradeData(hero.id, grade, 0) != null; grade++)
+                Assert.NotNull(LowDataMgr.GetUnitGradeData(hero.id, grade, 1));
+    }
 }
