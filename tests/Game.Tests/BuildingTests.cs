@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,7 @@ public class BuildingTests
 		Town.Click("Summon/UnitSummonPanel", "OneBtn", 0);
 		Assert.True(PlayerLoop.RunUntil(() => Net.Cash == cash - cost, 3000));
 		Assert.Equal(units + 1, Net.GetUnitDatas().Count);
+		Assert.True(DataManager.GetInvenType(Net.NewGachaData.listGacha[0].userPc.pc_position, InvenType.Inven), "a summoned hero is in the inventory");
 		Assert.False(Net.UnitSummonRuby);
 		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(Net.NewGachaData.listGacha[0].userPc.pc_id, 0).stringId).title, summon.ResultLbl.text);
 
@@ -159,14 +161,17 @@ public class BuildingTests
 		HopeResultPanel result = Screen<HopeResultPanel>("HopeResultPanel");
 		GachaLowData.PrayInfo prize = LowDataMgr.GetPrayInfos()[BuildPray.SelectIdx];
 		Assert.Equal(prize.icon, result.ItemSprite.spriteName);
-		Assert.Equal(gold + cash + prize.count, Net.Gold + Net.Cash);
+		uint goldWon = prize.rewardType == (byte)RewardType.Gold ? prize.count : 0, cashWon = prize.rewardType == (byte)RewardType.Ruby ? prize.count : 0;
+		Assert.Equal(gold + goldWon, Net.Gold);
+		Assert.Equal(cash + cashWon, Net.Cash);
 		Assert.NotEqual(0ul, Net.GetBuildData(1071).building_value_dt);
 
 		// The day's free prayer is used: another spin only shows a popup.
 		Town.Click("HopeResultPanel", "SuccessButton", 10);
 		Town.Click("HopePanel", "GatchButton", 10);
 		Assert.NotNull(UIMgr.GetUI("Popup/PopupBase"));
-		Assert.Equal(gold + cash + prize.count, Net.Gold + Net.Cash);
+		Assert.Equal(gold + goldWon, Net.Gold);
+		Assert.Equal(cash + cashWon, Net.Cash);
 		Town.Click("Popup/PopupBase", "OkBtn", 10);
 
 		Town.Click("HopePanel", "CloseButton", 10);
@@ -182,7 +187,7 @@ public class BuildingTests
 		UnitMixPanel mix = Screen<UnitMixPanel>("UnitMixPanel");
 		BuildLowData.MixRecipeInfo recipe = LowDataMgr.GetBuildMixRecipeInfos()[0];
 		uint ingredient = uint.Parse(recipe.recipe[0]);
-		NetData.UnitData used = mix.unitList.Find(u => u.unitData.pc_id == ingredient).unitData;
+		NetData.UnitData used = mix.unitList.Where(u => u.unitData.pc_id == ingredient).OrderBy(u => u.unitData.pc_gsn).Last().unitData;
 		uint gold = Net.Gold;
 		Assert.True(gold >= recipe.costGold, "the guest's gold covers the recipe");
 
@@ -204,6 +209,7 @@ public class BuildingTests
 		Assert.Equal(gold - recipe.costGold, Net.Gold);
 		Assert.Null(Net.GetUnitData(used.pc_gsn));
 		Assert.Equal(recipe.id, Net.NewGachaData.listGacha[0].userPc.pc_id);
+		Assert.NotNull(Net.GetUnitData(Net.NewGachaData.listGacha[0].userPc.pc_gsn));
 		Assert.Equal(LowDataMgr.GetLocale(LowDataMgr.GetUnitGradeInfo(recipe.id, 0).stringId).title, made.NameLbl.text);
 
 		Town.Click("AwakenDirectionPanel", "OkBtn", 10);
