@@ -47,7 +47,11 @@ public class PvpPanel : UIBasePanel
 		};
 		UIEventListener.Get(CloseBtn).onClick = (go) =>
 		{
-			Close();
+			// Opened from a fight's result, outside town, it closes to town as the result's town button does.
+			if (TownState.TownActive)
+				Close();
+			else
+				Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);
 		};
 		UIEventListener.Get(RankBtn).onClick = (go) =>
 		{
@@ -87,11 +91,11 @@ public class PvpPanel : UIBasePanel
 			if ((string)res["ecode"] != "0")
 				return;
 
-			// The first visit opens the mode with the player's first units as the defence deck, then reads the ranking again.
+			// The first visit opens the mode with the player's first units, as many as its defence deck holds (the challenge's three), then reads the ranking again.
 			if (DefenceDeck().Count == 0)
 			{
 				List<uint> owned = new List<uint>(Immortal<NetData>.instance.GetUnitDatas().Keys);
-				List<uint> units = owned.GetRange(0, System.Math.Min(5, owned.Count));
+				List<uint> units = owned.GetRange(0, System.Math.Min(mode == PvpMode.PVP ? 3 : 5, owned.Count));
 				NetCallBack opened = (res2) =>
 				{
 					if ((string)res2["ecode"] != "0")

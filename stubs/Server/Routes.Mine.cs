@@ -79,6 +79,13 @@ namespace GameServerStandIn
 				JsonObject target = body["userkey"] != null ? Accounts.FindByUserKey((string)body["userkey"])
 					: Opponents(account, "mine", a => a["user_mines"] is JsonArray mines && mines.Count > 0).FirstOrDefault();
 				if (target == null || !(target["user_mines"] is JsonArray)) return Fail(route, MineNoTarget, "no opponent");
+				// A search (not a revenge) is paid with the gold of the Build_MineMatch row of the account's searches so far.
+				if (!(body["revenge"] != null && (bool)body["revenge"]))
+				{
+					long price = Num(Table("Build_MineMatch").Where(m => Num(m["matchCount_ui"]) <= Num(account["mine_count_match"])).OrderBy(m => Num(m["matchCount_ui"])).Last()["price_ui"]);
+					if (!Pay(account, "gold", price)) return Fail(route, NotEnough, "not enough gold");
+					account["mine_count_match"] = Num(account["mine_count_match"]) + 1;
+				}
 				// A revenge is taken once: its history line can't be revenged again.
 				JsonNode line = (account["mine_historys"] as JsonArray)?.FirstOrDefault(h => body["list_mine_loot_gsn"] != null && Num(h["list_mine_loot_gsn"]) == Num(body["list_mine_loot_gsn"]));
 				if (line != null) line["can_revenge"] = false;

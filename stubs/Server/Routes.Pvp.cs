@@ -44,6 +44,7 @@ namespace GameServerStandIn
 						: Opponents(account, kind, a => a["user_pcs"] is JsonArray pcs && pcs.Count > 0).FirstOrDefault();
 					if (target == null) return Fail(route, PvpNoTarget, "no opponent");
 					account[kind + "_target"] = Accounts.UserKey(target);
+					account[kind + "_revenge"] = body["revenge"] != null && (bool)body["revenge"];
 
 					JsonObject deck = PvpDeck(kind, target);
 					List<long> gsns = Enumerable.Range(1, 5).Select(i => Num(deck[kind + "_pc_gsn_" + i])).Where(g => g != 0).ToList();
@@ -79,11 +80,11 @@ namespace GameServerStandIn
 					bool win = body["win"] != null && (bool)body["win"];
 
 					// The score moves by the config's point as the result screen counts it (the LowRank point for the better
-					// ranked side's win or the other's loss, else the HighRank one), the defender's the other way; the streak
-					// counts wins in a row.
+					// ranked side's win or the other's loss, else the HighRank one; a revenge moves none), the defender's the
+					// other way; the streak counts wins in a row.
 					List<JsonObject> ranked = PvpRanked(kind);
 					string config = kind == "pvp" ? "Pvp_" : "PvpArena_";
-					long change = (long)ConfigValue(config + ((ranked.IndexOf(account) < ranked.IndexOf(target)) == win ? "LowRank_Point" : "HighRank_Point"));
+					long change = (bool)account[kind + "_revenge"] ? 0 : (long)ConfigValue(config + ((ranked.IndexOf(account) < ranked.IndexOf(target)) == win ? "LowRank_Point" : "HighRank_Point"));
 					JsonObject deck = account[user].AsObject(), targetDeck = (target[user] ??= PvpDeck(kind, target)).AsObject();
 					deck[point] = Math.Max(0, Num(deck[point]) + (win ? change : -change));
 					targetDeck[point] = Math.Max(0, Num(targetDeck[point]) + (win ? -change : change));

@@ -27,6 +27,7 @@ public class PvpTests
 		string target = Immortal<NetData>.instance.pvpTargetInfo.target_nickname;
 		Assert.NotEqual(Immortal<NetData>.instance.Nickname, target);
 		uint honor = Immortal<NetData>.instance.Honor;
+		int points = Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point;
 		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
 
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is PVPGameInfo && G_GameInfo.GameInfo.GameLive, 600));
@@ -37,7 +38,7 @@ public class PvpTests
 		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 20000));
 		// The points and honor the result shows are those the server added, the opponent's too.
 		Transform result = UIMgr.GetUI("PvpResultPanel").transform;
-		Assert.Equal(Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point.ToString(), result.Find("WinPointValueLabel_Win").GetComponent<UILabel>().text.Split('(')[0]);
+		Assert.Equal(points + Change(result), Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
 		Assert.Equal(honor + uint.Parse(result.Find("HonorValueLabel").GetComponent<UILabel>().text.TrimStart('+')), Immortal<NetData>.instance.Honor);
 		string theirs = result.Find("WinPointValueLabel_Lose").GetComponent<UILabel>().text.Split('(')[0];
 		Town.Click("PvpResultPanel", "TownButton", 1);
@@ -47,6 +48,29 @@ public class PvpTests
 		Singleton<WebSender>.instance.P_PVP_MAIN((res) => ranked = true);
 		Assert.True(PlayerLoop.RunUntil(() => ranked, 300));
 		Assert.Equal(theirs, Immortal<NetData>.instance.pvpMainInfo.rankInfoList.Find(r => r.nickname == target).score.ToString());
+	}
+
+	// The change of the player's points the result shows, e.g. -10 of "990(-10)".
+	static int Change(Transform result)
+	{
+		return int.Parse(result.Find("WinPointValueLabel_Win").GetComponent<UILabel>().text.Split('(')[1].TrimEnd(')'));
+	}
+
+	// The first visit puts as many units in the challenge's defence deck as it holds, and only those carry its bit.
+	[Fact]
+	public void AFirstVisitMarksTheUnitsTheDefenceDeckHolds()
+	{
+		Town.Enter();
+		bool summoned = false;
+		Singleton<WebSender>.instance.P_BUILD_SUMMON(1, (res) => summoned = true);
+		Assert.True(PlayerLoop.RunUntil(() => summoned, 300));
+		// The sign-in keeps an earlier guest's deck of this run (the new account has none to set).
+		Immortal<NetData>.instance.pvpDeffenseDeckInfo = new NetData.PVPDeckInfo();
+		Town.Click("VillagePanel", "VillageMenu/PvpBtn");
+		Town.Click("Pvp/PvpPanel", "DeckBtn");
+		int deck = UIMgr.GetUI("DeffensePanel").transform.Find("DeffenseList").GetComponent<DeffenseList>().Deck.Count;
+		Assert.Equal(deck, System.Linq.Enumerable.Count(Immortal<NetData>.instance.GetUnitDatas().Values, u => (u.pc_position & (uint)InvenType.Defense) != 0));
+		Town.Enter();
 	}
 
 	[Fact]
@@ -95,6 +119,7 @@ public class PvpTests
 		Town.Click("VillagePanel", "VillageMenu/ArenaBtn");
 		Assert.NotEqual(0u, Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_pc_gsn_1);
 		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		int points = Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point;
 		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
 
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is TeamPvpGameInfo && G_GameInfo.GameInfo.GameLive, 600));
@@ -107,9 +132,11 @@ public class PvpTests
 		// The player's units fight too: the opponent's took damage; the HUD is gone under the result.
 		Assert.Contains(game.GetEnemyPlayerController().Units, u => u.CharInfo.Hp < u.CharInfo.MaxHp);
 		Assert.False(Town.Shown("TeamPvpHudPanel"));
-		Assert.Equal(Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point.ToString(), UIMgr.GetUI("PvpResultPanel").transform.Find("WinPointValueLabel_Win").GetComponent<UILabel>().text.Split('(')[0]);
-		Town.Click("PvpResultPanel", "TownButton", 1);
-		Town.Enter();
+		Assert.Equal(points + Change(UIMgr.GetUI("PvpResultPanel").transform), Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point);
+		// The result's next opens the lobby in the fight's scene; its close goes to town.
+		Town.Click("PvpResultPanel", "NextButton", 1);
+		Town.Click("Pvp/PvpPanel", "CloseBtn", 1);
+		Town.Back();
 	}
 
 	[Fact]
@@ -129,6 +156,9 @@ public class PvpTests
 		// Both sides are the player's own units.
 		Assert.Equal(2u, game.GetEnemyPlayerController().Units[0].syncData.Gsn);
 		Assert.Equal(1u, game.GetPlayerController().Units[0].syncData.Gsn);
+		// Arden's nature beats Lyra's poison: the advantage changes the damage Lyra would take from one of her own element.
+		Unit arden = game.GetPlayerController().Units[0], lyra = game.GetEnemyPlayerController().Units[0];
+		Assert.NotEqual(GK_DamageCalculator.CalcDamage(lyra, lyra, 100f, false, eAttackType.Range), GK_DamageCalculator.CalcDamage(arden, lyra, 100f, false, eAttackType.Range));
 
 		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("Sparring/SparringResultPanel"), 20000));
 		Town.Click("Sparring/SparringResultPanel", "TownBtn", 1);

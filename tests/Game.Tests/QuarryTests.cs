@@ -1,3 +1,6 @@
+using System;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -77,7 +80,10 @@ public class QuarryTests
 
 		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
 		Town.Click("QuarryPanel", "RaidBtn");
+		uint before = Net.Gold, price = LowDataMgr.GetBuildMineMatchPrice(Net.MineMatchCount);
 		Town.Click("MineStartPanel", "SeachButton");
+		// The search takes its price.
+		Assert.Equal(before - price, Net.Gold);
 		Assert.NotEqual(Net.Nickname, Net.MatchTargetName);
 		Assert.True(Net.MatchMineInfoDic.ContainsKey(1));
 		Assert.True(UIMgr.GetUI("QuarryPanel").transform.Find("Floor1/StartBtn").gameObject.activeSelf);
@@ -101,7 +107,8 @@ public class QuarryTests
 		StructureBase.SelectBuild = selected;
 	}
 
-	// The history lists the raid on the own mine; its revenge matches that raider's mine once, and a second
+	// A new account's history is empty. Once another account (on its own connection, which holds a floor too)
+	// raided the own floor, the history lists that raid; its revenge matches that raider's mine once, and a second
 	// start of a mine battle while one runs is refused by the server.
 	[Fact]
 	public void ALostDefenceIsRevengedOnceAndASecondStartIsRefused()
@@ -109,13 +116,26 @@ public class QuarryTests
 		Town.Enter();
 		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
 		Town.Click("QuarryPanel", "HistoryBtn");
+		Assert.True(UIMgr.GetUI("QuarryHistoryPanel").GetComponent<QuarryHistoryPanel>().NotStrLabel.gameObject.activeSelf);
+		Town.Click("QuarryHistoryPanel", "CloseButton");
+		Town.Click("QuarryPanel", "CloseBtn");
+		bool held = false;
+		Singleton<WebSender>.instance.BUILD_MINE_START(1, new long[] { 1 }, json => Singleton<WebSender>.instance.BUILD_MINE_RESULT(true, 1f, res => held = true));
+		Assert.True(PlayerLoop.RunUntil(() => held, 600));
+		var raider = new HttpClient(new HttpClientHandler { UseProxy = false, CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Auth.ActionUrl) };
+		foreach (string call in new[] { "/user/join {\"platform_id\":\"raider\",\"nickname\":\"Raider\"}", "/mine/take/start {\"floor_number\":1}", "/mine/take/end {\"win\":true}",
+			"/mine/pvp/match {\"revenge\":true,\"userkey\":\"" + Net.accountinfo.userkey + "\"}", "/mine/pvp/start {\"floor_number\":1}", "/mine/pvp/end {\"win\":true}" })
+			Assert.Contains("\"ecode\":\"0\"", raider.PostAsync(call.Split(' ')[0], new StringContent(call.Substring(call.IndexOf(' ') + 1))).Result.Content.ReadAsStringAsync().Result);
+
+		Town.Click("VillagePanel", "VillageMenu/QuarryBtn");
+		Town.Click("QuarryPanel", "HistoryBtn");
 		Transform row = UIMgr.GetUI("QuarryHistoryPanel").transform.Find("ScrollView/Grid").GetChild(0);
-		Assert.Equal("Arden", row.Find("Center/NameLabel").GetComponent<UILabel>().text);
+		Assert.Equal("Raider", row.Find("Center/NameLabel").GetComponent<UILabel>().text);
 		Assert.True(row.Find("Center/RevengeButton").gameObject.activeSelf);
 		UICamera.Click(row.Find("Center/RevengeButton").gameObject);
 		PlayerLoop.RunFrames(60);
 		Assert.Null(UIMgr.GetUI("QuarryHistoryPanel"));
-		Assert.Equal("Arden", Net.MatchTargetName);
+		Assert.Equal("Raider", Net.MatchTargetName);
 		Assert.True(Town.Shown("QuarryPanel"));
 		Assert.False(UIMgr.GetUI("QuarryPanel").transform.Find("HistoryBtn").gameObject.activeSelf);
 
