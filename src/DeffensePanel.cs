@@ -94,8 +94,7 @@ public class DeffensePanel : UIBasePanel
         DeffenseData = Immortal<NetData>.instance.pvpDeffenseDeckInfo;
         DeffenseArenaData = Immortal<NetData>.instance.arenaDeffenseDeckInfo;
         DeffenseGuildData = Immortal<NetData>.instance.GuildDeckData;
-        // A player who never opened the honor battle has no honor deck yet: an empty one.
-        DeffenseHonorData = Immortal<NetData>.instance.honorDeffenseDeckInfo ?? new NetData.HonorDeckInfo();
+        DeffenseHonorData = Immortal<NetData>.instance.honorDeffenseDeckInfo;
 
         
         // The highlight uses whatever curTab already holds. Nothing in LateInit resets it.

@@ -113,6 +113,12 @@ public class GuildAtkDeckSettingList : MonoBehaviour
 
 	void OnClickSave(GameObject go)
 	{
+		// An empty deck is refused before the attack, as the ready screen refuses one.
+		if (deck.Count == 0)
+		{
+			StartCoroutine(UIHelper.ErrPopup(LowDataMgr.GetLocale(1517).desc));
+			return;
+		}
 		List<uint> sendDeck = new List<uint>(deck);
 		Singleton<WebSender>.instance.P_GUILD_DECK(sendDeck, (res) =>
 		{
@@ -121,7 +127,8 @@ public class GuildAtkDeckSettingList : MonoBehaviour
 
 			Immortal<NetData>.instance.GuildDeckList = sendDeck;
 
-			// The saved deck attacks the panel's camp; the battle is the PvP state's.
+			// The saved deck attacks the panel's camp; the battle is the PvP state's. Past the day's free entries it is paid in ruby.
+			Immortal<NetData>.instance.GuildWarTicketPaidRuby = Immortal<NetData>.instance.GetDailyTicket(DailyTicketType.Guild).daily_ticket_cnt >= (int)LowDataMgr.GetConfigValue("Guild_War_EnterCount") ? NetData.GuildWarPaidType.PAID : NetData.GuildWarPaidType.FREE;
 			uint terrGuildGsn = _parentPanel.Guilddata != null ? _parentPanel.Guilddata.guild_gsn : 0;
 			Singleton<WebSender>.instance.P_GUILD_WAR_START(_parentPanel.LandInfo.index, _parentPanel.CampId, terrGuildGsn, sendDeck, (res2) =>
 			{
@@ -131,7 +138,7 @@ public class GuildAtkDeckSettingList : MonoBehaviour
 				// The result screen names the camper: the land's bots, or the camp's defender.
 				NetData.GW_IsBot = _parentPanel.isBot;
 				NetData.GW_CamperName = _parentPanel.isBot ? "NPC" : _parentPanel.CampData.user_nickname;
-				NetData.GW_CamperLevel = _parentPanel.isBot ? _parentPanel.LandInfo.noSetUnitLevel : 0;
+				NetData.GW_CamperLevel = _parentPanel.isBot ? _parentPanel.LandInfo.noSetUnitLevel : _parentPanel.CampData.user_level;
 				if (!_parentPanel.isBot)
 					NetData.GW_CamperData = new NetData.GuildWarAttackerCampData { user_nickname = _parentPanel.CampData.user_nickname, user_rep_id = _parentPanel.CampData.user_rep_id };
 				PVPGameState.GuildMatch = true;

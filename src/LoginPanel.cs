@@ -198,6 +198,8 @@ public class LoginPanel : UIBasePanel
 
 				// TownState asks for a reconnect once the server day differs from this one.
 				PlayerPrefs.SetInt("LoginDay", UIMgr.UnixTimeToDateTime(NetData.GameTimeSec).Day);
+				// A guild member's own guild (its name on the chat lines) is known from the start.
+				Singleton<WebSender>.instance.P_GUILD_INFO();
 				Immortal<SceneManager>.instance.RemoveIndicator();
 				Close();
 				Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_TOWN);

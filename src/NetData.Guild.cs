@@ -243,6 +243,7 @@ public partial class NetData
 		public uint camp_id;
 		public string user_nickname;
 		public uint user_rep_id;
+		public int user_level;
 	}
 
 	public class GuildWarRankData

@@ -59,9 +59,17 @@ namespace GameServerStandIn
 			},
 			["/guild/war/attack"] = (route, account, body) =>
 			{
-				// The attack the result will name; a ticket of the day is used.
+				// The attack the result will name; a ticket of the day is used. Past the day's free entries (Guild_War_EnterCount)
+				// the request says expend_cash and pays Guild_War_EnterRuby, then EnterRuby2, then EnterRuby3.
 				JsonObject guild = MyGuild(account);
 				if (guild == null) return Fail(route, NoGuild, "the account is in no guild");
+				long paid = Num(DailyTicket(account, 2)["daily_ticket_cnt"]) - (long)ConfigValue("Guild_War_EnterCount");
+				if (paid >= 0)
+				{
+					long price = (long)ConfigValue("Guild_War_EnterRuby" + (paid == 0 ? "" : Math.Min(paid + 1, 3).ToString()));
+					if (body["expend_cash"] == null || !(bool)body["expend_cash"] || Num(account["user_main_info"]["cash"]) < price) return Fail(route, NotEnough, "the day's free entries are used and the entry is not paid");
+					account["user_main_info"]["cash"] = Num(account["user_main_info"]["cash"]) - price;
+				}
 				account["guild_war_attack"] = new JsonObject { ["territory_id"] = Copy(body["territory_id"]), ["camp_id"] = Copy(body["camp_id"]) };
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_daily_ticket"] = UseTicket(account, 2);
@@ -76,10 +84,13 @@ namespace GameServerStandIn
 				if (guild == null || attack == null) return Fail(route, NoAttack, "no attack started");
 				account.Remove("guild_war_attack");
 				long territory = Num(attack["territory_id"]), campId = Num(attack["camp_id"]);
-				// The result's guild exp and sapphire (its reward mail row's value), as GuildWarResultPanel shows them.
+				// The result's guild exp, guild gold (the land's rewardCampGoldMax for a win) and its reward mail row's reward, as GuildWarResultPanel shows them.
 				bool win = body["win"] != null && (bool)body["win"];
+				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => Num(l["index_ui"]) == territory);
 				guild["guild_exp"] = Num(guild["guild_exp"]) + (long)ConfigValue(win ? "Guild_WarReward_WinCamp_GuildExp" : "Guild_WarReward_LoseCamp_GuildExp");
-				AddAsset(account, 12, (uint)MailRow((int)ConfigValue(win ? "Guild_WarReward_WinCamp_Reward_MailIndex" : "Guild_WarReward_LoserCamp_Reward_MailIndex"))["value_ui"]);
+				guild["guild_gold"] = Num(guild["guild_gold"]) + (win ? Num(land?["rewardCampGoldMax_ui"]) : 0);
+				JsonObject mail = MailRow((int)ConfigValue(win ? "Guild_WarReward_WinCamp_Reward_MailIndex" : "Guild_WarReward_LoserCamp_Reward_MailIndex"));
+				AddAsset(account, (int)mail["rewardType_b"], (uint)mail["value_ui"]);
 				JsonObject r = GuildReply(Ok(route), guild);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				if (!win) return r;
@@ -94,7 +105,6 @@ namespace GameServerStandIn
 				warCamps.Add(camp);
 				r["camp"] = camp.DeepClone();
 				r["battle_terr"] = BattleTerritory(territory);
-				JsonNode land = Table("Guild_LandData").FirstOrDefault(l => Num(l["index_ui"]) == territory);
 				long held = warCamps.Count(c => Num(c["territory_id"]) == territory && Num(c["guild_gsn"]) == Num(guild["guild_gsn"]));
 				if (land != null && held >= Num(land["camp_b"]))
 				{
@@ -117,7 +127,9 @@ namespace GameServerStandIn
 				long stacks = (Now() - Num(land["last_reward_dt"])) / (long)(ConfigValue("Guild_WarArea_RewardTime") * 60000);
 				AddAsset(account, 12, (uint)(stacks * Num(Row("Guild_LandData", l => Num(l["index_ui"]) == Num(land["territory_id"]))["gSapphire_ui"])));
 				land["last_reward_dt"] = Now();
-				return GuildReply(Ok(route), MyGuild(account));
+				JsonObject reply = GuildReply(Ok(route), MyGuild(account));
+				reply["user_main_info"] = Copy(account["user_main_info"]);
+				return reply;
 			},
 			["/guild/war/giveup"] = (route, account, body) =>
 			{
@@ -158,10 +170,15 @@ namespace GameServerStandIn
 			return new JsonObject { ["deck"] = deckInfo, ["target_pcs"] = pcs, ["target_items"] = items, ["target_builds"] = builds, ["target_buffs"] = new JsonArray() };
 		}
 
-		// The territory's taken camps, as GuildWarAttackerCampData.
+		// The territory's taken camps, as GuildWarAttackerCampData, each with its holder's user_level.
 		static JsonArray Camps(long territory)
 		{
-			return new JsonArray(warCamps.Where(c => Num(c["territory_id"]) == territory).Select(c => (JsonNode)c.DeepClone()).ToArray());
+			return new JsonArray(warCamps.Where(c => Num(c["territory_id"]) == territory).Select(c =>
+			{
+				JsonNode camp = c.DeepClone();
+				camp["user_level"] = Copy(Accounts.FindByUserKey((string)c["userkey"])?["user_main_info"]["account_level"]);
+				return camp;
+			}).ToArray());
 		}
 
 		// The guild holding the most camps of the territory, with the number of camps it holds as its rate.
