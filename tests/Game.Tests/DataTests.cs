@@ -34,6 +34,15 @@ public class DataTests
         Assert.Null(LowDataMgr.GetUnitData(999999));
     }
 
+    // The server stand-in pays a quest's claim from account.json's quest_rewards.
+    [Fact]
+    public void EachQuestHasItsReward()
+    {
+        var rewards = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder(), "account.json")))["quest_rewards"].AsObject();
+        foreach (var quest in System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder(), "Quest_Data.json"))).AsArray())
+            Assert.True(rewards.ContainsKey(quest["questId_ui"].ToString()), "quest " + quest["questId_ui"]);
+    }
+
     [Fact]
     public void UnitsAreAddedReplacedAndRemovedByGsn()
     {
