@@ -193,6 +193,25 @@ public class SocialTests
         PlayerLoop.RunFrames(5);
     }
 
+    // A guild member's guild (the name its chat lines carry) is known at sign-in, before the guild screen is opened.
+    [Fact]
+    public void AGuildMembersGuildIsKnownFromSignIn()
+    {
+        Town.Enter();
+        bool made = false;
+        Singleton<WebSender>.instance.P_GUILD_MAKE("Signers", 0, 1, string.Empty, string.Empty, (res) => made = true);
+        Assert.True(PlayerLoop.RunUntil(() => made, 300));
+        Net.MyGuildInfoData.guildData = new NetData.GuildData();
+        Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("LoginPanel") != null && UIMgr.GetUI("LoginPanel").activeInHierarchy, 600));
+        Town.Click("LoginPanel", "GuestLoginBtn", 1);
+        Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
+        Assert.Equal("Signers", Net.MyGuildInfoData.guildData.guild_name);
+        bool deleted = false;
+        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
+        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+    }
+
     [Fact]
     public void AShowdownFromAFriendsTownIsFoughtAndKeptInTheFriendsHistory()
     {
