@@ -194,7 +194,7 @@ public class PvpPanel : UIBasePanel
 		NetData netData = Immortal<NetData>.instance;
 		NetData.PVPDeckInfo pvp = netData.pvpDeffenseDeckInfo;
 		NetData.ArenaDeckInfo arena = netData.arenaDeffenseDeckInfo;
-		NetData.HonorDeckInfo honor = netData.honorDeffenseDeckInfo ?? new NetData.HonorDeckInfo();
+		NetData.HonorDeckInfo honor = netData.honorDeffenseDeckInfo;
 		if (mode == PvpMode.Honor)
 			return new List<uint> { honor.honor_pc_gsn_1, honor.honor_pc_gsn_2, honor.honor_pc_gsn_3, honor.honor_pc_gsn_4, honor.honor_pc_gsn_5 }.FindAll(gsn => gsn != 0);
 		List<uint> deck = mode == PvpMode.Arena
