@@ -64,6 +64,7 @@ public class UIFriendManagementListCellController : MonoBehaviour
 	public void SetHistory(string nickname, bool win)
 	{
 		Set(null, null, nickname, 0, NONE, false);
+		LevelLbl.text = string.Empty;
 		StateLbl.text = win ? "WIN" : "LOSE";
 	}
 

@@ -34,6 +34,7 @@ public class UIHelper
 	{
 		yield return null;
 
+		Immortal<UIMgr>.instance.UICamera.enabled = true;
 		Popupbase popup = UIMgr.Open("Popup/PopupBase").GetComponent<Popupbase>();
 		popup.SetMessage(msg, OKAction, CancelAction, buttonname1, buttonname2, titlename);
 		popup.CloseBtn.SetActive(CloseBtnActive);

@@ -63,7 +63,7 @@ public class UnitInfoPanel : UIBasePanel
 			Singleton<WebSender>.instance.P_ITEM_UNEQUIP(items[0].item_gsn, (response) =>
 			{
 				if ((string)response["ecode"] == "0")
-					SetEquip();
+					LateInit();
 			});
 		};
 	}

@@ -43,6 +43,26 @@ public class BossModeTests
     }
 
     [Fact]
+    public void ARaidStartWithAnEmptyDeckOpensANoticeWhoseOkIsTakenAndTheReadyScreenWorksOn()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/RaidBtn");
+        Town.Click("Raid/RaidPanel", "DiffList/Grid/Diff1");
+        // A cell of the list whose unit is in the deck takes it out.
+        uint[] deck = DataManager.LoadEquipedUnit(GAME_MODE.RAID);
+        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("Ready/ReadyPanel").GetComponentsInChildren<UnitkeepInvenContent>())
+            if (cell.SlotData != null && System.Array.IndexOf(deck, cell.SlotData.unitData.pc_gsn) >= 0) UICamera.Click(cell.gameObject);
+        Town.Click("Ready/ReadyPanel", "StartBtn");
+        Assert.Equal(LowDataMgr.GetLocale(1517).desc, UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
+        Town.Click("Popup/PopupBase", "OkBtn");
+        Assert.False(Town.Shown("Popup/PopupBase"));
+        Town.Click("Ready/ReadyPanel", "CharList/UnitList/ScrollView/Grid/UnitkeepInvenContent0");
+        Assert.NotEqual(0u, DataManager.LoadEquipedUnit(GAME_MODE.RAID)[0]);
+        UIMgr.GetUI("Ready/ReadyPanel").GetComponent<UIBasePanel>().Close();
+        PlayerLoop.RunFrames(5);
+    }
+
+    [Fact]
     public void TheRaidMenusSecretTabIsRefusedUntilAStageClearHasOpenedTheSecretDungeon()
     {
         NetData netData = Immortal<NetData>.instance;

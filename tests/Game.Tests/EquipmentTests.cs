@@ -59,6 +59,24 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void TheHerosInfoShowsTheAttackWithoutTheSwordOnceItIsTakenOff()
+    {
+        uint unitGsn = ToTheSwords();
+        // The hero's attack before the sword is put on.
+        string bare = NetData.UnitSlotData.CreateSlotData(Net.GetUnitData(unitGsn), true).GetUnitStatus("Atk").ToString();
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn");
+        if (UIMgr.GetUI("Popup/PopupBase") != null) Town.Click("Popup/PopupBase", "OkBtn");
+        Town.Click("UnitManagerPanel", "MiniInfo/InfoBtn");
+        UnitInfoPanel info = UIMgr.GetUI("UnitInfoPanel").GetComponent<UnitInfoPanel>();
+        Assert.NotEqual(bare, info.AtkLbl.text);
+        Town.Click("UnitInfoPanel", "UnEquipBtn");
+        Assert.Equal(bare, info.AtkLbl.text);
+        Town.Click("UnitInfoPanel", "CloseBtn", 5);
+        Town.Click("EquipItemPanel", "CloseBtn", 5);
+        Town.Click("UnitManagerPanel", "CloseBtn");
+    }
+
+    [Fact]
     public void AGemSetInTheHerosSwordAddsItsValueToTheHerosAttack()
     {
         uint unitGsn = ToTheSwords();

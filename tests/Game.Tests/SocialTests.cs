@@ -247,6 +247,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void AShowdownHistoryRowShowsNoLevelForItHoldsNone()
+    {
+        Town.Enter();
+        string ecode = null;
+        Singleton<WebSender>.instance.P_FRIEND_REQUEST("u1", (response) => { ecode = (string)response["ecode"]; });
+        Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
+        using (HttpClient other = SignInAsArden())
+            other.PostAsync("/friend/accept", new StringContent("{\"userkey\":\"" + Net.accountinfo.userkey + "\"}")).Wait();
+        ecode = null;
+        Singleton<WebSender>.instance.P_FRIEND_PVPINFO("u1", (info) => Singleton<WebSender>.instance.P_FRIEND_PVPEND(true, (response) => { ecode = (string)response["ecode"]; }));
+        Assert.True(PlayerLoop.RunUntil(() => ecode == "0", 600));
+
+        FriendManagementPanel panel = OpenFriends("HistoryTabBtn");
+        Assert.True(PlayerLoop.RunUntil(() => Cell(panel, "Arden") != null, 600));
+        Assert.Equal("", Cell(panel, "Arden").GetComponent<UIFriendManagementListCellController>().LevelLbl.text);
+        Town.Click(Friends, "CloseBtn");
+    }
+
+    [Fact]
     public void HeartsToFriendsCompleteTheMissionWhoseRewardIsTakenOnce()
     {
         Town.Enter();
