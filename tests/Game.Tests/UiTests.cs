@@ -21,4 +21,18 @@ public class UiTests
         Assert.Null(UIMgr.GetUI("IntroPanel"));
         Assert.True(intro == null);
     }
+
+    // Labels that no code fills read their text from their views (the files UIMgr.Open loads).
+    [Theory]
+    [InlineData("Shop/ShopPopupPanel", "SuccessButton/Label")]
+    [InlineData("DeffensePanel", "Tabs/Honor/Label")]
+    [InlineData("Collection/CollectionPanel", "RightTab/Detail/Label", "RightTab/ZoneInfo/Label")]
+    [InlineData("Guild/GuildPanel", "Tabs/CreateTab/Lbl", "Tabs/JoinTab/Lbl", "Tabs/SearchTab/Lbl", "SearchMenu/SearchBtn/Lbl")]
+    [InlineData("Guild/GuildAtkDeckSetPanel", "DeckList/SaveBtn/Lbl")]
+    [InlineData("QuarryHistoryPanel", "NotStrLabel")]
+    public void ViewsHoldTheTextOfLabelsNoCodeFills(string view, params string[] labels)
+    {
+        foreach (string label in labels)
+            Assert.NotEmpty(Resources.Load<GameObject>("UI/" + view).transform.Find(label).GetComponent<UILabel>().text);
+    }
 }
