@@ -48,10 +48,11 @@ public class BossModeTests
         Town.Enter();
         Town.Click("VillagePanel", "VillageMenu/RaidBtn");
         Town.Click("Raid/RaidPanel", "DiffList/Grid/Diff1");
-        // A cell of the list whose unit is in the deck takes it out.
-        uint[] deck = DataManager.LoadEquipedUnit(GAME_MODE.RAID);
-        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("Ready/ReadyPanel").GetComponentsInChildren<UnitkeepInvenContent>())
-            if (cell.SlotData != null && System.Array.IndexOf(deck, cell.SlotData.unitData.pc_gsn) >= 0) UICamera.Click(cell.gameObject);
+        // A hero put in the deck from the list is taken out again by its deck slot's click.
+        Town.Click("Ready/ReadyPanel", "CharList/UnitList/ScrollView/Grid/UnitkeepInvenContent0");
+        Assert.NotEqual(0u, DataManager.LoadEquipedUnit(GAME_MODE.RAID)[0]);
+        Town.Click("Ready/ReadyPanel", "CharList/UnitList/MyTeam/Slot1");
+        Assert.Equal(0u, DataManager.LoadEquipedUnit(GAME_MODE.RAID)[0]);
         Town.Click("Ready/ReadyPanel", "StartBtn");
         Assert.Equal(LowDataMgr.GetLocale(1517).desc, UIMgr.GetUI("Popup/PopupBase").GetComponent<Popupbase>().MsgLbl.text);
         Town.Click("Popup/PopupBase", "OkBtn");
