@@ -48,7 +48,10 @@ public class BossModeTests
         Town.Enter();
         Town.Click("VillagePanel", "VillageMenu/RaidBtn");
         Town.Click("Raid/RaidPanel", "DiffList/Grid/Diff1");
-        // A hero put in the deck from the list is taken out again by its deck slot's click.
+        // A deck slot's click takes its hero out; one put in from the list is taken out again.
+        for (int i = 1; i <= 4; ++i)
+            UICamera.Click(UIMgr.GetUI("Ready/ReadyPanel").transform.Find("CharList/UnitList/MyTeam/Slot" + i).gameObject);
+        Assert.All(DataManager.LoadEquipedUnit(GAME_MODE.RAID), gsn => Assert.Equal(0u, gsn));
         Town.Click("Ready/ReadyPanel", "CharList/UnitList/ScrollView/Grid/UnitkeepInvenContent0");
         Assert.NotEqual(0u, DataManager.LoadEquipedUnit(GAME_MODE.RAID)[0]);
         Town.Click("Ready/ReadyPanel", "CharList/UnitList/MyTeam/Slot1");
