@@ -116,10 +116,9 @@ public class MainInfoModel : ProtocolModel
         }
 
         //#보유하고 있는 재료 아이템 정보
+        netData.ClearMaterialItemDatas();
         foreach (var item in user_materials)
         {
-            // No clear runs before this loop, so how materials already held are treated depends on
-            // AddMaterialItemData.
             netData.AddMaterialItemData(item);
         }
 

@@ -295,6 +295,11 @@ public partial class NetData : Immortal<NetData>
 		materialDatas[(uint)data.material_id] = data;
 	}
 
+	public void ClearMaterialItemDatas()
+	{
+		materialDatas.Clear();
+	}
+
 	public MaterialItemData GetMaterialItemData(int materialId)
 	{
 		return materialDatas.GetValueOrDefault((uint)materialId);

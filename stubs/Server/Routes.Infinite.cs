@@ -51,6 +51,7 @@ namespace GameServerStandIn
 					long gold = Random.Shared.NextInt64(Num(row["mingold_ui"]), Num(row["maxgold_ui"]) + 1);
 					info["gold"] = Num(info["gold"]) + gold;
 					info["account_exp"] = Num(info["account_exp"]) + Num(row["accountExp_ui"]);
+					account["week_exp"] = Num(account["week_exp"]) + Num(row["accountExp_ui"]);
 					JsonArray gacha = new JsonArray(new JsonObject { ["gold"] = gold });
 					JsonObject floor = null;
 					foreach (JsonNode f in InfiniteFloors(account))

@@ -65,11 +65,9 @@ namespace GameServerStandIn
 			{
 				JsonObject mine = MineFloor(account, Num(body["floor_number"]));
 				if (mine == null) return Fail(route, MineNoFloor, "floor not held");
-				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) + MineGold(mine);
-				mine["last_harvest_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 				JsonObject r = Ok(route);
+				r["user_materials"] = MineHarvest(account, mine, MineMade(mine));
 				r["user_main_info"] = Copy(account["user_main_info"]);
-				r["user_materials"] = new JsonArray();
 				r["user_mine"] = Copy(mine);
 				return r;
 			},
@@ -113,7 +111,7 @@ namespace GameServerStandIn
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				return r;
 			},
-			// A won raid loots the floor's gold made since its last harvest; both sides keep a history line.
+			// A won raid loots what the floor made since its last harvest; both sides keep a history line.
 			["/mine/pvp/end"] = (route, account, body) =>
 			{
 				JsonObject target = account["mine_target"] == null ? null : Accounts.FindByUserKey((string)account["mine_target"]);
@@ -122,21 +120,20 @@ namespace GameServerStandIn
 				account.Remove("mine_target");
 				account.Remove("mine_battle");
 				bool win = body["win"] != null && (bool)body["win"];
-				long gold = win && mine != null ? MineGold(mine) : 0;
-				account["user_main_info"]["gold"] = Num(account["user_main_info"]["gold"]) + gold;
-				if (gold > 0) mine["last_harvest_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+				long[] made = win && mine != null ? MineMade(mine) : new long[4];
+				long essence = win && mine != null ? Num(mine["essence_id"]) : 0;
 				JsonObject r = Ok(route);
+				r["user_materials"] = win && mine != null ? MineHarvest(account, mine, made) : new JsonArray();
 				r["user_main_info"] = Copy(account["user_main_info"]);
-				r["user_materials"] = new JsonArray();
-				MineHistory(account, target, 0, win, gold);
-				MineHistory(target, account, 1, !win, gold);
-				r["loot_asset"] = new JsonObject { ["loot_gold_value"] = gold, ["loot_ruby_value"] = 0, ["loot_diamond_value"] = 0, ["loot_essence_id"] = 0, ["loot_essence_value"] = 0 };
+				MineHistory(account, target, 0, win, made, essence);
+				MineHistory(target, account, 1, !win, made, essence);
+				r["loot_asset"] = new JsonObject { ["loot_gold_value"] = made[0], ["loot_ruby_value"] = made[1], ["loot_diamond_value"] = made[2], ["loot_essence_id"] = essence, ["loot_essence_value"] = made[3] };
 				return r;
 			},
 		});
 
 		// A line of the account's raid history: attackType 0 its own raid, 1 a raid on its mine (which it may revenge).
-		static void MineHistory(JsonObject account, JsonObject other, int attackType, bool win, long gold)
+		static void MineHistory(JsonObject account, JsonObject other, int attackType, bool win, long[] made, long essence)
 		{
 			if (account["mine_historys"] == null) account["mine_historys"] = new JsonArray();
 			JsonArray lines = account["mine_historys"].AsArray();
@@ -144,7 +141,7 @@ namespace GameServerStandIn
 			{
 				["list_mine_loot_gsn"] = lines.Count + 1, ["userkey"] = Accounts.UserKey(other), ["target_nickname"] = Copy(other["account_info"]["nickname"]),
 				["rep_pc_id"] = RepUnit(other), ["attack_type"] = attackType, ["is_win"] = win, ["can_revenge"] = attackType == 1,
-				["loot_gold_value"] = gold, ["loot_ruby_value"] = 0, ["loot_dia_value"] = 0, ["loot_essence_id"] = 0, ["loot_essence_value"] = 0,
+				["loot_gold_value"] = made[0], ["loot_ruby_value"] = made[1], ["loot_dia_value"] = made[2], ["loot_essence_id"] = essence, ["loot_essence_value"] = made[3],
 			});
 		}
 
@@ -153,12 +150,27 @@ namespace GameServerStandIn
 			return (account["user_mines"] as JsonArray)?.FirstOrDefault(m => Num(m["floor_number"]) == floor) as JsonObject;
 		}
 
-		// The gold a floor made since its last harvest: a hundred each gold_prod_value seconds, up to the row's goldMakeMax.
-		static long MineGold(JsonObject mine)
+		// What a floor made since its last harvest, each up to its Build_Mine row's max: a hundred gold each gold_prod_value
+		// seconds (goldMakeMax), a ruby, a diamond and an essence each ruby_, diamond_ and essence_prod_value seconds
+		// (rubyMakeMax, diaMakeMax, itemMakeMax).
+		static long[] MineMade(JsonObject mine)
 		{
 			JsonNode row = Row("Build_Mine", m => Num(m["id_ui"]) == Num(mine["mine_id"]));
 			double seconds = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - Num(mine["last_harvest_dt"])) / 1000.0;
-			return Math.Min((long)(seconds / double.Parse(mine["gold_prod_value"].ToString(), System.Globalization.CultureInfo.InvariantCulture)) * 100, Num(row["goldMakeMax_ui"]));
+			Func<string, long, string, long> made = (value, step, max) => Math.Min((long)(seconds / double.Parse(mine[value + "_prod_value"].ToString(), System.Globalization.CultureInfo.InvariantCulture)) * step, Num(row[max + "MakeMax_ui"]));
+			return new[] { made("gold", 100, "gold"), made("ruby", 1, "ruby"), made("diamond", 1, "dia"), made("essence", 1, "item") };
+		}
+
+		// The account gets what the floor made (the ruby as cash, the diamond as sapphire, the essence as the floor's
+		// essence_id material) and the floor makes anew; the reply's user_materials.
+		static JsonArray MineHarvest(JsonObject account, JsonObject mine, long[] made)
+		{
+			JsonNode info = account["user_main_info"];
+			info["gold"] = Num(info["gold"]) + made[0];
+			info["cash"] = Num(info["cash"]) + made[1];
+			info["sapphire"] = Num(info["sapphire"]) + made[2];
+			mine["last_harvest_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			return made[3] > 0 ? AddMaterial(account, (uint)Num(mine["essence_id"]), made[3]) : new JsonArray();
 		}
 	}
 }

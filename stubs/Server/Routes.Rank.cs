@@ -8,12 +8,12 @@ namespace GameServerStandIn
 {
 	public static partial class Routes
 	{
-		// The accounts by the exp they hold, highest first (rows as PvpRankInfo reads them), and the caller's place.
+		// The accounts by the exp they gained this week (week_exp, counted where account exp is added), highest first (rows as PvpRankInfo reads them), and the caller's place.
 		static readonly int rankRoutes = Serve(new Dictionary<string, Func<string, JsonObject, JsonObject, JsonObject>>
 		{
 			["/rank/exp/account/weekly"] = (route, account, body) =>
 			{
-				List<JsonObject> order = Accounts.All().OrderByDescending(a => (long)a["user_main_info"]["account_exp"]).ToList();
+				List<JsonObject> order = Accounts.All().OrderByDescending(a => Num(a["week_exp"])).ToList();
 				JsonArray ranks = new JsonArray();
 				for (int i = 0; i < order.Count; i++)
 				{
@@ -21,7 +21,7 @@ namespace GameServerStandIn
 					{
 						["rank"] = i + 1,
 						["nickname"] = Copy(order[i]["account_info"]["nickname"]),
-						["score"] = Copy(order[i]["user_main_info"]["account_exp"]),
+						["score"] = Num(order[i]["week_exp"]),
 						["rep_pc_id"] = RepUnit(order[i]),
 					});
 				}

@@ -86,6 +86,7 @@ namespace GameServerStandIn
 					row["last_challenge_dt"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 					info["gold"] = (long)Num(info["gold"]) + (long)Num(stage["clearRewardGold_ui"]);
 					info["account_exp"] = (long)Num(info["account_exp"]) + (long)Num(stage["accountExp_ui"]);
+					account["week_exp"] = Num(account["week_exp"]) + Num(stage["accountExp_ui"]);
 				}
 
 				// The units the request names get the stage row's clear exp.

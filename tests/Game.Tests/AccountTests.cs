@@ -71,6 +71,20 @@ public class AccountTests
         Assert.Equal(Town.Nickname, Immortal<NetData>.instance.Nickname);
     }
 
+    // The sign-in's /main replaces the materials held: an account wins a raid's clear item, then a new account
+    // signs in and holds none of it.
+    [Fact]
+    public void ANewAccountHoldsNoneOfThePreviousAccountsMaterials()
+    {
+        Town.Enter();
+        int item = (int)LowDataMgr.GetRaidData(3101).clearItem;
+        Singleton<WebSender>.instance.P_PLAY_RAID_START(3101, new System.Collections.Generic.List<uint>(), new System.Collections.Generic.List<uint> { 1 }, false,
+            start => Singleton<WebSender>.instance.P_PLAY_RAID_END(true, 1, 0, 1, false));
+        Assert.True(PlayerLoop.RunUntil(() => Immortal<NetData>.instance.GetMaterialItemData(item) != null, 600));
+        Town.Enter();
+        Assert.Null(Immortal<NetData>.instance.GetMaterialItemData(item));
+    }
+
     // The account tab's coupon (data/account.json's new account holds WELCOME500, a gold mail): taken once; an unknown
     // or used code is refused with no message, an empty one asked for. The notice button opens the notice panel.
     [Fact]

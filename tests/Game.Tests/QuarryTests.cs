@@ -107,6 +107,26 @@ public class QuarryTests
 		StructureBase.SelectBuild = selected;
 	}
 
+	// A won raid (a revenge on data/account.json's Arden, u1) pays what Arden's floor 1 made since its last harvest,
+	// by the raid screen's estimate: the ruby as cash, the diamond as sapphire and the essence as its material.
+	[Fact]
+	public void AWonRaidPaysTheFloorsRubyDiamondAndEssence()
+	{
+		Town.Enter();
+		bool started = false, ended = false;
+		Singleton<WebSender>.instance.BUILD_MINE_MATCH(true, 1, "u1", json => Singleton<WebSender>.instance.BUILD_MINE_MATCHSTART(1, new long[] { 1 }, start => started = true));
+		Assert.True(PlayerLoop.RunUntil(() => started, 600));
+		NetData.MineInfo mine = Net.MatchMineInfoDic[1];
+		BuildLowData.MineInfo row = LowDataMgr.GetBuildMineInfo(mine.mine_id);
+		uint cash = Net.Cash, sapphire = Net.userInfo.sapphire;
+		Singleton<WebSender>.instance.BUILD_MINE_MATCHRESULT(true, 1f, json => ended = true);
+		Assert.True(PlayerLoop.RunUntil(() => ended, 600));
+		double seconds = Immortal<TimeMgr>.instance.RealTime - mine.last_harvest_dt / 1000.0;
+		Assert.Equal(cash + Math.Min((uint)(seconds / mine.ruby_prod_value), row.rubyMakeMax), Net.Cash);
+		Assert.Equal(sapphire + Math.Min((uint)(seconds / mine.diamond_prod_value), row.diaMakeMax), Net.userInfo.sapphire);
+		Assert.Equal(Math.Min((uint)(seconds / mine.essence_prod_value), row.itemMakeMax), (uint)(Net.GetMaterialItemData((int)mine.essence_id)?.cnt ?? 0));
+	}
+
 	// A new account's history is empty. Once another account (on its own connection, which holds a floor too)
 	// raided the own floor, the history lists that raid; its revenge matches that raider's mine once, and a second
 	// start of a mine battle while one runs is refused by the server.

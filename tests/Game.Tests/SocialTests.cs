@@ -276,17 +276,22 @@ public class SocialTests
         Town.Click("Mission/MissionPanel", "CloseBtn");
     }
 
+    // A new account that cleared stage 101 (on its own connection) ranks by that stage's exp above the game's new
+    // account, which gained none (though both hold the level's exp a new account starts with).
     [Fact]
-    public void TheWeeksRankingListsTheAccountsByExp()
+    public void TheWeeksRankingListsTheAccountsByTheExpGained()
     {
         Town.Enter();
+        var climber = new HttpClient(new HttpClientHandler { UseProxy = false, CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Auth.ActionUrl) };
+        foreach (string call in new[] { "/user/join {\"platform_id\":\"climber\",\"nickname\":\"Climber\"}", "/stage/start {\"stageid\":101}", "/stage/end {\"clear_rank\":3}" })
+            Assert.Contains("\"ecode\":\"0\"", climber.PostAsync(call.Split(' ')[0], new StringContent(call.Substring(call.IndexOf(' ') + 1))).Result.Content.ReadAsStringAsync().Result);
         FriendManagementPanel panel = OpenFriends("RankTabBtn");
-        Assert.True(PlayerLoop.RunUntil(() => panel.Grid.transform.childCount > 1, 600));
-        // Arden's 1,200 exp is below a new account's (Exp_Account's level 10), so Arden is last.
-        int count = panel.Grid.transform.childCount;
-        var last = panel.Grid.transform.GetChild(count - 1).GetComponent<UIFriendManagementListCellController>();
-        Assert.Equal(count + ". Arden", last.NickLbl.text);
-        Assert.Equal(1200.ToString("N0"), last.LevelLbl.text);
+        Assert.True(PlayerLoop.RunUntil(() => Cell(panel, "Climber") != null, 600));
+        var climbed = Cell(panel, "Climber").GetComponent<UIFriendManagementListCellController>();
+        var own = Cell(panel, Town.Nickname).GetComponent<UIFriendManagementListCellController>();
+        Assert.Equal(LowDataMgr.GetStage(101).accountExp.ToString("N0"), climbed.LevelLbl.text);
+        Assert.Equal("0", own.LevelLbl.text);
+        Assert.True(int.Parse(climbed.NickLbl.text.Split('.')[0]) < int.Parse(own.NickLbl.text.Split('.')[0]));
         Town.Click(Friends, "CloseBtn");
     }
 }
