@@ -21,15 +21,14 @@ public class ChattingWebSocket : Immortal<ChattingWebSocket>
 	// Opens the connection to the given chat address; a failure sets ChatData.bChatErr.
 	public void Connect(bool guild, NetData.GuildChatInfo info)
 	{
-		if (info == null || string.IsNullOrEmpty(info.host))
-			return;
-
-		// A new address (each /main) replaces the connection open before.
+		// A new address (each /main) replaces the connection open before; none (a sign-in out of any guild) closes it.
 		ClientWebSocket old = guild ? ws_guild : ws;
-		ClientWebSocket socket = new ClientWebSocket();
+		ClientWebSocket socket = info == null || string.IsNullOrEmpty(info.host) ? null : new ClientWebSocket();
 		if (guild) ws_guild = socket; else ws = socket;
 		if (old != null)
 			old.Dispose();
+		if (socket == null)
+			return;
 		Uri uri = new Uri("ws://" + info.host + ":" + info.port + "/?chatkey=" + Uri.EscapeDataString(info.chatkey ?? string.Empty));
 		socket.ConnectAsync(uri, CancellationToken.None).ContinueWith(task =>
 		{

@@ -8,6 +8,7 @@ public class GuildDefaultModel : ProtocolModel
 {
 	NetData.GuildData guild = null;
 	NetData.UserInfo user_main_info = null;
+	NetData.ChatInfo chat_guild = null;
 
 	public override void ReceiveProcess(string request)
 	{
@@ -19,6 +20,12 @@ public class GuildDefaultModel : ProtocolModel
 		if (guild != null)
 		{
 			Immortal<NetData>.instance.MyGuildInfoData.guildData = guild;
+		}
+
+		// A join the guild takes at once makes the account a member: its guild chat is connected as at sign-in.
+		if (chat_guild != null)
+		{
+			MainInfoModel.ConnectGuildChat(chat_guild);
 		}
 	}
 }

@@ -13,6 +13,7 @@ public class GuildInfoModel : ProtocolModel
 	string guild_master_nickname;
 	ulong guild_master_lastdt;
 	uint guild_exp_rank;
+	NetData.ChatInfo chat_guild = null;
 
 	public override void ReceiveProcess(string request)
 	{
@@ -27,6 +28,13 @@ public class GuildInfoModel : ProtocolModel
 		if (guild != null)
 		{
 			netData.MyGuildInfoData.guildData = guild;
+		}
+
+		// The reply that first names the account a member (a guild made here, a join approved since
+		// sign-in) connects its guild chat as at sign-in.
+		if (chat_guild != null && netData.MyGuildInfoData.guild_my_position == 0)
+		{
+			MainInfoModel.ConnectGuildChat(chat_guild);
 		}
 
 		// guild_position 0 here means the player is in no guild.

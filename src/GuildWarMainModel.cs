@@ -37,6 +37,8 @@ public class GuildWarMainModel : ProtocolModel
         if (defence_terrs != null)
         {
             Immortal<NetData>.instance.GuildWarDefenseList = defence_terrs;
+            // The guild's own territories (GuildWarLandInfosPopup's list) follow, e.g. after a give-up.
+            Immortal<NetData>.instance.GuildWarMyLandList = Immortal<NetData>.instance.GetOccupiedTerritoryData(int.MaxValue);
         }
     }
 }

@@ -188,13 +188,12 @@ public class MainInfoModel : ProtocolModel
         // null means there is no guild chat.
         if (chat_guild != null)
         {
-            netData.GuildChatConnectionInfo = new NetData.GuildChatInfo();
-            netData.GuildChatConnectionInfo.Set(chat_guild);
-            Immortal<ChattingWebSocket>.instance.Connect(true, netData.GuildChatConnectionInfo);
+            ConnectGuildChat(chat_guild);
         }
         else
         {
             netData.GuildChatConnectionInfo = null;
+            Immortal<ChattingWebSocket>.instance.Connect(true, null);
         }
 
         // MyGuildInfoData and honorMainInfo must already exist, because only one field of each is
@@ -396,5 +395,17 @@ public class MainInfoModel : ProtocolModel
 
         if (hot_time_ver != null)
             netData.hot_time_ver = hot_time_ver;
+    }
+
+    /// <summary>
+    /// Connects the guild chat the server hands a guild member: at sign-in, and when the account
+    /// makes or joins a guild (GuildInfoModel, GuildDefaultModel).
+    /// </summary>
+    public static void ConnectGuildChat(NetData.ChatInfo chat_guild)
+    {
+        var netData = Immortal<NetData>.instance;
+        netData.GuildChatConnectionInfo = new NetData.GuildChatInfo();
+        netData.GuildChatConnectionInfo.Set(chat_guild);
+        Immortal<ChattingWebSocket>.instance.Connect(true, netData.GuildChatConnectionInfo);
     }
 }

@@ -77,7 +77,7 @@ namespace GameServerStandIn
 					guild["standby"].AsArray().Add(Accounts.UserKey(account));
 					account["user_main_info"]["join_guild_gsn"] = Copy(guild["guild_gsn"]);
 				}
-				return GuildReply(Ok(route), guild);
+				return GuildChat(GuildReply(Ok(route), guild), account);
 			},
 			["/guild/cancel"] = (route, account, body) =>
 			{
@@ -339,7 +339,7 @@ namespace GameServerStandIn
 			reply["guild_master_nickname"] = master == null ? null : Copy(master["account_info"]["nickname"]);
 			reply["guild_master_lastdt"] = Now();
 			reply["guild_exp_rank"] = guilds.Count(g => Num(g["guild_exp"]) > Num(guild["guild_exp"])) + 1;
-			return reply;
+			return GuildChat(reply, account);
 		}
 
 		// GuildMemberListModel's fields.

@@ -100,7 +100,7 @@ namespace GameServerStandIn
 					// The honor deck (the account's user_honor), an empty one before the honor battle is opened.
 					main["user_honor_battle"] = Copy(account["user_honor"]) ?? new JsonObject();
 					if (Chat.Port != 0) main["chat_normal"] = new JsonObject { ["chatkey"] = Accounts.UserKey(account), ["host"] = Chat.Host, ["port"] = Chat.Port };
-					if (Chat.GuildPort != 0 && MyGuild(account) != null) main["chat_guild"] = new JsonObject { ["chatkey"] = Accounts.UserKey(account), ["host"] = Chat.Host, ["port"] = Chat.GuildPort };
+					GuildChat(main, account);
 					return await Reply(ctx, main, account);
 			}
 

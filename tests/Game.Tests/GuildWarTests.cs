@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,34 @@ public class GuildWarTests
         Assert.Equal(net.UserLevel, net.GuildWarDefCampList.Find(c => c.camp_id == 2).user_level);
 
         foreach (string panel in new[] { "Guild/GuildAtkDeckSetPanel", "Guild/GuildWarCampsPanel", "Guild/GuildWarPanel", "Guild/MyGuildPanel" })
+            UIMgr.Close(panel);
+        bool deleted = false;
+        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
+        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+    }
+
+    [Fact]
+    public void AHeldLandIsGivenUpThroughItsConfirmPopup()
+    {
+        Town.Enter();
+        NetData net = Immortal<NetData>.instance;
+        // Both camps of Blue Lake (102) won: the guild holds the land.
+        bool held = false;
+        Singleton<WebSender>.instance.P_GUILD_MAKE("Quitters", 0, 1, string.Empty, string.Empty, (res) =>
+            Singleton<WebSender>.instance.P_GUILD_WAR_START(102, 1, 0, new List<uint>(), (r1) => Singleton<WebSender>.instance.P_GUILD_WAR_END(true, (r2) =>
+            Singleton<WebSender>.instance.P_GUILD_WAR_START(102, 2, 0, new List<uint>(), (r3) => Singleton<WebSender>.instance.P_GUILD_WAR_END(true, (r4) => held = true)))));
+        Assert.True(PlayerLoop.RunUntil(() => held, 600));
+        Town.Click("VillagePanel", "VillageMenu/GuildBtn");
+        Town.Click("Guild/MyGuildPanel", "InfoMenu/GuildWar");
+        Town.Click("Guild/GuildWarPanel", "MyLandBtn");
+        Town.Click("Guild/GuildWarLandInfosPopup", "List/Grid/Content(Clone)/Btns/GiveupBtn");
+        Town.Click("Popup/PopupBase", "OkBtn");
+
+        // The server's war info no longer has the land, and the guild's land list shows none.
+        Assert.True(PlayerLoop.RunUntil(() => !net.GuildWarDefenseList.Exists(l => l.territory_id == 102), 600));
+        Assert.True(UIMgr.GetUI("Guild/GuildWarLandInfosPopup").transform.Find("EmptyLbl").GetComponent<UILabel>().enabled);
+
+        foreach (string panel in new[] { "Guild/GuildWarLandInfosPopup", "Guild/GuildWarPanel", "Guild/MyGuildPanel" })
             UIMgr.Close(panel);
         bool deleted = false;
         Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);

@@ -151,7 +151,7 @@ public class SocialTests
         Assert.Equal(guildLines, ChatData.ViewGuildChatList.Count);
         chat.Close();
 
-        // The player makes a guild and Arden (u1) joins it: the next /main hands out the guild chat.
+        // The player makes a guild, which connects its guild chat, and Arden (u1) joins it.
         Town.Click("VillagePanel", "VillageMenu/GuildBtn");
         UICamera.Type(UIMgr.GetUI("Guild/GuildPanel").transform.Find("CreateMenu/GuildName").gameObject, "Chatters");
         Town.Click("Guild/GuildPanel", "CreateMenu/CreateBtn");
@@ -161,7 +161,6 @@ public class SocialTests
         {
             string join = arden.PostAsync("/guild/join", new StringContent("{\"guild_gsn\":" + Net.MyGuildInfoData.guildData.guild_gsn + "}")).Result.Content.ReadAsStringAsync().Result;
             Assert.Contains("\"ecode\":\"0\"", join);
-            Singleton<WebSender>.instance.P_MAIN();
             Assert.True(PlayerLoop.RunUntil(() => Immortal<ChattingWebSocket>.instance.IsConnected(true), 600));
 
             var info = Net.GuildChatConnectionInfo;
@@ -191,6 +190,32 @@ public class SocialTests
         }
         chat.Close();
         PlayerLoop.RunFrames(5);
+    }
+
+    // A guild made in the session has its guild chat at once, before the next sign-in: a camp it wins shows on the guild tab.
+    [Fact]
+    public void AGuildMadeInTheSessionHasItsGuildChatAndItsWonCampShowsOnTheGuildTab()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/GuildBtn");
+        UICamera.Type(UIMgr.GetUI("Guild/GuildPanel").transform.Find("CreateMenu/GuildName").gameObject, "Newcomers");
+        Town.Click("Guild/GuildPanel", "CreateMenu/CreateBtn");
+        UIMgr.Close("Guild/MyGuildPanel");
+        Assert.True(PlayerLoop.RunUntil(() => Immortal<ChattingWebSocket>.instance.IsConnected(true), 600));
+
+        bool won = false;
+        Singleton<WebSender>.instance.P_GUILD_WAR_START(103, 1, 0, new List<uint>(), (r1) => Singleton<WebSender>.instance.P_GUILD_WAR_END(true, (r2) => won = true));
+        Assert.True(PlayerLoop.RunUntil(() => won, 600));
+        Town.Click("VillagePanel", "VillageMenu/ChatBtn");
+        Town.Click("Chatting/ChattingPanel", "Tabs/GuildTab");
+        ChattingPanel chat = UIMgr.GetUI("Chatting/ChattingPanel").GetComponent<ChattingPanel>();
+        string line = chat.ChatGrid.transform.GetChild(chat.ChatGrid.transform.childCount - 1).GetComponent<ChatContent>().ChatMsgLbl.text;
+        Assert.Contains(Net.Nickname, line);
+        Assert.Contains(LowDataMgr.GetLocale(LowDataMgr.GetGuildLandData(103).name).title, line);
+        chat.Close();
+        bool deleted = false;
+        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
+        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
     }
 
     // A guild member's guild (the name its chat lines carry) is known at sign-in, before the guild screen is opened.
