@@ -55,9 +55,7 @@ public class GuildTests
         Assert.Equal("1/30", Find<UILabel>("Guild/MyGuildPanel", "MemberMenu/GuildMemberCountLbl").text);
 
         UIMgr.Close("Guild/MyGuildPanel");
-        bool deleted = false;
-        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
-        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+        Town.DeleteGuild();
     }
 
     [Fact]

@@ -66,9 +66,7 @@ public class GuildWarTests
 
         foreach (string panel in new[] { "Guild/GuildAtkDeckSetPanel", "Guild/GuildWarCampsPanel", "Guild/GuildWarPanel", "Guild/MyGuildPanel" })
             UIMgr.Close(panel);
-        bool deleted = false;
-        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
-        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+        Town.DeleteGuild();
     }
 
     [Fact]
@@ -94,8 +92,6 @@ public class GuildWarTests
 
         foreach (string panel in new[] { "Guild/GuildWarLandInfosPopup", "Guild/GuildWarPanel", "Guild/MyGuildPanel" })
             UIMgr.Close(panel);
-        bool deleted = false;
-        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
-        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+        Town.DeleteGuild();
     }
 }

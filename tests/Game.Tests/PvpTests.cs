@@ -104,9 +104,7 @@ public class PvpTests
 		Assert.Equal(Immortal<NetData>.instance.Nickname, labels.Find("m_nameLbl").GetComponent<UILabel>().text);
 
 		Town.Click("Guild/GuildWarResultPanel", "GoTownBtn");
-		bool deleted = false;
-		Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
-		Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+		Town.DeleteGuild();
 		// The next guest starts without this attack deck.
 		Immortal<NetData>.instance.GuildDeckList.Clear();
 		Town.Enter();

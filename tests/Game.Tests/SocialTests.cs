@@ -213,9 +213,7 @@ public class SocialTests
         Assert.Contains(Net.Nickname, line);
         Assert.Contains(LowDataMgr.GetLocale(LowDataMgr.GetGuildLandData(103).name).title, line);
         chat.Close();
-        bool deleted = false;
-        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
-        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+        Town.DeleteGuild();
     }
 
     // A guild member's guild (the name its chat lines carry) is known at sign-in, before the guild screen is opened.
@@ -232,9 +230,7 @@ public class SocialTests
         Town.Click("LoginPanel", "GuestLoginBtn", 1);
         Assert.True(PlayerLoop.RunUntil(() => UIMgr.GetUI("VillagePanel") != null, 3000));
         Assert.Equal("Signers", Net.MyGuildInfoData.guildData.guild_name);
-        bool deleted = false;
-        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
-        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+        Town.DeleteGuild();
     }
 
     [Fact]

@@ -144,6 +144,14 @@ public static class Town
         return panel != null && panel.GetComponent<UIBasePanel>().LateInitLode;
     }
 
+    // The account's guild is deleted, so the next test's account is in none.
+    public static void DeleteGuild()
+    {
+        bool deleted = false;
+        Singleton<WebSender>.instance.P_GUILD_DELETE((res) => deleted = true);
+        Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
+    }
+
     // Clicks the unit's cell in UnitManagerPanel's list.
     public static void ChooseUnit(uint gsn)
     {
