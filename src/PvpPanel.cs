@@ -1,11 +1,12 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The PvP lobby, opened in PVP (the challenge), Arena (the team arena) or Honor (the honor battle,
-/// with its store and ranking) mode, the first parameter. It shows the player's rank and score (the first visit registers the player's first
-/// units as the defence deck), finds an opponent and starts the battle with the mode's attack
-/// deck, else the defence deck's units; the battle is the PvP state's.
+/// with its store) mode, the first parameter. It shows the player's rank and score, the mode's ranking and the player's fights (the first visit registers the player's first
+/// units as the defence deck), finds an opponent, or the player of a lost fight for a revenge, and starts the battle with the mode's attack
+/// deck, else the defence deck's units (the honor battle with its honor deck); the battle is the PvP state's.
 /// </summary>
 public class PvpPanel : UIBasePanel
 {
@@ -28,10 +29,13 @@ public class PvpPanel : UIBasePanel
 	public GameObject ShopBtn;
 	public UIGrid ShopGrid;
 	public GameObject ShopRow;
-	// The honor ranking: one RankRow label a ranked player.
+	// The mode's ranking: one RankRow label a ranked player.
 	public GameObject RankBtn;
 	public UIGrid RankGrid;
 	public UILabel RankRow;
+	// The player's fights of the mode: one HistoryRow label a fight, whose RevengeBtn a lost PvP or arena fight shows.
+	public UIGrid HistoryGrid;
+	public UILabel HistoryRow;
 
 	PvpMode mode;
 
@@ -43,7 +47,7 @@ public class PvpPanel : UIBasePanel
 		UIEventListener.Get(StartBtn).onClick = OnClickStart;
 		UIEventListener.Get(DeckBtn).onClick = (go) =>
 		{
-			UIMgr.Open("DeffensePanel");
+			Immortal<UIMgr>.instance.StartCoroutine(OpenDeck(UIMgr.Open("DeffensePanel").GetComponent<DeffensePanel>()));
 		};
 		UIEventListener.Get(CloseBtn).onClick = (go) =>
 		{
@@ -55,11 +59,15 @@ public class PvpPanel : UIBasePanel
 		};
 		UIEventListener.Get(RankBtn).onClick = (go) =>
 		{
-			Singleton<WebSender>.instance.P_RANK_HONOR((res) =>
+			NetCallBack ranked = (res) =>
 			{
 				if ((string)res["ecode"] == "0")
-					ShowRanking();
-			});
+					ShowMyInfo();
+			};
+			if (mode == PvpMode.Honor)
+				Singleton<WebSender>.instance.P_RANK_HONOR(ranked);
+			else
+				Main(ranked);
 		};
 		UIEventListener.Get(ShopBtn).onClick = (go) =>
 		{
@@ -83,8 +91,8 @@ public class PvpPanel : UIBasePanel
 		StartBtn.SetActive(false);
 		ShopBtn.SetActive(mode == PvpMode.Honor);
 		ShopRow.SetActive(false);
-		RankBtn.SetActive(mode == PvpMode.Honor);
 		RankRow.gameObject.SetActive(false);
+		HistoryRow.gameObject.SetActive(false);
 
 		Main((res) =>
 		{
@@ -141,13 +149,22 @@ public class PvpPanel : UIBasePanel
 		ShopGrid.Reposition();
 	}
 
+	// The defence deck screen on the lobby's own mode's tab, once the screen has set itself up.
+	IEnumerator OpenDeck(DeffensePanel deck)
+	{
+		while (!deck.LateInitLode)
+			yield return null;
+		deck.SetTabIdx((int)(mode == PvpMode.Honor ? DeffensePanel.TabType.Honor : mode == PvpMode.Arena ? DeffensePanel.TabType.Arena : DeffensePanel.TabType.Pvp));
+	}
+
 	void ShowRanking()
 	{
 		for (int i = RankGrid.transform.childCount - 1; i >= 0; i--)
 			Destroy(RankGrid.transform.GetChild(i).gameObject);
 
-		NetData.HonorMain info = Immortal<NetData>.instance.honorMainInfo;
-		foreach (NetData.PvpRankInfo rank in info.rankInfoList)
+		NetData netData = Immortal<NetData>.instance;
+		List<NetData.PvpRankInfo> ranks = mode == PvpMode.Honor ? netData.honorMainInfo.rankInfoList : mode == PvpMode.Arena ? netData.arenaMainInfo.rankInfoList : netData.pvpMainInfo.rankInfoList;
+		foreach (NetData.PvpRankInfo rank in ranks)
 		{
 			UILabel row = Instantiate(RankRow) as UILabel;
 			row.transform.parent = RankGrid.transform;
@@ -156,7 +173,29 @@ public class PvpPanel : UIBasePanel
 			row.text = string.Format("{0}. {1} {2}", rank.rank, rank.nickname, rank.score);
 		}
 		RankGrid.Reposition();
-		MyRankLbl.text = info.my_rank.ToString();
+	}
+
+	// One row a fight of the mode: the opponent and WIN or LOSE; a lost PvP or arena fight offers its revenge.
+	void ShowHistory()
+	{
+		for (int i = HistoryGrid.transform.childCount - 1; i >= 0; i--)
+			Destroy(HistoryGrid.transform.GetChild(i).gameObject);
+
+		NetData netData = Immortal<NetData>.instance;
+		IEnumerable<NetData.PvpHistoryInfo> historys = mode == PvpMode.Honor ? (IEnumerable<NetData.PvpHistoryInfo>)netData.honorMainInfo.historyInfoList : mode == PvpMode.Arena ? netData.arenaMainInfo.historyInfoList : netData.pvpMainInfo.historyInfoList;
+		int count = 0;
+		foreach (NetData.PvpHistoryInfo history in historys)
+		{
+			UILabel row = Instantiate(HistoryRow) as UILabel;
+			row.transform.parent = HistoryGrid.transform;
+			row.name = "History" + ++count;
+			row.gameObject.SetActive(true);
+			row.text = string.Format("{0} {1}", history.nickname, history.is_win ? "WIN" : "LOSE");
+			GameObject revenge = row.transform.Find("RevengeBtn").gameObject;
+			revenge.SetActive(!history.is_win && mode != PvpMode.Honor);
+			UIEventListener.Get(revenge).onClick = (go) => Match(history.userkey, true);
+		}
+		HistoryGrid.Reposition();
 	}
 
 	void Main(NetCallBack callback)
@@ -187,6 +226,8 @@ public class PvpPanel : UIBasePanel
 			MyRankLbl.text = string.Format("{0}/{1}", netData.pvpMainInfo.my_rank, netData.PvpTotalUserCnt);
 			MyScoreLbl.text = netData.pvpDeffenseDeckInfo.pvp_point.ToString();
 		}
+		ShowRanking();
+		ShowHistory();
 	}
 
 	List<uint> DefenceDeck()
@@ -203,21 +244,29 @@ public class PvpPanel : UIBasePanel
 		return deck.FindAll(gsn => gsn != 0);
 	}
 
-	// The saved attack deck of the mode, else the defence deck's units.
+	// The saved attack deck of the mode, else the defence deck's units; the honor battle fights with its honor deck, the one its deck tab sets.
 	List<uint> AttackDeck()
 	{
-		List<uint> saved = mode == PvpMode.Honor ? Immortal<NetData>.instance.honorDeckList : mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
+		if (mode == PvpMode.Honor)
+			return DefenceDeck();
+		List<uint> saved = mode == PvpMode.Arena ? Immortal<NetData>.instance.arenaDeckList : Immortal<NetData>.instance.pvpDeckList;
 		return saved.Count > 0 ? new List<uint>(saved) : DefenceDeck();
 	}
 
 	void OnClickMatch(GameObject go)
+	{
+		Match(null, false);
+	}
+
+	// A revenge is a match against the named player of a lost fight, whose result moves no points.
+	void Match(string userkey, bool revenge)
 	{
 		NetCallBack matched = (res) =>
 		{
 			if ((string)res["ecode"] != "0")
 				return;
 
-			Immortal<NetData>.instance.IsPvpArenaRevenge = false;
+			Immortal<NetData>.instance.IsPvpArenaRevenge = revenge;
 			// The honor battle fights the first of the opponents the server offers.
 			if (mode == PvpMode.Honor)
 			{
@@ -237,9 +286,9 @@ public class PvpPanel : UIBasePanel
 		if (mode == PvpMode.Honor)
 			Singleton<WebSender>.instance.P_HONOR_MATCH(matched);
 		else if (mode == PvpMode.Arena)
-			Singleton<WebSender>.instance.P_ARENA_MATCH(null, 0, false, matched);
+			Singleton<WebSender>.instance.P_ARENA_MATCH(userkey, 0, revenge, matched);
 		else
-			Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, matched);
+			Singleton<WebSender>.instance.P_PVP_MATCH(userkey, 0, revenge, matched);
 	}
 
 	void OnClickStart(GameObject go)

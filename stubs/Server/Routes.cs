@@ -97,8 +97,10 @@ namespace GameServerStandIn
 					{
 						main[field.Key] = Copy(field.Value);
 					}
-					// The honor deck (the account's user_honor), an empty one before the honor battle is opened.
+					// The honor deck (the account's user_honor), and the pvp and arena decks: empty ones before their lobby is first opened.
 					main["user_honor_battle"] = Copy(account["user_honor"]) ?? new JsonObject();
+					main["user_pvp"] ??= new JsonObject();
+					main["user_arena"] ??= new JsonObject();
 					if (Chat.Port != 0) main["chat_normal"] = new JsonObject { ["chatkey"] = Accounts.UserKey(account), ["host"] = Chat.Host, ["port"] = Chat.Port };
 					GuildChat(main, account);
 					return await Reply(ctx, main, account);

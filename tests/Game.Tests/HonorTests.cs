@@ -3,12 +3,12 @@ using Xunit;
 
 // The honor battle: the town's honor button opens the PvP lobby in honor mode, which registers the defence deck,
 // matches an opponent of the server's accounts, fights it round by round, and holds the honor store and ranking;
-// the honor defence tab stays closed below its level.
+// the lobby's deck button opens the honor deck the fights use.
 [Collection("engine")]
 public class HonorTests
 {
 	[Fact]
-	public void TheHonorLobbyMatchesAnOpponentAndItsDeckTabIsRefusedBelowItsLevel()
+	public void TheHonorLobbyMatchesAnOpponentAndListsTheRanking()
 	{
 		Town.Enter();
 		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
@@ -18,13 +18,6 @@ public class HonorTests
 		Assert.NotEqual(Immortal<NetData>.instance.Nickname, Immortal<NetData>.instance.targetHonorInfo.nickname);
 		Assert.NotEmpty(Immortal<NetData>.instance.targetHonorInfo.target_pcs);
 		Assert.True(UIMgr.GetUI("Pvp/PvpPanel").transform.Find("StartBtn").gameObject.activeSelf);
-
-		// A new account is below PvpHonor_Penetrate_AccountLevel: the honor tab keeps the last tab.
-		Assert.True(Immortal<NetData>.instance.UserLevel < LowDataMgr.GetConfigValue("PvpHonor_Penetrate_AccountLevel"));
-		Town.Click("Pvp/PvpPanel", "DeckBtn");
-		Town.Click("DeffensePanel", "Tabs/Honor");
-		Assert.NotEqual(DeffensePanel.TabType.Honor, UIMgr.GetUI("DeffensePanel").GetComponent<DeffensePanel>().curTab);
-		Town.Click("DeffensePanel", "CloseBtn");
 
 		// The honor ranking lists the ranked players, the highest honor point first, and the player among them.
 		Town.Click("Pvp/PvpPanel", "RankBtn");
@@ -38,12 +31,22 @@ public class HonorTests
 	}
 
 	[Fact]
-	public void AnHonorBattleIsFoughtRoundByRoundSentShownAndLeftForTown()
+	public void AnHonorBattleWithTheDeckItsTabSavedIsFoughtRoundByRoundShownAndListed()
 	{
 		Town.Enter();
 		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		// A new account's deck button opens the honor tab on the honor deck; a unit taken out there is out of the next fight.
+		Town.Click("Pvp/PvpPanel", "DeckBtn");
+		DeffensePanel deck = UIMgr.GetUI("DeffensePanel").GetComponent<DeffensePanel>();
+		Assert.Equal(DeffensePanel.TabType.Honor, deck.curTab);
+		Assert.Equal(Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1, deck.transform.Find("DeffenseList/Deck/Slot0").GetComponent<DeffenseSlot>().unitGsn);
+		Town.Click("DeffensePanel", "DeffenseList/ScrollView/Grid/UnitkeepInvenContent(Clone)");
+		System.Collections.Generic.List<uint> saved = new System.Collections.Generic.List<uint>(deck.deffenselist.Deck);
+		Town.Click("DeffensePanel", "SaveBtn");
 		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		string target = Immortal<NetData>.instance.targetHonorInfo.nickname;
 		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
+		Assert.Equal(saved, Immortal<NetData>.instance.honorDeckList);
 
 		Assert.True(PlayerLoop.RunUntil(() => G_GameInfo.GameInfo is HallofFameGameInfo && G_GameInfo.GameInfo.GameLive, 600));
 		HallofFameGameInfo game = (HallofFameGameInfo)G_GameInfo.GameInfo;
@@ -53,9 +56,17 @@ public class HonorTests
 		Assert.True(game.WinCnt + game.LoseCnt >= 1);
 		Assert.Equal(game.WinCnt > game.LoseCnt ? "WIN" : "LOSE", UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text);
 
+		string result = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
+
 		Town.Click("PvpResultPanel", "TownButton", 1);
-		Town.Enter();
+		Town.Back();
 		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
+		// The lobby lists the fight, with no revenge for an honor battle.
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		Transform row = UIMgr.GetUI("Pvp/PvpPanel").transform.Find("History/Grid/History1");
+		Assert.Equal(target + " " + result, row.GetComponent<UILabel>().text);
+		Assert.False(row.Find("RevengeBtn").gameObject.activeSelf);
+		Town.Click("Pvp/PvpPanel", "CloseBtn");
 	}
 
 	[Fact]

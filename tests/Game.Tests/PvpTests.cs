@@ -50,6 +50,41 @@ public class PvpTests
 		Assert.Equal(theirs, Immortal<NetData>.instance.pvpMainInfo.rankInfoList.Find(r => r.nickname == target).score.ToString());
 	}
 
+	// A lost challenge is listed with its revenge: a fight against that player whose result moves neither side's points.
+	[Fact]
+	public void ALostChallengesRevengeFightsThatPlayerForNoPoints()
+	{
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/PvpBtn");
+		bool lost = false;
+		Singleton<WebSender>.instance.P_PVP_MATCH(null, 0, false, (res) => Singleton<WebSender>.instance.P_PVP_END(false, 10f, (res2) => lost = true));
+		Assert.True(PlayerLoop.RunUntil(() => lost, 300));
+		string target = Immortal<NetData>.instance.pvpTargetInfo.target_nickname;
+		Town.Click("Pvp/PvpPanel", "CloseBtn");
+		Town.Click("VillagePanel", "VillageMenu/PvpBtn");
+		Transform lobby = UIMgr.GetUI("Pvp/PvpPanel").transform;
+		NetData.PvpMain info = Immortal<NetData>.instance.pvpMainInfo;
+		Assert.StartsWith(info.my_rank + ". " + Immortal<NetData>.instance.Nickname + " ", lobby.Find("Ranking/Grid/Rank" + info.my_rank).GetComponent<UILabel>().text);
+		Assert.Equal(target + " LOSE", lobby.Find("History/Grid/History1").GetComponent<UILabel>().text);
+		int points = Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point;
+		int theirs = info.rankInfoList.Find(r => r.nickname == target).score;
+
+		Town.Click("Pvp/PvpPanel", "History/Grid/History1/RevengeBtn");
+		Assert.Equal(target, lobby.Find("TargetNameLbl").GetComponent<UILabel>().text);
+		Town.Click("Pvp/PvpPanel", "StartBtn", 1);
+		Assert.True(PlayerLoop.RunUntil(() => Town.Shown("PvpResultPanel"), 20000));
+		Transform result = UIMgr.GetUI("PvpResultPanel").transform;
+		Assert.Equal(0, Change(result));
+		Assert.Equal(theirs + "(", result.Find("WinPointValueLabel_Lose").GetComponent<UILabel>().text.Substring(0, theirs.ToString().Length + 1));
+		Assert.Equal(points, Immortal<NetData>.instance.pvpDeffenseDeckInfo.pvp_point);
+		Town.Click("PvpResultPanel", "TownButton", 1);
+		Town.Enter();
+		bool ranked = false;
+		Singleton<WebSender>.instance.P_PVP_MAIN((res) => ranked = true);
+		Assert.True(PlayerLoop.RunUntil(() => ranked, 300));
+		Assert.Equal(theirs, Immortal<NetData>.instance.pvpMainInfo.rankInfoList.Find(r => r.nickname == target).score);
+	}
+
 	// The change of the player's points the result shows, e.g. -10 of "990(-10)".
 	static int Change(Transform result)
 	{
@@ -64,8 +99,6 @@ public class PvpTests
 		bool summoned = false;
 		Singleton<WebSender>.instance.P_BUILD_SUMMON(1, (res) => summoned = true);
 		Assert.True(PlayerLoop.RunUntil(() => summoned, 300));
-		// The sign-in keeps an earlier guest's deck of this run (the new account has none to set).
-		Immortal<NetData>.instance.pvpDeffenseDeckInfo = new NetData.PVPDeckInfo();
 		Town.Click("VillagePanel", "VillageMenu/PvpBtn");
 		Town.Click("Pvp/PvpPanel", "DeckBtn");
 		int deck = UIMgr.GetUI("DeffensePanel").transform.Find("DeffenseList").GetComponent<DeffenseList>().Deck.Count;
@@ -131,8 +164,10 @@ public class PvpTests
 		Assert.Contains(game.GetEnemyPlayerController().Units, u => u.CharInfo.Hp < u.CharInfo.MaxHp);
 		Assert.False(Town.Shown("TeamPvpHudPanel"));
 		Assert.Equal(points + Change(UIMgr.GetUI("PvpResultPanel").transform), Immortal<NetData>.instance.arenaDeffenseDeckInfo.arena_point);
-		// The result's next opens the lobby in the fight's scene; its close goes to town.
-		Town.Click("PvpResultPanel", "NextButton", 1);
+		string result = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
+		// The result's next opens the lobby in the fight's scene, which lists the fight; its close goes to town.
+		Town.Click("PvpResultPanel", "NextButton");
+		Assert.Equal(Immortal<NetData>.instance.arenaTargetInfo.target_nickname + " " + result, UIMgr.GetUI("Pvp/PvpPanel").transform.Find("History/Grid/History1").GetComponent<UILabel>().text);
 		Town.Click("Pvp/PvpPanel", "CloseBtn", 1);
 		Town.Back();
 	}

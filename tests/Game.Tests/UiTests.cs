@@ -30,6 +30,7 @@ public class UiTests
     [InlineData("Guild/GuildPanel", "Tabs/CreateTab/Lbl", "Tabs/JoinTab/Lbl", "Tabs/SearchTab/Lbl", "SearchMenu/SearchBtn/Lbl")]
     [InlineData("Guild/GuildAtkDeckSetPanel", "DeckList/SaveBtn/Lbl")]
     [InlineData("QuarryHistoryPanel", "NotStrLabel")]
+    [InlineData("Shop/ShopPanel", "InappTermLbl")]
     public void ViewsHoldTheTextOfLabelsNoCodeFills(string view, params string[] labels)
     {
         foreach (string label in labels)
