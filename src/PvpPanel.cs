@@ -129,8 +129,7 @@ public class PvpPanel : UIBasePanel
 	// One row a store slot; an open slot not yet bought opens its purchase screen, which fills the row again once bought.
 	void ShowShop()
 	{
-		for (int i = ShopGrid.transform.childCount - 1; i >= 0; i--)
-			Destroy(ShopGrid.transform.GetChild(i).gameObject);
+		ShopGrid.transform.DestroyChildren(false);
 
 		foreach (NetData.HonorStoreInfo store in Immortal<NetData>.instance.HonorStoreList)
 		{
@@ -159,8 +158,7 @@ public class PvpPanel : UIBasePanel
 
 	void ShowRanking()
 	{
-		for (int i = RankGrid.transform.childCount - 1; i >= 0; i--)
-			Destroy(RankGrid.transform.GetChild(i).gameObject);
+		RankGrid.transform.DestroyChildren(false);
 
 		NetData netData = Immortal<NetData>.instance;
 		List<NetData.PvpRankInfo> ranks = mode == PvpMode.Honor ? netData.honorMainInfo.rankInfoList : mode == PvpMode.Arena ? netData.arenaMainInfo.rankInfoList : netData.pvpMainInfo.rankInfoList;
@@ -178,8 +176,7 @@ public class PvpPanel : UIBasePanel
 	// One row a fight of the mode: the opponent and WIN or LOSE; a lost PvP or arena fight offers its revenge.
 	void ShowHistory()
 	{
-		for (int i = HistoryGrid.transform.childCount - 1; i >= 0; i--)
-			Destroy(HistoryGrid.transform.GetChild(i).gameObject);
+		HistoryGrid.transform.DestroyChildren(false);
 
 		NetData netData = Immortal<NetData>.instance;
 		IEnumerable<NetData.PvpHistoryInfo> historys = mode == PvpMode.Honor ? (IEnumerable<NetData.PvpHistoryInfo>)netData.honorMainInfo.historyInfoList : mode == PvpMode.Arena ? netData.arenaMainInfo.historyInfoList : netData.pvpMainInfo.historyInfoList;

@@ -120,10 +120,11 @@ namespace GameServerStandIn
 				account.Remove("mine_target");
 				account.Remove("mine_battle");
 				bool win = body["win"] != null && (bool)body["win"];
-				long[] made = win && mine != null ? MineMade(mine) : new long[4];
-				long essence = win && mine != null ? Num(mine["essence_id"]) : 0;
+				bool looted = win && mine != null;
+				long[] made = looted ? MineMade(mine) : new long[4];
+				long essence = looted ? Num(mine["essence_id"]) : 0;
 				JsonObject r = Ok(route);
-				r["user_materials"] = win && mine != null ? MineHarvest(account, mine, made) : new JsonArray();
+				r["user_materials"] = looted ? MineHarvest(account, mine, made) : new JsonArray();
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				MineHistory(account, target, 0, win, made, essence);
 				MineHistory(target, account, 1, !win, made, essence);

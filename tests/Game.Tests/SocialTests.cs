@@ -243,11 +243,7 @@ public class SocialTests
         Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
         Assert.Equal("E_20207", ecode);
 
-        ecode = null;
-        Singleton<WebSender>.instance.P_FRIEND_REQUEST("u1", (response) => { ecode = (string)response["ecode"]; });
-        Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
-        using (HttpClient other = SignInAsArden())
-            other.PostAsync("/friend/accept", new StringContent("{\"userkey\":\"" + Net.accountinfo.userkey + "\"}")).Wait();
+        BefriendArden();
         FriendManagementPanel panel = OpenFriends("ListTabBtn");
         Func<VillagePanel> village = () => UIMgr.GetUI("VillagePanel")?.GetComponent<VillagePanel>();
         ClickAndWait(Cell(panel, "Arden").Find("VisitBtn").gameObject, () => village().FriendMenu.activeInHierarchy);
@@ -267,16 +263,22 @@ public class SocialTests
         Town.Click(Friends, "CloseBtn");
     }
 
-    [Fact]
-    public void AShowdownHistoryRowShowsNoLevelForItHoldsNone()
+    // The player asks Arden (u1) for friendship and Arden accepts.
+    static void BefriendArden()
     {
-        Town.Enter();
         string ecode = null;
         Singleton<WebSender>.instance.P_FRIEND_REQUEST("u1", (response) => { ecode = (string)response["ecode"]; });
         Assert.True(PlayerLoop.RunUntil(() => ecode != null, 600));
         using (HttpClient other = SignInAsArden())
             other.PostAsync("/friend/accept", new StringContent("{\"userkey\":\"" + Net.accountinfo.userkey + "\"}")).Wait();
-        ecode = null;
+    }
+
+    [Fact]
+    public void AShowdownHistoryRowShowsNoLevelForItHoldsNone()
+    {
+        Town.Enter();
+        BefriendArden();
+        string ecode = null;
         Singleton<WebSender>.instance.P_FRIEND_PVPINFO("u1", (info) => Singleton<WebSender>.instance.P_FRIEND_PVPEND(true, (response) => { ecode = (string)response["ecode"]; }));
         Assert.True(PlayerLoop.RunUntil(() => ecode == "0", 600));
 
