@@ -26,7 +26,7 @@ public class PvpResultPanel : UIBasePanel
 			// Otherwise it shows locale 1732 as a toast.
 			if (Immortal<UIMgr>.instance.IsPvpAndRrenaTimeCheck())
 			{
-				UIMgr.Open("Pvp/PvpPanel", PVPGameInfo.PvpType == ePVPTYPE.Pvp ? PvpPanel.PvpMode.PVP : PvpPanel.PvpMode.Arena);
+				UIMgr.Open("Pvp/PvpPanel", PVPGameInfo.PvpType == ePVPTYPE.Pvp ? PvpPanel.PvpMode.PVP : PVPGameInfo.PvpType == ePVPTYPE.HallofFame ? PvpPanel.PvpMode.Honor : PvpPanel.PvpMode.Arena);
 				Hide();
 			}
 			else 

@@ -28,7 +28,7 @@ namespace GameServerStandIn
 				JsonObject r = Ok(route);
 				r["user_main_info"] = Copy(account["user_main_info"]);
 				r["my_rank"] = ranked.IndexOf(account) + 1;
-				// The other accounts with units, each with its defence deck's units.
+				// The other accounts with units, each with its defence deck's units in the deck's slot order.
 				r["target_honor_infos"] = new JsonArray(Opponents(account, "honor", a => a["user_pcs"] is JsonArray pcs && pcs.Count > 0).Select(a =>
 				{
 					JsonObject deck = PvpDeck("honor", a);
@@ -36,7 +36,7 @@ namespace GameServerStandIn
 					return (JsonNode)new JsonObject
 					{
 						["userkey"] = Accounts.UserKey(a), ["nickname"] = Copy(a["account_info"]["nickname"]), ["rank"] = ranked.IndexOf(a) + 1,
-						["target_pcs"] = new JsonArray(a["user_pcs"].AsArray().Where(pc => gsns.Contains(Num(pc["pc_gsn"]))).Select(pc => Copy(pc)).ToArray()),
+						["target_pcs"] = new JsonArray(gsns.Select(g => a["user_pcs"].AsArray().FirstOrDefault(pc => Num(pc["pc_gsn"]) == g)).Where(pc => pc != null).Select(pc => Copy(pc)).ToArray()),
 					};
 				}).ToArray());
 				return r;

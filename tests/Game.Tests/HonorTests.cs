@@ -35,12 +35,17 @@ public class HonorTests
 	{
 		Town.Enter();
 		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
-		// A new account's deck button opens the honor tab on the honor deck; a unit taken out there is out of the next fight.
+		// A new account's deck button opens the honor tab on the honor deck; the first unit taken out and put back there
+		// fights last, in this account's fights and in those of others against it.
 		Town.Click("Pvp/PvpPanel", "DeckBtn");
 		DeffensePanel deck = UIMgr.GetUI("DeffensePanel").GetComponent<DeffensePanel>();
 		Assert.Equal(DeffensePanel.TabType.Honor, deck.curTab);
 		Assert.Equal(Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1, deck.transform.Find("DeffenseList/Deck/Slot0").GetComponent<DeffenseSlot>().unitGsn);
-		Town.Click("DeffensePanel", "DeffenseList/ScrollView/Grid/UnitkeepInvenContent(Clone)");
+		uint first = Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1;
+		UnitkeepInvenContent cell = System.Array.Find(deck.GetComponentsInChildren<UnitkeepInvenContent>(), c => c.SlotData.unitData.pc_gsn == first);
+		UICamera.Click(cell.gameObject);
+		UICamera.Click(cell.gameObject);
+		Assert.Equal(first, deck.deffenselist.Deck[deck.deffenselist.Deck.Count - 1]);
 		System.Collections.Generic.List<uint> saved = new System.Collections.Generic.List<uint>(deck.deffenselist.Deck);
 		Town.Click("DeffensePanel", "SaveBtn");
 		Town.Click("Pvp/PvpPanel", "MatchBtn");
@@ -58,14 +63,22 @@ public class HonorTests
 
 		string result = UIMgr.GetUI("PvpResultPanel").transform.Find("MyResultLabel").GetComponent<UILabel>().text;
 
-		Town.Click("PvpResultPanel", "TownButton", 1);
-		Town.Back();
-		Assert.Null(UIMgr.GetUI("PvpResultPanel"));
-		// The lobby lists the fight, with no revenge for an honor battle.
-		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		// The result's next opens the honor lobby, which lists the fight, with no revenge for an honor battle.
+		Town.Click("PvpResultPanel", "NextButton");
+		Assert.Equal((object)PvpPanel.PvpMode.Honor, UIMgr.GetUI("Pvp/PvpPanel").GetComponent<PvpPanel>().parameters[0]);
 		Transform row = UIMgr.GetUI("Pvp/PvpPanel").transform.Find("History/Grid/History1");
 		Assert.Equal(target + " " + result, row.GetComponent<UILabel>().text);
 		Assert.False(row.Find("RevengeBtn").gameObject.activeSelf);
+		Town.Click("Pvp/PvpPanel", "CloseBtn", 1);
+		Town.Back();
+
+		// Another account matched against this one meets its units in the saved order.
+		string nickname = Immortal<NetData>.instance.Nickname;
+		Town.Enter();
+		Town.Click("VillagePanel", "VillageMenu/HonorBtn");
+		Town.Click("Pvp/PvpPanel", "MatchBtn");
+		NetData.HonorTargetInfo met = Immortal<NetData>.instance.targetHonorInfoList.Find(t => t.nickname == nickname);
+		Assert.Equal(saved, met.target_pcs.ConvertAll(pc => pc.pc_gsn));
 		Town.Click("Pvp/PvpPanel", "CloseBtn");
 	}
 
