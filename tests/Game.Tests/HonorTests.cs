@@ -42,9 +42,8 @@ public class HonorTests
 		Assert.Equal(DeffensePanel.TabType.Honor, deck.curTab);
 		Assert.Equal(Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1, deck.transform.Find("DeffenseList/Deck/Slot0").GetComponent<DeffenseSlot>().unitGsn);
 		uint first = Immortal<NetData>.instance.honorDeffenseDeckInfo.honor_pc_gsn_1;
-		UnitkeepInvenContent cell = System.Array.Find(deck.GetComponentsInChildren<UnitkeepInvenContent>(), c => c.SlotData.unitData.pc_gsn == first);
-		UICamera.Click(cell.gameObject);
-		UICamera.Click(cell.gameObject);
+		Town.ChooseUnit(first, "DeffensePanel");
+		Town.ChooseUnit(first, "DeffensePanel");
 		Assert.Equal(first, deck.deffenselist.Deck[deck.deffenselist.Deck.Count - 1]);
 		System.Collections.Generic.List<uint> saved = new System.Collections.Generic.List<uint>(deck.deffenselist.Deck);
 		Town.Click("DeffensePanel", "SaveBtn");

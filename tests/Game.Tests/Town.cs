@@ -152,10 +152,10 @@ public static class Town
         Assert.True(PlayerLoop.RunUntil(() => deleted, 300));
     }
 
-    // Clicks the unit's cell in UnitManagerPanel's list.
-    public static void ChooseUnit(uint gsn)
+    // Clicks the unit's cell in the panel's unit list (UnitManagerPanel's unless another is named).
+    public static void ChooseUnit(uint gsn, string panel = "UnitManagerPanel")
     {
-        foreach (UnitkeepInvenContent cell in UIMgr.GetUI("UnitManagerPanel").GetComponentsInChildren<UnitkeepInvenContent>())
+        foreach (UnitkeepInvenContent cell in UIMgr.GetUI(panel).GetComponentsInChildren<UnitkeepInvenContent>())
             if (cell.SlotData != null && cell.SlotData.unitData.pc_gsn == gsn) UICamera.Click(cell.gameObject);
         PlayerLoop.RunFrames(5);
     }
