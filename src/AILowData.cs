@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds the four AI tables. LoadLowData fills them from JSON or from the binary cache, depending
@@ -137,11 +138,11 @@ public class AILowData
                 // stops the load with the tables only partly filled.
                 _info.groupId = uint.Parse(jsonObject[i]["groupId_ui"].ToString());
                 _info.valueType = uint.Parse(jsonObject[i]["valueType_ui"].ToString());
-                // float.Parse reads the decimal separator from the device's current culture.
-                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString());
-                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString());
-                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString());
-                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString());
+                // float.Parse reads the decimal separator from the invariant culture.
+                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString(), CultureInfo.InvariantCulture);
                 _info.actionId = uint.Parse(jsonObject[i]["actionId_ui"].ToString());
                 BehaviorAiInfoList.Add(_info);
             }
@@ -159,10 +160,10 @@ public class AILowData
                 AnnihilationAiInfo _info = new AnnihilationAiInfo();
                 _info.groupId = uint.Parse(jsonObject[i]["groupId_ui"].ToString());
                 _info.valueType = uint.Parse(jsonObject[i]["valueType_ui"].ToString());
-                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString());
-                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString());
-                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString());
-                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString());
+                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString(), CultureInfo.InvariantCulture);
                 _info.actionId = uint.Parse(jsonObject[i]["actionId_ui"].ToString());
                 AnnihilationAiInfoList.Add(_info);
             }
@@ -180,10 +181,10 @@ public class AILowData
                 PassiveAiInfo _info = new PassiveAiInfo();
                 _info.groupId = uint.Parse(jsonObject[i]["groupId_ui"].ToString());
                 _info.valueType = uint.Parse(jsonObject[i]["valueType_ui"].ToString());
-                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString());
-                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString());
-                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString());
-                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString());
+                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString(), CultureInfo.InvariantCulture);
                 _info.actionId = uint.Parse(jsonObject[i]["actionId_ui"].ToString());
                 PassiveAiInfoList.Add(_info);
             }
@@ -201,10 +202,10 @@ public class AILowData
                 ActionInfo _info = new ActionInfo();
                 _info.id = uint.Parse(jsonObject[i]["id_ui"].ToString());
                 _info.valueType = uint.Parse(jsonObject[i]["valueType_ui"].ToString());
-                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString());
-                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString());
-                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString());
-                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString());
+                _info.value01 = float.Parse(jsonObject[i]["value01_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value02 = float.Parse(jsonObject[i]["value02_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value03 = float.Parse(jsonObject[i]["value03_f"].ToString(), CultureInfo.InvariantCulture);
+                _info.value04 = float.Parse(jsonObject[i]["value04_f"].ToString(), CultureInfo.InvariantCulture);
                 // value05 is taken directly from the string value, not through ToString like the
                 // numeric fields.
                 _info.value05 = jsonObject[i]["value05_c"].str;
