@@ -169,6 +169,19 @@ public class AccountMenu : ListBase<GameOptionPanel>
 						Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);						
 					}, false);
 				}
+				else if(GameDefine.LoginPlatformType == ePlatformType.GUEST)
+				{
+					Immortal<SceneManager>.instance.RemoveIndicator();
+					Immortal<UIMgr>.instance.OpenPopup("정상적으로 로그아웃 되었습니다.", delegate()
+					{
+						if(Immortal<ChattingWebSocket>.instance.ws_guild!=null)
+						{
+							Immortal<ChattingWebSocket>.instance.ws_guild.Dispose();
+							Immortal<ChattingWebSocket>.instance.ws_guild = null;
+						}
+						Immortal<SceneManager>.instance.ActionEvent(_ACTION.GO_LOGIN);
+					}, false);
+				}
 			}
 			else if(GameDefine.PlatformType == ePlatformType.GAMECENTER)
 			{
