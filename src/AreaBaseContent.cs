@@ -91,11 +91,11 @@ public class AreaBaseContent : MonoBehaviour
     {
         DateTime time = Immortal<TimeMgr>.instance.GetNowDateTime();
         DateTime nextTime = new DateTime(time.Year, time.Month, time.Day, 23, 55, 0);
-        // Clicks are refused while now lies between 23:55 today and 00:05 tomorrow. Both bounds
+        // Clicks are refused while now is at or after 23:55 or before 00:05. Both bounds
         // are built from today's date.
-        DateTime nextTime2 = new DateTime(time.Year, time.Month, time.Day, 0, 5, 0).AddDays(1);
+        DateTime nextTime2 = new DateTime(time.Year, time.Month, time.Day, 0, 5, 0);
 
-        if (nextTime <= time && time < nextTime2)
+        if (nextTime <= time || time < nextTime2)
         {
             Immortal<UIMgr>.instance.OpenPopup(LowDataMgr.GetLocale(5972).title, () =>
             {
