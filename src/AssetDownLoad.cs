@@ -164,14 +164,14 @@ public class AssetDownLoad : Singleton<AssetDownLoad>
             // three branches cover every case where one or both are missing. When both are
             // present, the stored date is compared with the list's time, and the file is queued
             // only on a mismatch.
-            if (File.Exists(nativeAppSddatapath + "/asset/" + filename) && !File.Exists(nativeAppSddatapath + "/datadate/" + filename))
+            if (File.Exists(nativeAppdatapath + "/asset/" + filename) && !File.Exists(nativeAppSddatapath + "/datadate/" + filename))
             {
                 assetlist.Add(Singleton<JsonLoader>.instance.Assetlist[i].filename);
                 realfilesize += (uint)Singleton<JsonLoader>.instance.Assetlist[i].length;
-            }else if(!File.Exists(nativeAppSddatapath + "/asset/" + filename) && File.Exists(nativeAppSddatapath + "/datadate/" + filename)){
+            }else if(!File.Exists(nativeAppdatapath + "/asset/" + filename) && File.Exists(nativeAppSddatapath + "/datadate/" + filename)){
                 assetlist.Add(Singleton<JsonLoader>.instance.Assetlist[i].filename);
                 realfilesize += (uint)Singleton<JsonLoader>.instance.Assetlist[i].length;
-            }else if (!File.Exists(nativeAppSddatapath + "/asset/" + filename) && !File.Exists(nativeAppSddatapath + "/datadate/" + filename))
+            }else if (!File.Exists(nativeAppdatapath + "/asset/" + filename) && !File.Exists(nativeAppSddatapath + "/datadate/" + filename))
             {
                 assetlist.Add(Singleton<JsonLoader>.instance.Assetlist[i].filename);
                 realfilesize += (uint)Singleton<JsonLoader>.instance.Assetlist[i].length;
