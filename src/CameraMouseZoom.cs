@@ -113,7 +113,8 @@ public class CameraMouseZoom : MonoBehaviour {
 		// Order matters: Zoom reads and replaces NewPos, so the drag step must run first, and
 		// CheckBoundary then clamps x and z and writes the final position.
 		NewPos = UpdateDrag();
-		DragZoom();
+		if (canZoom)
+			DragZoom();
         CheckBoundary(NewPos);	
 	}
 
@@ -268,8 +269,8 @@ public class CameraMouseZoom : MonoBehaviour {
 		originalRot = this.transform.rotation;
 		targetPos = _tempPos;
 		targetRot = originalRot;
-        // Replaces any callback that is already pending rather than adding to it.
-        this.onFinished = onFinished;
+        // Adds to any callback that is already pending rather than replacing it.
+        this.onFinished += onFinished;
 		StartCoroutine(TransitionRoutine());
 	}
 	
@@ -426,6 +427,7 @@ public class CameraMouseZoom : MonoBehaviour {
                             // Reflects the anchor across the current finger point, 2 *
                             // DragWorldPos - ClickWorldPos.
                             ClickWorldPos = ClickWorldPos + (DragWorldPos - ClickWorldPos) * 2;
+                            DragMovement = ClickWorldPos - DragWorldPos;
                         }
                     }
                     break;
