@@ -42,6 +42,7 @@ public class CharUI
 
         effectLvIndex = 0;
         timeVal = 0f;
+        upList.Clear();
 
         BarUpdate = _BarUpdate;
 
@@ -145,6 +146,9 @@ public class CharUI
 
     void playLevelup()
     {
+        if (levelupEffect == null)
+            return;
+
         levelupEffect.gameObject.SetActive(true);
 
         var scale = levelupEffect.GetComponent<TweenScale>();
