@@ -486,7 +486,7 @@ public class CollectionRabbitScrollView : MonoBehaviour
                 };
             }
 
-            if (CustomAlphaShader_Rim == null)
+            if (CustomAlphaShader_Rim == null && ob != null && ob._UiOpenEvent != null && !ob._UiOpenEvent.Live)
             {
                 ob._UiOpenEvent.AddUnits(createdGO);
             }
