@@ -69,7 +69,7 @@ public class DeffenseSlot : SlotBase
 
         if (null != emptySlot)
         {
-            // The empty frame stays visible until the model load callback hides it.
+            // The empty frame stays visible until a placed model is shown.
             emptySlot.gameObject.SetActive(true);
         }
 
@@ -127,12 +127,16 @@ public class DeffenseSlot : SlotBase
         // The same unit is already shown, so the model and labels are not rebuilt.
         if (SelectUnitGsn == unitGsn)
         {
+            if (null != emptySlot && CharRoot.childCount > 0)
+            {
+                emptySlot.gameObject.SetActive(false);
+            }
             return;
         }
 
         for (int  i = 0; i < childCount; i ++)
         {            
-            DestroyImmediate(CharRoot.GetChild(i).gameObject);
+            DestroyImmediate(CharRoot.GetChild(0).gameObject);
         }
 
 		NetData netData = Immortal<NetData>.instance;
@@ -189,7 +193,7 @@ public class DeffenseSlot : SlotBase
 
 				// Every child except the last, the newly placed model, is removed. This clears
 				// models left by earlier overlapping loads.
-				for (int i = 0; i <CharRoot.childCount-1; i ++)
+				for (int i = CharRoot.childCount-2; i >= 0; i --)
 				{
 					DestroyImmediate(CharRoot.GetChild(i).gameObject);
 				}
