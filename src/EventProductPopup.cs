@@ -136,12 +136,16 @@ public class EventProductPopup : UIBasePanel {
         ReverseProduct  = parameters.Length > 2 ? parameters[2] as NetEventPackage : null;
         // Only the banner layout fills this label, so it is cleared for every other layout.
         Labels[(int)labelT.bLimit].text = string.Empty;
+        if (coroutine != null) {
+            StopCoroutine(coroutine);
+            coroutine = null;
+        }
 
         // A standalone popup always uses the reward-list layout, whatever packType is.
         if (AlonePopup) {
             Labels[(int)labelT.limit].enabled = true;
             AlnoeTypePopup();
-            StartCoroutine(ShowCoolTime());
+            coroutine = StartCoroutine(ShowCoolTime());
             return;
         }
 
@@ -159,7 +163,7 @@ public class EventProductPopup : UIBasePanel {
             EventProductMgr.ProductVaildSave(PackInfo.pinfo.product_gsn);
             EventProductMgr.ProductShowTodaySave(PackInfo.pinfo.product_gsn);
             BannerSetting();
-            StartCoroutine(ShowCoolTime());
+            coroutine = StartCoroutine(ShowCoolTime());
             break;
         case NetEventPackage.PackType.SPECIAL:
             BannerGroup.SetActive(false);
@@ -171,7 +175,7 @@ public class EventProductPopup : UIBasePanel {
         case NetEventPackage.PackType.CONDITION:
             Labels[(int)labelT.limit].enabled = true;
             AlnoeTypePopup();
-            StartCoroutine(ShowCoolTime());
+            coroutine = StartCoroutine(ShowCoolTime());
             break;
         }
 
