@@ -600,8 +600,8 @@ public class FameGamePanel : UIBasePanel
 
     // The round result must be recorded before the slot rotation below, because both sides'
     // current fighters are read at index 0. True means the player's fighter survived and the
-    // target's did not. Inserting at 0 keeps the newest result first.
-    WinCount.Insert(0, units[0][0].hp > 0 && !(units[1][0].hp > 0));
+    // target's did not. Appending keeps index i as round i.
+    WinCount.Add(units[0][0].hp > 0 && !(units[1][0].hp > 0));
 
     // Rotating both teams moves the next fighter to index 0. The skill buttons, the header and the
     // bench refresh after this, so they show the incoming fighters.
