@@ -156,7 +156,7 @@ public class GameOptionhelpMenu : ListBase<GameOptionPanel>
 		else
 			ScrollView.SetPanelPos(new Vector2(0, -yPose));
 
-		SpringPanel.Begin(ScrollView.gameObject, new Vector3(0, (float)yPose, 0), 18f);
+		SpringPanel.Begin(ScrollView.gameObject, new Vector3(0, Mathf.Min(yPose, 460f), 0), 18f);
 	}
 
 }
