@@ -84,11 +84,11 @@ public class GuildBuffPanel : UIBasePanel
 
 		// The multiplier is shown as a percent; for example, 0.05 is shown as 5.
 		UIBasePanel.Find<UILabel> (AtkLbl.transform, "curLbl").text = (info.gbuffAtk * 100).ToString();
-		UIBasePanel.Find<UILabel> (AtkLbl.transform, "nextLbl").text = (info2.gbuffAtk * 100).ToString();
+		UIBasePanel.Find<UILabel> (AtkLbl.transform, "nextLbl").text = info2 != null ? (info2.gbuffAtk * 100).ToString() : "-";
 		UIBasePanel.Find<UILabel> (DefLbl.transform, "curLbl").text = (info.gbuffDef * 100).ToString();
-		UIBasePanel.Find<UILabel> (DefLbl.transform, "nextLbl").text = (info2.gbuffDef * 100).ToString();
+		UIBasePanel.Find<UILabel> (DefLbl.transform, "nextLbl").text = info2 != null ? (info2.gbuffDef * 100).ToString() : "-";
 		UIBasePanel.Find<UILabel> (HpLbl.transform, "curLbl").text = (info.gbuffHp * 100).ToString();
-		UIBasePanel.Find<UILabel> (HpLbl.transform, "nextLbl").text = (info2.gbuffHp * 100).ToString();
+		UIBasePanel.Find<UILabel> (HpLbl.transform, "nextLbl").text = info2 != null ? (info2.gbuffHp * 100).ToString() : "-";
 		
 		
 		data = Immortal<NetData>.instance.MyGuildInfoData.guildBuffList.Find(u => u.guild_buff_id == AtkBuff);
