@@ -275,6 +275,16 @@ public class GuildMatchGameInfo : GameInfoBase
                         BattleStartCheck = false;
                         EndGame(WinCnt > LoseCnt);
                     }
+                    else
+                    {
+                        if (BattleUnitDic[myTID].ContainsKey(NowRound)) tempCheck(myTID, NowRound, true);
+                        if (BattleUnitDic[targetTID].ContainsKey(NowRound)) tempCheck(targetTID, NowRound, true);
+
+                        NowRound++;
+                        NextRoundReady = true;
+
+                        PvpGameStart();
+                    }
                     return;
                 }
 
@@ -380,7 +390,7 @@ public class GuildMatchGameInfo : GameInfoBase
             return;
         }
 
-        var BattleUnits = BattleUnitDic[myTID][NowRound];
+        var BattleUnits = new List<Unit>(BattleUnitDic[myTID][NowRound]);
         var ServerUnits = characterMgr.allTeamDic[myTID];
 
         for (int i = 0; i < BattleUnits.Count; i++)
