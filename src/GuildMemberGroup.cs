@@ -165,6 +165,8 @@ public class GuildMemberGroup : MonoBehaviour
 			// After the success popup is dismissed, guild info is re-fetched before this panel
 			// hides and the village opens.
 			Singleton<WebSender>.instance.P_GUILD_DELETE(delegate (Variant respons) {
+				if ((string)respons["ecode"] != "0")
+					return;
 				Immortal<UIMgr>.instance.OpenPopup(LowDataMgr.GetLocale(5927).desc, delegate () {
 					Singleton<WebSender>.instance.P_GUILD_INFO(delegate (Variant res2) {
 						parentPanel.Hide();
