@@ -17,10 +17,10 @@ public class GuildMemberListModel : ProtocolModel
             Immortal<NetData>.instance.OtherGuildData.guild_name = guild_name;
             Immortal<NetData>.instance.OtherGuildData.guild_member_cnt = guild_member_cnt;
         }
-        if (members != null)
+        else if (members != null)
         {
-            // The same list object is also stored as the own guild's members whenever members are
-            // sent. It is assigned, not copied, so both places hold one list.
+            // The list object is stored as the own guild's members when members are sent
+            // without a guild name. It is assigned, not copied, so both places hold one list.
             Immortal<NetData>.instance.MyGuildInfoData.guildMemberList = members;        
             Immortal<NetData>.instance.MyGuildInfoData.guild_member_cnt = guild_member_cnt;
             // The player's row is matched by nickname, and its position goes to both
