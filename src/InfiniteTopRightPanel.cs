@@ -464,6 +464,8 @@ public class InfiniteTopRightPanel : ListBase<InfiniteTopPanel>
 				}
 				break;
 			}
+			if(rewardData == null)
+				UnitObj.SetActive(false);
 		}
 	}
 }
