@@ -162,13 +162,13 @@ public class JoinMenuContent : SlotBase
 
 		uint myLv = DataManager.GetAccountLevel( Immortal<NetData>.instance.userInfo.account_exp );
 
-		// When the level is too low but join_type is 0, the button keeps its previous state.
+		// When the level is too low, the button is disabled whatever the join_type.
 		if(myLv >= joinLimite)
 		{
 			RequestBtn.SetState( UIButtonColor.State.Normal, true );
 			RequestBtn.GetComponent<BoxCollider>().enabled = true;
 		}
-		else if(guildData.join_type != 0)
+		else
 		{
 			RequestBtn.SetState( UIButtonColor.State.Disabled, true );
 			RequestBtn.GetComponent<BoxCollider>().enabled = false;
