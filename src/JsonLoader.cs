@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using TinyJSON;
@@ -651,6 +652,7 @@ public class JsonLoader : Singleton<JsonLoader>
         var buffer = LoadedProtoDatas[filename];
 
         var output = new MemoryStream(buffer);
+        formatter.Binder = new TableDataBinder(typeof(T));
         var _test = (T)formatter.Deserialize(output);
         output.Close();
         return _test;
@@ -681,6 +683,78 @@ public class JsonLoader : Singleton<JsonLoader>
     private class AuthSubData
     {
         public string versionStatus = "0";
+    }
+
+    private class TableDataBinder : SerializationBinder
+    {
+        private readonly Assembly gameAssembly = typeof(JsonLoader).Assembly;
+        private readonly List<Type> rootTypes = new List<Type>();
+
+        public TableDataBinder(Type rootType)
+        {
+            AddRootTypes(rootType);
+        }
+
+        private void AddRootTypes(Type type)
+        {
+            if (type.IsArray)
+            {
+                AddRootTypes(type.GetElementType());
+                return;
+            }
+            if (type.IsGenericType)
+            {
+                foreach (var arg in type.GetGenericArguments())
+                {
+                    AddRootTypes(arg);
+                }
+                type = type.GetGenericTypeDefinition();
+            }
+            if (!rootTypes.Contains(type))
+            {
+                rootTypes.Add(type);
+            }
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsAllowed(type))
+            {
+                throw new SerializationException("Unexpected type in table data: " + typeName);
+            }
+            return type;
+        }
+
+        private bool IsAllowed(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsAllowed(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                foreach (var arg in type.GetGenericArguments())
+                {
+                    if (!IsAllowed(arg))
+                    {
+                        return false;
+                    }
+                }
+                type = type.GetGenericTypeDefinition();
+            }
+            if (rootTypes.Contains(type) || type.Assembly == gameAssembly)
+            {
+                return true;
+            }
+            if (type.Assembly != typeof(object).Assembly)
+            {
+                return false;
+            }
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
+                || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Nullable<>)
+                || type.Namespace == "System.Collections.Generic";
+        }
     }
     #endregion
 }
