@@ -123,7 +123,7 @@ public class LowDataConverterState : MonoBehaviour
             byte[] bytes = File.ReadAllBytes(localFileName);
             postForm.AddField("dir", "json");
             postForm.AddField("os", "android");
-            postForm.AddBinaryData("files", bytes, localFileName, "text/plain");
+            postForm.AddBinaryData("files", bytes, filename, "text/plain");
             WWW upload = new WWW("http://resources.example/resource/upload", postForm);
             upload.threadPriority = ThreadPriority.High;
             yield return upload;
