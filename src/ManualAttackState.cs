@@ -176,7 +176,7 @@ public class ManualAttackState : UnitStateBase
 
         //Anim 좀 빠르네
         atkAnimLength = Time.time + parent.Animator.GetAnimLength(aniName) / charInfo.AtkSpeed - fadeTime;
-        attackEndTime = 90f;
+        attackEndTime = Time.time + 90f;
 
 		parent.CurCombo += 1;
 
