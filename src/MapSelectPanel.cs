@@ -480,7 +480,8 @@ public class MapSelectPanel : UIBasePanel
     bool bCurStage = false;
     void ViewMapPoint(Transform _parent, int _mapNumber)
     {
-        pointLight.SetActive(false);
+        if (bCurStage == false)
+            pointLight.SetActive(false);
         // On level 2 the flag resets for each map, so every map marks its own first uncleared
         // stage. On level 1 only one stage is marked across all maps.
         if (Immortal<NetData>.instance.SingleStageLevel == 2)
