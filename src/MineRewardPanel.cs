@@ -80,6 +80,7 @@ public class MineRewardPanel : UIBasePanel
 			if (Immortal<NetData>.instance.QuarryDeckList.Count > i) {
 				NetData.UnitData unitdata = Immortal<NetData>.instance.GetUnitData(Immortal<NetData>.instance.QuarryDeckList[i]);
 
+				UIMgr.FindElement(trn, RootName).SetActive(true);
 				CreateModel(unitdata, RootName, UIMgr.FindElement(trn, RootName).transform);
 				
 			}
