@@ -295,6 +295,7 @@ public class MiniShopItem : SlotBase
 			buffGroup.SetActive(false);
 
 			isGuildStore = (itemdata.category == (uint)eShopCategory.GUILD_SHOP);
+			isBuffItem = false;
 			
 			itemid = itemdata.storeId;
 			ItemName.text =  LowDataMgr.GetLocale(itemdata.stringId).title;
