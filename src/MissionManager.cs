@@ -407,6 +407,7 @@ public class MissionManager : Immortal<MissionManager>
 						Immortal<NetData>.instance.QuestDic.Remove(Immortal<NetData>.instance.QuestAddCheckData.idarr[i]);
 					// i-- makes the loop look at the element that has shifted into slot i.
 					Immortal<NetData>.instance.QuestAddCheckData.idarr.RemoveAt(i);
+					Immortal<NetData>.instance.QuestAddCheckData.valuearr.RemoveAt(i);
 					i--;
 					continue;
 				}
