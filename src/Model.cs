@@ -102,6 +102,7 @@ public class SetNpcBoardModel : ProtocolModel
 	public override void ReceiveProcess (string request)
 	{
 		if (Immortal<NetData>.instance.UnitBoardList == null) {
+			Immortal<NetData>.instance.UnitBoardList = new List<UnitBoardInfo> ();
 			Immortal<NetData>.instance.UnitBoardList.Add (board);
 		} else {
 			// Entries are updated in place, matched by board_pc_gsn; a board with no match is not
