@@ -250,8 +250,8 @@ public class MyGuildContributionMenu : ListBase<MyGuildPanel>
                         // Local totals are updated right away instead of being fetched again. They
                         // use the same millionths rate as the preview.
                         NetData.MyGuildData myGuildData = Immortal<NetData>.instance.MyGuildInfoData.myGuildData;
-                        myGuildData.donation_amount += (ushort)donatedGold;
-                        myGuildData.contribution_point += (ushort)(donatedGold*pointNum);
+                        myGuildData.donation_amount += donatedGold;
+                        myGuildData.contribution_point += (uint)(donatedGold*pointNum);
                         // Reloads the whole screen. ContView resets the selection and button
                         // states, and SetList fetches the member list again.
                         ShowList(0);
