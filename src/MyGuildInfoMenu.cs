@@ -84,7 +84,7 @@ public class MyGuildInfoMenu : ListBase<MyGuildPanel>
 			{
 				string msg = string.Format( LowDataMgr.GetLocale(5616u).desc, 
 				                           					gData.guild_member_cnt, limit );
-				UIHelper.ErrPopup(msg, null, null, null, null, LowDataMgr.GetLocale(5616u).title);
+				StartCoroutine(UIHelper.ErrPopup(msg, null, null, null, null, LowDataMgr.GetLocale(5616u).title));
 				return;
 			}
 			UIMgr.Open("Guild/GuildRequestAcceptPanel");
