@@ -185,7 +185,7 @@ public class PvpAI : MonoBehaviour {
 			return float.MaxValue;
 		}
 		
-		Vector3 look_pos = look * 8f;
+		Vector3 look_pos = pvpInfo.BattleUnitDic[1][0].cachedTransform.position + look * 8f;
 		// Clamps x to the range -9..10.
 		if (look_pos.x > 10f)
 		{
