@@ -138,12 +138,15 @@ public class QuarryHudPanel : UIBasePanel
 				UIBasePanel.Find<UILabel>(TargetUnitSlot[i].transform, "NameLabel").text = LowDataMgr.GetLocale(gradeInfo.stringId).title;
 
 				// 레벨 지정
-				uint level = DataManager.GetUnitLevel(grade, (TargetUnitList[i] as Pc).syncData.Exp, (TargetUnitList[i] as Pc).syncData.Transcend);
-				
-				if ((TargetUnitList[i] as Pc).comData.gradeInfo.maxLevel == level)
-					TargetUnitSlot[i].transform.FindChild("LvLbl").GetComponent<UILabel>().text = "Max";
-				else
-					TargetUnitSlot[i].transform.FindChild("LvLbl").GetComponent<UILabel>().text = level.ToString();
+				if(TargetUnitList[i].UnitType == UnitType.Unit)
+				{
+					uint level = DataManager.GetUnitLevel(grade, (TargetUnitList[i] as Pc).syncData.Exp, (TargetUnitList[i] as Pc).syncData.Transcend);
+
+					if ((TargetUnitList[i] as Pc).comData.gradeInfo.maxLevel == level)
+						TargetUnitSlot[i].transform.FindChild("LvLbl").GetComponent<UILabel>().text = "Max";
+					else
+						TargetUnitSlot[i].transform.FindChild("LvLbl").GetComponent<UILabel>().text = level.ToString();
+				}
 
 				
 				TargetUnitHpSlider[i] = UIBasePanel.Find<UISlider>(TargetUnitSlot[i].transform, "HpSlider");
