@@ -723,6 +723,7 @@ public class QuarrySettingPanel : UIBasePanel
     private void SaveUnitSlotGsn(int slot, int gsn)
     {
         SelectGsn[slot] = gsn;
+        PlayerPrefs.SetInt("QuarrySettingSlot" + slot, gsn);
     }
 
     private void CreateModel(NetData.UnitData unitdata, string RootName, Transform ModelParent)
