@@ -468,6 +468,9 @@ public class RaidGameInfo : GameInfoBase
                 CutSceneMgr.CutSceneEventDic[0].transform.position = BossSpawnPosition;
                 CutSceneMgr.CutSceneEventDic[0].GetComponent<Unit>().StaticState(false, 0.1f);
                 break;
+            case 5:
+                CutSceneMgr.CutSceneEventDic[0].GetComponent<Unit>().StaticState(false, 0.1f);
+                break;
         }
 
         // The AI is attached only after the boss is back in place and unfrozen.
