@@ -633,6 +633,7 @@ IEnumerator GameStartCheck()
                 {
                     if (GameDefine.TestMode)
                         Debug.Log("infinitetop deck save error");
+                    Immortal<UIMgr>.instance.UICamera.enabled = true;
                     return;
                 }
 
@@ -882,6 +883,7 @@ void StartRaid(byte unitLimitNum, bool expend_cash, int costvalue)
                 {
                     if (GameDefine.TestMode)
                         Debug.Log("secret deck save error");
+                    Immortal<UIMgr>.instance.UICamera.enabled = true;
                     return;
                 }
 
@@ -926,6 +928,7 @@ void StartRaid(byte unitLimitNum, bool expend_cash, int costvalue)
                 {
                     if (GameDefine.TestMode)
                         Debug.Log("raid deck save error");
+                    Immortal<UIMgr>.instance.UICamera.enabled = true;
                     return;
                 }
 
@@ -990,6 +993,7 @@ public void StartWorldBoss(bool bUsecash = false )
             {
                 if (GameDefine.TestMode)
                     Debug.Log("WorldBoss deck save error");
+                Immortal<UIMgr>.instance.UICamera.enabled = true;
                 return;
             }
             Singleton<WebSender>.instance.P_WORLDBOSS_START(stageid, pcSnList, SelectBuffIdx, bUsecash,
@@ -999,6 +1003,7 @@ public void StartWorldBoss(bool bUsecash = false )
                     {
                         if (GameDefine.TestMode)
                             Debug.Log("P_WORLDBOSS_START error");
+                        Immortal<UIMgr>.instance.UICamera.enabled = true;
 
                         // Only these codes show a popup; any other error is only logged in test
                         // mode.
