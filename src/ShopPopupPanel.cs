@@ -125,6 +125,14 @@ public class ShopPopupPanel : UIBasePanel
                                 return;
                             }
                             break;
+                        case 5:
+                            //sapphire
+                            if (Immortal<NetData>.instance.userInfo.sapphire < data.buyCost)
+                            {
+                                Immortal<UIMgr>.instance.OpenPopup(string.Format("{0}개의 사파이어가 부족합니다", (data.buyCost - Immortal<NetData>.instance.userInfo.sapphire)));
+                                return;
+                            }
+                            break;
                     }
                 }
 
@@ -388,7 +396,7 @@ public class ShopPopupPanel : UIBasePanel
                 else if (data.buyCostType == 5)
                 {
                     Find<UISprite>(BuyButton.transform, "Icon").spriteName = "n_icon_sapphire";
-                    myCost = Immortal<NetData>.instance.Honor;
+                    myCost = (uint)Immortal<NetData>.instance.userInfo.sapphire;
                 }
 
                 // The red colour tag marks a price above the balance. N0 adds group separators by
