@@ -77,8 +77,8 @@ public class ShortCutContent : SlotBase
     {
         base.FillSlot();
 
-        // Type 0 is a plain stage. It is locked only when the stage has a requireStageId and this
-        // stageId itself has no record with a nonzero clear_rank.
+        // Type 0 is a plain stage. It is locked only when the stage has a requireStageId and that
+        // required stage has no record with a nonzero clear_rank.
         if (type == 0)
         {
             StageLowData.DataInfo _data = LowDataMgr.GetStage(this.stageId);
@@ -91,7 +91,7 @@ public class ShortCutContent : SlotBase
             StageLbl.text = LowDataMgr.GetLocale(_data.stringId).title;
             Icon.spriteName = MathHelper.PropertiToString((byte)_data.property);
 
-            NetData.StageData clear = Immortal<NetData>.instance.StageClearList.Find(stage => stage.stage_id == stageId && stage.clear_rank != 0);
+            NetData.StageData clear = Immortal<NetData>.instance.StageClearList.Find(stage => stage.stage_id == _data.requireStageId && stage.clear_rank != 0);
 
             if (_data.requireStageId != 0 && clear == null)
             {
