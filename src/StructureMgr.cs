@@ -283,12 +283,15 @@ public class StructureMgr : Singleton<StructureMgr, StructureBase>
     /// <param name="idx"></param>
     public void BuildStructure(string assetbundlename, uint idx, bool friend, System.Action<GameObject> callback = null)
     {
-        // A null asset returns before CallSuccess, so that building is not counted toward
+        // A null asset still calls CallSuccess before returning, so curcount can still reach
         // totalcount.
         AssetbundleLoader.AssetLoad(assetbundlename, (_asset) =>
         {
             if (_asset == null)
+            {
+                CallSuccess();
                 return;
+            }
 
             // The marker name comes from the first two '_' parts of the bundle name. For example,
             // "A_B_C" looks up "A_B_Position". A name without '_' throws here.
@@ -605,7 +608,8 @@ public class StructureMgr : Singleton<StructureMgr, StructureBase>
                 CreateBuildDic[itr.building_id].obj.SetActive(true);
                 CreateBuildDic[itr.building_id]._base.Init(Immortal<NetData>.instance.GetBuildData(itr.building_id));
                 BuildingBoardPanel.Instance.SetActive(true, itr.building_id);
-                CreateBuildDic[itr.building_id].collider.enabled = true;
+                if (null != CreateBuildDic[itr.building_id].collider)
+                    CreateBuildDic[itr.building_id].collider.enabled = true;
                 CallSuccess();
             }
             else
@@ -725,7 +729,8 @@ public class StructureMgr : Singleton<StructureMgr, StructureBase>
                 CreateBuildDic[data.building_id].obj.SetActive(true);
                 CreateBuildDic[data.building_id]._base.Init(Immortal<NetData>.instance.friendVisitInfo.buildDataList.Find(u => u.building_id == data.building_id));
                 BuildingBoardPanel.Instance.SetActive(true, data.building_id);
-                CreateBuildDic[data.building_id].collider.enabled = false;
+                if (null != CreateBuildDic[data.building_id].collider)
+                    CreateBuildDic[data.building_id].collider.enabled = false;
                 CallSuccess();
             }
             else
