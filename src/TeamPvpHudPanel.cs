@@ -151,16 +151,19 @@ public class TeamPvpHudPanel : UIBasePanel
 				TargetUnitSlot[i].transform.FindChild("classIcon").GetComponent<UISprite>().spriteName
 					= MathHelper.ClassimgToSring(LowDataMgr.GetUnitData(targetUnitLowId).profession);
 
-				uint unitLevel = DataManager.GetUnitLevel(targetUnitGrade, (TargetUnitList[i] as Pc).syncData.Exp,
-					(TargetUnitList[i] as Pc).syncData.Transcend);
+				if (TargetUnitList[i].UnitType == UnitType.Unit)
+				{
+					uint unitLevel = DataManager.GetUnitLevel(targetUnitGrade, (TargetUnitList[i] as Pc).syncData.Exp,
+						(TargetUnitList[i] as Pc).syncData.Transcend);
 
-				if ((TargetUnitList[i] as Pc).comData.gradeInfo.maxLevel == unitLevel)
-				{
-					TargetUnitSlot[i].transform.FindChild("LvLabel").GetComponent<UILabel>().text = "Max";
-				}
-				else
-				{
-					TargetUnitSlot[i].transform.FindChild("LvLabel").GetComponent<UILabel>().text = unitLevel.ToString();
+					if ((TargetUnitList[i] as Pc).comData.gradeInfo.maxLevel == unitLevel)
+					{
+						TargetUnitSlot[i].transform.FindChild("LvLabel").GetComponent<UILabel>().text = "Max";
+					}
+					else
+					{
+						TargetUnitSlot[i].transform.FindChild("LvLabel").GetComponent<UILabel>().text = unitLevel.ToString();
+					}
 				}
 
 				// Enemy buff panels step 100 to the left (-35, -135, ...) with the mirrored flag
