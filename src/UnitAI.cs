@@ -9,6 +9,7 @@ public class UnitAI : MonoBehaviour {
 	private GameObject _target = null;	// AI 목표지점
 	private float GlobalDelay = 0; // 전역 딜레이. 회피 타입 Npc의 경우 일정시간 이후부터 회피가 가능하게 변경.
     private Dictionary<Unit, float> UnitEvasionDelay = new Dictionary<Unit, float>();  // 유닛별 회피 딜레이
+    private Vector3 _evasionOrigin = Vector3.zero;  // 회피 지점 탐색 기준 위치
 
     /// <summary>
     /// Shared by all instances and read from config only while it is still 0.
@@ -149,6 +150,7 @@ public class UnitAI : MonoBehaviour {
 	/// </summary>
 	IEnumerator OnEvasion(Unit Owner, Unit Attacker) {
 		List<EvasionDisInfo> EvasionDisInfoList = new List<EvasionDisInfo>();
+		_evasionOrigin = Owner.cachedTransform.position;
         EvasionDisInfoList.Add(new EvasionDisInfo(Owner.cachedTransform.right, GetEvasionDis(Owner.cachedTransform.right, Attacker)));
         EvasionDisInfoList.Add(new EvasionDisInfo(-Owner.cachedTransform.right, GetEvasionDis(-Owner.cachedTransform.right, Attacker)));
 
@@ -172,7 +174,7 @@ public class UnitAI : MonoBehaviour {
 	/// distance from the attacker.
 	/// </summary>
 	float GetEvasionDis(Vector3 look, Unit Attacker) {
-		Vector3 FindPos = look * 8 ;
+		Vector3 FindPos = _evasionOrigin + look * 8 ;
 
 		if( 10 < FindPos.x ) {
 			FindPos.x = 10 ;
