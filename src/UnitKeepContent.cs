@@ -41,7 +41,7 @@ public class UnitKeepContent : SlotBase
 
         // A null array or a null first entry gives an empty slot. A first entry that is not
         // UnitData also gives an empty slot, because "as" yields null.
-        if (_baseData!=null && _baseData[0]!=null ) {
+        if (_baseData!=null && _baseData.Length>0 && _baseData[0]!=null ) {
             unitdata= _baseData[0] as NetData.UnitData;
 
         }else{
