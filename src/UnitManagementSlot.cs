@@ -233,15 +233,17 @@ public class UnitManagementSlot : SlotBase
                     }
                 }
             }
-            // A filled part sets the hint from EquipComPareItem. An empty part checks the first
-            // entry of the unit's equip list for that part; a true result shows the hint and stops
-            // the loop. Without a break, the hint ends as the last part visited left it.
+            // A filled part that EquipComPareItem reports upgradable shows the hint and stops the
+            // loop. An empty part checks the first entry of the unit's equip list for that part; a
+            // true result shows the hint and stops the loop. Without a break, the hint ends as the
+            // last part visited left it.
             for (int i = 0; i < EquipGsns.Length; i++)
             {
                 
-                if (EquipGsns[i] != 0)
+                if (EquipGsns[i] != 0 && Immortal<NetData>.instance.EquipComPareItem(EquipGsns[i]))
                 {
-                    AddPlusSpr.gameObject.SetActive(Immortal<NetData>.instance.EquipComPareItem(EquipGsns[i]));
+                    AddPlusSpr.gameObject.SetActive(true);
+                    break;
                 }
                 if (EquipGsns[i] == 0)
                 {
