@@ -366,7 +366,7 @@ public class UnitMixPanel : UIBasePanel
         {
             unitList[i].Select = false;
         }
-        TargetContent.Init(this, item.data);
+        TargetContent.Init(null, item.data);
         // The preview shows level 1 in place of the max level that Init wrote.
         TargetContent.LevelLabel.text = "1";
         UnitInfoActive.SetActive(true);
