@@ -61,7 +61,7 @@ public class UnitMixSelectContent : SlotBase
         // Stats use this hero's own star grade and awakening type, unlike recipe tiles, which use
         // grade 0.
         UnitLowData.GradeInfo gradeInfo = LowDataMgr.GetUnitGradeData(unitdata.pc_id, unitdata.star_grade, unitdata.pc_awaken_type);
-        ResourceLowData.UnitInfo userres = LowDataMgr.GetUnitResourceData(gradeInfo.resource);
+        ResourceLowData.UnitInfo userres = null == gradeInfo ? null : LowDataMgr.GetUnitResourceData(gradeInfo.resource);
         UnitLowData.DataInfo pInfo = LowDataMgr.GetUnitData(unitdata.pc_id);
 
         if (null == gradeInfo || null == userres)
