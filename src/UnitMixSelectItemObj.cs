@@ -78,7 +78,7 @@ public class UnitMixSelectItemObj : SlotBase
     void DataUpdate()
     {
         UnitLowData.GradeInfo gradeInfo = LowDataMgr.GetUnitGradeInfo(data.id, 0);
-        ResourceLowData.UnitInfo userres = LowDataMgr.GetUnitResourceData(gradeInfo.resource);
+        ResourceLowData.UnitInfo userres = null == gradeInfo ? null : LowDataMgr.GetUnitResourceData(gradeInfo.resource);
         UnitLowData.DataInfo pInfo = LowDataMgr.GetUnitData(data.id);
 
         if (null == gradeInfo || null == userres)
