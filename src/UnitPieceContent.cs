@@ -33,8 +33,8 @@ public class UnitPieceContent : SlotBase
             }
 
             // Re-applies the current bSelected after the listener ran, so a listener that toggles
-            // SlotData.bSelected is shown here. Throws if Init left SlotData null.
-            Choice(SlotData.bSelected);
+            // SlotData.bSelected is shown here. Skipped if Init left SlotData null.
+            if (SlotData != null) Choice(SlotData.bSelected);
         };
     }
 
