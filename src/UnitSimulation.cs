@@ -191,6 +191,8 @@ public class UnitSimulation : MonoBehaviour
     /// </summary>
     private void UseSkill(uint idx)
     {
+        if (null == SkillGroup)
+            return;
         foreach (var item in SkillGroup.ActionDic)
         {
             if (item.Value.skillIdx == idx +1)
@@ -334,7 +336,8 @@ public class UnitSimulation : MonoBehaviour
             {
                 SkillLevel = 0;
             }
-            (syncctr.Leader as Pc).syncData.SetSkillLevels(new int[] { SkillLevel, SkillLevel, SkillLevel, SkillLevel });
+            if (null != syncctr)
+                (syncctr.Leader as Pc).syncData.SetSkillLevels(new int[] { SkillLevel, SkillLevel, SkillLevel, SkillLevel });
         }
         if (GUI.Button(new Rect(1000, 20, 150, 45), "Test"))
         {
