@@ -22,7 +22,7 @@ public class WorldBossGameState : SceneStateBase
         Immortal<SceneManager>.instance.ShowLoadingTipPanel(true, () => {
             base.OnEnter(callback);
 
-            LoadLevelAsync("WorldBoss_001", null);
+            LoadLevelAsync(StageName, null);
 
             GameReadyState.NextAction = _ACTION.PLAY_WORLDBOSS;
         }, SceneManager.eLoadingTipType.SECRET_RAID);
