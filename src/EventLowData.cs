@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class EventLowData
 {
@@ -25,8 +26,8 @@ public class EventLowData
 				PackageInfo tempPackageInfo = new PackageInfo();
 				tempPackageInfo.id = UInt32.Parse(jsonObject[i]["id_ui"].ToString());
 				tempPackageInfo.Name = UInt32.Parse(jsonObject[i]["Name_ui"].ToString());
-				tempPackageInfo.cashSaleId = float.Parse(jsonObject[i]["cashSaleId_f"].ToString());
-				tempPackageInfo.iOSCashSaleId = float.Parse(jsonObject[i]["iOSCashSaleId_f"].ToString());
+				tempPackageInfo.cashSaleId = float.Parse(jsonObject[i]["cashSaleId_f"].ToString(), CultureInfo.InvariantCulture);
+				tempPackageInfo.iOSCashSaleId = float.Parse(jsonObject[i]["iOSCashSaleId_f"].ToString(), CultureInfo.InvariantCulture);
 				tempPackageInfo.mailId = new JsonCustomData(jsonObject[i]["mailId_j"].ToString());
 
 				PackageInfoDic.Add(tempPackageInfo.id, tempPackageInfo);

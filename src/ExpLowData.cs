@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class ExpLowData
 {
@@ -27,9 +28,9 @@ public class ExpLowData
 				tempAccountInfo.level = byte.Parse(jsonObject[i]["level_b"].ToString());
 				tempAccountInfo.levelUpTotalExp = UInt32.Parse(jsonObject[i]["levelUpTotalExp_ui"].ToString());
 				tempAccountInfo.levelRuby = UInt32.Parse(jsonObject[i]["levelRuby_ui"].ToString());
-				tempAccountInfo.buffAtk = float.Parse(jsonObject[i]["buffAtk_f"].ToString());
-				tempAccountInfo.buffDef = float.Parse(jsonObject[i]["buffDef_f"].ToString());
-				tempAccountInfo.buffHp = float.Parse(jsonObject[i]["buffHp_f"].ToString());
+				tempAccountInfo.buffAtk = float.Parse(jsonObject[i]["buffAtk_f"].ToString(), CultureInfo.InvariantCulture);
+				tempAccountInfo.buffDef = float.Parse(jsonObject[i]["buffDef_f"].ToString(), CultureInfo.InvariantCulture);
+				tempAccountInfo.buffHp = float.Parse(jsonObject[i]["buffHp_f"].ToString(), CultureInfo.InvariantCulture);
 
 				AccountInfoList.Add(tempAccountInfo);
 			}

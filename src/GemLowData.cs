@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class GemLowData
 {
@@ -25,7 +26,7 @@ public class GemLowData
 				tempDataInfo.id = UInt32.Parse(jsonObject[i]["id_ui"].ToString());
 				tempDataInfo.abilityType = UInt32.Parse(jsonObject[i]["abilityType_ui"].ToString());
 				tempDataInfo.valueType = byte.Parse(jsonObject[i]["valueType_b"].ToString());
-				tempDataInfo.value = float.Parse(jsonObject[i]["value_f"].ToString());
+				tempDataInfo.value = float.Parse(jsonObject[i]["value_f"].ToString(), CultureInfo.InvariantCulture);
 
 				DataInfoDic.Add(tempDataInfo.id, tempDataInfo);
 			}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Holds the guild design tables. LoadLowData fills them from JSON or from the binary cache,
@@ -98,11 +99,9 @@ public class GuildLowData
 				tempLevelDataInfo.guildLevel = UInt16.Parse(jsonObject[i]["guildLevel_us"].ToString());
 				tempLevelDataInfo.guildLevelUpExp = UInt32.Parse(jsonObject[i]["guildLevelUpExp_ui"].ToString());
 				tempLevelDataInfo.levelUpTotalExp = UInt32.Parse(jsonObject[i]["levelUpTotalExp_ui"].ToString());
-				// float.Parse uses the current culture, so on a device whose decimal separator is
-				// a comma, "1.5" can be misread or rejected.
-				tempLevelDataInfo.gbuffAtk = float.Parse(jsonObject[i]["gbuffAtk_f"].ToString());
-				tempLevelDataInfo.gbuffDef = float.Parse(jsonObject[i]["gbuffDef_f"].ToString());
-				tempLevelDataInfo.gbuffHp = float.Parse(jsonObject[i]["gbuffHp_f"].ToString());
+				tempLevelDataInfo.gbuffAtk = float.Parse(jsonObject[i]["gbuffAtk_f"].ToString(), CultureInfo.InvariantCulture);
+				tempLevelDataInfo.gbuffDef = float.Parse(jsonObject[i]["gbuffDef_f"].ToString(), CultureInfo.InvariantCulture);
+				tempLevelDataInfo.gbuffHp = float.Parse(jsonObject[i]["gbuffHp_f"].ToString(), CultureInfo.InvariantCulture);
 				tempLevelDataInfo.joinLimit = UInt16.Parse(jsonObject[i]["joinLimit_us"].ToString());
 
 				LevelDataInfoList.Add(tempLevelDataInfo);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Endless-mode tables: stage rows in DataInfoList and enemy placement rows in PostingInfoList.
@@ -136,9 +137,7 @@ public class InfiniteLowData
 				tempDataInfo.regenMonster02 = UInt32.Parse(jsonObject[i]["regenMonster02_ui"].ToString());
 				tempDataInfo.regenMonster03 = UInt32.Parse(jsonObject[i]["regenMonster03_ui"].ToString());
 				tempDataInfo.mosterSlot = byte.Parse(jsonObject[i]["mosterSlot_b"].ToString());
-				// float.Parse follows the current culture, so the decimal separator in the file
-				// must suit the device locale.
-				tempDataInfo.difficulty = float.Parse(jsonObject[i]["difficulty_f"].ToString());
+				tempDataInfo.difficulty = float.Parse(jsonObject[i]["difficulty_f"].ToString(), CultureInfo.InvariantCulture);
 
 				DataInfoList.Add(tempDataInfo);
 			}

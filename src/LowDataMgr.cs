@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Holds every design table once JsonLoader has the files, and answers the lookups the screens
@@ -176,7 +177,7 @@ public class LowDataMgr : Immortal<LowDataMgr>
 			JSONObject jsonObject = Singleton<JsonLoader>.instance.LoadJsonFile("Config_Data.json");
 			for (int i = 0; i < jsonObject.list.Count; ++i)
 			{
-				ConfigDic.Add(jsonObject[i]["name_c"].str, float.Parse(jsonObject[i]["value_f"].ToString()));
+				ConfigDic.Add(jsonObject[i]["name_c"].str, float.Parse(jsonObject[i]["value_f"].ToString(), CultureInfo.InvariantCulture));
 			}
 		}
 		else

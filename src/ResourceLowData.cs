@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds the five resource tables, each keyed by a uint read from the data. Field initializers
@@ -42,8 +43,7 @@ public class ResourceLowData
 				// bool.Parse accepts only "true" or "false" in any letter case. A cell holding 1
 				// or 0 throws FormatException.
 				info.rootMotion 		= bool.Parse(jsonObj[i]["rootMotion_is"].ToString());
-				// float.Parse follows the current thread culture's decimal separator.
-				info.killPushOffset 	= float.Parse(jsonObj[i]["killPushOffset_f"].ToString());
+				info.killPushOffset 	= float.Parse(jsonObj[i]["killPushOffset_f"].ToString(), CultureInfo.InvariantCulture);
 				info.childEffect 		= byte.Parse(jsonObj[i]["childEffect_b"].ToString());
 				info.seSkill 			= uint.Parse(jsonObj[i]["seSkill_ui"].ToString());
 				// Dictionary.Add throws ArgumentException on a duplicate id. A repeated id in the
@@ -105,10 +105,10 @@ public class ResourceLowData
                 info.aniDodge           = uint.Parse(jsonObj[i]["aniDodge_ui"].ToString());
                 info.voiceDie           = uint.Parse(jsonObj[i]["voiceDie_ui"].ToString());
 				
-				info.collectionSize		= float.Parse(jsonObj[i]["collectionSize_f"].ToString());
-				info.inventorySize		= float.Parse(jsonObj[i]["inventorySize_f"].ToString());
-				info.fullCollectionSize	= float.Parse(jsonObj[i]["fullCollectionSize_f"].ToString());
-				info.resultSize			= float.Parse(jsonObj[i]["resultSize_f"].ToString());
+				info.collectionSize		= float.Parse(jsonObj[i]["collectionSize_f"].ToString(), CultureInfo.InvariantCulture);
+				info.inventorySize		= float.Parse(jsonObj[i]["inventorySize_f"].ToString(), CultureInfo.InvariantCulture);
+				info.fullCollectionSize	= float.Parse(jsonObj[i]["fullCollectionSize_f"].ToString(), CultureInfo.InvariantCulture);
+				info.resultSize			= float.Parse(jsonObj[i]["resultSize_f"].ToString(), CultureInfo.InvariantCulture);
 
                 info.seNormalAttack     = uint.Parse(jsonObj[i]["seNormalAttack_ui"].ToString());
 				info.collectionType		= byte.Parse(jsonObj[i]["collectionType_b"].ToString());

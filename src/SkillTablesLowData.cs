@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 
@@ -266,14 +267,12 @@ public class SkillTablesLowData
                 // Columns ending in _c are strings, so they are taken from .str as they are and
                 // never parsed.
                 action_info.icon = action_list[i]["icon_c"].str;
-                // float.Parse uses the current culture, so the decimal separator in the data has
-                // to match that culture's separator.
-                action_info.cooltime = float.Parse(action_list[i]["cooltime_f"].ToString());
+                action_info.cooltime = float.Parse(action_list[i]["cooltime_f"].ToString(), CultureInfo.InvariantCulture);
                 action_info.range = ushort.Parse(action_list[i]["range_us"].ToString());
                 action_info.effectCallNotiIdx = ushort.Parse(action_list[i]["effectCallNotiIdx_us"].ToString());
                 action_info.needtarget = byte.Parse(action_list[i]["needtarget_b"].ToString());
                 action_info.camera = byte.Parse(action_list[i]["camera_b"].ToString());
-                action_info.pushpower = float.Parse(action_list[i]["pushpower_f"].ToString());
+                action_info.pushpower = float.Parse(action_list[i]["pushpower_f"].ToString(), CultureInfo.InvariantCulture);
                 action_info.skilltype = byte.Parse(action_list[i]["skilltype_b"].ToString());
                 action_info.skillDec = uint.Parse(action_list[i]["skillDec_ui"].ToString());
                 ActionInfoList.Add(action_info);
@@ -304,14 +303,14 @@ public class SkillTablesLowData
                 ability_info.radius = ushort.Parse(ability_list[i]["radius_us"].ToString());
                 ability_info.angle = ushort.Parse(ability_list[i]["angle_us"].ToString());
                 ability_info.baseFactor = byte.Parse(ability_list[i]["baseFactor_b"].ToString());
-                ability_info.factorRate = float.Parse(ability_list[i]["factorRate_f"].ToString());
-                ability_info.eventValue = float.Parse(ability_list[i]["eventValue_f"].ToString());
+                ability_info.factorRate = float.Parse(ability_list[i]["factorRate_f"].ToString(), CultureInfo.InvariantCulture);
+                ability_info.eventValue = float.Parse(ability_list[i]["eventValue_f"].ToString(), CultureInfo.InvariantCulture);
                 // A row may carry ignoreDef as a float column or as a byte column. The float
                 // column wins when it is present, and a byte value is widened to float, so 3
                 // becomes 3.0f. If neither key exists, the indexer gives null and the ToString
                 // call below throws NullReferenceException.
                 if (ability_list[i]["ignoreDef_f"] != null) {
-                    ability_info.ignoreDef = float.Parse(ability_list[i]["ignoreDef_f"].ToString());
+                    ability_info.ignoreDef = float.Parse(ability_list[i]["ignoreDef_f"].ToString(), CultureInfo.InvariantCulture);
                 } else {
                     // byte.Parse here limits the fallback column to whole numbers from 0 to 255.
                     ability_info.ignoreDef = byte.Parse(ability_list[i]["ignoreDef_b"].ToString());
@@ -338,13 +337,13 @@ public class SkillTablesLowData
                 ProjectTile_info.prefab = ProjectTile_list[i]["prefab_c"].str;
                 ProjectTile_info.colideSound = uint.Parse(ProjectTile_list[i]["colideSound_ui"].ToString());
                 ProjectTile_info.colideEffect = ProjectTile_list[i]["colideEffect_c"].str;
-                ProjectTile_info.moveSpeed = float.Parse(ProjectTile_list[i]["moveSpeed_f"].ToString());
-                ProjectTile_info.maxDistance = float.Parse(ProjectTile_list[i]["maxDistance_f"].ToString());
+                ProjectTile_info.moveSpeed = float.Parse(ProjectTile_list[i]["moveSpeed_f"].ToString(), CultureInfo.InvariantCulture);
+                ProjectTile_info.maxDistance = float.Parse(ProjectTile_list[i]["maxDistance_f"].ToString(), CultureInfo.InvariantCulture);
                 ProjectTile_info.radius = ushort.Parse(ProjectTile_list[i]["radius_us"].ToString());
                 ProjectTile_info.targetCount = byte.Parse(ProjectTile_list[i]["targetCount_b"].ToString());
                 ProjectTile_info.penetrate = byte.Parse(ProjectTile_list[i]["penetrate_b"].ToString());
                 ProjectTile_info.penetrateCount = byte.Parse(ProjectTile_list[i]["penetrateCount_b"].ToString());
-                ProjectTile_info.damageDelay = float.Parse(ProjectTile_list[i]["damageDelay_f"].ToString());
+                ProjectTile_info.damageDelay = float.Parse(ProjectTile_list[i]["damageDelay_f"].ToString(), CultureInfo.InvariantCulture);
                 ProjectTile_info.damageCount = byte.Parse(ProjectTile_list[i]["damageCount_b"].ToString());
                 ProjectTile_info.startType = byte.Parse(ProjectTile_list[i]["startType_b"].ToString());
                 ProjectTile_info.yLocation = byte.Parse(ProjectTile_list[i]["yLocation_b"].ToString());
@@ -373,10 +372,10 @@ public class SkillTablesLowData
                 buff_info.effectBreak = buff_list[i]["effectBreak_c"].str;
                 buff_info.buffType = byte.Parse(buff_list[i]["buffType_b"].ToString());
                 buff_info.baseFactor = byte.Parse(buff_list[i]["baseFactor_b"].ToString());
-                buff_info.factorRate = float.Parse(buff_list[i]["factorRate_f"].ToString());
+                buff_info.factorRate = float.Parse(buff_list[i]["factorRate_f"].ToString(), CultureInfo.InvariantCulture);
                 buff_info.overLapCount = byte.Parse(buff_list[i]["overLapCount_b"].ToString());
-                buff_info.durationTime = float.Parse(buff_list[i]["durationTime_f"].ToString());
-                buff_info.tic = float.Parse(buff_list[i]["tic_f"].ToString());
+                buff_info.durationTime = float.Parse(buff_list[i]["durationTime_f"].ToString(), CultureInfo.InvariantCulture);
+                buff_info.tic = float.Parse(buff_list[i]["tic_f"].ToString(), CultureInfo.InvariantCulture);
                 buff_info.eventValue1 = uint.Parse(buff_list[i]["eventValue1_ui"].ToString());
                 buff_info.eventValue2 = uint.Parse(buff_list[i]["eventValue2_ui"].ToString());
                 buff_info.rate = uint.Parse(buff_list[i]["rate_ui"].ToString());
@@ -401,10 +400,10 @@ public class SkillTablesLowData
                 level_info.radius = ushort.Parse(level_list[i]["radius_us"].ToString());
                 level_info.targetCount = byte.Parse(level_list[i]["targetCount_b"].ToString());
                 level_info.rate = uint.Parse(level_list[i]["rate_ui"].ToString());
-                level_info.durationTime = float.Parse(level_list[i]["durationTime_f"].ToString());
+                level_info.durationTime = float.Parse(level_list[i]["durationTime_f"].ToString(), CultureInfo.InvariantCulture);
                 level_info.factorType = byte.Parse(level_list[i]["factorType_b"].ToString());
-                level_info.factorRate = float.Parse(level_list[i]["factorRate_f"].ToString());
-                level_info.cooltime = float.Parse(level_list[i]["cooltime_f"].ToString());
+                level_info.factorRate = float.Parse(level_list[i]["factorRate_f"].ToString(), CultureInfo.InvariantCulture);
+                level_info.cooltime = float.Parse(level_list[i]["cooltime_f"].ToString(), CultureInfo.InvariantCulture);
                 LevelInfoList.Add(level_info);
             }
 
@@ -441,7 +440,7 @@ public class SkillTablesLowData
                 awaken_info.passiveType = byte.Parse(awaken_list[i]["passiveType_b"].ToString());
                 awaken_info.partyType = byte.Parse(awaken_list[i]["partyType_b"].ToString());
                 awaken_info.property = uint.Parse(awaken_list[i]["property_ui"].ToString());
-                awaken_info.factorRate = float.Parse(awaken_list[i]["factorRate_f"].ToString());
+                awaken_info.factorRate = float.Parse(awaken_list[i]["factorRate_f"].ToString(), CultureInfo.InvariantCulture);
                 AwakenInfoList.Add(awaken_info);
             }
         } else {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class StageLowData
 {
@@ -81,11 +82,9 @@ public class StageLowData
 				info.lightmapType = byte.Parse( jsonObject[i][ "lightmapType_b" ].ToString() );
 				info.delayTime = uint.Parse( jsonObject[i][ "delayTime_ui" ].ToString() );
 				info.mapLevel = byte.Parse( jsonObject[i][ "mapLevel_b" ].ToString() );
-				// float.Parse follows the current culture, so "1.5" can fail or read differently
-				// where the decimal separator is a comma.
-				info.attDifficulty = float.Parse( jsonObject[i][ "attDifficulty_f" ].ToString() );
-				info.defDifficulty = float.Parse( jsonObject[i][ "defDifficulty_f" ].ToString() );
-				info.hpDifficulty = float.Parse( jsonObject[i][ "hpDifficulty_f" ].ToString() );
+				info.attDifficulty = float.Parse( jsonObject[i][ "attDifficulty_f" ].ToString(), CultureInfo.InvariantCulture );
+				info.defDifficulty = float.Parse( jsonObject[i][ "defDifficulty_f" ].ToString(), CultureInfo.InvariantCulture );
+				info.hpDifficulty = float.Parse( jsonObject[i][ "hpDifficulty_f" ].ToString(), CultureInfo.InvariantCulture );
 				// Add is used rather than the indexer, so a repeated stageId throws instead of
 				// silently replacing the earlier row.
 				DataInfoDic.Add( info.stageId, info );

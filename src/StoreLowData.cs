@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Holds shop product rows and guild buff rows. Both tables are keyed by storeId, and each has its
@@ -50,8 +51,7 @@ public class StoreLowData
 				info.infoString = uint.Parse( jsonObject[i][ "infoString_ui" ].ToString() );
 				info.buyCostType = byte.Parse( jsonObject[i][ "buyCostType_b" ].ToString() );
 				info.buyCost = uint.Parse( jsonObject[i][ "buyCost_ui" ].ToString() );
-				// float.Parse uses the current culture's decimal separator.
-				info.iOSbuyCost = float.Parse( jsonObject[i][ "iOSbuyCost_f" ].ToString() );
+				info.iOSbuyCost = float.Parse( jsonObject[i][ "iOSbuyCost_f" ].ToString(), CultureInfo.InvariantCulture );
 				// itemCount is signed, so negative counts parse. The other counts here are
 				// unsigned.
 				info.itemCount = int.Parse( jsonObject[i][ "itemCount_i" ].ToString() );

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class TrapLowData
 {
@@ -31,7 +32,7 @@ public class TrapLowData
 				tempDataInfo.trapType = byte.Parse(jsonObject[i]["trapType_b"].ToString());
 				tempDataInfo.damage = UInt32.Parse(jsonObject[i]["damage_ui"].ToString());
 				tempDataInfo.pushPower = UInt32.Parse(jsonObject[i]["pushPower_ui"].ToString());
-				tempDataInfo.reDelay = float.Parse(jsonObject[i]["reDelay_f"].ToString());
+				tempDataInfo.reDelay = float.Parse(jsonObject[i]["reDelay_f"].ToString(), CultureInfo.InvariantCulture);
 				tempDataInfo.trapEffect = jsonObject[i]["trapEffect_c"].str;
 				tempDataInfo.trapSound = UInt32.Parse(jsonObject[i]["trapSound_ui"].ToString());
 				tempDataInfo.dummyName = jsonObject[i]["dummyName_c"].str;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Holds the unit tables in memory. LoadLowData fills each table either by parsing its text table
@@ -1111,11 +1112,9 @@ public class UnitLowData
                 info.rewardStageId =  new JsonCustomData(json[i]["rewardStageId_j"].ToString());
                 info.summonType =  new JsonCustomData(json[i]["summonType_j"].ToString());
                 info.Acquire =  uint.Parse(json[i]["Acquire_ui"].ToString());
-                // float.Parse without a format provider follows the current culture's decimal
-                // separator.
-                info.modelX =  float.Parse(json[i]["modelX_f"].ToString());
-                info.modelY =  float.Parse(json[i]["modelY_f"].ToString());
-                info.modelZ =  float.Parse(json[i]["modelZ_f"].ToString());
+                info.modelX =  float.Parse(json[i]["modelX_f"].ToString(), CultureInfo.InvariantCulture);
+                info.modelY =  float.Parse(json[i]["modelY_f"].ToString(), CultureInfo.InvariantCulture);
+                info.modelZ =  float.Parse(json[i]["modelZ_f"].ToString(), CultureInfo.InvariantCulture);
             // Dictionary.Add throws ArgumentException on a repeated id, and also on ids already
             // added by an earlier call. The text path therefore fills an instance only once.
             DataInfoDic.Add(info.id, info);
@@ -1144,10 +1143,10 @@ public class UnitLowData
                 info.atk =  uint.Parse(json[i]["atk_ui"].ToString());
                 info.def =  uint.Parse(json[i]["def_ui"].ToString());
                 info.hp =  uint.Parse(json[i]["hp_ui"].ToString());
-                info.navRadius =  float.Parse(json[i]["navRadius_f"].ToString());
-                info.navHeight =  float.Parse(json[i]["navHeight_f"].ToString());
-                info.battleSize =  float.Parse(json[i]["battleSize_f"].ToString());
-                info.knockBack =  float.Parse(json[i]["knockBack_f"].ToString());
+                info.navRadius =  float.Parse(json[i]["navRadius_f"].ToString(), CultureInfo.InvariantCulture);
+                info.navHeight =  float.Parse(json[i]["navHeight_f"].ToString(), CultureInfo.InvariantCulture);
+                info.battleSize =  float.Parse(json[i]["battleSize_f"].ToString(), CultureInfo.InvariantCulture);
+                info.knockBack =  float.Parse(json[i]["knockBack_f"].ToString(), CultureInfo.InvariantCulture);
                 info.criticalChance =  uint.Parse(json[i]["criticalChance_ui"].ToString());
                 info.criticalDamage =  uint.Parse(json[i]["criticalDamage_ui"].ToString());
                 info.regenHp =  uint.Parse(json[i]["regenHp_ui"].ToString());
@@ -1198,15 +1197,15 @@ public class UnitLowData
                 AbilityInfo info = new AbilityInfo();
                 info.id =  uint.Parse(json[i]["id_ui"].ToString());
                 info.attackType =  byte.Parse(json[i]["attackType_b"].ToString());
-                info.firstAttackRange =  float.Parse(json[i]["firstAttackRange_f"].ToString());
+                info.firstAttackRange =  float.Parse(json[i]["firstAttackRange_f"].ToString(), CultureInfo.InvariantCulture);
                 info.range =  ushort.Parse(json[i]["range_us"].ToString());
                 info.angle =  ushort.Parse(json[i]["angle_us"].ToString());
-                info.rushAtkRange =  float.Parse(json[i]["rushAtkRange_f"].ToString());
-                info.moveSpeed =  float.Parse(json[i]["moveSpeed_f"].ToString());
-                info.attackSpeed =  float.Parse(json[i]["attackSpeed_f"].ToString());
-                info.attackDelay =  float.Parse(json[i]["attackDelay_f"].ToString());
+                info.rushAtkRange =  float.Parse(json[i]["rushAtkRange_f"].ToString(), CultureInfo.InvariantCulture);
+                info.moveSpeed =  float.Parse(json[i]["moveSpeed_f"].ToString(), CultureInfo.InvariantCulture);
+                info.attackSpeed =  float.Parse(json[i]["attackSpeed_f"].ToString(), CultureInfo.InvariantCulture);
+                info.attackDelay =  float.Parse(json[i]["attackDelay_f"].ToString(), CultureInfo.InvariantCulture);
                 info.moveType =  byte.Parse(json[i]["moveType_b"].ToString());
-                info.airHeight =  float.Parse(json[i]["airHeight_f"].ToString());
+                info.airHeight =  float.Parse(json[i]["airHeight_f"].ToString(), CultureInfo.InvariantCulture);
                 info.airFlyTime =  ushort.Parse(json[i]["airFlyTime_us"].ToString());
                 info.behaviorAi =  uint.Parse(json[i]["behaviorAi_ui"].ToString());
                 info.annihilationAi =  uint.Parse(json[i]["annihilationAi_ui"].ToString());
@@ -1275,10 +1274,10 @@ public class UnitLowData
                 info.hp =  uint.Parse(json[i]["hp_ui"].ToString());
                 info.skillGroupId =  uint.Parse(json[i]["skillGroupId_ui"].ToString());
                 info.diedAbilityId =  uint.Parse(json[i]["diedAbilityId_ui"].ToString());
-                info.navRadius =  float.Parse(json[i]["navRadius_f"].ToString());
-                info.navHeight =  float.Parse(json[i]["navHeight_f"].ToString());
-                info.battleSize =  float.Parse(json[i]["battleSize_f"].ToString());
-                info.knockBack =  float.Parse(json[i]["knockBack_f"].ToString());
+                info.navRadius =  float.Parse(json[i]["navRadius_f"].ToString(), CultureInfo.InvariantCulture);
+                info.navHeight =  float.Parse(json[i]["navHeight_f"].ToString(), CultureInfo.InvariantCulture);
+                info.battleSize =  float.Parse(json[i]["battleSize_f"].ToString(), CultureInfo.InvariantCulture);
+                info.knockBack =  float.Parse(json[i]["knockBack_f"].ToString(), CultureInfo.InvariantCulture);
                 info.criticalChance =  uint.Parse(json[i]["criticalChance_ui"].ToString());
                 info.criticalDamage =  uint.Parse(json[i]["criticalDamage_ui"].ToString());
                 info.regenHp =  uint.Parse(json[i]["regenHp_ui"].ToString());

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class WorldBossLowData
 {
@@ -58,7 +59,7 @@ public class WorldBossLowData
 				tempDataInfo.addEnterCost = byte.Parse(jsonObject[i]["addEnterCost_b"].ToString());
 				tempDataInfo.addEnterCostValue = UInt32.Parse(jsonObject[i]["addEnterCostValue_ui"].ToString());
 				tempDataInfo.berserkType = byte.Parse(jsonObject[i]["berserkType_b"].ToString());
-				tempDataInfo.limitTime = float.Parse(jsonObject[i]["limitTime_f"].ToString());
+				tempDataInfo.limitTime = float.Parse(jsonObject[i]["limitTime_f"].ToString(), CultureInfo.InvariantCulture);
 				tempDataInfo.startWeekDay = new JsonCustomData(jsonObject[i]["startWeekDay_j"].ToString()).list;
 				tempDataInfo.startTime = jsonObject[i]["startTime_c"].str;
 				tempDataInfo.time = UInt32.Parse(jsonObject[i]["time_ui"].ToString());
@@ -78,9 +79,9 @@ public class WorldBossLowData
 			{
 				PatternValueInfo tempPatternValueInfo = new PatternValueInfo();
 				tempPatternValueInfo.id = UInt32.Parse(jsonObject[i]["id_ui"].ToString());
-				tempPatternValueInfo.value2 = float.Parse(jsonObject[i]["value2_f"].ToString());
-				tempPatternValueInfo.value3 = float.Parse(jsonObject[i]["value3_f"].ToString());
-				tempPatternValueInfo.value4 = float.Parse(jsonObject[i]["value4_f"].ToString());
+				tempPatternValueInfo.value2 = float.Parse(jsonObject[i]["value2_f"].ToString(), CultureInfo.InvariantCulture);
+				tempPatternValueInfo.value3 = float.Parse(jsonObject[i]["value3_f"].ToString(), CultureInfo.InvariantCulture);
+				tempPatternValueInfo.value4 = float.Parse(jsonObject[i]["value4_f"].ToString(), CultureInfo.InvariantCulture);
 
 				PatternValueInfoDic.Add(tempPatternValueInfo.id, tempPatternValueInfo);
 			}
