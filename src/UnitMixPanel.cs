@@ -54,7 +54,7 @@ public class UnitMixContent : SlotBase
     {
         // Icon, name and level come from grade index 0 of the unit, not from an owned hero.
         UnitLowData.GradeInfo gradeInfo = LowDataMgr.GetUnitGradeInfo(data.id, 0);
-        ResourceLowData.UnitInfo userres = LowDataMgr.GetUnitResourceData(gradeInfo.resource);
+        ResourceLowData.UnitInfo userres = null == gradeInfo ? null : LowDataMgr.GetUnitResourceData(gradeInfo.resource);
         UnitLowData.DataInfo pInfo = LowDataMgr.GetUnitData(data.id);
 
         if (null == gradeInfo || null == userres)
