@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -56,5 +58,33 @@ public class DataTests
 
         net.RemoveUnitData(7);
         Assert.Null(net.GetUnitData(7));
+    }
+
+    // The makers' converter reads the tables' rows (JSON mode): a fraction keeps its point on a device whose locale
+    // writes a comma.
+    [Fact]
+    public void TableRowsReadOnACommaLocaleKeepTheirFractions()
+    {
+        var loader = Singleton<JsonLoader>.instance;
+        var before = new Dictionary<string, string>(loader.LoadedJsonDatas);
+        foreach (string name in new[] { "AI_BehaviorAi.json", "AI_AnnihilationAi.json", "AI_PassiveAi.json", "AI_Action.json" })
+            loader.LoadedJsonDatas[name] = File.ReadAllText(Path.Combine(DataFolder(), name));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        bool binary = GameDefine.LowDataBinaryLoad;
+        var ai = new AILowData();
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            GameDefine.LowDataBinaryLoad = false;
+            ai.LoadLowData();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            GameDefine.LowDataBinaryLoad = binary;
+            loader.LoadedJsonDatas = before;
+        }
+        var row = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(DataFolder(), "AI_BehaviorAi.json"))).RootElement[0];
+        Assert.Equal(row.GetProperty("value01_f").GetSingle(), ai.BehaviorAiInfoList[0].value01);
     }
 }

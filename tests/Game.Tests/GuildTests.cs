@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -86,5 +87,31 @@ public class GuildTests
         UIMgr.Close("Popup/PopupBase");
         UIMgr.Close("Guild/GuildPanel");
         PlayerLoop.RunFrames(5);
+    }
+
+    // An instant-join guild that asks for a level above the player's lists its join button refused.
+    [Fact]
+    public void AnInstantJoinGuildAboveThePlayersLevelRefusesTheJoin()
+    {
+        Town.Enter();
+        uint level = DataManager.GetAccountLevel(Immortal<NetData>.instance.userInfo.account_exp);
+        using (HttpClient arden = SocialTests.SignInAsArden())
+        {
+            string made = arden.PostAsync("/guild/make", new StringContent("{\"guildname\":\"Highhall\",\"join_type\":0,\"join_accept_level\":" + (level + 1) + "}")).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("\"ecode\":\"0\"", made);
+            try
+            {
+                Town.Click("VillagePanel", "VillageMenu/GuildBtn");
+                Town.Click("Guild/GuildPanel", "Tabs/JoinTab");
+                JoinMenuContent row = UIMgr.GetUI("Guild/GuildPanel").GetComponentsInChildren<JoinMenuContent>().First(r => r.GuildNameLbl.text == "Highhall");
+                Assert.False(UICamera.Click(row.RequestBtn.gameObject));
+                Assert.Equal(0u, Immortal<NetData>.instance.userInfo.join_guild_gsn);
+                UIMgr.Close("Guild/GuildPanel");
+            }
+            finally
+            {
+                arden.PostAsync("/guild/delete", new StringContent("{}")).Wait();
+            }
+        }
     }
 }

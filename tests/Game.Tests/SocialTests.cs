@@ -39,7 +39,7 @@ public class SocialTests
     }
 
     // The data/account.json account Arden, signed in on its own connection (cookies keep it apart from the game's).
-    static HttpClient SignInAsArden()
+    internal static HttpClient SignInAsArden()
     {
         var arden = new HttpClient(new HttpClientHandler { UseProxy = false, CookieContainer = new CookieContainer() });
         arden.BaseAddress = new Uri(Auth.ActionUrl);
