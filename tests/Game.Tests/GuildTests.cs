@@ -3,7 +3,7 @@ using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
-// The guild (J21) from the town's guild button, against the server stand-in.
+// The guild from the town's guild button, against the server stand-in.
 [Collection("engine")]
 public class GuildTests
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The guild war (J22) from the guild's info menu, against the server stand-in: map, camps, attack deck, attack.
+// The guild war from the guild's info menu, against the server stand-in: map, camps, attack deck, attack.
 [Collection("engine")]
 public class GuildWarTests
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J06: the shop opened with the town's ShopBtn, its goods bought against the server stand-in (data/Store_Data.json:
+// The shop opened with the town's ShopBtn, its goods bought against the server stand-in (data/Store_Data.json:
 // on the Cash tab Gold x1,000 for 10 rubies, then Ruby x10 for KRW 1,100 (the gold first, as the town opens it);
 // on the In-Game tab Energy x10 for 500 gold and Energy x100 for 5,000 gold).
 [Collection("engine")]
