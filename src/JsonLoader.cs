@@ -651,11 +651,11 @@ public class JsonLoader : Singleton<JsonLoader>
     {
         var buffer = LoadedProtoDatas[filename];
 
-        var output = new MemoryStream(buffer);
+        var input = new MemoryStream(buffer);
         formatter.Binder = new TableDataBinder(typeof(T));
-        var _test = (T)formatter.Deserialize(output);
-        output.Close();
-        return _test;
+        var table = (T)formatter.Deserialize(input);
+        input.Close();
+        return table;
     }
 
     public void BinarySaveTableData<T>(string filename, T file)
