@@ -396,7 +396,7 @@ public class ShopPopupPanel : UIBasePanel
                 else if (data.buyCostType == 5)
                 {
                     Find<UISprite>(BuyButton.transform, "Icon").spriteName = "n_icon_sapphire";
-                    myCost = (uint)Immortal<NetData>.instance.userInfo.sapphire;
+                    myCost = Immortal<NetData>.instance.userInfo.sapphire;
                 }
 
                 // The red colour tag marks a price above the balance. N0 adds group separators by
