@@ -31,7 +31,7 @@ public class JsonLoader : Singleton<JsonLoader>
     public string nativeAppSDDataPath = string.Empty;
     private string key = "PLACEHOLDER_KEY_0123456789ABCDEF";
     public static Des des;
-    private IFormatter formatter = new BinaryFormatter();
+    private IFormatter formatter = new BinaryFormatter { Binder = new TableDataBinder() };
     public bool isLoad = false;
     private Action<float, string> OnProgress;
     private int retryAuthDownCount;
@@ -652,7 +652,6 @@ public class JsonLoader : Singleton<JsonLoader>
         var buffer = LoadedProtoDatas[filename];
 
         var input = new MemoryStream(buffer);
-        formatter.Binder = new TableDataBinder(typeof(T));
         var table = (T)formatter.Deserialize(input);
         input.Close();
         return table;
@@ -685,36 +684,10 @@ public class JsonLoader : Singleton<JsonLoader>
         public string versionStatus = "0";
     }
 
+    // Table data holds only the game's own types, primitives and the generic collections; anything else is refused.
     private class TableDataBinder : SerializationBinder
     {
         private readonly Assembly gameAssembly = typeof(JsonLoader).Assembly;
-        private readonly List<Type> rootTypes = new List<Type>();
-
-        public TableDataBinder(Type rootType)
-        {
-            AddRootTypes(rootType);
-        }
-
-        private void AddRootTypes(Type type)
-        {
-            if (type.IsArray)
-            {
-                AddRootTypes(type.GetElementType());
-                return;
-            }
-            if (type.IsGenericType)
-            {
-                foreach (var arg in type.GetGenericArguments())
-                {
-                    AddRootTypes(arg);
-                }
-                type = type.GetGenericTypeDefinition();
-            }
-            if (!rootTypes.Contains(type))
-            {
-                rootTypes.Add(type);
-            }
-        }
 
         public override Type BindToType(string assemblyName, string typeName)
         {
@@ -743,7 +716,7 @@ public class JsonLoader : Singleton<JsonLoader>
                 }
                 type = type.GetGenericTypeDefinition();
             }
-            if (rootTypes.Contains(type) || type.Assembly == gameAssembly)
+            if (type.Assembly == gameAssembly)
             {
                 return true;
             }
