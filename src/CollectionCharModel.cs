@@ -368,11 +368,6 @@ public class CollectionCharModel : MonoBehaviour
 					}
 				};
 			}	
-
-			if(CustomAlphaShader_Rim == null && bp != null && bp._UiOpenEvent != null && bp._UiOpenEvent.Live == false)
-			{
-				bp._UiOpenEvent.AddUnits(createdGO);
-			}
 		
 		}, data.id, false);
 	}

@@ -485,11 +485,6 @@ public class CollectionRabbitScrollView : MonoBehaviour
                     }
                 };
             }
-
-            if (CustomAlphaShader_Rim == null && ob != null && ob._UiOpenEvent != null && !ob._UiOpenEvent.Live)
-            {
-                ob._UiOpenEvent.AddUnits(createdGO);
-            }
         }
         , data.id
         ,false
