@@ -65,8 +65,11 @@ public class StructureBase : MonoBehaviour, IInputObject
 		netData = buildData;
 		// Server times are in milliseconds and are cut to whole seconds. 1700000000999 ms becomes
 		// 1700000000.
-		if(netData != null) enddt = (uint)(netData.upgrade_expire_dt/1000.0d);
-		if(netData != null) startdt = (uint)(netData.upgrade_start_dt/1000.0d);
+		if(netData != null)
+		{
+			enddt = (uint)(netData.upgrade_expire_dt/1000.0d);
+			startdt = (uint)(netData.upgrade_start_dt/1000.0d);
+		}
 		DefaultUI();
 		if(netData != null &&  netData.building_id == 1021)
 			this.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, -45.0f, 0.0f));
