@@ -9,7 +9,6 @@ public class UnitAI : MonoBehaviour {
 	private GameObject _target = null;	// AI 목표지점
 	private float GlobalDelay = 0; // 전역 딜레이. 회피 타입 Npc의 경우 일정시간 이후부터 회피가 가능하게 변경.
     private Dictionary<Unit, float> UnitEvasionDelay = new Dictionary<Unit, float>();  // 유닛별 회피 딜레이
-    private Vector3 _evasionOrigin = Vector3.zero;  // 회피 지점 탐색 기준 위치
 
     /// <summary>
     /// Shared by all instances and read from config only while it is still 0.
@@ -150,9 +149,8 @@ public class UnitAI : MonoBehaviour {
 	/// </summary>
 	IEnumerator OnEvasion(Unit Owner, Unit Attacker) {
 		List<EvasionDisInfo> EvasionDisInfoList = new List<EvasionDisInfo>();
-		_evasionOrigin = Owner.cachedTransform.position;
-        EvasionDisInfoList.Add(new EvasionDisInfo(Owner.cachedTransform.right, GetEvasionDis(Owner.cachedTransform.right, Attacker)));
-        EvasionDisInfoList.Add(new EvasionDisInfo(-Owner.cachedTransform.right, GetEvasionDis(-Owner.cachedTransform.right, Attacker)));
+        EvasionDisInfoList.Add(new EvasionDisInfo(Owner.cachedTransform.right, GetEvasionDis(Owner, Owner.cachedTransform.right, Attacker)));
+        EvasionDisInfoList.Add(new EvasionDisInfo(-Owner.cachedTransform.right, GetEvasionDis(Owner, -Owner.cachedTransform.right, Attacker)));
 
 		EvasionDisInfoList.Sort(delegate(EvasionDisInfo tmp1, EvasionDisInfo tmp2) {
 			return tmp1.Dis.CompareTo(tmp2.Dis) * -1;
@@ -170,11 +168,11 @@ public class UnitAI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clamps x to -9..10, snaps to the nav mesh within the attacker distance, and returns the
-	/// distance from the attacker.
+	/// Takes the point 8 units from the owner along look, clamps x to -9..10, snaps it to the nav
+	/// mesh within the attacker distance, and returns its distance from the attacker.
 	/// </summary>
-	float GetEvasionDis(Vector3 look, Unit Attacker) {
-		Vector3 FindPos = _evasionOrigin + look * 8 ;
+	float GetEvasionDis(Unit Owner, Vector3 look, Unit Attacker) {
+		Vector3 FindPos = Owner.cachedTransform.position + look * 8 ;
 
 		if( 10 < FindPos.x ) {
 			FindPos.x = 10 ;
