@@ -277,13 +277,7 @@ public class GuildMatchGameInfo : GameInfoBase
                     }
                     else
                     {
-                        if (BattleUnitDic[myTID].ContainsKey(NowRound)) tempCheck(myTID, NowRound, true);
-                        if (BattleUnitDic[targetTID].ContainsKey(NowRound)) tempCheck(targetTID, NowRound, true);
-
-                        NowRound++;
-                        NextRoundReady = true;
-
-                        PvpGameStart();
+                        StartNextRound();
                     }
                     return;
                 }
@@ -516,19 +510,26 @@ public class GuildMatchGameInfo : GameInfoBase
                 }
                 else
                 {
-                    // Survivors of the finished round are withdrawn before the round index moves
-                    // on.
-                    tempCheck(myTID, NowRound, true);
-                    tempCheck(targetTID, NowRound, true);
-
-                    NowRound++;
-                    // Pauses the timer in Update until NextRoundUpdate clears this flag.
-                    NextRoundReady = true;
-
-                    PvpGameStart();
+                    StartNextRound();
                 }
             });
         }
+    }
+
+    /// <summary>
+    /// Survivors of the finished round are withdrawn (a side with no units in it has none) before
+    /// the round index moves on and the next round starts.
+    /// </summary>
+    void StartNextRound()
+    {
+        if (BattleUnitDic[myTID].ContainsKey(NowRound)) tempCheck(myTID, NowRound, true);
+        if (BattleUnitDic[targetTID].ContainsKey(NowRound)) tempCheck(targetTID, NowRound, true);
+
+        NowRound++;
+        // Pauses the timer in Update until NextRoundUpdate clears this flag.
+        NextRoundReady = true;
+
+        PvpGameStart();
     }
 
     protected override void OnRemoveUnit(Unit removedUnit)
