@@ -361,14 +361,14 @@ public class MainInfoModel : ProtocolModel
                         break;
                 }
             }
+        }
 
-            if (attends != null)
+        if (attends != null)
+        {
+            Immortal<NetData>.instance.AttendsList.Clear();
+            foreach (var item in attends)
             {
-                Immortal<NetData>.instance.AttendsList.Clear();
-                foreach (var item in attends)
-                {
-                    Immortal<NetData>.instance.AttendsList.Add(item);
-                }
+                Immortal<NetData>.instance.AttendsList.Add(item);
             }
         }
         // The list is replaced by reference when sent and emptied otherwise, so
