@@ -36,7 +36,7 @@ public class SkillInfoPanel : UIBasePanel
 				Groups[i].SetActive(true);
 				Find<UISprite>(Groups[i].transform, "Sprite").spriteName = infos[i].icon;
 				Find<UILabel>(Groups[i].transform, "NameLabel").text = LowDataMgr.GetLocale(infos[i].name).title;
-				Find<UILabel>(Groups[i].transform, "InfoLabel").text = LowDataMgr.GetLocale(infos[i].name).title;
+				Find<UILabel>(Groups[i].transform, "InfoLabel").text = LowDataMgr.GetLocale(infos[i].name).desc;
 			}
 			else
 			{

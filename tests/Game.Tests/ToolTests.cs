@@ -60,6 +60,10 @@ public class ToolTests
         Unit unit = G_GameInfo.GameInfo.FindOwnerPlayerController().Leader;
         Unit target = G_GameInfo.CharacterMgr.allTeamDic[1][0];
         Assert.Equal(610u, ((Pc)unit).syncData.LowID);
+        // The skill info panel beside it names the unit's skill and describes it.
+        LocaleLowData.DataInfo skill = LowDataMgr.GetLocale(LowDataMgr.GetSkillActions(610, 6, false)[0].name);
+        Assert.Equal(skill.title, UIMgr.GetUI("SkillInfoPanel").transform.Find("Center/SkillListObj_1/NameLabel").GetComponent<UILabel>().text);
+        Assert.Equal(skill.desc, UIMgr.GetUI("SkillInfoPanel").transform.Find("Center/SkillListObj_1/InfoLabel").GetComponent<UILabel>().text);
 
         // Its keys move it and use its skill: the tool lists the skill and its hit, and the skill's button its level rows.
         Vector3 at = unit.transform.position;
