@@ -106,7 +106,7 @@ public class StageMissionContent : SlotBase
             else
             {
                 var data = LowDataMgr.GetMailData((ushort)info.rewardGold);
-                Icon.spriteName = "n_icon_ruby";
+                Icon.spriteName = "n_icon_gold";
                 RewardCountLbl.text = string.Format(LowDataMgr.GetLocale(3014).title, data.value.ToString("N0"));
 
                 Icon.MakePixelPerfect();

@@ -46,6 +46,21 @@ public class StageTests
         Assert.Null(UIMgr.GetUI("StageStarViewPanel"));
     }
 
+    // The ready screen's clear mission: a stage cleared three cycles of stars over offers its gold reward, by the gold icon.
+    [Fact]
+    public void TheReadyScreensMissionShowsTheGoldRewardOnceThreeCyclesAreCleared()
+    {
+        Town.Enter();
+        StageLowData.DataInfo stage = LowDataMgr.GetStage(101);
+        Immortal<NetData>.instance.StageClearList.Add(new NetData.StageData { stage_id = 101, clear_rank = 3, total_star_cnt = (int)stage.clearCount * 3 });
+        Town.Click("VillagePanel", "VillageMenu/BattleBtn");
+        Town.Click("MapSelectPanel", "MainPanel/MapList/Grid/Map1");
+        Town.Click("Stage/SelStagePanel", "Grid/Stage101");
+        StageMissionContent mission = UIMgr.GetUI("Ready/ReadyPanel").GetComponent<ReadyPanel>().stageMissionContetn;
+        Assert.Equal(string.Format(LowDataMgr.GetLocale(3014).title, LowDataMgr.GetMailData((ushort)stage.rewardGold).value.ToString("N0")), mission.RewardCountLbl.text);
+        Assert.Equal("n_icon_gold", mission.Icon.spriteName);
+    }
+
     // The ready screen's start with the deck set, past the stage list's lock, with the friend of the user key (none: "").
     static SingleGameInfo StartStage(uint stageId, string friend = "")
     {
