@@ -152,12 +152,12 @@ public class EquipItemPanel : UIBasePanel
 
         CourseMenu.ShowList();
 
+        // The sell state is reset before the list is built, so its first slot is picked in normal
+        // mode. SetBtnSellMode then redraws the slots for normal mode.
+        bSell = false;
         CreateList();
         
         TutorialMgr.SendEvent("OPEN_EQUIP_ITEM");
-        // The sell state is reset after the list is built. SetBtnSellMode then redraws the slots
-        // for normal mode.
-        bSell = false;
         sellitemDic.Clear();
         SetBtnSellMode();
 	}
@@ -624,8 +624,6 @@ public class EquipItemPanel : UIBasePanel
         if (CreateObjects.Count < item.Count)
         {
             int index = item.Count - CreateObjects.Count;
-
-            CreateObjects.Clear();
 
             for (int i = 0; i < index; ++i)
             {

@@ -110,6 +110,27 @@ public class UnitsTests
         Assert.True(UIMgr.GetUI("VillagePanel").activeSelf);
     }
 
+    // Closed in sell mode with the second sword picked, EquipItemPanel opens again with its first sword picked.
+    [Fact]
+    public void EquipItemPanelClosedInSellModeOpensAgainWithItsFirstSwordPicked()
+    {
+        Town.Enter();
+        Town.Click("VillagePanel", "VillageMenu/UnitBtn");
+        uint unitGsn = UIMgr.GetUI("UnitManagerPanel").GetComponent<UnitManagerPanel>().SelectUnitGsn;
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        Town.Click("EquipItemPanel", "LeftPanel/ScrollView/Grid/UnitItemSlot1", 5);
+        Town.Click("EquipItemPanel", "SellModeBtn", 5);
+        Town.Click("EquipItemPanel", "CloseBtn", 5);
+
+        Town.Click("UnitManagerPanel", "EquipBtn");
+        EquipItemPanel equip = UIMgr.GetUI("EquipItemPanel").GetComponent<EquipItemPanel>();
+        uint first = equip.grid.transform.Find("UnitItemSlot0").GetComponent<UnitItemSlot>().EquipItemGsn;
+        Town.Click("EquipItemPanel", "LeftPanel/EquipBtn", 5);
+        if (UIMgr.GetUI("Popup/PopupBase") != null && UIMgr.GetUI("Popup/PopupBase").activeSelf) Town.Click("Popup/PopupBase", "OkBtn", 5);
+        Assert.True(PlayerLoop.RunUntil(() => !equip.gameObject.activeSelf, 300));
+        Assert.Equal(unitGsn, Net.GetItemData(first).equip_target_gsn);
+    }
+
     [Fact]
     public void EnchantingAnItemRaisesItsEnchantUntilTheTableEnds()
     {
