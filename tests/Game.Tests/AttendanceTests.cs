@@ -44,16 +44,9 @@ public class AttendanceTests
         int days = attend.attend_cnt + 1;
         string lists = "\"user_pcs\":[],\"user_items\":[],\"user_builds\":[],\"user_collections\":[],\"user_materials\":[],\"user_stages\":[],"
             + "\"user_build_trains\":[],\"user_raids\":[],\"user_quests\":[],\"daily_ticket\":[],";
-        string gameServer = Auth.ActionUrl;
-        bool answered = false;
         using (var server = new FakeGameServer(FakeGameServer.Ok("\"account_info\":{},\"account_device\":{},\"user_main_info\":{}," + lists
             + "\"attends\":[{\"attend_id\":" + attend.attend_id + ",\"attend_type\":" + attend.attend_type + ",\"attend_cnt\":" + days + "}]")))
-        {
-            Auth.SetActionUrl(server.Url);
-            Singleton<WebSender>.instance.P_MAIN(reply => answered = true);
-            Assert.True(PlayerLoop.RunUntil(() => answered, 300));
-            Auth.SetActionUrl(gameServer);
-        }
+            NetworkTests.Send(server, cb => Singleton<WebSender>.instance.P_MAIN(cb));
         Assert.Equal(days, Immortal<NetData>.instance.AttendsList[0].attend_cnt);
     }
 }

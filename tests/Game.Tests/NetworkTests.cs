@@ -7,7 +7,7 @@ using Xunit;
 public class NetworkTests
 {
 
-    static TinyJSON.Variant Send(FakeGameServer server, Action<NetCallBack> request)
+    internal static TinyJSON.Variant Send(FakeGameServer server, Action<NetCallBack> request)
     {
         // The game's server address comes back afterwards, for the tests that play on against the stand-in.
         string gameServer = Auth.ActionUrl;
